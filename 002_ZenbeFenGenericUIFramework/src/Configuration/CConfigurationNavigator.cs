@@ -1,7 +1,5 @@
 using System;
 using ZenbeFen.WinForms.Configuration;
-using ZenbeFen.GenericUI.Framework.Helpers;
-using ZenbeFen.GenericUI.Framework.Themes;
 
 namespace ZenbeFen.GenericUI.Framework.Configuration
 {

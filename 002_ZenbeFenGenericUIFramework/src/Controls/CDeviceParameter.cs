@@ -72,7 +72,8 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 			// ApplyModeStyle skips the styling and only the selectability, button visibility and
 			// editor state change. The style for the mode follows when the source configuration is
 			// applied below.
-			OnModeChanged(pSource._enMode);
+			_enMode = pSource._enMode;
+			OnModeChanged(_enMode);
 			if (pSource._pDevParmConfig != null)
 			{
 				ApplyConfiguration(pSource._pDevParmConfig);
@@ -432,7 +433,7 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 			// The edit button's tag toggles between starting and ending an edit. OnModeChanged
 			// resets it on every mode change, and the click handler forwards it.
 			EditButton.Tag = _enMode == EnumDeviceParameterMode.Edit
-				? enumDeviceParameterButtonType.EditEnd : enumDeviceParameterButtonType.EditStart;
+				? enumDeviceParameterButtonType.Confirm : enumDeviceParameterButtonType.Edit;
 			EditButton.Click += new EventHandler(this.OnDeviceParameterButton_Click);
 
 			CancelButton.Tag = enumDeviceParameterButtonType.Cancel;
@@ -940,7 +941,7 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 			}
 
 			EditButton.Tag = enMode == EnumDeviceParameterMode.Edit
-				? enumDeviceParameterButtonType.EditEnd : enumDeviceParameterButtonType.EditStart;
+				? enumDeviceParameterButtonType.Confirm : enumDeviceParameterButtonType.Edit;
 
 			// Setting editor to the appropriate mode.
 			SetEditorStateByControlMode(Editor, enMode);
@@ -1002,8 +1003,8 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 				IDeviceParameterValueEditor vEditor = GetEditorByValueSdkType(enValueSdkType);
 				if (vEditor == null)
 				{
-					if (Editor.IsSupportedValueSdkType(enumSDKVariableType.SDK_VT_EMPTY))
-						Editor.ValueSdkType = enumSDKVariableType.SDK_VT_EMPTY;
+					if (Editor.IsSupportedValueSdkType(enumSDKVariableType.enumSDKVariableType_UNDEFINED))
+						Editor.ValueSdkType = enumSDKVariableType.enumSDKVariableType_UNDEFINED;
 					else
 						// If the editor doesn't support empty type then editor is replaced with the default editor
 						// No more state is transfered from the origianl one.

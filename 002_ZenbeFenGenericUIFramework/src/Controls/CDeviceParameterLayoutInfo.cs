@@ -2,7 +2,6 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 {
     using System;
     using System.Windows.Forms;
-    using ZenbeFen.GenericUI.Logging;
 
     /// <summary>
     /// Keeps per-element minimum widths, which come from the content, and preferred widths, which

@@ -189,14 +189,14 @@ namespace ZenbeFen.GenericUI.Framework.Controls
         }
 
         /// <summary>
-        /// Always reports SDK_EMPTY. Setting SDK_EMPTY is accepted and ignored, and any other type
+        /// Always reports enumSDKVariableType_UNDEFINED. Setting enumSDKVariableType_UNDEFINED is accepted and ignored, and any other type
         /// throws.
         /// </summary>
         public enumSDKVariableType ValueSdkType
         {
             get
             {
-                return enumSDKVariableType.SDK_EMPTY;
+                return enumSDKVariableType.enumSDKVariableType_UNDEFINED;
             }
             set
             {
@@ -213,7 +213,7 @@ namespace ZenbeFen.GenericUI.Framework.Controls
 
         public bool IsSupportedValueSdkType(enumSDKVariableType enSdkValueType)
         {
-            return enSdkValueType == enumSDKVariableType.SDK_EMPTY;
+            return enSdkValueType == enumSDKVariableType.enumSDKVariableType_UNDEFINED;
         }
 
         public bool IsValidValueEntered

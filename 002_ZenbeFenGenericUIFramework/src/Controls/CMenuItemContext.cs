@@ -70,7 +70,7 @@ namespace ZenbeFen.GenericUI.Framework.Controls
             // identifier.
             if (pObserverManager != null && Name != null && Name != string.Empty)
             {
-                _pLabelObserver = pObserverManager.GetObserver(enAccessType, Name, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Label);
+                _pLabelObserver = pObserverManager.GetObserver(enAccessType, Name, enumSDKStdAttributeObserver.eSDK_TEXT);
                 if (_pLabelObserver != null)
                 {
                     _pLabelObserver.ValueCnanged += OnLabelObserver_ValueCnanged;
@@ -80,7 +80,7 @@ namespace ZenbeFen.GenericUI.Framework.Controls
                 // true and Style empty.
                 if (_enType == enumMenuElementType.Menu)
                 {
-                    _pValidityObserver = pObserverManager.GetObserver(enAccessType, Name, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Validity);
+                    _pValidityObserver = pObserverManager.GetObserver(enAccessType, Name, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY);
                     if (_pValidityObserver != null)
                     {
                         _pValidityObserver.ValueCnanged += OnValidityObserver_ValueChanged;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using ZenbeFen.GenericUI.Framework.BaseLayer;
 
 using SDKTYPELIBLib;
 using BrinoLin.Infrastructure.Logging;

@@ -16,7 +16,7 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
 		/// <summary>
 		///  The default SDK connection status when a module is initialized
 		/// </summary>
-		public static readonly enumSDKConnectionState	_enDefaultModuleConnectionState = SDKTYPELIBLib.enumSDKConnectionState.SDKSTATE_DEVICE_ONLINE;
+		public static readonly enumSDKConnectionState	_enDefaultModuleConnectionState = SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_ONLINE;
 		/// <summary>
 		///  The default localization support label
 		/// </summary>
@@ -24,6 +24,6 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
 		/// <summary>
 		///  The default "SDK asynchronous status" in cases of failures
 		/// </summary>
-		public static readonly enumSDKAsyncStatus		_enDefaultAsyncStatus			= SDKTYPELIBLib.enumSDKAsyncStatus.SDK_STATUS_FAIL;
+		public static readonly enumSDKAsyncStatus		_enDefaultAsyncStatus			= SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED;
 	}	// of class "CSdkHelper"
 }	// of namespace

@@ -100,13 +100,17 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
         protected override void WndProc(ref Message m)
         {
             // WM_DESTROY is message 2; when the window is destroyed the whole control is disposed,
-            // including the Release pass in Dispose.
+            // including the Release pass in Dispose. Not while it is already being disposed (Dispose
+            // destroys the window itself) and not when only the handle is re-created.
             const int WM_DESTROY = 2;
             switch (m.Msg)
             {
                 case WM_DESTROY:
                     {
-                        Dispose();
+                        if (!Disposing && !IsDisposed && !RecreatingHandle)
+                        {
+                            Dispose();
+                        }
                         break;
                     }
                 default:
@@ -620,7 +624,7 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
                 Log.Error(this, strError, ex);
             }
 
-            return enumSDKQueryDisconnectResult.OK_QUERYDISC_ALLOWED_UNLIMITED;
+            return enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT;
         }   // public SDKTYPELIBLib.enumSDKQueryDisconnectResult QueryDisconnect()
 
         /// <summary>
@@ -648,7 +652,7 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
         /// </returns>
         public SDKTYPELIBLib.enumSDKQueryDisconnectResult QueryDestroyModule(string moduleID)
         {
-            return SDKTYPELIBLib.enumSDKQueryDisconnectResult.OK_QUERYDISC_ALLOWED_UNLIMITED;
+            return SDKTYPELIBLib.enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT;
         }
 
         /// <summary>

@@ -8,10 +8,10 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
     public class CSdkModuleQueryingDisconnectEventArgs : EventArgs
     {
         /// <summary>
-        /// Starts at NOT_OK_ABORT, so if no handler sets a result the answer is to refuse the
+        /// Starts at DONT_ALLOW_DISCONNECT, so if no handler sets a result the answer is to refuse the
         /// disconnect.
         /// </summary>
-        private SDKTYPELIBLib.enumSDKQueryDisconnectResult _enResult = SDKTYPELIBLib.enumSDKQueryDisconnectResult.NOT_OK_ABORT;
+        private SDKTYPELIBLib.enumSDKQueryDisconnectResult _enResult = SDKTYPELIBLib.enumSDKQueryDisconnectResult.DONT_ALLOW_DISCONNECT;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CSdkModuleQueryingDisconnectEventArgs"/> class.
