@@ -74,12 +74,11 @@ namespace ZenbeFen.GenericUI.Framework.Controls.Style
             public Image Image;
             public bool UseText = true;
             public string Text;
-            public bool Visible;
+            public bool Visible = true;
 
-            internal CButtonStyle(string strText, bool bVisible)
+            internal CButtonStyle(string strText)
             {
                 Text = strText;
-                Visible = bVisible;
             }
 
             internal CButtonStyle Copy()
@@ -104,21 +103,19 @@ namespace ZenbeFen.GenericUI.Framework.Controls.Style
         public CButtonStyle HelpButton;
 
         /// <summary>
-        /// Default look for a mode: the edit button in the editable modes (labelled "OK" while editing), the cancel
-        /// button while editing, the help button except in <see cref="EnumDeviceParameterMode.BrowseOnly"/>.
+        /// Default look for a mode. All buttons are allowed (the row hides those its mode doesn't show); the edit
+        /// button reads "OK" in <see cref="EnumDeviceParameterMode.Edit"/>, where it ends the edit.
         /// </summary>
         public CDeviceParameterStyle(EnumDeviceParameterMode enMode)
         {
-            bool bEditable = enMode == EnumDeviceParameterMode.Editable || enMode == EnumDeviceParameterMode.Edit;
-
             Label = new CLabelStyle();
             StatusIcon = new CIconStyle(true);
             SourceIcon = new CIconStyle(false);
             Editor = new CEditorControlStyle();
             Unit = new CUnitStyle();
-            EditButton = new CButtonStyle(enMode == EnumDeviceParameterMode.Edit ? "OK" : "Edit", bEditable);
-            CancelButton = new CButtonStyle("Cancel", enMode == EnumDeviceParameterMode.Edit);
-            HelpButton = new CButtonStyle("?", enMode != EnumDeviceParameterMode.BrowseOnly);
+            EditButton = new CButtonStyle(enMode == EnumDeviceParameterMode.Edit ? "OK" : "Edit");
+            CancelButton = new CButtonStyle("Cancel");
+            HelpButton = new CButtonStyle("?");
         }
 
         /// <summary>
