@@ -35,16 +35,24 @@ namespace ZenbeFen.GenericUI.Framework
                     return false;
                 }
             }
-            else if (oValue is IConvertible && oValue != null && !(oValue is bool) && !(oValue is char))
+            else if (oValue is IConvertible && !(oValue is bool) && !(oValue is char))
             {
-                double dNumber = Convert.ToDouble(oValue, CultureInfo.InvariantCulture);
-                if (IsTickType(enType))
+                try
                 {
-                    dtValue = DateTime.MinValue.AddMilliseconds(dNumber / _cdTicksPerMillisecond);
+                    double dNumber = Convert.ToDouble(oValue, CultureInfo.InvariantCulture);
+                    dtValue = IsTickType(enType)
+                        ? DateTime.MinValue.AddMilliseconds(dNumber / _cdTicksPerMillisecond)
+                        : DateTime.FromOADate(dNumber);
                 }
-                else
+                catch (ArgumentException)
                 {
-                    dtValue = DateTime.FromOADate(dNumber);
+                    // Out of the range of dates.
+                    return false;
+                }
+                catch (InvalidCastException)
+                {
+                    // Not a number (DBNull...).
+                    return false;
                 }
             }
             else
