@@ -25,6 +25,8 @@ namespace ZenbeFen.GenericUI.Framework
     /// </summary>
     public enum enumUserRoleKind
     {
+        /// <summary>No role reported yet.</summary>
+        Undefined = -1,
         Observer = 0,
         Operator = 1,
         Maintenance = 2,
