@@ -4,7 +4,8 @@
 
 namespace Jigfdt.Fdt100
 {
-    /// <summary>The frame's container object, handed to a DTM in IDtm2.Environment2.</summary>
+    /// <summary>The frame's container object, handed to a DTM in IDtm2.Environment2; the same object gives the
+    /// DTM the frame's IFdtTopology, IDtmEvents and IDtmScanEvents.</summary>
     public interface IFdtContainer
     {
     }
@@ -15,6 +16,10 @@ namespace Jigfdt.Fdt100
         /// <summary>The system tags of the children filed under the channel path of the DTM with systemTag,
         /// or null where the frame knows no such DTM.</summary>
         string[] GetChildNodes(string systemTag, string channelPath);
+
+        /// <summary>The system tags of the DTMs whose channels hold the DTM with systemTag (empty at the top
+        /// of the tree), or null where the frame knows no such DTM.</summary>
+        string[] GetParentNodes(string systemTag);
 
         /// <summary>The DTM with the system tag; the caller hands it back with ReleaseDtmForSystemTag.</summary>
         IDtm GetDtmForSystemTag(string systemTag);
