@@ -2,9 +2,75 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using PrireLin.Tools.NetworkClasses;
 
 namespace PfdcpLib
 {
+	/// <summary>
+	/// A PFDCP address: a 16-bit type (PfdcpAddressType) and its data bytes. Two addresses are equal
+	/// when type and data are equal.
+	/// </summary>
+	public abstract class PfdcpAddress
+	{
+		public ushort AddressType { get; private set; }
+
+		public abstract byte[] AddressData { get; }
+
+		protected PfdcpAddress(ushort addressType)
+		{
+			this.AddressType = addressType;
+		}
+
+		public static PfdcpAddress CreateFromBinary(ushort addressType, byte[] addressData)
+		{
+			switch ((PfdcpAddressType)addressType)
+			{
+				case PfdcpAddressType.Empty: return new PfdcpAddressEmpty();
+				case PfdcpAddressType.MacAddress: return new PfdcpAddressMac(new MacAddress(addressData));
+				case PfdcpAddressType.SerialNumber: return new PfdcpAddressSerialNumber(addressData);
+				case PfdcpAddressType.Uuid: return new PfdcpAddressUuid(addressData);
+				case PfdcpAddressType.ProductGroup: return new PfdcpAddressProductGroup(addressData);
+				default: throw new Exception("PfdcpAddress: Unknown address type " + addressType.ToString() + "!");
+			}
+		}
+
+		public override bool Equals(object obj)
+		{
+			var other = obj as PfdcpAddress;
+			return other != null && this.AddressType == other.AddressType
+				&& PfdcpHelper.ByteArrayEqualityComparer.Equals(this.AddressData, other.AddressData);
+		}
+
+		public override int GetHashCode()
+		{
+			return this.AddressType.GetHashCode() ^ PfdcpHelper.ByteArrayEqualityComparer.GetHashCode(this.AddressData);
+		}
+	}
+
+	public class PfdcpAddressEmpty : PfdcpAddress
+	{
+		public override byte[] AddressData { get { return new byte[] { }; } }
+
+		public PfdcpAddressEmpty()
+			: base((ushort)PfdcpAddressType.Empty)
+		{
+		}
+	}
+
+	public class PfdcpAddressMac : PfdcpAddress
+	{
+		public override byte[] AddressData { get { return this.macAddress.MACAddressBytes; } }
+
+		private MacAddress macAddress;
+
+
+		public PfdcpAddressMac(MacAddress macAddress)
+			: base((ushort)PfdcpAddressType.MacAddress)
+		{
+			this.macAddress = macAddress;
+		}
+	}
+
 	public class PfdcpAddressUuid : PfdcpAddress
 	{
 		public Guid Uuid { get { return this.uuid; } set { this.uuid = value; } }

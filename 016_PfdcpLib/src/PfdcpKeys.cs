@@ -16,7 +16,7 @@ namespace PfdcpLib
       /// </summary>
       public static string Capabilities(uint ifIndex) { return "HwCapabilities" + ifIndex.ToString(); }
       public static string InterfaceUp(uint ifIndex) { return "HwIfUp" + ifIndex.ToString(); }
-      public static string MacAddress(uint ifIndex) { return "HwIfAddr" + ifIndex.ToString(); }
+      public static string MacAddress(uint ifIndex = 0) { return "HwIfAddr" + ifIndex.ToString(); }
       public static string SpeedActual(uint ifIndex) { return "HwSpeedAct" + ifIndex.ToString(); }
       public static string DuplexActual(uint ifIndex) { return "HwDuplexAct" + ifIndex.ToString(); }
       public static string Speed(uint ifIndex) { return "HwSpeed" + ifIndex.ToString(); }
@@ -49,14 +49,14 @@ namespace PfdcpLib
       /// </summary>
       public static string ConfigCapabilities(uint ifIndex, uint confIndex) { return $"IpConfigCapabilities{ifIndex.ToString()}_{confIndex.ToString()}"; }
       public static string AddrSource(uint ifIndex, uint confIndex) { return $"Ipv4addrSource{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string AddrActIpv4(uint ifIndex, uint confIndex) { return $"Ipv4addrAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string AddrIpv4(uint ifIndex, uint confIndex) { return $"Ipv4addr{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string NetmaskActIpv4(uint ifIndex, uint confIndex) { return $"Ipv4netmaskAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string NetmaskIpv4(uint ifIndex, uint confIndex) { return $"Ipv4netmask{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string GatewayActIpv4(uint ifIndex, uint confIndex) { return $"Ipv4gatewayAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string GatewayIpv4(uint ifIndex, uint confIndex) { return $"Ipv4gateway{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string DhcpAct(uint ifIndex, uint confIndex) { return $"DhcpAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
-      public static string Dhcp(uint ifIndex, uint confIndex) { return $"Dhcp{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string AddrActIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4addrAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string AddrIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4addr{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string NetmaskActIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4netmaskAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string NetmaskIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4netmask{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string GatewayActIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4gatewayAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string GatewayIpv4(uint ifIndex = 0, uint confIndex = 0) { return $"Ipv4gateway{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string DhcpAct(uint ifIndex = 0, uint confIndex = 0) { return $"DhcpAct{ifIndex.ToString()}_{confIndex.ToString()}"; }
+      public static string Dhcp(uint ifIndex = 0, uint confIndex = 0) { return $"Dhcp{ifIndex.ToString()}_{confIndex.ToString()}"; }
       public static string AcdState(uint ifIndex, uint confIndex) { return $"IpAcdState{ifIndex.ToString()}_{confIndex.ToString()}"; }
       public static string AcdLastConflictIpv4(uint ifIndex, uint confIndex) { return $"Ipv4AcdLastConflict{ifIndex.ToString()}_{confIndex.ToString()}"; }
       public static string AcdEnabled(uint ifIndex, uint confIndex) { return $"IpAcdEnabled{ifIndex.ToString()}_{confIndex.ToString()}"; }

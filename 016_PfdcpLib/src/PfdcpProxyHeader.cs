@@ -85,7 +85,7 @@ namespace PfdcpLib
 			// Only a 4-byte IPv4 address is accepted. Any other type or length aborts the whole
 			// header read.
 			if ((ipAddressType == (ushort)PfdcpProxyIpAddressType.IPv4Broadcast || ipAddressType == (ushort)PfdcpProxyIpAddressType.IPv4Unicast) && ipAddressLength == 4)
-				this.ipAddress = new IPAddress(reader.ReadUInt32(false), false);
+				this.ipAddress = new IPAddress(reader.ReadUInt32(false), true);
 			else
 				throw new Exception("PfdcpProxyHeader: Unknown IP address type or invalid IP address length!");
 
