@@ -567,9 +567,36 @@ namespace PfdcpTool
     }
 
 
+    /// <summary>
+    /// Adds the inbound rule that lets the devices' replies from the PFDCP port reach this program,
+    /// through the firewall's command-line interface: the environment variable PFDCP_FIREWALL_COMMAND,
+    /// else the appSetting "FirewallCommand" (relative to this program's folder), else netsh.
+    /// </summary>
     static int AddFirewallException()
     {
-      return 0;
+      string program = typeof(PfdcpTool).Assembly.Location;
+      string setting = Environment.GetEnvironmentVariable("PFDCP_FIREWALL_COMMAND")
+                    ?? System.Configuration.ConfigurationManager.AppSettings["FirewallCommand"];
+      string command = setting == null ? "netsh" : System.IO.Path.Combine(System.IO.Path.GetDirectoryName(program), setting);
+      string rule = "advfirewall firewall add rule name=\"PFDCP Tool\" dir=in action=allow protocol=UDP remoteport="
+                  + PfdcpConsts.DefaultServerPort.ToString() + " program=\"" + program + "\"";
+      try
+      {
+        using (var firewall = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(command, rule) { UseShellExecute = false }))
+        {
+          firewall.WaitForExit();
+          if (firewall.ExitCode == 0)
+          {
+            return 0;
+          }
+          Console.WriteLine("Adding the firewall exception failed with exit code " + firewall.ExitCode.ToString() + "!");
+        }
+      }
+      catch (System.ComponentModel.Win32Exception e)
+      {
+        Console.WriteLine("Firewall command '" + command + "' could not be started: " + e.Message);
+      }
+      return ExitCodeExecutionFailed;
     }
 
 
