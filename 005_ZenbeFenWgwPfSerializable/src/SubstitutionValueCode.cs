@@ -15,5 +15,10 @@ namespace ZenbeFen.Wgw.Pf.Serializable {
         NaN2,
         
         UserDefined,
+        
+        /// <summary>
+        /// Any code above UserDefined that a device reports.
+        /// </summary>
+        FixedValue,
     }
 }

@@ -52,7 +52,7 @@ namespace DeviceDriver
 		public override void StartObserve(int iAttrId, Types.tObserverCallBack observer)
 		{
 			// Start observers
-			if ((_enAttrFlags & Types.tAttributeFlags.fLocallyRequested) == 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
 			{
 				// Starting happens before the observer is registered. Locally requested attributes
 				// are started by MarkDirty instead.
@@ -69,7 +69,7 @@ namespace DeviceDriver
 		public override void StopObserve(int iAttrId, Types.tObserverCallBack observer)
 		{
 			base.StopObserve(iAttrId, observer);
-			if ((_enAttrFlags & Types.tAttributeFlags.fLocallyRequested) == 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
 			{
 				// The observer is removed first, then the running cycle is paused.
 				ExecuteState(enFsmSignal.stopObserve);
@@ -236,7 +236,7 @@ namespace DeviceDriver
 								// Start _ObserverInstrumentListStatus
 								ChangeState(enFsmState.waitInstrumentList);
 								_ValueInstrumentListStatus = (CAttrVarValueInstrumentList)DataBase.GetAttrVarValue
-									(Types.eOnOfflineIdx.Local, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
+									(Types.eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
 								// The status is set to "data receive" before observing, so the
 								// callback only sees the ready value once a fresh list arrives.
 								_ValueInstrumentListStatus.SetValue((ushort)DataBase.GetValue(enumTLO.en_Observer_Status_IL_datareceive), null);
@@ -333,7 +333,7 @@ namespace DeviceDriver
 									}
 									else
 									{
-										CAttrVarValueOctetString attr = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Remote,
+										CAttrVarValueOctetString attr = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.online,
 											DataBase.GetTLOId(enumTLO.var_read_burst_message_list_response.ToString()))
 											as CAttrVarValueOctetString;
 
@@ -466,7 +466,7 @@ namespace DeviceDriver
 
 			// Only locally requested attributes refresh immediately. Others wait for the next
 			// observer.
-			if ((_enAttrFlags & Types.tAttributeFlags.fLocallyRequested) != 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) != 0)
 			{
 				StartIfIdle();
 			}
@@ -478,7 +478,7 @@ namespace DeviceDriver
 			{
 				// Request new list
 				byte[] address = ConvertStringToByteArray(_DeviceListExtend.DeviceList.Device[_ListIndex].LongAddress);
-				CAttrVarValue attr = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Remote,
+				CAttrVarValue attr = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.online,
 					DataBase.GetTLOId(enumTLO.var_read_burst_message_list_request.ToString()));
 				// The reply arrives through OnReadBurstMessageListUpdate as a
 				// burstMessageListUpdate signal.
@@ -494,7 +494,7 @@ namespace DeviceDriver
 				string list = CAttrVarValueCustomHelper.GenerateDeviceListXmlString(_DeviceListExtend);
 				// This is called after every device reply, so the menu shows partial results while
 				// the cycle runs.
-				CAttrVarValueCustomHelper.SetMenuItemValue(DataBase, Types.eOnOfflineIdx.Local,
+				CAttrVarValueCustomHelper.SetMenuItemValue(DataBase, Types.eOnOfflineIdx.Offline,
 					enumTLO.var_device_burst_list, list);
 			}
 			#endregion // Private Methods

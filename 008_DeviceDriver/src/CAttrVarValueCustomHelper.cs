@@ -74,7 +74,7 @@ namespace DeviceDriver
 
 		internal static void SetMenuItemValue(CDataBase db, Types.eOnOfflineIdx offlineindex, enumTLO tlo, Object oValue)
 		{
-			db.ValueMenuItemSetValue(db.GetTLOAttributeId(db.GetTLOId(tlo), (ushort)CWG_TloProp.Value),
+			db.ValueMenuItemSetValue(db.GetTLOAttributeId(db.GetTLOId(tlo), (ushort)DeviceDriverAccess.Functions.eAttrVariable.Value),
 				offlineindex, oValue, null);
 		}
 

@@ -106,7 +106,7 @@ namespace DeviceDriver
 		private tAttributeFlags _LastByFlags = 0x0000;
 		private tParamFlags _LastEnFlags = 0x0000;
 		private int _LastiAttributeId = 0;
-		private eOnOfflineIdx _LastbyOnline = eOnOfflineIdx.OffLine;
+		private eOnOfflineIdx _LastbyOnline = eOnOfflineIdx.Offline;
 
 		/// <summary>
 		/// Device driver internal states for this observer state machine
@@ -169,7 +169,7 @@ namespace DeviceDriver
 		/// </summary>
 		public override void StartObserve(int iAttrId, tObserverCallBack observer)
 		{
-			if (((_enAttrFlags & tAttributeFlags.CONSTANT_ATTR) == 0))
+			if (((_enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0))
 			{
 				StartIfIdle();
 			}
@@ -181,7 +181,7 @@ namespace DeviceDriver
 			// The observer is removed first, then the machine is paused, so a reply that comes in
 			// later is latched and not processed.
 			base.StopObserve(iAttrId, observer);
-			if (((_enAttrFlags & tAttributeFlags.CONSTANT_ATTR) == 0))
+			if (((_enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0))
 			{
 				ExecuteState(enFsmSignal.stopObserve);
 			}
@@ -300,7 +300,7 @@ namespace DeviceDriver
 								// Only read the local copy of the device list, when it is complete, 
 								// it will then request a new instrument list to be loaded in this variable.
 								_ValueInstrumentListStatus =
-									DataBase.GetAttrVarValue(eOnOfflineIdx.OffLine, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString())) as CAttrVarValueInstrumentList;		// Get an instrument list update
+									DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString())) as CAttrVarValueInstrumentList;		// Get an instrument list update
 								// Force update value from device to store in pf state variable
 								_ValueInstrumentListStatus.SetValue((ushort)DataBase.GetValue(enumTLO.en_Observer_Status_IL_datareceive), null);
 
@@ -408,7 +408,7 @@ namespace DeviceDriver
 									{
 										// Check on success
 										CAttrVarValueOctetString osVarInstrumentListRead845 =
-											DataBase.GetAttrVarValue(eOnOfflineIdx.OnLine, DataBase.GetTLOId(enumTLO.Var_response843.ToString())) as CAttrVarValueOctetString;
+											DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.Var_response843.ToString())) as CAttrVarValueOctetString;
 										byte[] bResponseData = osVarInstrumentListRead845.GetValueBytes();
 										_instrumentListItem = new InstrumentListType();
 										_DeviceListExtend._DeviceList.Device[_ListIndex].Item = _instrumentListItem;
@@ -466,7 +466,7 @@ namespace DeviceDriver
 									int iFastPipeSts = ((CAttrVarValue)newValue).LastResponseCode;
 									// Check on success
 									CAttrVarValueOctetString osVarInstrumentListRead845 =
-										DataBase.GetAttrVarValue(eOnOfflineIdx.OnLine, DataBase.GetTLOId(enumTLO.var_fast_pipe_response147.ToString())) as CAttrVarValueOctetString;
+										DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_fast_pipe_response147.ToString())) as CAttrVarValueOctetString;
 									byte[] bResponseData = osVarInstrumentListRead845.GetValueBytes();
 									// Observation is one-shot: it is stopped before parsing, so a
 									// later push does not start a second pass.
@@ -626,7 +626,7 @@ namespace DeviceDriver
 			base.MarkDirty();
 			// Only constant attributes restart here; the others pick up the invalidation at their
 			// next state step.
-			if ((_enAttrFlags & tAttributeFlags.CONSTANT_ATTR) != 0)		// If data bound
+			if ((_enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) != 0)		// If data bound
 			{
 				_sRefreshRequested = Guid.NewGuid().ToString();		// This will appear to be different from started and will loop back to start of selection
 				StartIfIdle();
@@ -681,8 +681,8 @@ namespace DeviceDriver
 			DataBase.ValueMenuItemSetValue(
 				DataBase.GetTLOAttributeId(
 				DataBase.GetTLOId(enumTLO.var_sub_device_status),
-				(int)TLONEMObserverKind.Menu), 
-				eOnOfflineIdx.OffLine, sSerializedDeviceList, null);
+				(int)DeviceDriverAccess.Functions.eAttrVariable.Value), 
+				eOnOfflineIdx.Offline, sSerializedDeviceList, null);
 		}
 
 		/// <summary>
@@ -697,7 +697,7 @@ namespace DeviceDriver
 			byte[] baLongAdd = new byte[_ciCmd843RequestDataLen];
 			byte[] b = CAttrVarValue.ConvertStringToByteArray(this._DeviceListExtend.DeviceList.Device[this._ListIndex].LongAddress);
 			b.CopyTo(baLongAdd, 0);	// the long address + [5] dummy
-			CAttrVarValue val = DataBase.GetAttrVarValue(eOnOfflineIdx.OnLine, DataBase.GetTLOId(enumTLO.Var_request843.ToString()));
+			CAttrVarValue val = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.Var_request843.ToString()));
 			// The completion callback leads into the scheduling-flags state.
 			val.SetValue(baLongAdd, OnDeviceSchedulingFlagsUpdate);
 		}
@@ -711,7 +711,7 @@ namespace DeviceDriver
 		/// </summary>
 		private void GetFastPipeStatus()
 		{
-			_fastPipeFlags = DataBase.GetAttrVarValue(eOnOfflineIdx.OnLine, DataBase.GetTLOId(enumTLO.var_fast_pipe_response147.ToString()));
+			_fastPipeFlags = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_fast_pipe_response147.ToString()));
 			// Marking the value dirty online makes the response be read again, and the observer
 			// added next reports it.
 			_fastPipeFlags.DirtyOnline = true;
@@ -727,8 +727,8 @@ namespace DeviceDriver
 			DataBase.ValueMenuItemSetValue(
 				DataBase.GetTLOAttributeId(
 				DataBase.GetTLOId(enumTLO.var_operating_modes_status),
-				(int)TLONEMObserverKind.Menu),	// map to what the UI uses for menu text
-				eOnOfflineIdx.OnLine, state.ToString(), null);		// Map back to present matching state
+				(int)DeviceDriverAccess.Functions.eAttrVariable.Value),	// map to what the UI uses for menu text
+				eOnOfflineIdx.online, state.ToString(), null);		// Map back to present matching state
 		}
 		#endregion Methods
 	}

@@ -63,9 +63,9 @@ namespace DeviceDriver
         {
             // In the online copy, the instrument list is kept observed so the confirmation dialog
             // can list the devices that have not joined.
-            if (OnOffline == eOnOfflineIdx.OnLine)
+            if (OnOffline == eOnOfflineIdx.online)
             {
-                _valueInstrumentList = DataBase.GetAttrVarValue(eOnOfflineIdx.OnLine, DataBase.GetTLOId(enumTLO.var_instrument_item_list.ToString()));		// Get an instrument list update
+                _valueInstrumentList = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_instrument_item_list.ToString()));		// Get an instrument list update
                 _valueInstrumentList.StartObserve(_valueInstrumentList.AttrId, null);
             }
 
@@ -76,7 +76,7 @@ namespace DeviceDriver
         {
             // This assumes StartObserve already ran online; otherwise _valueInstrumentList is null
             // here.
-            if (OnOffline == eOnOfflineIdx.OnLine)
+            if (OnOffline == eOnOfflineIdx.online)
             {
                 _valueInstrumentList.StopObserve(_valueInstrumentList.AttrId, null);
             }
@@ -111,7 +111,7 @@ namespace DeviceDriver
             bool setValueAllowed = true;
 
             // Check for special transition that requires a confirmation dialog
-            if (OnOffline == eOnOfflineIdx.OnLine &&
+            if (OnOffline == eOnOfflineIdx.online &&
                     Convert.ToByte(this._value) == (byte)DataBase.GetValue(enumTLO.en_network_access_mode_open) &&
                     Convert.ToByte(value) == (byte)DataBase.GetValue(enumTLO.en_network_access_mode_whitelist))
             {
@@ -119,8 +119,8 @@ namespace DeviceDriver
                     System.Security.SecurityElement.Escape(CAttrVarLabel.LangText("WhiteListMode will be enabled, only specified devices listed in WhiteList will be able to join or re-join.\r\nThe following devices are not part of the WhiteList:\r\n|de|WhiteList-Modus wird aktiviert, nur angegebene Geräte, die in der WhiteList gelistet sind, können sich verbinden oder neu verbinden.\r\nDie folgenden Geräte sind nicht Teil der WhiteList:\r\n|jp|ホワイトリストモードはオンになり、ホワイトリストの中にリストされている特定のデバイスのみが接続もしくは再接続ができるでしょう。\r\n下記のデバイスはホワイトリストの一部ではありません。:\r\n", DataBase.LanguageId)
                     + GetListOfNotJoinedDevices()
                     + CAttrVarLabel.LangText("\r\nPress Ok to confirm.|de|\r\nDrücken Sie zur Bestätigung Ok.|jp|\r\n確認するためにokを押してください。", DataBase.LanguageId)),
-                    SDKTYPELIBLib.enumSDKMessageBoxTypes.msgbox_User, SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.okCancel, SDKTYPELIBLib.enumSDKMessageBoxButton.ok);
-                setValueAllowed = (sendReq == SDKTYPELIBLib.enumSDKMessageBoxButton.ok);		// Yes dialog
+                    SDKTYPELIBLib.enumSDKMessageBoxTypes.msgbox_User, SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_OkCancel, SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Ok);
+                setValueAllowed = (sendReq == SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Ok);		// Yes dialog
             }
 
             if (setValueAllowed)
@@ -180,7 +180,7 @@ namespace DeviceDriver
 
             if (bRes)
             {
-                CAttrVarEnums enums = DataBase.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(CDataBase.AttrId2TloId(this.AttrId), (int)TLOKind.Enum), this.OnOffline) as CAttrVarEnums;
+                CAttrVarEnums enums = DataBase.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(CDataBase.AttrId2TloId(this.AttrId), (int)DeviceDriverAccess.Functions.eAttrVariable.Enums), this.OnOffline) as CAttrVarEnums;
                 // With no enum table, every value that converts is accepted.
                 if (enums != null)
                 {
@@ -191,7 +191,7 @@ namespace DeviceDriver
                     {
                         if (enums.GetItem_Value(i) == uiValue)
                         {
-                            bRes = ((enums.GetItem_Flags(i, null, eOnOfflineIdx.OffLine) & (uint)CdevEnums.FlagsEnumeration.PF_ENUM_INACTIVE) != 0);
+                            bRes = ((enums.GetItem_Flags(i, null, eOnOfflineIdx.Offline) & tListItemFlags.it_flags_Disabled) != 0);
                             break;
                         }
                     }

@@ -3,8 +3,6 @@ using System.Text;
 using System.Xml.Serialization; 
 using System.IO;
 using ZenbeFen.Wgw.Pf.Serializable;
-using Types = DTLBFBBackplaneDD.CTypesFunctions;
-using IniFile = DTLBFBBackplaneDD.CIniFileDataBase;
 
 
 namespace DeviceDriver
@@ -238,7 +236,7 @@ namespace DeviceDriver
 								// the list. Any other response is taken as one more instrument.
 								if((enFlags & Types.tParamFlags.PARAMFLAG_PARTIAL) == 0 && ((CAttrVarValue)(newValue)).LastResponseCode!=_ciInvalidSelection )
 								{
-									CAttrVarValueOctetString readSubDeviceIdentityResponse = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.aoi_Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_response.ToString())) as CAttrVarValueOctetString;
+									CAttrVarValueOctetString readSubDeviceIdentityResponse = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_response.ToString())) as CAttrVarValueOctetString;
 									byte[] response = readSubDeviceIdentityResponse.GetValueBytes();
 									// Layout as read here: byte 2 is the IO card, byte 3 the
 									// channel, then manufacturer id and device type as 2 bytes
@@ -268,7 +266,7 @@ namespace DeviceDriver
 										// On a foreign IO card, the channel byte also carries
 										// status bits. For example, channel byte 0x43 gives
 										// communication status 0x42 and channel 1.
-										_device.Channel = (uint)_device.Channel & 0x01; //get the lower bit of the channel
+										_device.Channel = (int)((uint)_device.Channel & 0x01); //get the lower bit of the channel
 									}
 									_device.Index = (uint)_ListIndex;
 									_device.DeviceStatusSpecified = true;
@@ -386,7 +384,7 @@ namespace DeviceDriver
 		
 		private void GetInstrumentList()
 		{
-			CAttrVarValue readSubDeviceIdentity =  DataBase.GetAttrVarValue(Types.eOnOfflineIdx.aoi_Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_request.ToString()));
+			CAttrVarValue readSubDeviceIdentity =  DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_request.ToString()));
 			readSubDeviceIdentity.SetValue((ushort)(_ListIndex), new Types.tSetValueCallBack(OnInstrumentListUpdate));
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using Types = DTLBFBBackplaneDD.CTypesFunctions;
 
 
 namespace DeviceDriver

@@ -137,7 +137,7 @@ namespace DeviceDriver
 
 		public override void StartObserve(int iAttrId, tObserverCallBack observer)
 		{
-			if ((_enAttrFlags & Types.tAttrFlags.Constant) == 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
 			{
 				StartIfIdle();
 			}
@@ -149,7 +149,7 @@ namespace DeviceDriver
 		{
 			base.StopObserve(iAttrId, observer);
 
-			if ((_enAttrFlags & Types.tAttrFlags.Constant) == 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
 			{
 				ExecuteState(enFsmSignal.stopObserve);
 			}
@@ -252,7 +252,7 @@ namespace DeviceDriver
 
 									ChangeState(enFsmState.waitInstrumentList);
 
-									_ValueInstrumentListStatus = (CAttrVarValueInstrumentList)DataBase.GetAttrVarValue(eOnOfflineIdx.offline, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
+									_ValueInstrumentListStatus = (CAttrVarValueInstrumentList)DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
 									// Writing the datareceive status before observing makes a
 									// later change to ready trigger the callback.
 									_ValueInstrumentListStatus.SetValue((ushort)DataBase.GetValue(enumTLO.en_Observer_Status_IL_datareceive), null);
@@ -740,7 +740,7 @@ namespace DeviceDriver
 
 			// Constant attributes are not started by observers, so a dirty mark is what starts
 			// them.
-			if ((_enAttrFlags & Types.tAttrFlags.Constant) != 0)
+			if ((_enAttrFlags & Types.tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) != 0)
 			{				
 					StartIfIdle();
 			}
@@ -789,8 +789,8 @@ namespace DeviceDriver
 			string deviceString = sw.ToString();
 
 			DataBase.ValueMenuItemSetValue(
-				DataBase.GetTLOAttributeId(DataBase.GetTLOId(enumTLO.var_device_kpi_list), (int)CAttrCaptionToValue.CAttrCaptionIdentifier.ValueCaption),
-				eOnOfflineIdx.offline,
+				DataBase.GetTLOAttributeId(DataBase.GetTLOId(enumTLO.var_device_kpi_list), (int)DeviceDriverAccess.Functions.eAttrVariable.Value),
+				eOnOfflineIdx.Offline,
 				deviceString,
 				null);
 		}	//	end of UpdateList

@@ -110,7 +110,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
         /// <param name="observer">The callback function used to notify observers whenever the value of this attribute changes</param>
         public override void StartObserve(Int32 iAttrId, tObserverCallBack observer)
         {
-            if ((this._enAttrFlags & tAttributeFlags.eAttrReferenceObserver) == 0)
+            if ((this._enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
             {
                 // First observer starts the observing
                 StartIfIdle();
@@ -127,7 +127,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
         public override void StopObserve(Int32 iAttrId, tObserverCallBack observer)
         {
             base.StopObserve(iAttrId, observer);
-            if ((this._enAttrFlags & tAttributeFlags.eAttrReferenceObserver) == 0)
+            if ((this._enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
             {
                 // Last observer has gone - stop any activity
                 ExecuteState(enFsmSignal.stopObserve);
@@ -235,7 +235,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 // The cast assumes the observer-status attribute is a
                                 // CAttrVarValueInstrumentList; any other type throws
                                 // InvalidCastException under the lock.
-                                this._ValueInstrumentListStatus = (CAttrVarValueInstrumentList)DataBase.GetAttrVarValue(eOnOfflineIdx.kOnline, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
+                                this._ValueInstrumentListStatus = (CAttrVarValueInstrumentList)DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_Observer_Status_IL.ToString()));
                                 // The status is forced to "data receive" before observing, so the
                                 // ready check below responds only to a ready value reported after
                                 // this start.
@@ -349,7 +349,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     //get the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_coordinate_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_coordinate_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
                                     Device device = this._DeviceListExtend.DeviceList.Device[this._ListIndex];
 
@@ -415,7 +415,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 }
                                 else
                                 {
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.Var_response_cmd171.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.Var_response_cmd171.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
                                     KPIListType device = new KPIListType();
                                     // Reliability and average latency are read in that order from
@@ -465,7 +465,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 bool bResult = ((CAttrVarValue)newValue).CommunicationSucceeded();
                                 // No - we get 45-bytes back even when there's an error, so check that too
                                 //Some devices query response data  more than 45 bytes  also device may have  neighbors < 5
-                                CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_response175.ToString())) as CAttrVarValueOctetString;
+                                CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_response175.ToString())) as CAttrVarValueOctetString;
                                 byte[] respData = cmdData.GetValueBytes();
                                 // A failed call still counts as a reply when at least 45 bytes
                                 // came back, because byte 44 (the neighbour count) is the highest
@@ -542,7 +542,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     // Yes - attempt to process the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
 
                                     // Path1 format is 22-bytes: PathID + DeviceAID + DeviceBID + NumberOfLinks + RSSIA + RSSIB + Stability
@@ -613,7 +613,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     // Yes - attempt to process the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
 
                                     // Get the first path fields - we must have also read the counter items successfully
@@ -816,7 +816,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             base.MarkDirty();
             // A new read is started only while someone observes; without observers only the flag
             // stays set for the next StartObserve.
-            if ((this._enAttrFlags & tAttributeFlags.eAttrReferenceObserver) != 0)
+            if ((this._enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) != 0)
             {
                 this.StartIfIdle();
             }
@@ -868,7 +868,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             String strXml = sw.ToString();
             // The XML is written into item 7 of the device topology attribute in the offline
             // database, which is where observers read the published list.
-            DataBase.ValueMenuItemSetValue(DataBase.GetTLOAttributeId(DataBase.GetTLOId(enumTLO.var_device_Topology), 7), eOnOfflineIdx.kOffline, strXml, null);
+            DataBase.ValueMenuItemSetValue(DataBase.GetTLOAttributeId(DataBase.GetTLOId(enumTLO.var_device_Topology), 7), eOnOfflineIdx.Offline, strXml, null);
         }
 
         #region *** Read actions ***
@@ -888,7 +888,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             data[_ciCmd171OffsetStatisticsPeriod] = 0x01;                     // Period   
             data[_ciCmd171OffsetPeriodIndex] = 0x00;                     // Index  [ we CANNOT read back the stats already on the device !]
 
-            CAttrVarValue requestCmd171 = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.Var_request_cmd171.ToString()));
+            CAttrVarValue requestCmd171 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.Var_request_cmd171.ToString()));
 
             requestCmd171.SetValue(data, this.OnDeviceStatisticsUpdate);
         }
@@ -911,7 +911,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             Byte[] longTag = CAttrVarValue.ConvertStringToByteArray(this._DeviceListExtend.DeviceList.Device[this._ListIndex].LongTagHex);
             longTag.CopyTo(data, _ciCmd176OffsetLongTag);
 
-            CAttrVarValue requestCmd176 = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_request_cmd176.ToString()));
+            CAttrVarValue requestCmd176 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request_cmd176.ToString()));
             requestCmd176.SetValue(data, this.OnDeviceCoordinatesUpdate);
         }
 
@@ -923,7 +923,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             // The request data is only the device's long address, converted from its string form.
             Byte[] data = CAttrVarValue.ConvertStringToByteArray(this._DeviceListExtend.DeviceList.Device[this._ListIndex].LongAddress);
 
-            CAttrVarValue requestCmd175 = DataBase.GetAttrVarValue(eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_request175.ToString()));
+            CAttrVarValue requestCmd175 = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request175.ToString()));
 
             requestCmd175.SetValue(data, this.OnNetworkDeviceStatisticsUpdate);
         }
@@ -945,7 +945,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             requestData[5] = numberItems;                     // Maximum Expected Remaining Updates
             minIndexData.CopyTo(requestData, 6);        // Min Expected Remaining Updates: [Current Path ID]
 
-            CAttrVarValue requestCmd174 = DataBase.GetAttrVarValue( eOnOfflineIdx.kOffline, DataBase.GetTLOId(enumTLO.var_request_cmd174.ToString()));
+            CAttrVarValue requestCmd174 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request_cmd174.ToString()));
 
             requestCmd174.SetValue(requestData, this.OnPathStatisticsUpdate);
         }

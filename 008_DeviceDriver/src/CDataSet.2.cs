@@ -7,8 +7,6 @@ namespace DeviceDriver
 	//  Order 1 = IOCardChannelSubDevice
 	//
 	using System;
-	using SDKTYPE;
-	using SDKCOMM;
 	using System.Collections.Generic;
 
 	public partial class CDataSet : CDataSetBase
@@ -1910,7 +1908,7 @@ namespace DeviceDriver
 			        });
 			// Once the HART protocol menu exists, its selection attribute marks the polling
 			// address entry as SkipBranch.
-			CAttrMenuItems csm = (CAttrMenuItems)(GetTlo(enumTLO.menu_parameter_wired_protocols_hart).GetAttr((int)(enumAttributeId.Select)));
+			CAttrMenuItems csm = (CAttrMenuItems)(GetTlo(enumTLO.menu_parameter_wired_protocols_hart).GetAttr((int)(DeviceDriverAccess.Functions.eAttrMenu.attrMenuItems)));
 			csm.SetMenuItemHandling(GetTLOId(enumTLO.var_hart_polling_address.ToString()),Types.eMenuItemQualifier.SkipBranch);
 
 			var_temp = (int)(enumTLO.menu_parameter_wired_protocols_hart_print);
@@ -2319,7 +2317,7 @@ namespace DeviceDriver
 				          enumTLO.var_topology_image_resolution,
 				          enumTLO.var_topology_path_types_shown
 			          });
-			csm = (CAttrMenuItems)(GetTlo(enumTLO.menu_topology_image_diagnosis).GetAttr((int)(enumAttributeId.Select)));
+			csm = (CAttrMenuItems)(GetTlo(enumTLO.menu_topology_image_diagnosis).GetAttr((int)(DeviceDriverAccess.Functions.eAttrMenu.attrMenuItems)));
 			csm.SetMenuItemHandling(GetTLOId(enumTLO.var_topology_path_types_shown.ToString()),Types.eMenuItemQualifier.Auto);
 
 			AddVariable(enumTLO.label_topology_image_too_large);

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using BackplaneCommon;
 using CommonDefinitions;
 
 namespace DeviceDriver

@@ -67,7 +67,7 @@ namespace DeviceDriver
 			// database starts observing.
 			BrinoLin.Infrastructure.Logging.Log.Info(this, "StartObserve(" + attr + ", " + enOnOffline + ", , , )");
 			
-			if(enOnOffline == Types.eOnOfflineIdx.eOnlineIdx)
+			if(enOnOffline == Types.eOnOfflineIdx.online)
 			{
 				RequestOnlineConnection();
 			}
@@ -119,7 +119,7 @@ namespace DeviceDriver
 		{
 			BrinoLin.Infrastructure.Logging.Log.Info(this, "MethodMenuItemExecute(" + item + ", " + idx + ", )");
 
-			if(idx == Types.eOnOfflineIdx.eOnlineIdx)
+			if(idx == Types.eOnOfflineIdx.online)
 			{
 				// An online action must have a connection requested before the database executes
 				// it.
@@ -168,7 +168,7 @@ namespace DeviceDriver
 			// value.ToString() throws if value is null, before the database sees it.
 			BrinoLin.Infrastructure.Logging.Log.Info(this, "ValueMenuItemSetValue(" + item + ", " + idx + ", " + value.ToString() + ", )");
 
-			if(idx == Types.eOnOfflineIdx.eOnlineIdx)
+			if(idx == Types.eOnOfflineIdx.online)
 			{
 				// Writing an online value first requests a connection, as the other online paths
 				// do.
@@ -673,7 +673,7 @@ namespace DeviceDriver
 		{
 			// The offline data set is recalculated, but no topology XML is produced and false is
 			// returned.
-			_db.RecalcDataSet(Types.eOnOfflineIdx.eOfflineIdx);
+			_db.RecalcDataSet(Types.eOnOfflineIdx.Offline);
 			return false;
 		}
 
@@ -695,7 +695,7 @@ namespace DeviceDriver
 			// A connection is requested in every state except SDK_CONNECTION_OFF, including the
 			// initial not-initialized state. The cast assumes the SDK manager also implements
 			// ISDKOnlineRequest; otherwise it throws InvalidCastException.
-			if (_enCurOnOffStatus != enumSDKConnectionState.SDK_CONNECTION_OFF)
+			if (_enCurOnOffStatus != enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED)
 			{
 				((ISDKOnlineRequest)_pSDKManager).RequestOnlineConnection(_sModuleID, true, null);
 			}

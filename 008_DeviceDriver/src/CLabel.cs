@@ -5,7 +5,7 @@ using System;
 namespace DeviceDriver
 {
 	/// <summary>zusammenfassende Beschreibung für CLabel.</summary>
-	public class CLabel
+	public class CLabel : ILabelTable
 	{
 		#region Reset / Method Label für CCollectionMethoden
 		/// <summary>
@@ -3078,5 +3078,20 @@ namespace DeviceDriver
 			return iRet;
 		}
 
+
+		string ILabelTable.GetLabel(Enum tlo)
+		{
+			return GetLabel((enumTLO)tlo);
+		}
+
+		string ILabelTable.GetHelpLabel(Enum tlo)
+		{
+			return GetHelpLabel((enumTLO)tlo);
+		}
+
+		int ILabelTable.GetValue(Enum tlo)
+		{
+			return GetValue((enumTLO)tlo);
+		}
 	}
 }

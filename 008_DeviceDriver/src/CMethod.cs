@@ -7,7 +7,7 @@ namespace DeviceDriver
 	/// <summary>
 	/// Method administration object.
 	/// </summary>
-	public class CMethod
+	public class CMethod : IMethodExecution
 	{
 	    /// <summary>
 	    /// Attribute type codes passed to TLOAttrTypeId2AttrId: 2 selects the method attribute and
@@ -106,6 +106,7 @@ namespace DeviceDriver
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_write_downstream_periods, typeof(CMethodWriteDownstreamPeriods));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_write_downstream_periods_download, typeof(CMethodWriteDownstreamPeriods));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_kpi_list, typeof(CMethodReadKpiList));
+		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_device_variables, typeof(CMethodReadDeviceVariables));
         }
 	    
 
@@ -169,7 +170,7 @@ namespace DeviceDriver
         {
             bool bResult = false;
 
-            if (attr.OnOffline == Types.eOnOfflineIdx.Online)
+            if (attr.OnOffline == Types.eOnOfflineIdx.online)
             {
                 // Ethernet settings are not sent to the device here. The value is set on the
                 // online attribute and the write is marked as done successfully.

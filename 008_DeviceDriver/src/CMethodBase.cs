@@ -130,7 +130,7 @@ namespace DeviceDriver
         {
             // The status starts as success for each run; states only overwrite it on failure, and
             // MethodExecutionFinished reports whatever value is left here.
-            MethodExecStatus = Types.eMethodExecStatus.success;
+            MethodExecStatus = Types.eMethodExecStatus.OK;
             m_Db.MethodActivate(true);
             
             // Save reference to the attribute to protect object from deletion while method is active
@@ -210,7 +210,7 @@ namespace DeviceDriver
         /// <param name="strTloName"></param>
         /// <param name="oValue"></param>
         /// <param name="bWrite"></param>
-        protected void AddMethodTransaction(string strTloName, object oValue, bool bWrite)
+        protected void AddMethodTransaction(string strTloName, object oValue = null, bool bWrite = false)
         {
             // Uses a callback by default, so the response re-enters the state machine through
             // OnTransaction.
@@ -269,7 +269,7 @@ namespace DeviceDriver
             }
         }
 
-        protected uint GetValueUInt(Types.eOnOfflineIdx offlineindex, enumTLO tlo, uint defvalue)
+        protected uint GetValueUInt(Types.eOnOfflineIdx offlineindex, enumTLO tlo, uint defvalue = 0)
         {
             uint retVal = defvalue;
             CAttrVarValue var = Db.GetAttrVarValue(offlineindex, (short)Db.GetTLOId(tlo));
@@ -395,7 +395,7 @@ namespace DeviceDriver
             return retVal;
         }
 
-        protected string GetValueString(Types.eOnOfflineIdx offlineindex, enumTLO tlo, string defvalue)
+        protected string GetValueString(Types.eOnOfflineIdx offlineindex, enumTLO tlo, string defvalue = null)
         {
             string retVal = defvalue;
             CAttrVarValue var = Db.GetAttrVarValue(offlineindex, (short)Db.GetTLOId(tlo));
@@ -506,7 +506,7 @@ namespace DeviceDriver
         {
             // Source and destination use the same TLO id and index, so this copies the offline
             // copy of a value over its online copy.
-            Copy((short)Db.GetTLOId(eTlo, index), Types.eOnOfflineIdx.offline, (short)Db.GetTLOId(eTlo, index), Types.eOnOfflineIdx.online);
+            Copy((short)Db.GetTLOId(eTlo, index), Types.eOnOfflineIdx.Offline, (short)Db.GetTLOId(eTlo, index), Types.eOnOfflineIdx.online);
         }
 
         protected void EditDone(enumTLO etlo, Types.eOnOfflineIdx online)
@@ -601,7 +601,7 @@ namespace DeviceDriver
             }
 
             // Check flags and if transaction was successful
-            if (((enFlags & Types.tParamFlags.hasCommunicationError) == Types.tParamFlags.NONE))
+            if (((enFlags & Types.tParamFlags.ComError) == Types.tParamFlags.NONE))
             {
                 // Transaction ok
                 m_bComSuccess = true;
@@ -616,7 +616,7 @@ namespace DeviceDriver
             // the waiting state set by the subclass.
             if (!ExecuteState())
             {
-                MethodExecStatus = Types.eMethodExecStatus.error;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
 
                 MethodExecutionFinished();
             }
@@ -690,7 +690,7 @@ namespace DeviceDriver
             if (!bCont)
             {
                 // State execution error
-                MethodExecStatus = Types.eMethodExecStatus.error;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
 
                 // Both a refused transition and a failing state end the method with status error.
                 MethodExecutionFinished();

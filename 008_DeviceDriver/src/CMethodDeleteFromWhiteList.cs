@@ -78,7 +78,7 @@ namespace DeviceDriver
                     if (ComSuccess && ResponseCode == 0x00)
                     {
                         // Success
-                        Finished(Types.eMethodExecStatus.success);
+                        Finished(Types.eMethodExecStatus.OK);
                     }
                     else
                     {
@@ -92,7 +92,7 @@ namespace DeviceDriver
                             UserMessage("Deleting device from white list is allowed only in Network Access Mode \"Open\"|de|Das Löschen von Geräten aus der Whitelist ist nur im Netzwerkzugriffsmodus \"Offen\" erlaubt|jp|ホワイトリストからのデバイスの削除はネットワークアクセスモードが \"オープン\"のときにのみ許されています。");
                         }
 
-                        Finished(Types.eMethodExecStatus.error);
+                        Finished(Types.eMethodExecStatus.Error);
                     }
                     break;
 

@@ -157,7 +157,7 @@ namespace DeviceDriver
             // Same continuation as OnTransaction but without updating ComSuccess or ResponseCode.
             if (!ExecuteState())
             {
-                MethodExecStatus = Types.eMethodExecStatus.error;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
 
                 MethodExecutionFinished();
             }

@@ -164,7 +164,7 @@ namespace DeviceDriver
             // transaction.
             if (!ExecuteState())
             {
-                MethodExecStatus = Types.eMethodExecStatus.error;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
 
                 MethodExecutionFinished();
             }

@@ -68,7 +68,7 @@ namespace DeviceDriver
                   
           // An I/O card number of 251 skips the device read entirely and goes straight to Final.
           // 251 is also the default, so a missing value takes the same path.
-          if(this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_device_iocard, 251)==251)
+          if(this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_device_iocard, 251)==251)
                         {
                             RunNewState(MethodState.Final);
                         }
@@ -120,15 +120,15 @@ namespace DeviceDriver
             float valu = 0.0f;
             // NaN is the default, so a value that cannot be read is serialized as NaN rather than
             // as zero.
-            valu = this.GetValueFloat(Types.eOnOfflineIdx.Online, enumTLO.var_device_analoguevalue, float.NaN);
+            valu = this.GetValueFloat(Types.eOnOfflineIdx.online, enumTLO.var_device_analoguevalue, float.NaN);
             Dvariables.Loopcurrent = valu;
-            valu = this.GetValueFloat(Types.eOnOfflineIdx.Online, enumTLO.var_device_pv, float.NaN);
+            valu = this.GetValueFloat(Types.eOnOfflineIdx.online, enumTLO.var_device_pv, float.NaN);
             Dvariables.PV = valu;
-            valu =this.GetValueFloat(Types.eOnOfflineIdx.Online, enumTLO.var_device_sv, float.NaN);
+            valu =this.GetValueFloat(Types.eOnOfflineIdx.online, enumTLO.var_device_sv, float.NaN);
             Dvariables.SV = valu;
-            valu =this.GetValueFloat(Types.eOnOfflineIdx.Online, enumTLO.var_device_tv, float.NaN);
+            valu =this.GetValueFloat(Types.eOnOfflineIdx.online, enumTLO.var_device_tv, float.NaN);
             Dvariables.TV = valu;
-            valu =this.GetValueFloat(Types.eOnOfflineIdx.Online, enumTLO.var_device_qv, float.NaN);
+            valu =this.GetValueFloat(Types.eOnOfflineIdx.online, enumTLO.var_device_qv, float.NaN);
             Dvariables.QV = valu;
             
             // The serializer writes the DeviceVariablesType object through an XmlTextWriter into
@@ -158,7 +158,7 @@ namespace DeviceDriver
             // finished.
             if (!this.ExecuteState())
             {
-                MethodExecStatus = Types.eMethodExecStatus.CLOSE;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
                 MethodExecutionFinished();
             }
         }

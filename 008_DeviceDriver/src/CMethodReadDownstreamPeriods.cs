@@ -139,7 +139,7 @@ namespace DeviceDriver
 
             if (ComSuccess)
             {
-                byte[] responseData = GetValueByteArray(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_183_response_data_array);
+                byte[] responseData = GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_183_response_data_array);
                 if (responseData.Length >= _MinimumResponseLengthForCommand183)
                 {
                     DiscreteDeviceDownstreamPeriodType period = new DiscreteDeviceDownstreamPeriodType();
@@ -179,7 +179,7 @@ namespace DeviceDriver
         private void UpdateList()
         {
             string listAsString = CAttrVarValueCustomHelper.GenerateInstrumentListXmlString(_InstrumentList);
-            SetValueWithUpdate(Types.eOnOfflineIdx.Online, enumTLO.var_instrument_item_list, listAsString);
+            SetValueWithUpdate(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, listAsString);
         }
 
         public byte[] GetLongAddressAsByteArray(int index)
@@ -223,7 +223,7 @@ namespace DeviceDriver
             requestData.AddRange(CAttrVarValue.ConvertAsciiStringToByteArray(item.LongTag, 32));
             requestData.Add((byte)0);
 
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_183_request_data_array,  (byte[])requestData.ToArray(typeof(byte)));
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_183_request_data_array,  (byte[])requestData.ToArray(typeof(byte)));
 
             AddMethodTransaction(enumTLO.var_device_cmd_183_response_data_array.ToString(), null, false);
         }
@@ -231,7 +231,7 @@ namespace DeviceDriver
         private bool ReadInstrumentList()
         {
             bool retVal = true;
-            string listString = this.GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_instrument_item_list, null);
+            string listString = this.GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
             if (listString == null || listString == string.Empty)
             {
                 retVal = false;

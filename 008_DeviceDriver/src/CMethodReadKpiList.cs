@@ -6,7 +6,6 @@ using System.Xml;
 using ZenbeFen.Wgw.Pf;
 using ZenbeFen.Wgw.Pf.Serializable;
 using DeviceDriverAccess;
-using Types = DeviceDriverAccess.Types;
 
 namespace DeviceDriver
 {
@@ -72,7 +71,7 @@ namespace DeviceDriver
             bool bRetVal = true;
             // Adding the state value to Idle converts the base State into this class's MethodState
             // without a direct cast.
-            switch (MethodState.Idle + (int)State) // "+ (int)State" to avoid "unreachable code" compiler warning
+            switch (MethodState.Idle + Convert.ToInt32(State)) // "+ (int)State" to avoid "unreachable code" compiler warning
             {
                 case MethodState.Idle:
                     bRetVal = false;
@@ -296,7 +295,7 @@ namespace DeviceDriver
         {
             _deviceList.UpdateDeviceList();
             string instrumentList = CAttrVarValueCustomHelper.GenerateDeviceListXmlString(_deviceList);
-            SetValueWithUpdate(DeviceDriverAccess.Types.eOnOfflineIdx.online, enumTLO.var_device_kpi_list_print, instrumentList);
+            SetValueWithUpdate(Types.eOnOfflineIdx.online, enumTLO.var_device_kpi_list_print, instrumentList);
         }
 
         private void RequestDeviceStatisticUpdate(byte[] longAddress)

@@ -5,7 +5,6 @@ using System.Xml;
 using ZenbeFen.Wgw.Pf;
 using ZenbeFen.Wgw.Pf.Serializable;
 using DeviceDriverAccess;
-using Types = DeviceDriverAccess.Types;
 
 namespace DeviceDriver
 {
@@ -55,7 +54,7 @@ namespace DeviceDriver
         protected override bool Handle_ExecuteState()
         {
             bool bRetVal = true;
-            switch (MethodState.Idle + (int)State) // "+ (int)State" to avoid "unreachable code" compiler warning
+            switch (MethodState.Idle + Convert.ToInt32(State)) // "+ (int)State" to avoid "unreachable code" compiler warning
             {
                 case MethodState.Idle:
                     bRetVal = false;
@@ -280,7 +279,7 @@ namespace DeviceDriver
         {
             if (!ExecuteState())
             {
-                MethodExecStatus = Types.eMethodExecStatus.sError;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
                 MethodExecutionFinished();
 	        }
         }

@@ -90,7 +90,7 @@ namespace DeviceDriver
                             // The value 4 is written to the offline copy first, and the
                             // transaction queued next carries it to the device; swapping the two
                             // lines would send the old value.
-                            SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_reset_action, 4);
+                            SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_reset_action, 4);
                             AddMethodTransaction(CConsts.GetEnumDescription((Enum)enumTLO.var_reset_action), null, true);
                         }
                         break;
@@ -161,7 +161,7 @@ namespace DeviceDriver
                             // still set. A timeout and a cleared bit both lead to the same
                             // finished message.
                             if (((--_iTimeout) > 0) && 
-                                ((GetValueUInt(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_device_specific_status_1, 0xFF) & _Label.GetValue(enumTLO.en_device_specific_status_1_network_manager_reset_ongoing)) != 0L))
+                                ((GetValueUInt(Types.eOnOfflineIdx.Offline, enumTLO.var_device_specific_status_1, 0xFF) & _Label.GetValue(enumTLO.en_device_specific_status_1_network_manager_reset_ongoing)) != 0L))
                             {
                                 // reading again
                                 ChangeState(MethodState.ReformNetworkWaitDuration);
@@ -208,7 +208,7 @@ namespace DeviceDriver
                 {
                     // something went wrong
                     Progress.Stop();
-                    MethodExecStatus = Types.eMethodExecStatus.EEXECUTION_PROBLEM;
+                    MethodExecStatus = Types.eMethodExecStatus.Error;
                     MethodExecutionFinished();
                 }
             }

@@ -80,7 +80,7 @@ namespace DeviceDriver
                             // response arrives.
                             Db.AddMethodTransaction(new CCmdQueueItem(Db,
                                                                       cmd,
-                                                                      Db.GetAttrVarValue(Types.eOnOfflineIdx.OFFLINE, Db.GetTLOId(enumTLO.const_uint1_0.ToString())),
+                                                                      Db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, Db.GetTLOId(enumTLO.const_uint1_0.ToString())),
                                                                       null,
                                                                       OnTransaction));
                         }
@@ -163,7 +163,7 @@ namespace DeviceDriver
             // could not go on, so the method is reported as an execution problem.
             if (ExecuteState() == false)
             {
-                MethodExecStatus = Types.eMethodExecStatus.EEXECUTION_PROBLEM;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
                 MethodExecutionFinished();
             }
         }

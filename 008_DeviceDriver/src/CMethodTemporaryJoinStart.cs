@@ -75,9 +75,9 @@ namespace DeviceDriver
                         // activation period found -> check if join keys are provided (all zero not allowed)
                         // search if join key is set
                         bool foundJoinKey = false;
-                        // Join keys 1 to 16 are assumed to be consecutive enum values. At least
+                        // Join keys 1 to 4 are consecutive enum values. At least
                         // one nonzero word is needed, and the first nonzero one ends the search.
-                        for (enumTLO iJoinKey = enumTLO.var_temporary_join_key_1; iJoinKey <= enumTLO.var_temporary_join_key_16; iJoinKey++)
+                        for (enumTLO iJoinKey = enumTLO.var_temporary_join_key_1; iJoinKey <= enumTLO.var_temporary_join_key_4; iJoinKey++)
                         {
                             // The direct cast to uint requires the stored value to be boxed as
                             // exactly uint; any other boxed type throws.
@@ -175,7 +175,7 @@ namespace DeviceDriver
                     if (ComSuccess)
                     {
                         // no error
-                        for (enumTLO key = enumTLO.var_temporary_join_key_1; key <= enumTLO.var_temporary_join_key_16; key++)
+                        for (enumTLO key = enumTLO.var_temporary_join_key_1; key <= enumTLO.var_temporary_join_key_4; key++)
                         {
                             CAttrVarValue attrVarVal = Db.GetAttrVarValue(Types.eOnOfflineIdx.online, Db.GetTLOId(key)) as CAttrVarValue;
                             // The edit flags are cleared after a successful write, so the keys and

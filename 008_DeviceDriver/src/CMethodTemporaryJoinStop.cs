@@ -61,9 +61,9 @@ namespace DeviceDriver
                     else
                     {
                         // clear all variables
-                        for (enumTLO key = enumTLO.var_temporary_join_key_1; key <= enumTLO.var_temporary_join_key_16; key++)
+                        for (enumTLO key = enumTLO.var_temporary_join_key_1; key <= enumTLO.var_temporary_join_key_4; key++)
                         {
-                            // Clearing all 16 key words locally means the write below sends
+                            // Clearing all 4 key words locally means the write below sends
                             // all-zero keys. The edit flags are reset so the cleared values are
                             // not treated as pending user edits.
                             SetValue(Types.eOnOfflineIdx.online, key, (uint)0);
@@ -88,8 +88,8 @@ namespace DeviceDriver
                     // after execution is done
                     // ask device for device specific status because the method writes values that are not present in CDB before setting new values to CDB
                     SetValue(Types.eOnOfflineIdx.online, enumTLO.var_temporary_join_activation_period, _lastTemporaryJoinPeriod);
-                    CAttrVarValue attrVarVal2 = Db.GetAttrVarValue(Types.eOnOfflineIdx.online, Db.GetTLOId(enumTLO.var_temporary_join_activation_period)) as CAttrVarValue;
-                    attrVarVal2.ResetEditFlags();
+                    CAttrVarValue attrVarValPeriod = Db.GetAttrVarValue(Types.eOnOfflineIdx.online, Db.GetTLOId(enumTLO.var_temporary_join_activation_period)) as CAttrVarValue;
+                    attrVarValPeriod.ResetEditFlags();
 
                     // The status read is queued even after a failed write.
                     AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_device_specific_status_1), null, false, false);

@@ -1,11 +1,6 @@
-using BackplaneCommon;
-using BackplaneCommon.Pf.DtmFrame;
-using ZenbeFen.Pf.UtilityClasses;
 using ZenbeFen.Wgw.Pf.Serializable;
 using DeviceDriver;
-using DeviceDriver.Interfaces;
 using System;
-using WELRERIO.AppLogging;
 
 namespace DeviceDriver
 {
@@ -114,7 +109,7 @@ namespace DeviceDriver
 
                             // Any mode other than open, not only whitelist, goes through the query
                             // that opens access temporarily.
-                            if (GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_network_access_mode) != Db.GetValue(enumTLO.en_network_access_mode_open))
+                            if (GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_network_access_mode) != Db.GetValue(enumTLO.en_network_access_mode_open))
                             {
 
                                 if (!UserQuery("Transfer Network to WhiteList is not allowed in access mode \"WhiteList\".\r\n" +
@@ -134,7 +129,7 @@ namespace DeviceDriver
 
                                     ChangeState(MethodState.WaitNetworkAccessIsOpen);
 
-                                    SetValue(Types.eOnOfflineIdx.Online,
+                                    SetValue(Types.eOnOfflineIdx.online,
                                         enumTLO.var_network_access_mode,
                                         Db.GetValue(enumTLO.en_network_access_mode_open));
 
@@ -202,7 +197,7 @@ namespace DeviceDriver
                             // than a variable write.
                             Db.AddMethodTransaction(new CCmdQueueItem(Db,
                                                cmd,
-                                               Db.GetAttrVarValue(Types.eOnOfflineIdx.Online, Db.GetTLOId(enumTLO.const_uint1_0.ToString())),
+                                               Db.GetAttrVarValue(Types.eOnOfflineIdx.online, Db.GetTLOId(enumTLO.const_uint1_0.ToString())),
                                                null,
                                                OnTransaction));
                         }
@@ -240,7 +235,7 @@ namespace DeviceDriver
 
                                 ChangeState(MethodState.WaitNetworkAccessIsWhitelist);
 
-                                SetValue(Types.eOnOfflineIdx.Online,
+                                SetValue(Types.eOnOfflineIdx.online,
                                     enumTLO.var_network_access_mode,
                                     Db.GetValue(enumTLO.en_network_access_mode_whitelist));
 
@@ -303,10 +298,10 @@ namespace DeviceDriver
 
             // Adding one turns the refresh trigger into a new value, which the menu side picks up
             // as a change. Example: 7 becomes 8. The cast wraps at the top of the uint range to 0.
-            uint newVal = (uint)(GetValueUInt(Types.eOnOfflineIdx.Online, 
+            uint newVal = (uint)(GetValueUInt(Types.eOnOfflineIdx.online, 
                                               enumTLO.var_trigger_whitelist_refresh) + 1);
 
-            SetMenuItemValue(Types.eOnOfflineIdx.Online,
+            SetMenuItemValue(Types.eOnOfflineIdx.online,
                             enumTLO.var_trigger_whitelist_refresh,
                              newVal);
 
@@ -322,7 +317,7 @@ namespace DeviceDriver
             if (!ExecuteState())
             {
                 // Error
-                MethodExecStatus = Types.eMethodExecStatus.Error_Finished;
+                MethodExecStatus = Types.eMethodExecStatus.Error;
                 MethodExecutionFinished();
             }
 

@@ -1,9 +1,5 @@
-using ZenbeFen.Pf.UtilityClasses;
 using System;
-using BackplaneCommon;
-using BackplaneCommon.Pf.DtmFrame;
 using ZenbeFen.Wgw.Pf.Serializable;
-using WELRERIO.AppLogging.Logging;
 
 namespace DeviceDriver
 {
@@ -85,7 +81,7 @@ namespace DeviceDriver
                         // The local value is sent as the device's pending blacklist. It is read at
                         // this moment, so later edits are not sent.
                         AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_channel_blacklist_pending),
-                                                    GetValueUInt(Types.eOnOfflineIdx.Online, 
+                                                    GetValueUInt(Types.eOnOfflineIdx.online, 
                                                                  enumTLO.var_channel_blacklist_pending_local), true);
 
 

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using BackplaneCommon;
 
 namespace DeviceDriver
 {
@@ -135,7 +134,7 @@ namespace DeviceDriver
                             XmlSerializer xml = new XmlSerializer(typeof(ZenbeFen.Wgw.Pf.Serializable.DeviceList));
                             // For any method other than download, the list comes from the device's
                             // own coordinate variable rather than from the PC configuration.
-                            String title = GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_coordinate); //read from Device
+                            String title = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_coordinate); //read from Device
                             StringReader stringreader = new StringReader(title);
                             XmlTextReader reader = new XmlTextReader(stringreader);
                             reader.XmlResolver = null;
@@ -221,7 +220,7 @@ namespace DeviceDriver
                             // Next row
                             _iDeviceIndex++;
 
-                            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_request_cmd177, bCmdData);
+                            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_request_cmd177, bCmdData);
 
                             ChangeState(MethodState.WriteCoordinate);
 

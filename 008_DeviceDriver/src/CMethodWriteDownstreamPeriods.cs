@@ -236,7 +236,7 @@ namespace DeviceDriver
             // data, equals the disabled value. In that case the method only reads parameters from
             // the device file.
             if (ThisMethodIs(enumTLO.method_write_downstream_periods_download)
-                && (GetValueUInt(Types.eOnOfflineIdx.OffLine, enumTLO.var_engineering_mode, 0u) == Db.GetValue(enumTLO.en_engineering_mode_disabled))
+                && (GetValueUInt(Types.eOnOfflineIdx.Offline, enumTLO.var_engineering_mode, 0u) == Db.GetValue(enumTLO.en_engineering_mode_disabled))
                 )
             { // Do not write something into the device with the special method only reading parameters from the device file.
                 return 0; // Set a range of 0 into the progress bar.
@@ -267,7 +267,7 @@ namespace DeviceDriver
         private bool ReadInstrumentList()
         {
             bool retVal = true;
-            string listData = GetValueString(Types.eOnOfflineIdx.OnLine, enumTLO.var_instrument_item_list, null);
+            string listData = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
 
             // An empty or missing list fails here, and the method is aborted.
             if (listData == null || listData == string.Empty)

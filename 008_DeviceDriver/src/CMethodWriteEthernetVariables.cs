@@ -87,10 +87,10 @@ namespace DeviceDriver
                     {
                         // The edit flags are cleared on the value set that was actually written:
                         // offline for the quiet variant, online for the interactive one.
-                        var chatteredValuesIdx = Types.eOnOfflineIdx.OnLine;
+                        var chatteredValuesIdx = Types.eOnOfflineIdx.online;
                         if (ThisMethodIs(enumTLO.method_write_ethernet_variables_quiet))
                         {
-                            chatteredValuesIdx = Types.eOnOfflineIdx.OffLine;
+                            chatteredValuesIdx = Types.eOnOfflineIdx.Offline;
                         }
                         EditDone(enumTLO.var_ether_ip_address_mode, chatteredValuesIdx);
                         EditDone(enumTLO.var_ether_ip_address, chatteredValuesIdx);

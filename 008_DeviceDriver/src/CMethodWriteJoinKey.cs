@@ -92,7 +92,7 @@ namespace DeviceDriver
                     }
                     else
                     {
-                        uint OperationMode = GetValueUInt(Types.eOnOfflineIdx.OnLine, enumTLO.var_hart_dipswitch_setting, 0u);
+                        uint OperationMode = GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_hart_dipswitch_setting, 0u);
 
 
                         // Bit 0x80 of the DIP switch setting must be set, which the message ties
@@ -106,7 +106,7 @@ namespace DeviceDriver
                         }
                         else
                         { // Security Mode
-                            uint JoinKey1 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.OnLine, 
+                            uint JoinKey1 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.online, 
                                 Db.GetTLOId(enumTLO.var_join_key_1)).GetValueAnyType());
 
                             // The key is written only if at least one of the four online parts is
@@ -116,17 +116,17 @@ namespace DeviceDriver
 
                             if (!_writeJoinKey)
                             {
-                                uint JoinKey2 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.OnLine, 
+                                uint JoinKey2 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.online, 
                                     Db.GetTLOId(enumTLO.var_join_key_2)).GetValueAnyType());
                                 _writeJoinKey = (JoinKey2 != 0);
                                 if (!_writeJoinKey)
                                 {
-                                    uint JoinKey3 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.OnLine, 
+                                    uint JoinKey3 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.online, 
                                         Db.GetTLOId(enumTLO.var_join_key_3)).GetValueAnyType());
                                     _writeJoinKey = (JoinKey3 != 0);
                                     if (!_writeJoinKey)
                                     {
-                                        uint JoinKey4 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.OnLine, 
+                                        uint JoinKey4 = (uint)(Db.GetAttrVarValue(Types.eOnOfflineIdx.online, 
                                             Db.GetTLOId(enumTLO.var_join_key_4)).GetValueAnyType());
                                         _writeJoinKey = (JoinKey4 != 0);
                                     }
@@ -166,7 +166,7 @@ namespace DeviceDriver
                         // enumTLO.
                         for (i = enumTLO.var_join_key_1; i <= enumTLO.var_join_key_4; ++i) 
                         {
-                            AV = Db.GetAttrVarValue(Types.eOnOfflineIdx.OnLine, Db.GetTLOId(i));
+                            AV = Db.GetAttrVarValue(Types.eOnOfflineIdx.online, Db.GetTLOId(i));
                             AV.ResetEditFlags();
                         }
                         

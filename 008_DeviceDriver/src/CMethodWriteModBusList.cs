@@ -109,7 +109,7 @@ namespace DeviceDriver
 						ThisMethodIs(enumTLO.method_write_modbus_list_input_status_download) ||
 						ThisMethodIs(enumTLO.method_write_modbus_list_holding_register_download) ||
 						ThisMethodIs(enumTLO.method_write_modbus_list_coils_download)) &&
-						(int)GetValueUInt(Types.eOnOfflineIdx.ONLINE, enumTLO.var_engineering_mode, 0u) == Db.GetValue(enumTLO.en_engineering_mode_disabled) )
+						(int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_engineering_mode, 0u) == Db.GetValue(enumTLO.en_engineering_mode_disabled) )
 					{
 						// no modbus handling while manufacturer mode disabled
 						RunNewState(MethodState.Final);
@@ -365,7 +365,7 @@ namespace DeviceDriver
 		private bool ReadInstrumentList()
 		{
 			bool retVal = true;
-			string instrListString = GetValueString(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_instrument_item_list, null);
+			string instrListString = GetValueString(Types.eOnOfflineIdx.Offline, enumTLO.var_instrument_item_list, null);
 			// A missing or empty stored list counts as invalid, and the device is not written.
 			if(instrListString == null || instrListString == String.Empty)
 			{
@@ -468,11 +468,11 @@ namespace DeviceDriver
 		private void RequestModBusUnmap()
 		{
 			byte[] uniqueId = new byte[5];
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_unique_id, uniqueId);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_unique_id, uniqueId);
 
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_long_tag, String.Empty);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_register_type, _registerType);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_register_number, (ushort)0);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_long_tag, String.Empty);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_type, _registerType);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_number, (ushort)0);
 
 			AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_modbus_map_unmapping_action), (byte)1, true);
 		}
@@ -490,14 +490,14 @@ namespace DeviceDriver
 			serialNumber = CAttrVarValue.ConvertIntToByteArray((ulong)_InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].DeviceId, 3);
 			deviceType.CopyTo(uniqueId, 0);
 			serialNumber.CopyTo(uniqueId, 2);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_unique_id, uniqueId);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_unique_id, uniqueId);
 
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_long_tag, _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].LongTag);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_long_tag, _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].LongTag);
 			ZenbeFen.Wgw.Pf.Serializable.ModBusType actMap = _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].ModBusList[_iCurrentModBusEntryIndex];
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_register_type, (byte)actMap.RegisterType);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_register_number, (ushort)actMap.RegisterNumber);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_information_code, (byte)actMap.InformationCode);
-			SetValue(Types.eOnOfflineIdx.OFFLINE, enumTLO.var_modbus_map_mapping_code, (byte)actMap.MappingCode);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_type, (byte)actMap.RegisterType);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_number, (ushort)actMap.RegisterNumber);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_information_code, (byte)actMap.InformationCode);
+			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_mapping_code, (byte)actMap.MappingCode);
 
 			// The swap option is sent as the transaction value that triggers the write, so every
 			// other mapping field has to be set before this call.

@@ -155,7 +155,7 @@ namespace DeviceDriver
           Progress.RangeStart(255);
 
           _iCounter = 0;
-          SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, _iCounter);
+          SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, _iCounter);
           _DeviceList = new ArrayList();
           ChangeState(MethodState.WaitSubDeviceEntry);
           AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_modbus_base_address), null, false);
@@ -196,7 +196,7 @@ namespace DeviceDriver
             _iCounter++;
             Progress.RangeStep();
 
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, _iCounter);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, _iCounter);
             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_modbus_base_address), null, false);
           }
           break;
@@ -278,17 +278,17 @@ namespace DeviceDriver
                 // _Command145Index counts only written entries and starts at 1, so skipped items
                 // leave no gaps in the gateway's sub device indices, while _CurrentIndex walks the
                 // backup list.
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, _Command145Index);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_iocard, item.IOCard);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_channel, item.Channel);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_manufacturer, 0);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_devicetype, item.ExpandedDeviceTypeCode);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_deviceid, item.DeviceId);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_commandrevision, 0);
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_longtag, item.LongTag);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, _Command145Index);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_iocard, item.IOCard);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_channel, item.Channel);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_manufacturer, 0);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_devicetype, item.ExpandedDeviceTypeCode);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_deviceid, item.DeviceId);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_commandrevision, 0);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_longtag, item.LongTag);
                 // The MAC address is sent as eight zero bytes; the transaction that follows writes
                 // the whole prepared entry.
-                SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_mac_address, new byte[8]);
+                SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_mac_address, new byte[8]);
                 _CurrentIndex++;
                 _Command145Index++;
                 AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_mac_address), null, true);
@@ -305,14 +305,14 @@ namespace DeviceDriver
             ChangeState(MethodState.ReadErrorShadowList);
             _ErrorList = new ShadowItemListExtend();
             _Command145Index = 1;// first entry = local device = sub device index 0
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, _Command145Index);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, _Command145Index);
             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_mac_address), null, false);
           }
           else
           {
             ChangeState(MethodState.DeviceResetWaitResponse);
             // Reset action 2 activates the checked list and restarts the gateway.
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_reset_action, 2);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_reset_action, 2);
             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_reset_action), null, true); // activate new shadow list
           }
           break;
@@ -339,12 +339,12 @@ namespace DeviceDriver
 
         case MethodState.DeviceResetWaitDuration:
           Progress.RangeStep();
-          if (  (Db.ConnectionStatus == enumSDKConnectionState.Online))
+          if (  (Db.ConnectionStatus == enumSDKConnectionState.enumSDKConnectionState_ONLINE))
           {
             // Polling continues only while the connection is online, the counter is above zero and
             // the file update bit is set; losing the connection, a timeout or the bit clearing all
             // end the wait the same way.
-            if (--_iCounter > 0 && ((long)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_device_specific_status_1, 0xff) & _Label.GetValue(enumTLO.en_device_specific_status_1_file_update)) != 0)
+            if (--_iCounter > 0 && ((long)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_device_specific_status_1, 0xff) & _Label.GetValue(enumTLO.en_device_specific_status_1_file_update)) != 0)
             {
               ChangeState(MethodState.DeviceResetWaitDuration);
               if (_waitTimer == null)
@@ -374,7 +374,7 @@ namespace DeviceDriver
           if (ResponseCode == 2 || !ComSuccess)
           {
             WriteShadowErrorList();
-            MethodExecStatus = Types.eMethodExecStatus.Failure;
+            MethodExecStatus = Types.eMethodExecStatus.Error;
             RunNewState(MethodState.DeviceResetFin);
           }
           else
@@ -385,7 +385,7 @@ namespace DeviceDriver
             _ErrorList.AddDevice(CreateShadowItem());
 
             // get next device
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, ++_Command145Index);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, ++_Command145Index);
             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_mac_address), null, false);
           }
           break;
@@ -483,14 +483,14 @@ namespace DeviceDriver
       // Index is the gateway's sub device index at the time of reading, not a position in the
       // backup list.
       instrumentItem.Index = _iCounter;
-      instrumentItem.IOCard = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_iocard, 0x00000000);
-      instrumentItem.Channel = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_channel, 0x00000000);
-      instrumentItem.ManufacturerId = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_manufacturer, 0x00000000);
-      instrumentItem.ExpandedDeviceTypeCode = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_devicetype, 0x00000000);
-      instrumentItem.DeviceId = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_deviceid, 0x00000000);
-      instrumentItem.UniversalCommandRevisionLevel = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_commandrevision, 0x00000000);
-      instrumentItem.LongTag = GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_longtag, string.Empty);
-      instrumentItem.StartingModbusRegister = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_modbus_base_address, 0x00000000);
+      instrumentItem.IOCard = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_iocard, 0x00000000);
+      instrumentItem.Channel = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_channel, 0x00000000);
+      instrumentItem.ManufacturerId = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_manufacturer, 0x00000000);
+      instrumentItem.ExpandedDeviceTypeCode = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_devicetype, 0x00000000);
+      instrumentItem.DeviceId = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_deviceid, 0x00000000);
+      instrumentItem.UniversalCommandRevisionLevel = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_commandrevision, 0x00000000);
+      instrumentItem.LongTag = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_longtag, string.Empty);
+      instrumentItem.StartingModbusRegister = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_modbus_base_address, 0x00000000);
 
       // set CommunicationStatus from Channel for local devices
       if (instrumentItem.IOCard != 251)
@@ -638,7 +638,7 @@ namespace DeviceDriver
         // deserialize from the online value.
         CopyToOnline(enumTLO.var_instrument_item_list);
       }
-      string xmlList = GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_instrument_item_list, "");
+      string xmlList = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, "");
       if (xmlList != "")
       { // create serializer & memory stream - access xml. Read from backup instrument list file
         XmlSerializer serializer = new XmlSerializer(typeof(InstrumentItemList));
@@ -654,14 +654,14 @@ namespace DeviceDriver
       ShadowItemType shadowItem = new ShadowItemType();
 
       shadowItem.Index = _CurrentIndex;
-      shadowItem.IOCard = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_iocard, 0x00000000);
-      shadowItem.Channel = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_channel, 0x00000000);
-      shadowItem.ExpandedDeviceTypeCode = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_devicetype, 0x00000000);
-      shadowItem.DeviceId = (int)GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_deviceid, 0x00000000);
-      shadowItem.LongTag = GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_longtag, string.Empty);
+      shadowItem.IOCard = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_iocard, 0x00000000);
+      shadowItem.Channel = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_channel, 0x00000000);
+      shadowItem.ExpandedDeviceTypeCode = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_devicetype, 0x00000000);
+      shadowItem.DeviceId = (int)GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_deviceid, 0x00000000);
+      shadowItem.LongTag = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_longtag, string.Empty);
       // The MAC bytes are reversed before conversion so the 8-byte array becomes a UInt64 in the
       // byte order the gateway sends; fewer than 8 bytes would make the conversion throw.
-      shadowItem.MacAddress = System.BitConverter.ToUInt64(CAttrVarValue.RevertByteArray(GetValueByteArray(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_mac_address)),0);
+      shadowItem.MacAddress = System.BitConverter.ToUInt64(CAttrVarValue.RevertByteArray(GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_mac_address)),0);
 
       return shadowItem;
     }
@@ -695,7 +695,7 @@ namespace DeviceDriver
       if (   State.CompareTo(MethodState.DeviceResetWaitDuration) == 0 
           && !ExecuteState())
       {
-        MethodExecStatus = Types.eMethodExecStatus.Failure;
+        MethodExecStatus = Types.eMethodExecStatus.Error;
         MethodExecutionFinished();
       }
     }

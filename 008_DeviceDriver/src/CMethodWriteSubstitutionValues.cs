@@ -206,7 +206,7 @@ namespace DeviceDriver
                     break; 
                 }
 
-                var responseData = GetValueByteArray(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_188_response_data_array);
+                var responseData = GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_188_response_data_array);
 			    if (responseData.Length < _ciCmd188ResponseLength)
 			    {
                     this.Finished(false, Types.eMethodExecStatus.Error);
@@ -279,7 +279,7 @@ namespace DeviceDriver
 	    public static SubstitutionValueType CreateDefaultSubstitutionValue()
 	    {
             var cvResult = new SubstitutionValueType();
-	        cvResult.SubstitutionValueCode = SubstitutionValueCode.OperationalMode;
+	        cvResult.SubstitutionValueCode = SubstitutionValueCode.Latest;
             cvResult.UserDefined = 0;
 
 	        return cvResult;
@@ -291,7 +291,7 @@ namespace DeviceDriver
 
             if (ComSuccess == true)
             {
-                var responseData = GetValueByteArray(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_190_response_data_array);
+                var responseData = GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_190_response_data_array);
                 if (responseData.Length >= _ciCmd190ResponseLength)
                 {
                     bRv = true;
@@ -329,7 +329,7 @@ namespace DeviceDriver
             sub.Add(Convert.ToByte(substitutionValue.SubstitutionValueCode));
             sub.AddRange(CAttrVarValueCustomHelper.GetByteArrayFromFloat(substitutionValue.UserDefined));
 
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_190_request_data_array, (byte[])sub.ToArray(typeof(byte)));
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_190_request_data_array, (byte[])sub.ToArray(typeof(byte)));
             // The state changes before the transaction is queued, so the response is handled in
             // nextState.
             ChangeState(nextState);
@@ -345,7 +345,7 @@ namespace DeviceDriver
             sub.AddRange(CAttrVarValueCustomHelper.GetByteArrayFromUInt16(substitutionValue.WarningStaleThreshold));
             sub.AddRange(CAttrVarValueCustomHelper.GetByteArrayFromUInt16(substitutionValue.ErrorStaleThreshold));
 
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_device_cmd_188_request_data_array, (byte[])sub.ToArray(typeof(byte)));
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_device_cmd_188_request_data_array, (byte[])sub.ToArray(typeof(byte)));
             ChangeState(MethodState.WaitingForWriteStaleThreshold);
             AddMethodTransaction(enumTLO.var_device_cmd_188_response_data_array.ToString(), null, false);
         }
@@ -355,7 +355,7 @@ namespace DeviceDriver
             bool bRv = true;
 
             // Get Instrument List
-            var instrumentList = GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_instrument_item_list, null);
+            var instrumentList = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
             if (instrumentList == null || instrumentList == string.Empty)
 			{
 				bRv = false;

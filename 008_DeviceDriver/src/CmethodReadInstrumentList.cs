@@ -80,7 +80,7 @@ namespace DeviceDriver
                     }
                 case MethodState.Start:
                     {
-                        if (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.connState_OffLine)
+                        if (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED)
                         {
                             this.Progress.Stop();
                             this.MethodExecutionFinished();
@@ -98,7 +98,7 @@ namespace DeviceDriver
 			                    _IniFileDataBase = new IniFile.CIniFileDataBase(Db.SDKManager.DDInformation.DataPath + System.IO.Path.DirectorySeparatorChar + _cstrIniFileName);
 			                }
 			                
-                            if (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.connState_OnLine)
+                            if (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_ONLINE)
                             {
                                 this.RunNewState(MethodState.IsOnline);
                             }
@@ -115,7 +115,7 @@ namespace DeviceDriver
                     }
                 case MethodState.IsOnline:
                     {
-                        if (this.Db.ConnectionStatus != SDKTYPELIBLib.enumSDKConnectionState.connState_OnLine)
+                        if (this.Db.ConnectionStatus != SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_ONLINE)
                         {
                             this.Progress.Stop();
                             this.MethodExecutionFinished();
@@ -126,7 +126,7 @@ namespace DeviceDriver
                             this.Progress.RangeStart(255);
 
                             m_CurrentSubDeviceIndex = 0;
-                            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, m_CurrentSubDeviceIndex);
+                            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, m_CurrentSubDeviceIndex);
 
                             _InstrumentList = new ZenbeFen.Wgw.Pf.Serializable.InstrumentItemListExtend();
 
@@ -187,7 +187,7 @@ namespace DeviceDriver
                             m_CurrentSubDeviceIndex++;
                             this.Progress.RangeStep();
                             
-                            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_index, m_CurrentSubDeviceIndex);
+                            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_index, m_CurrentSubDeviceIndex);
                             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_modbus_base_address), null, false);
                         }
                         break;
@@ -197,7 +197,7 @@ namespace DeviceDriver
                     {
                         if (ResponseCode == 0 && ComSuccess)
                         {
-                            byte[] responseData = GetValueByteArray(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_cmd_0_hart_4_response_data);
+                            byte[] responseData = GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_cmd_0_hart_4_response_data);
                             // The first response byte must be 0 before revision data is taken from
                             // bytes 7 to 9.
                             if (responseData[0] == 0)
@@ -274,16 +274,16 @@ namespace DeviceDriver
 
         private void SetActiveWirelessDevice(ZenbeFen.Wgw.Pf.Serializable.InstrumentItemType instrument)
         {
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_iocard, (byte)instrument.IOCard);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_channel, (byte)instrument.Channel);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_iocard, (byte)instrument.IOCard);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_channel, (byte)instrument.Channel);
             // Every command 0 request sent through the gateway has a fixed preamble of 5,
             // delimiter 130, command 0 and a byte count of 0.
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_preamble_count, (byte)5);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_delimiter, (byte)130);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_expanded_device_type_code, (ushort)instrument.ExpandedDeviceTypeCode);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_id, instrument.DeviceId);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_command, (byte)0);
-            SetValue(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_byte_count, (byte)0);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_preamble_count, (byte)5);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_delimiter, (byte)130);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_expanded_device_type_code, (ushort)instrument.ExpandedDeviceTypeCode);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_id, instrument.DeviceId);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_command, (byte)0);
+            SetValue(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_byte_count, (byte)0);
         }
 
 		private ZenbeFen.Wgw.Pf.Serializable.InstrumentItemType CreateInstrumentItem()
@@ -292,16 +292,16 @@ namespace DeviceDriver
 			
             item.Index = m_CurrentSubDeviceIndex;
        
-            item.IOCard =					(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_iocard,						0);
-            item.Channel =					(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_channel,					0);
-            item.ManufacturerId =			(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_manufacturer,				0);
-            item.ExpandedDeviceTypeCode =	(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_devicetype,					0);
-            item.DeviceId =					(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_deviceid,					0);
-            item.UniversalCommandRevisionLevel = (int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_commandrevision,		0);
-            item.LongTag =					this.GetValueString(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_longtag,							string.Empty);
-            item.StartingModbusRegister =	(int) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_modbus_base_address,			0);
-            item.DeviceStatus =				(byte) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_device_status,				0);
-            item.ExtendedDeviceStatus =		(byte) this.GetValueUInt(Types.eOnOfflineIdx.Online, enumTLO.var_sub_device_extended_device_status,		0);
+            item.IOCard =					(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_iocard,						0);
+            item.Channel =					(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_channel,					0);
+            item.ManufacturerId =			(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_manufacturer,				0);
+            item.ExpandedDeviceTypeCode =	(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_devicetype,					0);
+            item.DeviceId =					(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_deviceid,					0);
+            item.UniversalCommandRevisionLevel = (int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_commandrevision,		0);
+            item.LongTag =					this.GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_longtag,							string.Empty);
+            item.StartingModbusRegister =	(int) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_modbus_base_address,			0);
+            item.DeviceStatus =				(byte) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_device_status,				0);
+            item.ExtendedDeviceStatus =		(byte) this.GetValueUInt(Types.eOnOfflineIdx.online, enumTLO.var_sub_device_extended_device_status,		0);
             
 			// Names come from the ini file only when it has been loaded. An id of 0 is never used
 			// to look up a type name.
@@ -343,7 +343,7 @@ namespace DeviceDriver
             string stringFormattedList = sr.ToString();
             
            
-            SetMenuItemValue(Types.eOnOfflineIdx.Online, enumTLO.var_instrument_item_list, stringFormattedList);
+            SetMenuItemValue(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, stringFormattedList);
             
          
             // The upload variant also copies the list into the offline value.
@@ -361,7 +361,7 @@ namespace DeviceDriver
         {
             // count one second decrement of time
             // Break out of wait loop if 60 seconds timeout or we are now connected
-            if ((--_iWaitConnect == 0) || (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.connState_OnLine))
+            if ((--_iWaitConnect == 0) || (this.Db.ConnectionStatus == SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_ONLINE))
             {
                 _waitTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 _waitTimer.Dispose();

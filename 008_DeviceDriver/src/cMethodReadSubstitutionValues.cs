@@ -272,7 +272,7 @@ namespace DeviceDriver
             substitutionValueType.SubstitutionValueCode = (SubstitutionValueCode)CAttrVarValueCustomHelper.GetValueUInt1(data, ref offset);
             // Any code above UserDefinedValue is mapped to FixedValue, so the enum never holds an
             // undefined value.
-            if (substitutionValueType.SubstitutionValueCode > SubstitutionValueCode.UserDefinedValue)
+            if (substitutionValueType.SubstitutionValueCode > SubstitutionValueCode.UserDefined)
                 substitutionValueType.SubstitutionValueCode = SubstitutionValueCode.FixedValue;
             // The float is always read, even when the code is changed, so the offset moves 5 bytes
             // per value and the next value stays aligned.

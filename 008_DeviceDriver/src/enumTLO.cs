@@ -1,8 +1,6 @@
 using System.ComponentModel;
 
 using DeviceDriverAccess;
-using DeviceDriver_Common;
-using LBFB_UI_Logging;
 
 #pragma warning disable 169,414,649
 
@@ -1543,6 +1541,44 @@ namespace DeviceDriver
         label_unit_code_ms,
         label_unit_code_valvabex_ah,
         label_unit_code_valvabex_db,
+        /// <summary>
+        /// Menus and variables the data set uses; added after the existing ids so those keep
+        /// their values.
+        /// </summary>
+        GetEnumDescription,
+        menu_auto_refresh,
+        menu_deviceaddress,
+        menu_dtmaddress,
+        menu_online_backup_burst_list,
+        menu_online_backup_instrument_list,
+        menu_online_backup_measurement_list,
+        menu_operational_mode,
+        menu_topology_image_configuration,
+        menu_white_list,
+        menu_wireless_communication,
+        menu_wireless_communication_kpilist,
+        menu_wireless_communication_kpilist_online,
+        menu_wireless_communication_overview,
+        menu_wireless_communication_overview_print,
+        menu_wireless_communication_overview_required,
+        menu_wireless_communication_setup,
+        menu_wireless_communication_setup_online,
+        menu_wireless_communication_setup_online_print,
+        var_19_17,
+        var_19_17_01,
+        var_19_17_02,
+        var_19_17_03,
+        var_19_17_04,
+        var_19_17_41,
+        var_19_17_42,
+        var_diagnosis_online_EDD_specific,
+        var_gateway_statistics_DataLink_Layer,
+        var_hardware_and_functional_error_status,
+        var_identification_online_EDD_specific,
+        var_operating_modes,
+        var_operational_mode,
+        var_perform_self_test,
+        var_special_operation_mode,
     };
     #endregion
 }

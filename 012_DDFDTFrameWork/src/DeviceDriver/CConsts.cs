@@ -1,21 +1,18 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
-using ZenbeFen.DriverLib;
 
 namespace DeviceDriver
 {
-	internal class CConsts
+	internal static class CConsts
 	{
 		internal const string _cstrIndexPrefix = "_";
-		internal CConsts()
-		{}
 		/// <summary>
 		/// Three listed members take their text from a DescriptionAttribute, or stay empty if they
 		/// have none. All other members use their enum name. Each index is then appended with "_",
 		/// e.g. name, 2, 5 gives name_2_5.
 		/// </summary>
-		public static string GetEnumDescription(Enum value, params int[] index)
+		public static string GetEnumDescription(this Enum value, params int[] index)
 		{
 			string description = string.Empty;
 			// The value must be an enumTLO; another enum type fails this cast.

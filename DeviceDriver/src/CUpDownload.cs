@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Threading;
-using Types = DevDriverLib.BasicTypes;
 using DeviceDriver;
 using Microsoft.Win32;
 using System.Security.Cryptography;
@@ -23,9 +22,8 @@ namespace DeviceDriver
 
 		private Hashtable _htVars = new Hashtable();
 		/// <summary>
-		/// Cleared by CancelUpDownload, or by DeviceIsOffline once the device has been online.
-		/// Nothing here sets it back to true, so after one cancelled or failed run every later
-		/// upload or download on this instance returns false at once.
+		/// Cleared by CancelUpDownload, or by DeviceIsOffline once the device has been online;
+		/// set again at the start of every upload and download.
 		/// </summary>
 		private bool _bRun = true;
 
@@ -179,6 +177,7 @@ namespace DeviceDriver
 
 		public bool PerformUploadFromDevice(bool CopyToOffline, bool bOnline)
 		{
+			_bRun = true;
 			_Progress.Start("Upload|de|Upload|fr|Téléchargement amont|es|Carga de datos en línea|it|Upload|jp|アップロード");
 			_ProgressTimer = new Timer(new TimerCallback(this.ProgressTimerTick), null, _ciProgressRefreshTime, _ciProgressRefreshTime);
 
@@ -222,9 +221,9 @@ namespace DeviceDriver
 					//
 					for (short TloId = 0; TloId < _db.Count; TloId++)
 					{
-						if (_db.GetTLOKind(TloId) == Types.eTLOKind.TLOKind_Parameter)
+						if (_db.GetTLOKind(TloId) == Types.eTLOKind.eTKVariable)
 						{
-							CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOnlineIdx, TloId);
+							CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.online, TloId);
 							if (avOnline != null)
 							{
 								Types.tAttributeFlags enAobs;
@@ -233,7 +232,7 @@ namespace DeviceDriver
 								// Parameters flagged eNoUpload keep their offline value.
 								if ((enPobs & Types.tParamFlags.eNoUpload) == 0)
 								{
-									CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOfflineIdx, TloId);
+									CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, TloId);
 									if (avOffline != null)
 									{
 										int iIndex = 0;
@@ -245,7 +244,7 @@ namespace DeviceDriver
 						}
 					}
 					//
-					RecalcDataSet(Types.eOnOfflineIdx.eOfflineIdx); //not in udl thread
+					RecalcDataSet(Types.eOnOfflineIdx.Offline); //not in udl thread
 				}
 			}
 
@@ -273,6 +272,7 @@ namespace DeviceDriver
 
 		public bool PerformDownloadToDevice(bool bOnline)
 		{
+			_bRun = true;
 			_Progress.Start("Download|de|Download\u00A0\u00A0\u00A0\u00A0|fr|Téléchargement aval|es|Descarga de datos en línea|it|Download|jp|ダウンロード");
 
 			_bDeviceIsOnline |= bOnline;
@@ -290,17 +290,17 @@ namespace DeviceDriver
 				_WaitMethodTrigger.Reset();
 				// The download menu's Items attribute lists the TLOs to check and write, in menu
 				// order.
-				_iUDlMenuItemId = CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(_csDownLoadMenuId), (short)Types.eMenuItemAttribute.Items);
+				_iUDlMenuItemId = CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(_csDownLoadMenuId), (short)DeviceDriverAccess.Functions.eAttrMenu.attrMenuItems);
 
 				#region Get Some Stuff
 				//
 				Types.tAttributeFlags enAobs;
 				Types.tParamFlags     enPobs;
-				_db.StartObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.eOfflineIdx, new Types.tObserverCallBack(this.OnDownloadUpdate), out enAobs, out enPobs);
+				_db.StartObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.Offline, new Types.tObserverCallBack(this.OnDownloadUpdate), out enAobs, out enPobs);
 				// Blocks until OnDownloadUpdate delivers the menu, or until a cancel or device
 				// event sets the trigger.
 				_WaitTrigger.WaitOne();
-				_db.StopObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.eOfflineIdx, new Types.tObserverCallBack(this.OnDownloadUpdate));
+				_db.StopObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.Offline, new Types.tObserverCallBack(this.OnDownloadUpdate));
 				_Progress.Set(_ciPGDLGotMenu);
 				#endregion
 
@@ -319,7 +319,7 @@ namespace DeviceDriver
 						short TloIdx = _UDlMenu.GetItemAttribute_TLOId(i);
 
 						// Validity
-						CAttr attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)Types.eCommandAttribute.Validity), Types.eOnOfflineIdx.eOfflineIdx);
+						CAttr attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrVariable.Validity), Types.eOnOfflineIdx.Offline);
 						if (attr != null && attr is CAttrVarValidity)
 						{
 							attr.StartObserve(attr.AttrId, new Types.tObserverCallBack(this.OnOfflineValueCalculated));
@@ -332,7 +332,7 @@ namespace DeviceDriver
 							if (((CAttrVarValidity)attr).GetValue())
 							{
 								// Min
-								attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)Types.eParameterAttribute.Range_Min), Types.eOnOfflineIdx.eOfflineIdx);
+								attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrVariable.Range_Min), Types.eOnOfflineIdx.Offline);
 								if (attr != null)
 								{
 									attr.StartObserve(attr.AttrId, new Types.tObserverCallBack(this.OnOfflineValueCalculated));
@@ -341,7 +341,7 @@ namespace DeviceDriver
 								}
 
 								// Max
-								attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)Types.eParameterAttribute.Range_Max), Types.eOnOfflineIdx.eOfflineIdx);
+								attr = _db.GetAttrUnsafe(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrVariable.Range_Max), Types.eOnOfflineIdx.Offline);
 								if (attr != null)
 								{
 									attr.StartObserve(attr.AttrId, new Types.tObserverCallBack(this.OnOfflineValueCalculated));
@@ -367,14 +367,14 @@ namespace DeviceDriver
 						short TloIdx = _UDlMenu.GetItemAttribute_TLOId(i);
 
 						//
-						CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOfflineIdx, TloIdx);
+						CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, TloIdx);
 						if (avOffline != null)
 						{
 							//
 							avOffline.GetFlags(out enAobs, out enPobs);
 							if ((enPobs & Types.tParamFlags.eNoDownload) == 0)
 							{
-								CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOnlineIdx, TloIdx);
+								CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.online, TloIdx);
 								if (avOnline != null)
 								{
 									// Method output variables are copied to the online set without
@@ -421,7 +421,7 @@ namespace DeviceDriver
 											{
 												// error here
 												string sLabel = string.Empty;
-												CAttrVarLabel cvavLabel = _db.GetAttr(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)Types.eCommandAttribute.Label), Types.eOnOfflineIdx.eOfflineIdx) as CAttrVarLabel;
+												CAttrVarLabel cvavLabel = _db.GetAttr(CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrVariable.Label), Types.eOnOfflineIdx.Offline) as CAttrVarLabel;
 												if (cvavLabel != null)
 													sLabel = cvavLabel.GetValue();
 
@@ -430,7 +430,7 @@ namespace DeviceDriver
 													((ISDKUserInteraction)_db.SDKManager).MessageBox(_db.ModuleID, CAttrVarLabel.LangText("Download not started because of an out of bounds value in parameter:|de|Download wurde nicht gestartet, da der Wert des folgenden Parameters außerhalb der zulässigen Grenzwerte liegt: " +
 														"|fr|Téléchargement aval non démarré en raison d'une valeur hors limites du paramètre : |es|La descarga no ha empezado por un valor de parámetro fuera de rango: " +
 														"|it|Download non attivato a causa dei valori fuori campo dei seguenti parametri: |jp|パラメーターの値は限界外なので、ダウンロードを始められませんでした：", _db.LanguageId)
-														+ " " + sLabel, enumSDKMessageBoxTypes.OkOnly, enumSDKMessageBoxButtonGroup.Group2, enumSDKMessageBoxButton.Button2);
+														+ " " + sLabel, enumSDKMessageBoxTypes.enumSDKMsgBox_OK, enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_Ok, enumSDKMessageBoxButton.enumSDKMsgBtn_Ok);
 												}
 												catch (System.Exception)
 												{
@@ -475,7 +475,7 @@ namespace DeviceDriver
 					// are skipped instead of written twice.
 					if (!htWriteCmdIds.ContainsKey(TloIdx))
 					{
-						CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOfflineIdx, TloIdx);
+						CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, TloIdx);
 						if (avOffline != null)
 						{
 							Types.tAttributeFlags enAobs;
@@ -484,7 +484,7 @@ namespace DeviceDriver
 							if ((enPobs & Types.tParamFlags.eNoDownload) == 0 && (enPobs & Types.tParamFlags.eMethOutputVar) == 0)
 							{
 								//
-								CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOnlineIdx, TloIdx);
+								CAttrVarValue avOnline = _db.GetAttrVarValue(Types.eOnOfflineIdx.online, TloIdx);
 								if (avOnline != null)
 								{
 									//
@@ -544,7 +544,7 @@ namespace DeviceDriver
 												{
 													htWriteCmdIds.Add(TloId, null);
 
-													CAttrVarValue avOfflineW = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOfflineIdx, TloId);
+													CAttrVarValue avOfflineW = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, TloId);
 													if (avOfflineW != null)
 													{
 														// Clearing edit flags marks the offline values as
@@ -566,12 +566,12 @@ namespace DeviceDriver
 						else
 						{
 							// Method ?
-							int iAttrId = CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)Types.eMenuItemAttribute.TrueSetMethodExec);
-							CAttrMethodExec ame = _db.GetAttr(iAttrId, Types.eOnOfflineIdx.eOnlineIdx) as CAttrMethodExec;
+							int iAttrId = CDataBase.TLOAttrTypeId2AttrId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
+							CAttrMethodExec ame = _db.GetAttr(iAttrId, Types.eOnOfflineIdx.online) as CAttrMethodExec;
 							if (ame != null)
 							{
 								_WaitMethodTrigger.Reset();
-								_db.MethodMenuItemExecute(iAttrId, Types.eOnOfflineIdx.eOnlineIdx, new Types.tMethodExecCallBack(this.OnMethodCompleted));
+								_db.MethodMenuItemExecute(iAttrId, Types.eOnOfflineIdx.online, new Types.tMethodExecCallBack(this.OnMethodCompleted));
 								// The wait happens only while the device is online. Offline, the
 								// loop goes on without waiting for OnMethodCompleted.
 								if (_bDeviceIsOnline)
@@ -612,7 +612,7 @@ namespace DeviceDriver
 			while (_bRun && iTotTrueSetToDo != _iCntComplete);
 
 			//
-			RecalcDataSet(Types.eOnOfflineIdx.eOnlineIdx); //not in udl thread
+			RecalcDataSet(Types.eOnOfflineIdx.online); //not in udl thread
 
 			//
 			_Progress.Stop();
@@ -742,7 +742,7 @@ namespace DeviceDriver
 					 // iNumObsRunning.
 					 bIncComplete = !au._bGotUpdate;
 					au._bGotUpdate = true;
-					if (AttrTypeIdx == (short)Types.eCommandAttribute.Validity)
+					if (AttrTypeIdx == (short)DeviceDriverAccess.Functions.eAttrVariable.Validity)
 					{
 						CAttrVarValidity avVal = newValue as CAttrVarValidity;
 						if (avVal != null)
@@ -775,14 +775,14 @@ namespace DeviceDriver
 			_WaitTrigger.Reset();
 			// Uses the upload menu, reusing _iUDlMenuItemId and OnDownloadUpdate, so _UDlMenu
 			// holds the upload menu afterwards. GetParameters walks the same menu.
-			_iUDlMenuItemId = CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(_csUpLoadMenuId), (short)Types.eMenuItemAttribute.Items);
+			_iUDlMenuItemId = CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(_csUpLoadMenuId), (short)DeviceDriverAccess.Functions.eAttrMenu.attrMenuItems);
 
 			//
 			Types.tAttributeFlags enAobs;
 			Types.tParamFlags     enPobs;
-			_db.StartObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.eOfflineIdx, new Types.tObserverCallBack(this.OnDownloadUpdate), out enAobs, out enPobs);
+			_db.StartObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.Offline, new Types.tObserverCallBack(this.OnDownloadUpdate), out enAobs, out enPobs);
 			_WaitTrigger.WaitOne();
-			_db.StopObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.eOfflineIdx, new Types.tObserverCallBack(this.OnDownloadUpdate));
+			_db.StopObserve(_iUDlMenuItemId, Types.eOnOfflineIdx.Offline, new Types.tObserverCallBack(this.OnDownloadUpdate));
 
 			//
 			int iNumObsRunning = 0;
@@ -795,22 +795,22 @@ namespace DeviceDriver
 				for (short wItemIdx = 0; _bRun && wItemIdx < iItemCount; wItemIdx++)
 				{
 					short TloIdx = _UDlMenu.GetItemAttribute_TLOId((ushort)wItemIdx);
-					CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.eOfflineIdx, TloIdx);
+					CAttrVarValue avOffline = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, TloIdx);
 					if (avOffline != null)
 					{
 						//
 						CParam p = new CParam(TloIdx);
-						StartAttrObs(p, (short)Types.eCommandAttribute.Validity, ref iNumObsRunning, true);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Validity, ref iNumObsRunning, true);
 					}
 					else
 					{
-						CAttrMethodExec ame = _db.GetAttr(_db.GetTLOAttributeId(TloIdx, (short)Types.eMenuItemAttribute.TrueSetMethodExec), Types.eOnOfflineIdx.eOfflineIdx) as CAttrMethodExec;
+						CAttrMethodExec ame = _db.GetAttr(_db.GetTLOAttributeId(TloIdx, (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution), Types.eOnOfflineIdx.Offline) as CAttrMethodExec;
 						if (ame != null)
 						{
 							//
 							CParam p = new CParam(TloIdx);
 							p._bIsMethod = true;
-							StartAttrObs(p, (short)Types.eCommandAttribute.Validity, ref iNumObsRunning, true);
+							StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Validity, ref iNumObsRunning, true);
 						}
 					}
 					_Progress.RangeStep();
@@ -872,11 +872,11 @@ namespace DeviceDriver
 				{
 					if (p._bIsMethod)
 					{
-						int iAttrId = CDataBase.TLOAttrTypeId2AttrId(p._shTloId, (short)Types.eMenuItemAttribute.TrueSetMethodExec);
-						CAttrMethodExec ame = _db.GetAttr(iAttrId, Types.eOnOfflineIdx.eOnlineIdx) as CAttrMethodExec;
+						int iAttrId = CDataBase.TLOAttrTypeId2AttrId(p._shTloId, (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
+						CAttrMethodExec ame = _db.GetAttr(iAttrId, Types.eOnOfflineIdx.online) as CAttrMethodExec;
 						if (ame != null)
 						{
-							_db.MethodMenuItemExecute(iAttrId, Types.eOnOfflineIdx.eOnlineIdx, new Types.tMethodExecCallBack(this.OnMethodCompleted));
+							_db.MethodMenuItemExecute(iAttrId, Types.eOnOfflineIdx.online, new Types.tMethodExecCallBack(this.OnMethodCompleted));
 							// Methods run one after another, and each one must finish before the
 							// next item is handled.
 							_WaitMethodTrigger.WaitOne();
@@ -886,14 +886,14 @@ namespace DeviceDriver
 					else
 					{
 						//
-						StartAttrObs(p, (short)Types.eParameterAttribute.Value, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eParameterAttribute.Represent_Unit, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eParameterAttribute.Represent_ValueClass, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eParameterAttribute.Range_Max, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eCommandAttribute.Label, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eCommandAttribute.Help, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eCommandAttribute.Handling, ref iNumObsRunning, false);
-						StartAttrObs(p, (short)Types.eCommandAttribute.Enums, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Value, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Represent_Unit, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Represent_ValueClass, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Range_Max, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Label, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Help, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Handling, ref iNumObsRunning, false);
+						StartAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Enums, ref iNumObsRunning, false);
 					}
 				}
 
@@ -982,15 +982,15 @@ namespace DeviceDriver
 			{
 				foreach (CParam p in _htVars.Values)
 				{
-					StopAttrObs(p, (short)Types.eParameterAttribute.Value);
-					StopAttrObs(p, (short)Types.eCommandAttribute.Validity);
-					StopAttrObs(p, (short)Types.eParameterAttribute.Represent_Unit);
-					StopAttrObs(p, (short)Types.eParameterAttribute.Represent_ValueClass);
-					StopAttrObs(p, (short)Types.eParameterAttribute.Range_Max);
-					StopAttrObs(p, (short)Types.eCommandAttribute.Label);
-					StopAttrObs(p, (short)Types.eCommandAttribute.Help);
-					StopAttrObs(p, (short)Types.eCommandAttribute.Handling);
-					StopAttrObs(p, (short)Types.eCommandAttribute.Enums);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Validity);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Represent_Unit);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Represent_ValueClass);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Range_Max);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Label);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Help);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Handling);
+					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Enums);
 				}
 			}
 		}
@@ -1002,39 +1002,39 @@ namespace DeviceDriver
 		private CAttrUpd AttrUpdFromIdx(CParam p, short attridx)
 		{
 			CAttrUpd au = null;
-			switch ((Types.eCommandAttribute)attridx)
+			switch ((DeviceDriverAccess.Functions.eAttrVariable)attridx)
 			{
-				case Types.eCommandAttribute.Validity:
+				case DeviceDriverAccess.Functions.eAttrVariable.Validity:
 					au = p._AuValidity;
 					break;
-				case Types.eCommandAttribute.Label:
+				case DeviceDriverAccess.Functions.eAttrVariable.Label:
 					au = p._AuLabel;
 					break;
-				case Types.eCommandAttribute.Help:
+				case DeviceDriverAccess.Functions.eAttrVariable.Help:
 					au = p._AuHelp;
 					break;
-				case Types.eCommandAttribute.Handling:
+				case DeviceDriverAccess.Functions.eAttrVariable.Handling:
 					au = p._AuHandling;
 					break;
-				case Types.eCommandAttribute.Enums:
+				case DeviceDriverAccess.Functions.eAttrVariable.Enums:
 					au = p._AuEnums;
 					break;
 			}
 
 			if (au == null)
 			{
-				switch ((Types.eParameterAttribute)attridx)
+				switch ((DeviceDriverAccess.Functions.eAttrVariable)attridx)
 				{
-					case Types.eParameterAttribute.Value:
+					case DeviceDriverAccess.Functions.eAttrVariable.Value:
 						au = p._AuValue;
 						break;
-					case Types.eParameterAttribute.Represent_Unit:
+					case DeviceDriverAccess.Functions.eAttrVariable.Represent_Unit:
 						au = p._AuUnit;
 						break;
-					case Types.eParameterAttribute.Represent_ValueClass:
+					case DeviceDriverAccess.Functions.eAttrVariable.Represent_ValueClass:
 						au = p._AuType;
 						break;
-					case Types.eParameterAttribute.Range_Max:
+					case DeviceDriverAccess.Functions.eAttrVariable.Range_Max:
 						au = p._AuRange;
 						break;
 				}
@@ -1086,7 +1086,7 @@ namespace DeviceDriver
 				// updates have arrived.
 				iNumObsRunning++;
 				au._bObsActive = true;
-				_db.StartObserve(iAttrId, Types.eOnOfflineIdx.eOnlineIdx, new Types.tObserverCallBack(this.OnUploadUpdate), out enAobs, out enPobs);
+				_db.StartObserve(iAttrId, Types.eOnOfflineIdx.online, new Types.tObserverCallBack(this.OnUploadUpdate), out enAobs, out enPobs);
 			}
 		}
 
@@ -1095,7 +1095,7 @@ namespace DeviceDriver
 			CAttrUpd au = AttrUpdFromIdx(p, attridx);
 			if (au._bObsActive)
 			{
-				_db.StopObserve(CDataBase.TLOAttrTypeId2AttrId(p._shTloId, attridx), Types.eOnOfflineIdx.eOnlineIdx, new Types.tObserverCallBack(this.OnUploadUpdate));
+				_db.StopObserve(CDataBase.TLOAttrTypeId2AttrId(p._shTloId, attridx), Types.eOnOfflineIdx.online, new Types.tObserverCallBack(this.OnUploadUpdate));
 				au._bObsActive = false;
 			}
 		}

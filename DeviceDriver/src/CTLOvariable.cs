@@ -19,7 +19,7 @@ namespace DeviceDriver
 							 CAttrVarUnit       attrVarUnit,
 							 CAttrVarType       attrVarType,
 							 CAttrVarValue      attrVarValue ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[0] = attrVarLabel;
 			_CAttrs[1] = attrVarHelp;
@@ -41,7 +41,7 @@ namespace DeviceDriver
 							 CAttrVarType       attrVarType,
 							 CAttrVarValue      attrVarValue,
 							 CAttrVarEnums      attrVarEnums ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[0] = attrVarLabel;
 			_CAttrs[1] = attrVarHelp;
@@ -62,7 +62,7 @@ namespace DeviceDriver
 							CAttrVarLabel attrVarLabel,
 							CAttrVarHelp  attrVarHelp,
 							CAttrVarValue attrVarValue ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[0] = attrVarLabel;
 			_CAttrs[1] = attrVarHelp;
@@ -72,7 +72,7 @@ namespace DeviceDriver
 		public CTLOvariable( string sName,
 							CAttrVarLabel attrVarLabel,
 							CAttrVarValue attrVarValue ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[0] = attrVarLabel;
 			_CAttrs[7] = attrVarValue;
@@ -80,14 +80,14 @@ namespace DeviceDriver
 		
 		public CTLOvariable( string sName,
 							CAttrVarValue attrVarValue ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[7] = attrVarValue;
 		}
 		
 		public CTLOvariable( string sName,
 							CAttrVarLabel attrVarLabel ):
-			base( Types.eTLOKind.enVariable, sName )
+			base( Types.eTLOKind.eTKVariable, sName )
 		{
 			_CAttrs[0] = attrVarLabel;
 		}
@@ -106,14 +106,21 @@ namespace DeviceDriver
 			return new CTLOvariable( this );
 		}
 
+        /// <summary>The range maximum sits in a slot of its own (the constructors take the minimum).</summary>
+        public void SetRangeMax(CAttrVarRange rangeMax)
+        {
+            _CAttrs[(int)DeviceDriverAccess.Functions.eAttrVariable.Range_Max] = rangeMax;
+            SetId(TloId);
+        }
+
         public void SetDisplayFormat(CAttr displayFormatAttribute)
         {
             // only set if valid
-            if ((displayFormatAttribute != null) && (displayFormatAttribute.AttributeTypeId == Types.eAttrId.enAttrId_DisplayFormat))
+            if ((displayFormatAttribute != null) && (displayFormatAttribute.AttributeTypeId == (short)DeviceDriverAccess.Functions.eAttrVariable.enAttrId_DisplayFormat))
             {
                 // The attribute's own type id is used as its slot index, so the id check above
                 // also picks the slot.
-                this._CAttrs[(int)Types.eAttrId.enAttrId_DisplayFormat] = displayFormatAttribute;
+                this._CAttrs[(int)DeviceDriverAccess.Functions.eAttrVariable.enAttrId_DisplayFormat] = displayFormatAttribute;
                 // Called again after the attribute changes, so the object's identity reflects the
                 // new format.
                 SetId(TloId);
@@ -123,9 +130,9 @@ namespace DeviceDriver
         public void SetEditFormat(CAttr editFormatAttribute)
         {
             // only set if valid
-            if ((editFormatAttribute != null) && (editFormatAttribute.AttributeTypeId == Types.eAttrId.enAttrId_EditFormat))
+            if ((editFormatAttribute != null) && (editFormatAttribute.AttributeTypeId == (short)DeviceDriverAccess.Functions.eAttrVariable.enAttrId_EditFormat))
             {
-                this._CAttrs[(int)Types.eAttrId.enAttrId_EditFormat] = editFormatAttribute;
+                this._CAttrs[(int)DeviceDriverAccess.Functions.eAttrVariable.enAttrId_EditFormat] = editFormatAttribute;
                 SetId(TloId);
             }
         }
@@ -141,12 +148,12 @@ namespace DeviceDriver
             string sOther = ((CTLO)obj).Name;
 
             // If the TLO has a label, check the label
-            CAttrVarLabel al = this._CAttrs[(int)Types.eAttrId.enAttrId_label] as CAttrVarLabel;
+            CAttrVarLabel al = this._CAttrs[(int)DeviceDriverAccess.Functions.eAttrVariable.Label] as CAttrVarLabel;
             if (al != null)
             {
                 sThis = (al).GetValue();
             }
-            al = ((CTLO)obj).GetAttr((int)Types.eAttrId.enAttrId_label) as CAttrVarLabel;
+            al = ((CTLO)obj).GetAttr((int)DeviceDriverAccess.Functions.eAttrVariable.Label) as CAttrVarLabel;
             if (al != null)
             {
                 sOther = (al).GetValue();

@@ -14,6 +14,11 @@ namespace DeviceDriver
 
 		#region c'tors and d'tors
 
+		public CAttrVarValueUInt4PasswordJoinKey()
+			: base(0)
+		{
+		}
+
 		public CAttrVarValueUInt4PasswordJoinKey(uint Value)
 			: base(Value)
 		{
@@ -44,7 +49,7 @@ namespace DeviceDriver
 		{
 			// Only attributes flagged LocalUpdateOnly take the local path below; all others go
 			// straight to the base implementation.
-			if ( (_enParamFlags & Types.eParameterFlags.LocalUpdateOnly) != 0 )
+			if ( (_enParamFlags & Types.tParamFlags.LocalUpdateOnly) != 0 )
 			{
 				// is type correct?
 				bool bTypeCorrect = CheckTypeAndRange(value);
@@ -58,7 +63,7 @@ namespace DeviceDriver
 				}
 
 				// This repeats the outer flag test, so it is always true here.
-				if ( (_enParamFlags & Types.eParameterFlags.LocalUpdateOnly) != 0 )
+				if ( (_enParamFlags & Types.tParamFlags.LocalUpdateOnly) != 0 )
 				{
 					ValueSetValue(value);
 					// Incrementing the counter is what marks the password as changed for the

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using DeviceDriver;
+using SDKTYPELIBLib;
+using Types;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The host the gateway driver runs in: SDK manager, user interaction and a scripted HART device.</summary>
+    class DriverTestHost : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation, IHartTransport
+    {
+        public readonly Dictionary<ushort, byte[]> Responses = new Dictionary<ushort, byte[]>();
+        public readonly List<ushort> Sent = new List<ushort>();
+
+        public byte[] Transfer(ushort usCmdNo, byte[] request)
+        {
+            lock (Sent)
+            {
+                Sent.Add(usCmdNo);
+            }
+            byte[] response;
+            return Responses.TryGetValue(usCmdNo, out response) ? response : null;
+        }
+
+        public ISDKDDInformation DDInformation { get { return this; } }
+        public ISDKDDProcessing DDProcessing { get { return null; } }
+        public ISDKDDObjectID GetObjectID(enumSDKAccessType enAccess, string strDDIdentifier) { return null; }
+        public ISDKObjectObserver GetObjectObserver(ISDKDDObjectID pObjectID) { return null; }
+        public enumSDKQueryDisconnectResult DestroyModule(string moduleID) { return enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT; }
+        public void RequestOnlineConnection(string moduleID, bool bRequest, object varArgument) { }
+        public void ErrorMessage(string moduleID, string strMessage) { }
+        public enumSDKMessageBoxButton MessageBox(string moduleID, string strText, enumSDKMessageBoxTypes enType, enumSDKMessageBoxButtonGroup enButtons, enumSDKMessageBoxButton enDefaultButton) { return enDefaultButton; }
+        public bool PrivateDialogEnabled() { return false; }
+        public void ProgressBar(string moduleID, string strText, short shPercent, bool bVisible) { }
+        public string DataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+        public string LanguageIdentifier { get { return "en"; } }
+        public string CompilationTime { get { return "2020-01-01"; } }
+    }
+
+    public class DeviceDriverTests : IDisposable
+    {
+        readonly DriverTestHost _host = new DriverTestHost();
+        readonly CDeviceDriver _driver = new CDeviceDriver();
+
+        public DeviceDriverTests()
+        {
+            _driver.Initialize("module", 0, null, _host);
+            _driver.StartDeviceDriver();
+        }
+
+        public void Dispose()
+        {
+            _driver.Disconnect();
+        }
+
+        int Attr(string tlo, DeviceDriverAccess.Functions.eAttrVariable slot)
+        {
+            return _driver.GetTLOAttributeId(_driver.GetTLOId(tlo), (short)slot);
+        }
+
+        IAttributeValueBase Observe(string tlo, DeviceDriverAccess.Functions.eAttrVariable slot, eOnOfflineIdx idx, tObserverCallBack observer)
+        {
+            tAttributeFlags attrFlags;
+            tParamFlags paramFlags;
+            return _driver.StartObserve(Attr(tlo, slot), idx, observer, out attrFlags, out paramFlags);
+        }
+
+        [Fact]
+        public void DataSetHoldsEveryTloWithLabelsInTwoLanguages()
+        {
+            short id = 1;
+            for (; _driver.GetTLOKind(id) != eTLOKind.eTKUnknown; id++)
+            {
+                Assert.NotEqual(0, _driver.GetTLOAttributeId(id, 0));
+            }
+            Assert.True(id > 1000, "TLOs: " + id);
+            Assert.Equal(DeviceDriverAccess.DDUIObjectIdx.INVALID, (DeviceDriverAccess.DDUIObjectIdx)_driver.GetTLOId("no_such_tlo"));
+
+            CAttrVarLabel label = (CAttrVarLabel)Observe("var_temporary_join_key_1", DeviceDriverAccess.Functions.eAttrVariable.Label, eOnOfflineIdx.Offline, null);
+            string english = label.GetValue();
+            _driver.OnLanguageIDChange("de");
+            Assert.NotEqual(english, label.GetValue());
+            Assert.DoesNotContain("|", label.GetValue());
+        }
+
+        public static IEnumerable<object[]> Values()
+        {
+            yield return new object[] { new CAttrVarValueUInt1(0xA5), new byte[] { 0xA5 } };
+            yield return new object[] { new CAttrVarValueUInt2(0x1234), new byte[] { 0x12, 0x34 } };
+            yield return new object[] { new CAttrVarValueUInt3(0x123456), new byte[] { 0x12, 0x34, 0x56 } };
+            yield return new object[] { new CAttrVarValueUInt4(0x12345678), new byte[] { 0x12, 0x34, 0x56, 0x78 } };
+            yield return new object[] { new CAttrVarValueInt1(-2), new byte[] { 0xFE } };
+            yield return new object[] { new CAttrVarValueInt4(-2), new byte[] { 0xFF, 0xFF, 0xFF, 0xFE } };
+            yield return new object[] { new CAttrVarValueReal4(1.5f), new byte[] { 0x3F, 0xC0, 0x00, 0x00 } };
+            yield return new object[] { new CAttrVarValueEnum1(3), new byte[] { 3 } };
+            yield return new object[] { new CAttrVarValueEnum2(0x4445), new byte[] { 0x44, 0x45 } };
+            yield return new object[] { new CAttrVarValueEnum4(7), new byte[] { 0, 0, 0, 7 } };
+            yield return new object[] { new CAttrVarValueBitEnum1(0x81), new byte[] { 0x81 } };
+            yield return new object[] { new CAttrVarValueAsciiString("AB", 4), new byte[] { 0x41, 0x42, 0, 0 } };
+            yield return new object[] { new CAttrVarValuePackedAsciiString("ABCD", 3), new byte[] { 0x04, 0x20, 0xC4 } };
+            yield return new object[] { new CAttrVarValueOctetString(new byte[] { 1, 2 }, 2), new byte[] { 1, 2 } };
+            yield return new object[] { new CAttrVarValueDate(24, 12, 2009), new byte[] { 24, 12, 109 } };
+            yield return new object[] { new CAttrVarValueUInt4IPV4Address("192.168.1.2"), new byte[] { 192, 168, 1, 2 } };
+        }
+
+        [Theory]
+        [MemberData(nameof(Values))]
+        public void ValueRoundTripsThroughItsHartBytes(CAttrVarValue value, byte[] expected)
+        {
+            Assert.Equal(expected, value.GetValueBytes());
+
+            CAttrVarValue back = (CAttrVarValue)value.Copy();
+            byte[] frame = new byte[expected.Length + 1];
+            expected.CopyTo(frame, 1);
+            int index = 1;
+            Assert.True(back.SetValueBytes(frame, ref index));
+            Assert.Equal(frame.Length, index);
+            Assert.Equal(value.GetValueString(), back.GetValueString());
+
+            index = 2;
+            Assert.False(back.SetValueBytes(new byte[] { 0 }, ref index));
+        }
+
+        [Fact]
+        public void ValueRefusesWrongTypeAndOutOfRange()
+        {
+            CAttrVarValueUInt1 value = new CAttrVarValueUInt1(1);
+            Assert.False(value.CheckTypeAndRange("text"));
+            Assert.False(value.CheckTypeAndRange(300));
+            Assert.True(value.CheckTypeAndRange(200));
+            Assert.False(new CAttrVarValueAsciiString("", 2).CheckTypeAndRange("ABC"));
+        }
+
+        [Fact]
+        public void ValidityAndHandlingFollowTheirExpressions()
+        {
+            // Valid and writable only while the polling address is set in software (setting != 0).
+            CAttrVarValidity validity = (CAttrVarValidity)Observe("var_hart_polling_address", DeviceDriverAccess.Functions.eAttrVariable.Validity, eOnOfflineIdx.Offline, null);
+            CAttrVarHandling handling = (CAttrVarHandling)Observe("var_hart_polling_address", DeviceDriverAccess.Functions.eAttrVariable.Handling, eOnOfflineIdx.Offline, null);
+            int setting = Attr("var_hart_polling_address_setting", DeviceDriverAccess.Functions.eAttrVariable.Value);
+
+            _driver.ValueMenuItemSetValue(setting, eOnOfflineIdx.Offline, (byte)0, null);
+            Assert.False(validity.GetValue());
+            Assert.Equal(eHandling.Read, handling.GetValue());
+
+            _driver.ValueMenuItemSetValue(setting, eOnOfflineIdx.Offline, (byte)1, null);
+            Assert.True(validity.GetValue());
+            Assert.Equal(eHandling.Read | eHandling.Write, handling.GetValue());
+        }
+
+        [Fact]
+        public void ObservedValidityIsToldWhenItsOperandChanges()
+        {
+            List<bool> seen = new List<bool>();
+            Observe("var_hart_polling_address", DeviceDriverAccess.Functions.eAttrVariable.Validity, eOnOfflineIdx.Offline,
+                (v, a, p, id, idx) => seen.Add(((CAttrVarValidity)v).GetValue()));
+            int setting = Attr("var_hart_polling_address_setting", DeviceDriverAccess.Functions.eAttrVariable.Value);
+            _driver.ValueMenuItemSetValue(setting, eOnOfflineIdx.Offline, (byte)1, null);
+            _driver.ValueMenuItemSetValue(setting, eOnOfflineIdx.Offline, (byte)0, null);
+            Assert.Equal(new[] { false, true, false }, seen);
+        }
+
+        [Fact]
+        public void ObserverHearsOfANewValue()
+        {
+            List<string> seen = new List<string>();
+            Observe("var_descriptor", DeviceDriverAccess.Functions.eAttrVariable.Value, eOnOfflineIdx.Offline,
+                (v, a, p, id, idx) => seen.Add(((CAttrVarValue)v).GetValueString()));
+            _driver.ValueMenuItemSetValue(Attr("var_descriptor", DeviceDriverAccess.Functions.eAttrVariable.Value), eOnOfflineIdx.Offline, "PUMP 7", null);
+            Assert.Equal("PUMP 7", seen[seen.Count - 1]);
+        }
+
+        CAttrVarValue ReadOnline(string tlo, ManualResetEvent answered)
+        {
+            _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);
+            return (CAttrVarValue)Observe(tlo, DeviceDriverAccess.Functions.eAttrVariable.Value, eOnOfflineIdx.online,
+                (v, a, p, id, idx) => { if ((a & tAttributeFlags.ATTRFLAG_VALUE_NOT_READ) == 0 || (p & (tParamFlags.ComError | tParamFlags.FLAG_ACTION_ERR)) != 0) answered.Set(); });
+        }
+
+        [Fact]
+        public void ReadingAVariableSendsItsReadCommand()
+        {
+            byte[] response = new byte[2 + 32];
+            new CAttrVarValueAsciiString("HELLO", 32).GetValueBytes().CopyTo(response, 2);
+            _host.Responses[12] = response;
+            ManualResetEvent answered = new ManualResetEvent(false);
+
+            CAttrVarValue message = ReadOnline("var_message", answered);
+
+            Assert.True(answered.WaitOne(5000));
+            Assert.Equal(new ushort[] { 12 }, _host.Sent.ToArray());
+            Assert.Equal("HELLO", message.GetValueString());
+            Assert.True(message.CommunicationSucceeded());
+        }
+
+        [Fact]
+        public void ErrorResponseCodeMarksTheValue()
+        {
+            _host.Responses[12] = new byte[] { 6, 0 };
+            ManualResetEvent answered = new ManualResetEvent(false);
+
+            CAttrVarValue message = ReadOnline("var_message", answered);
+
+            Assert.True(answered.WaitOne(5000));
+            Assert.Equal(6, message.LastResponseCode);
+            Assert.NotEqual(tParamFlags.NONE, message.ParamFlags & tParamFlags.FLAG_ACTION_ERR);
+        }
+
+        [Fact]
+        public void FailedTransferMarksTheCommunicationError()
+        {
+            ManualResetEvent answered = new ManualResetEvent(false);
+
+            CAttrVarValue message = ReadOnline("var_message", answered);
+
+            Assert.True(answered.WaitOne(5000));
+            Assert.False(message.CommunicationSucceeded());
+        }
+    }
+}
