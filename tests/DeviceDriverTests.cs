@@ -172,6 +172,33 @@ namespace Tests
             Assert.Equal("PUMP 7", seen[seen.Count - 1]);
         }
 
+        [Fact]
+        public void SelfTestMethodSendsCommand41()
+        {
+            _host.Responses[41] = new byte[] { 0, 0 };
+            _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);
+            ManualResetEvent finished = new ManualResetEvent(false);
+            eMethodExecStatus result = eMethodExecStatus.idle;
+            int method = _driver.GetTLOAttributeId(_driver.GetTLOId("method_perform_self_test"), (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
+
+            _driver.MethodMenuItemExecute(method, eOnOfflineIdx.online, s => { result = s; finished.Set(); });
+
+            Assert.True(finished.WaitOne(5000));
+            Assert.Equal(eMethodExecStatus.OK, result);
+            Assert.Equal(new ushort[] { 41 }, _host.Sent.ToArray());
+        }
+
+        [Fact]
+        public void MethodWithoutAJobReportsError()
+        {
+            eMethodExecStatus result = eMethodExecStatus.idle;
+            int method = _driver.GetTLOAttributeId(_driver.GetTLOId("method_read_burst_list"), (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
+
+            _driver.MethodMenuItemExecute(method, eOnOfflineIdx.Offline, s => result = s);
+
+            Assert.Equal(eMethodExecStatus.Error, result);
+        }
+
         CAttrVarValue ReadOnline(string tlo, ManualResetEvent answered)
         {
             _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);

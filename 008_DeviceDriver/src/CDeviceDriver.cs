@@ -692,7 +692,7 @@ namespace DeviceDriver
 		//------------------------------------------------------------------------------
 		private void RequestOnlineConnection()
 		{
-			// A connection is requested in every state except SDK_CONNECTION_OFF, including the
+			// A connection is requested in every state except enumSDKConnectionState_DISCONNECTED, including the
 			// initial not-initialized state. The cast assumes the SDK manager also implements
 			// ISDKOnlineRequest; otherwise it throws InvalidCastException.
 			if (_enCurOnOffStatus != enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED)

@@ -158,11 +158,22 @@ namespace DeviceDriver
 			return (tlo != null && slot < CTLO._ciMaxAttributes) ? tlo.GetAttr(slot) : null;
 		}
 
-		/// <summary>The attribute; an unknown id is an error of the caller.</summary>
+		/// <summary>The attribute brought up to date (calculated), or null when there is none.</summary>
 		public CAttr GetAttr(int iAttrId, Types.eOnOfflineIdx idx)
 		{
 			CAttr attr = GetAttrUnsafe(iAttrId, idx);
-			if (attr == null && GetTLOName(AttrId2TloId(iAttrId)) == null)
+			if (attr != null)
+			{
+				attr.AttributeCalculation();
+			}
+			return attr;
+		}
+
+		/// <summary>The attribute a host call names; an unknown id is an error of the host.</summary>
+		private CAttr Require(int iAttrId, Types.eOnOfflineIdx idx)
+		{
+			CAttr attr = GetAttrUnsafe(iAttrId, idx);
+			if (attr == null)
 			{
 				throw new ArgumentException("unknown attribute id " + iAttrId);
 			}
@@ -307,7 +318,7 @@ namespace DeviceDriver
 		#region observation and dispatch
 		public Types.IAttributeValueBase StartObserve(int iAttrId, Types.eOnOfflineIdx idx, Types.tObserverCallBack observer, out Types.tAttributeFlags enAttrFlags, out Types.tParamFlags enParamFlags)
 		{
-			CAttr attr = GetAttr(iAttrId, idx);
+			CAttr attr = Require(iAttrId, idx);
 			attr.StartObserve(iAttrId, observer);
 			attr.GetFlags(out enAttrFlags, out enParamFlags);
 			return attr;
@@ -316,7 +327,7 @@ namespace DeviceDriver
 		/// <summary>Reads or calculates the attribute again; the observers hear of the result.</summary>
 		public Types.IAttributeValueBase TriggerObserve(int iAttrId, Types.eOnOfflineIdx idx, out Types.tAttributeFlags enAttrFlags, out Types.tParamFlags enParamFlags)
 		{
-			CAttr attr = GetAttr(iAttrId, idx);
+			CAttr attr = Require(iAttrId, idx);
 			attr.MarkDirty();
 			attr.Recalc();
 			attr.GetFlags(out enAttrFlags, out enParamFlags);
@@ -326,7 +337,7 @@ namespace DeviceDriver
 		/// <summary>Reads or calculates the attribute again; the observer gets the result.</summary>
 		public Types.IAttributeValueBase TriggerObserve(int iAttrId, Types.eOnOfflineIdx idx, Types.tObserverCallBack observer, out Types.tAttributeFlags enAttrFlags, out Types.tParamFlags enParamFlags)
 		{
-			CAttr attr = GetAttr(iAttrId, idx);
+			CAttr attr = Require(iAttrId, idx);
 			attr.MarkDirty();
 			attr.StartObserve(iAttrId, observer);
 			attr.StopObserve(iAttrId, observer);
@@ -346,7 +357,7 @@ namespace DeviceDriver
 		/// <summary>Writes a value: the driver's jobs get it first; otherwise it goes to the device (online) or into the data set.</summary>
 		public void ValueMenuItemSetValue(int iAttrId, Types.eOnOfflineIdx idx, object value, Types.tSetValueCallBack callBack)
 		{
-			CAttr attr = GetAttr(iAttrId, idx);
+			CAttr attr = Require(iAttrId, idx);
 			if (_methods.StartValueExecution(attr, callBack, value))
 			{
 				return;
@@ -361,7 +372,7 @@ namespace DeviceDriver
 
 		public void MethodMenuItemExecute(int iAttrId, Types.eOnOfflineIdx idx, Types.tMethodExecCallBack callBack)
 		{
-			_methods.StartMethodExecution(GetAttr(iAttrId, idx), callBack);
+			_methods.StartMethodExecution(Require(iAttrId, idx), callBack);
 		}
 
 		/// <summary>Menu scopes carry no work in this driver model; the change is acknowledged.</summary>
@@ -425,7 +436,15 @@ namespace DeviceDriver
 					}
 					item = _queue.Dequeue();
 				}
-				Execute(item);
+				try
+				{
+					Execute(item);
+				}
+				catch (Exception ex)
+				{
+					// A failing callback must not stop the engine for the commands after it.
+					BrinoLin.Infrastructure.Logging.Log.Error(this, "command " + item.Cmd.CmdNo + ": " + ex);
+				}
 			}
 		}
 
@@ -463,7 +482,7 @@ namespace DeviceDriver
 			}
 			catch (Exception ex)
 			{
-				BrinoLin.Infrastructure.Logging.Log.Info(this, "command " + cmd.CmdNo + " failed: " + ex.Message);
+				BrinoLin.Infrastructure.Logging.Log.Warn(this, "command " + cmd.CmdNo + " failed: " + ex.Message);
 			}
 			bool bWrite = var != null && Array.Exists(cmd.Request, r => r.TloId == var.TloId);
 			if (response == null || response.Length < 2)
