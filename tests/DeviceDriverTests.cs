@@ -199,6 +199,23 @@ namespace Tests
             Assert.Equal(eMethodExecStatus.Error, result);
         }
 
+        [Fact]
+        public void PersistentDataRestoresTheOfflineValues()
+        {
+            int descriptor = Attr("var_descriptor", DeviceDriverAccess.Functions.eAttrVariable.Value);
+            _driver.ValueMenuItemSetValue(descriptor, eOnOfflineIdx.Offline, "PUMP 7", null);
+            CDeviceDriver restored = new CDeviceDriver();
+            restored.Initialize("module", 0, null, _host);
+            restored.StartDeviceDriver();
+
+            restored.SetPersistentData(_driver.GetPersistentData());
+
+            tAttributeFlags attrFlags;
+            tParamFlags paramFlags;
+            Assert.Equal("PUMP 7", ((CAttrVarValue)restored.StartObserve(descriptor, eOnOfflineIdx.Offline, null, out attrFlags, out paramFlags)).GetValueString());
+            restored.Disconnect();
+        }
+
         CAttrVarValue ReadOnline(string tlo, ManualResetEvent answered)
         {
             _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);

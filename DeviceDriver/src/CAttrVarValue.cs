@@ -175,7 +175,7 @@ namespace DeviceDriver
 		#endregion
 
 		#region value access
-		public object GetValueAnyType()
+		public virtual object GetValueAnyType()
 		{
 			return _value;
 		}

@@ -31,7 +31,8 @@ namespace DeviceDriver
 
 		public override byte[] GetValueBytes()
 		{
-			ulong raw = _bSigned ? (ulong)Convert.ToInt64(_value, CultureInfo.InvariantCulture) : Convert.ToUInt64(_value, CultureInfo.InvariantCulture);
+			object value = GetValueAnyType();
+			ulong raw = _bSigned ? (ulong)Convert.ToInt64(value, CultureInfo.InvariantCulture) : Convert.ToUInt64(value, CultureInfo.InvariantCulture);
 			return ConvertIntToByteArray(raw, _iSize);
 		}
 
@@ -127,7 +128,7 @@ namespace DeviceDriver
 	}
 
 	/// <summary>One-byte enumerated value.</summary>
-	public class CAttrVarValueEnum1 : CAttrVarValueInteger, Types.IAttrValueEnum1, Types.IAttrValueUnsignedInteger1
+	public class CAttrVarValueEnum1 : CAttrVarValueInteger, Types.IAttrValueEnum1
 	{
 		public CAttrVarValueEnum1(byte value) : base(value, 1, false) { }
 
@@ -159,14 +160,13 @@ namespace DeviceDriver
 	}
 
 	/// <summary>One-byte bit field.</summary>
-	public class CAttrVarValueBitEnum1 : CAttrVarValueInteger, Types.IAttrValueUnsignedInteger1, Types.IAttrValueBitEnum1
+	public class CAttrVarValueBitEnum1 : CAttrVarValueInteger, Types.IAttrValueBitEnum1
 	{
 		public CAttrVarValueBitEnum1() : this((byte)0) { }
 		public CAttrVarValueBitEnum1(byte value) : base(value, 1, false) { }
 		public CAttrVarValueBitEnum1(CAttrVarValueBitEnum1 src) : base(src) { }
 		public override CAttr Copy() { return new CAttrVarValueBitEnum1(this); }
 		byte Types.IAttrValueUnsignedInteger1.GetValue() { return Convert.ToByte(_value); }
-		byte Types.IAttrValueBitEnum1.GetValue() { return Convert.ToByte(_value); }
 	}
 
 	/// <summary>
@@ -209,6 +209,12 @@ namespace DeviceDriver
 		{
 			byte value = (byte)((Convert.ToByte(Source.GetValueAnyType()) >> _byShift) & _byMask);
 			return _bInverted ? (byte)(~value & _byMask) : value;
+		}
+
+		/// <summary>Always the bits as the source holds them now.</summary>
+		public override object GetValueAnyType()
+		{
+			return GetValue();
 		}
 
 		public override void AttributeCalculation()

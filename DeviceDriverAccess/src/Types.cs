@@ -56,14 +56,14 @@ namespace Types
 		float GetValue();
 	}
 
-	public interface IAttrValueEnum1 : IAttrValueSingleValueBase
+	/// <summary>A one-byte enumerated value; its byte is read as IAttrValueUnsignedInteger1.</summary>
+	public interface IAttrValueEnum1 : IAttrValueUnsignedInteger1
 	{
-		byte GetValue();
 	}
 
-	public interface IAttrValueBitEnum1 : IAttrValueSingleValueBase
+	/// <summary>A one-byte bit field; its byte is read as IAttrValueUnsignedInteger1.</summary>
+	public interface IAttrValueBitEnum1 : IAttrValueUnsignedInteger1
 	{
-		byte GetValue();
 	}
 
 	/// <summary>The list of the enum items of a variable.</summary>
