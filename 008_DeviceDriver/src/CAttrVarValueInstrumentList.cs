@@ -236,7 +236,7 @@ namespace DeviceDriver
 								// the list. Any other response is taken as one more instrument.
 								if((enFlags & Types.tParamFlags.PARAMFLAG_PARTIAL) == 0 && ((CAttrVarValue)(newValue)).LastResponseCode!=_ciInvalidSelection )
 								{
-									CAttrVarValueOctetString readSubDeviceIdentityResponse = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_response.ToString())) as CAttrVarValueOctetString;
+									CAttrVarValueOctetString readSubDeviceIdentityResponse = DataBase.GetAttrVarValue(Types.eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_response.ToString())) as CAttrVarValueOctetString;
 									byte[] response = readSubDeviceIdentityResponse.GetValueBytes();
 									// Layout as read here: byte 2 is the IO card, byte 3 the
 									// channel, then manufacturer id and device type as 2 bytes
@@ -384,7 +384,7 @@ namespace DeviceDriver
 		
 		private void GetInstrumentList()
 		{
-			CAttrVarValue readSubDeviceIdentity =  DataBase.GetAttrVarValue(Types.eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_request.ToString()));
+			CAttrVarValue readSubDeviceIdentity =  DataBase.GetAttrVarValue(Types.eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_read_sub_device_identity_status_request.ToString()));
 			readSubDeviceIdentity.SetValue((ushort)(_ListIndex), new Types.tSetValueCallBack(OnInstrumentListUpdate));
 		}
 

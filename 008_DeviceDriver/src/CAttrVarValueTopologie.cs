@@ -349,7 +349,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     //get the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_coordinate_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_coordinate_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
                                     Device device = this._DeviceListExtend.DeviceList.Device[this._ListIndex];
 
@@ -415,7 +415,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 }
                                 else
                                 {
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.Var_response_cmd171.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.Var_response_cmd171.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
                                     KPIListType device = new KPIListType();
                                     // Reliability and average latency are read in that order from
@@ -465,7 +465,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 bool bResult = ((CAttrVarValue)newValue).CommunicationSucceeded();
                                 // No - we get 45-bytes back even when there's an error, so check that too
                                 //Some devices query response data  more than 45 bytes  also device may have  neighbors < 5
-                                CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_response175.ToString())) as CAttrVarValueOctetString;
+                                CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_response175.ToString())) as CAttrVarValueOctetString;
                                 byte[] respData = cmdData.GetValueBytes();
                                 // A failed call still counts as a reply when at least 45 bytes
                                 // came back, because byte 44 (the neighbour count) is the highest
@@ -542,7 +542,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     // Yes - attempt to process the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
 
                                     // Path1 format is 22-bytes: PathID + DeviceAID + DeviceBID + NumberOfLinks + RSSIA + RSSIB + Stability
@@ -613,7 +613,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 else
                                 {
                                     // Yes - attempt to process the response data
-                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
+                                    CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_path_value.ToString())) as CAttrVarValueOctetString;
                                     Byte[] respData = cmdData.GetValueBytes();
 
                                     // Get the first path fields - we must have also read the counter items successfully
@@ -888,7 +888,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             data[_ciCmd171OffsetStatisticsPeriod] = 0x01;                     // Period   
             data[_ciCmd171OffsetPeriodIndex] = 0x00;                     // Index  [ we CANNOT read back the stats already on the device !]
 
-            CAttrVarValue requestCmd171 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.Var_request_cmd171.ToString()));
+            CAttrVarValue requestCmd171 = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.Var_request_cmd171.ToString()));
 
             requestCmd171.SetValue(data, this.OnDeviceStatisticsUpdate);
         }
@@ -911,7 +911,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             Byte[] longTag = CAttrVarValue.ConvertStringToByteArray(this._DeviceListExtend.DeviceList.Device[this._ListIndex].LongTagHex);
             longTag.CopyTo(data, _ciCmd176OffsetLongTag);
 
-            CAttrVarValue requestCmd176 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request_cmd176.ToString()));
+            CAttrVarValue requestCmd176 = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_request_cmd176.ToString()));
             requestCmd176.SetValue(data, this.OnDeviceCoordinatesUpdate);
         }
 
@@ -923,7 +923,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             // The request data is only the device's long address, converted from its string form.
             Byte[] data = CAttrVarValue.ConvertStringToByteArray(this._DeviceListExtend.DeviceList.Device[this._ListIndex].LongAddress);
 
-            CAttrVarValue requestCmd175 = DataBase.GetAttrVarValue(eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request175.ToString()));
+            CAttrVarValue requestCmd175 = DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_request175.ToString()));
 
             requestCmd175.SetValue(data, this.OnNetworkDeviceStatisticsUpdate);
         }
@@ -945,7 +945,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
             requestData[5] = numberItems;                     // Maximum Expected Remaining Updates
             minIndexData.CopyTo(requestData, 6);        // Min Expected Remaining Updates: [Current Path ID]
 
-            CAttrVarValue requestCmd174 = DataBase.GetAttrVarValue( eOnOfflineIdx.Offline, DataBase.GetTLOId(enumTLO.var_request_cmd174.ToString()));
+            CAttrVarValue requestCmd174 = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_request_cmd174.ToString()));
 
             requestCmd174.SetValue(requestData, this.OnPathStatisticsUpdate);
         }
