@@ -54,7 +54,7 @@ namespace DeviceDriver
 			return parts[0];
 		}
 
-		public string GetValue()
+		public virtual string GetValue()
 		{
 			return LangText(_sText, (DataBase != null) ? DataBase.LanguageId : "en");
 		}
@@ -171,11 +171,11 @@ namespace DeviceDriver
 		public override CAttr Copy() { return new CAttrVarUnit(this); }
 
 		/// <summary>The unit text in the current language.</summary>
-		public string GetUnit()
+		public override string GetValue()
 		{
 			if (_unitCode == null)
 			{
-				return GetValue();
+				return base.GetValue();
 			}
 			CAttrVarEnums enums = _unitCode.GetAttr((short)Functions.eAttrVariable.Enums) as CAttrVarEnums;
 			CAttrVarValue value = (CAttrVarValue)(CAttrVarValueMask)_unitCode;

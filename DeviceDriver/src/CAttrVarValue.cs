@@ -13,7 +13,6 @@ namespace DeviceDriver
 	{
 		private bool _bLocal = false;
 		private bool _bDynamic = false;
-		private bool _bTemporary = false;
 		private bool _bNonPersistent = false;
 		private bool _bUnsynchronized = false;
 		private List<short> _refreshRelations = new List<short>();
@@ -28,7 +27,6 @@ namespace DeviceDriver
 		{
 			_bLocal = src._bLocal;
 			_bDynamic = src._bDynamic;
-			_bTemporary = src._bTemporary;
 			_bNonPersistent = src._bNonPersistent;
 			_bUnsynchronized = src._bUnsynchronized;
 			_refreshRelations = new List<short>(src._refreshRelations);
@@ -55,8 +53,8 @@ namespace DeviceDriver
 		/// <summary>A working value of the methods: not persisted, not up- or downloaded.</summary>
 		public void SetTemporary()
 		{
-			_bTemporary = true;
 			_bNonPersistent = true;
+			_enParamFlags |= Types.tParamFlags.eNoUpload | Types.tParamFlags.eNoDownload;
 		}
 
 		public void SetNonPersistent()
@@ -85,11 +83,6 @@ namespace DeviceDriver
 		public bool IsDynamic
 		{
 			get { return _bDynamic; }
-		}
-
-		public bool IsTemporary
-		{
-			get { return _bTemporary; }
 		}
 
 		public bool IsNonPersistent

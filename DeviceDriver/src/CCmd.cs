@@ -102,10 +102,9 @@ namespace DeviceDriver
 		}
 	}
 
-	/// <summary>One command to send: the command, the value it is about, a value to write first, and who to tell.</summary>
+	/// <summary>One command to send (for the database given): the command, the value it is about, a value to write first, and who to tell.</summary>
 	public class CCmdQueueItem
 	{
-		private readonly CDataBase _db;
 		private readonly CCmd _cmd;
 		private readonly CAttrVarValue _var;
 		private readonly object _value;
@@ -113,16 +112,10 @@ namespace DeviceDriver
 
 		public CCmdQueueItem(CDataBase db, CCmd cmd, CAttrVarValue var, object value, Types.tSetValueCallBack callBack)
 		{
-			_db = db;
 			_cmd = cmd;
 			_var = var;
 			_value = value;
 			_callBack = callBack;
-		}
-
-		public CDataBase DataBase
-		{
-			get { return _db; }
 		}
 
 		public CCmd Cmd

@@ -78,11 +78,6 @@ namespace DeviceDriver
 			set { _sCurrentResponseCodeMessage = value; }
 		}
 
-		/// <summary>True while a method runs.</summary>
-		public bool MethodIsActive
-		{
-			get { return _iMethodActive > 0; }
-		}
 		#endregion
 
 		#region ids
@@ -533,13 +528,23 @@ namespace DeviceDriver
 		#endregion
 
 		#region up/download and persistence
+		/// <summary>Refused (false) while a method runs: their commands would mix.</summary>
 		public bool PerformUploadFromDevice(bool bCopyToOffline)
 		{
+			if (_iMethodActive > 0)
+			{
+				return false;
+			}
 			return _upDownload.PerformUploadFromDevice(bCopyToOffline, _enConnectionStatus == enumSDKConnectionState.enumSDKConnectionState_ONLINE);
 		}
 
+		/// <summary>Refused (false) while a method runs.</summary>
 		public bool PerformDownloadToDevice()
 		{
+			if (_iMethodActive > 0)
+			{
+				return false;
+			}
 			return _upDownload.PerformDownloadToDevice(_enConnectionStatus == enumSDKConnectionState.enumSDKConnectionState_ONLINE);
 		}
 
