@@ -86,7 +86,7 @@ namespace DeviceDriver
 	}
 
 	/// <summary>A 24-bit unsigned value.</summary>
-	public class CAttrVarValueUInt3 : CAttrVarValueInteger
+	public class CAttrVarValueUInt3 : CAttrVarValueInteger, Types.IAttrValueUnsignedInteger3
 	{
 		public CAttrVarValueUInt3() : this(0u) { }
 		public CAttrVarValueUInt3(uint value) : base(value, 3, false) { }
@@ -143,7 +143,7 @@ namespace DeviceDriver
 		public virtual byte GetValue() { return Convert.ToByte(_value); }
 	}
 
-	public class CAttrVarValueEnum2 : CAttrVarValueInteger, Types.IAttrValueUnsignedInteger2
+	public class CAttrVarValueEnum2 : CAttrVarValueInteger, Types.IAttrValueEnum2
 	{
 		public CAttrVarValueEnum2(ushort value) : base(value, 2, false) { }
 		public CAttrVarValueEnum2(CAttrVarValueEnum2 src) : base(src) { }
@@ -305,7 +305,7 @@ namespace DeviceDriver
 	}
 
 	/// <summary>Latin-1 text of a fixed byte length (0: the rest of the frame), zero padded.</summary>
-	public class CAttrVarValueAsciiString : CAttrVarValue, Types.IParamValueString
+	public class CAttrVarValueAsciiString : CAttrVarValue, Types.IParamValueStringAscii
 	{
 		private readonly int _iLength;
 
@@ -365,7 +365,7 @@ namespace DeviceDriver
 	}
 
 	/// <summary>HART packed ASCII: four 6-bit characters in three bytes; iLength is the byte length.</summary>
-	public class CAttrVarValuePackedAsciiString : CAttrVarValue, Types.IParamValueString
+	public class CAttrVarValuePackedAsciiString : CAttrVarValue, Types.IParamValueStringPackedAscii
 	{
 		private readonly int _iLength;
 
@@ -450,7 +450,7 @@ namespace DeviceDriver
 	}
 
 	/// <summary>Raw bytes of a fixed length (0: the rest of the frame).</summary>
-	public class CAttrVarValueOctetString : CAttrVarValue, Types.IParamValueString
+	public class CAttrVarValueOctetString : CAttrVarValue, Types.IParamValueStringOctet
 	{
 		private readonly int _iLength;
 

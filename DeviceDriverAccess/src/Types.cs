@@ -25,6 +25,16 @@ namespace Types
 	{
 	}
 
+	public interface IParamValueStringPackedAscii : IParamValueString
+	{
+	}
+
+	/// <summary>A string of raw bytes.</summary>
+	public interface IParamValueStringOctet : IParamValueString
+	{
+		byte[] GetValue();
+	}
+
 	/// <summary>A text attribute (label, help) already resolved to the current language.</summary>
 	public interface IAttrValueStringId : IAttrValueSingleValueBase
 	{
@@ -39,6 +49,12 @@ namespace Types
 	public interface IAttrValueUnsignedInteger2 : IAttrValueSingleValueBase
 	{
 		ushort GetValue();
+	}
+
+	/// <summary>A 24-bit unsigned value.</summary>
+	public interface IAttrValueUnsignedInteger3 : IAttrValueSingleValueBase
+	{
+		uint GetValue();
 	}
 
 	public interface IAttrValueUnsignedInteger4 : IAttrValueSingleValueBase
@@ -58,6 +74,11 @@ namespace Types
 
 	/// <summary>A one-byte enumerated value; its byte is read as IAttrValueUnsignedInteger1.</summary>
 	public interface IAttrValueEnum1 : IAttrValueUnsignedInteger1
+	{
+	}
+
+	/// <summary>A two-byte enumerated value; its value is read as IAttrValueUnsignedInteger2.</summary>
+	public interface IAttrValueEnum2 : IAttrValueUnsignedInteger2
 	{
 	}
 
