@@ -10,6 +10,10 @@ namespace DeviceDriver
 	{
 		private readonly CTLO[] _items;
 		protected Types.tListItemFlags[] _aItemFlags;
+		private CTLOvariable _dynamic;
+		private CTLOvariable _dynamic2;
+		private bool _bFirst;
+		private bool _bFirst2;
 
 		public CAttrVarEnums(CTLO[] items)
 			: base((short)Functions.eAttrVariable.Enums)
@@ -22,9 +26,26 @@ namespace DeviceDriver
 			}
 		}
 
+		/// <summary>An enum list whose items depend on the value of another variable (see ValueChange).</summary>
+		public CAttrVarEnums(CTLOvariable varDynamic, CTLO[] items)
+			: this(items)
+		{
+			_dynamic = varDynamic;
+		}
+
+		/// <summary>An enum list whose items depend on the values of two variables (see ValueChange, ValueChange2).</summary>
+		public CAttrVarEnums(CTLOvariable varDynamic, CTLOvariable varDynamic2, CTLO[] items)
+			: this(items)
+		{
+			_dynamic = varDynamic;
+			_dynamic2 = varDynamic2;
+		}
+
 		public CAttrVarEnums(CAttrVarEnums src)
 			: base(src)
 		{
+			_dynamic = (src._dynamic == null) ? null : ((src._dynamic.GetCopiedRef() as CTLOvariable) ?? src._dynamic);
+			_dynamic2 = (src._dynamic2 == null) ? null : ((src._dynamic2.GetCopiedRef() as CTLOvariable) ?? src._dynamic2);
 			_items = new CTLO[src._items.Length];
 			for (int i = 0; i < _items.Length; i++)
 			{
@@ -61,6 +82,107 @@ namespace DeviceDriver
 		{
 			return _aItemFlags[index];
 		}
+
+		#region items following other variables
+		/// <summary>
+		/// The first dynamic variable has a new value (bFirst: the first one since observation
+		/// began); the list sets its item flags from it and answers whether its observers are to
+		/// be told. A plain dynamic list passes every change on.
+		/// </summary>
+		protected virtual bool ValueChange(Types.IAttributeValueBase newValue, bool bFirst)
+		{
+			return true;
+		}
+
+		/// <summary>The same for the second dynamic variable.</summary>
+		protected virtual bool ValueChange2(Types.IAttributeValueBase newValue, bool bFirst)
+		{
+			return true;
+		}
+
+		public override void StartObserve(int iAttrId, Types.tObserverCallBack observer)
+		{
+			if (!HasObservers)
+			{
+				_bFirst = true;
+				_bFirst2 = true;
+				if (_dynamic != null)
+				{
+					((CAttr)(CAttrVarValueMask)_dynamic).StartObserve(AttrId, OnDynamicUpdate);
+				}
+				if (_dynamic2 != null)
+				{
+					((CAttr)(CAttrVarValueMask)_dynamic2).StartObserve(AttrId, OnDynamic2Update);
+				}
+			}
+			base.StartObserve(iAttrId, observer);
+		}
+
+		public override void StopObserve(int iAttrId, Types.tObserverCallBack observer)
+		{
+			base.StopObserve(iAttrId, observer);
+			if (!HasObservers)
+			{
+				if (_dynamic != null)
+				{
+					((CAttr)(CAttrVarValueMask)_dynamic).StopObserve(AttrId, OnDynamicUpdate);
+				}
+				if (_dynamic2 != null)
+				{
+					((CAttr)(CAttrVarValueMask)_dynamic2).StopObserve(AttrId, OnDynamic2Update);
+				}
+			}
+		}
+
+		private void OnDynamicUpdate(Types.IAttributeValueBase value, Types.tAttributeFlags attrFlags, Types.tParamFlags paramFlags, int iAttrId, Types.eOnOfflineIdx onOffline)
+		{
+			bool bFirst = _bFirst;
+			_bFirst = false;
+			if (ValueChange(value, bFirst))
+			{
+				FireUpdate();
+			}
+		}
+
+		private void OnDynamic2Update(Types.IAttributeValueBase value, Types.tAttributeFlags attrFlags, Types.tParamFlags paramFlags, int iAttrId, Types.eOnOfflineIdx onOffline)
+		{
+			bool bFirst = _bFirst2;
+			_bFirst2 = false;
+			if (ValueChange2(value, bFirst))
+			{
+				FireUpdate();
+			}
+		}
+
+		/// <summary>Shows the items with these values.</summary>
+		protected void Activate(params int[] values)
+		{
+			SetFlagsOf(values, Types.tListItemFlags.it_flags_Enabled);
+		}
+
+		/// <summary>Hides the items with these values.</summary>
+		protected void Deactivate(params int[] values)
+		{
+			SetFlagsOf(values, Types.tListItemFlags.it_flags_Hidden);
+		}
+
+		/// <summary>Shows (bActive) or hides the item with the value.</summary>
+		protected void SetFlags(bool bActive, int value)
+		{
+			SetFlagsOf(new int[] { value }, bActive ? Types.tListItemFlags.it_flags_Enabled : Types.tListItemFlags.it_flags_Hidden);
+		}
+
+		private void SetFlagsOf(int[] values, Types.tListItemFlags flags)
+		{
+			for (ushort i = 0; i < _items.Length; i++)
+			{
+				if (Array.IndexOf(values, unchecked((int)GetItem_Value(i))) >= 0)
+				{
+					_aItemFlags[i] = flags;
+				}
+			}
+		}
+		#endregion
 
 		/// <summary>The label (current language) of the item with the value, or the value as text.</summary>
 		public string GetLabelOf(long value)

@@ -87,6 +87,12 @@ namespace DeviceDriver
 			get { return Array.ConvertAll(_request, v => v.TloId); }
 		}
 
+		/// <summary>Bytes sent before the request variables and echoed before the response variables.</summary>
+		public virtual byte[] Prefix
+		{
+			get { return new byte[0]; }
+		}
+
 		/// <summary>The class of a response code; an unlisted code is a success when 0 and an error otherwise.</summary>
 		public CResponseCode FindResponseCode(byte byCode)
 		{
@@ -99,6 +105,26 @@ namespace DeviceDriver
 			}
 			return new CResponseCode(byCode, (byCode == 0) ? CResponseCode.enResponseAction.Success : CResponseCode.enResponseAction.Error,
 				"response code " + byCode + "|de|Responsecode " + byCode);
+		}
+	}
+
+	/// <summary>
+	/// A command that reads or writes one variable of an indexed table: the two-byte index goes
+	/// first in the request and comes back first in the response.
+	/// </summary>
+	public class CCmdIndexed : CCmd
+	{
+		private readonly ushort _usIndex;
+
+		public CCmdIndexed(ushort usCmdNo, ushort usIndex, CTLOvariable[] request, CTLOvariable[] response, params CResponseCode[] responseCodes)
+			: base(usCmdNo, request, response, responseCodes)
+		{
+			_usIndex = usIndex;
+		}
+
+		public override byte[] Prefix
+		{
+			get { return new byte[] { (byte)(_usIndex >> 8), (byte)_usIndex }; }
 		}
 	}
 

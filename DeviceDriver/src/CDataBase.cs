@@ -450,8 +450,9 @@ namespace DeviceDriver
 		}
 
 		/// <summary>
-		/// Sends one command: the request is the bytes of the request variables; the response
-		/// bytes after the response code and device status go into the response variables. A
+		/// Sends one command: the request is the command's prefix and the bytes of the request
+		/// variables; the response bytes after the response code, device status and the echoed
+		/// prefix go into the response variables. A
 		/// response code the command classes as an error leaves the values as they were and
 		/// marks the action error; a failed transfer marks the communication error.
 		/// </summary>
@@ -463,7 +464,7 @@ namespace DeviceDriver
 			{
 				var.ValueSetValue(item.Value);
 			}
-			List<byte> request = new List<byte>();
+			List<byte> request = new List<byte>(cmd.Prefix);
 			foreach (CTLOvariable req in cmd.Request)
 			{
 				CAttrVarValue value = (req.TloId == (var != null ? var.TloId : (short)0)) ? var : Online(req);
@@ -490,7 +491,7 @@ namespace DeviceDriver
 			_sCurrentResponseCodeMessage = (code.ResponseAction == CResponseCode.enResponseAction.Success) ? null : CAttrText.LangText(code.Message, _sLanguageId);
 			if (code.ResponseAction != CResponseCode.enResponseAction.Error)
 			{
-				int idx = 2;
+				int idx = 2 + cmd.Prefix.Length;
 				foreach (CTLOvariable rsp in cmd.Response)
 				{
 					CAttrVarValue value = Online(rsp);
