@@ -264,3 +264,57 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class DeviceDriverIniFileTests
+    {
+        static string WriteIni(string body, bool bValidChecksum)
+        {
+            string head = body + "[Checksum]\r\n";
+            byte[] hash = System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(head));
+            if (!bValidChecksum)
+            {
+                hash[0] ^= 0xFF;
+            }
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, head + BitConverter.ToString(hash).Replace("-", "") + "\r\n");
+            return path;
+        }
+
+        const string Body = "[File Version]\r\nVersion = 1.0\r\n; maker table\r\n[Manufacturers]\r\n0x5D = Maker \r\n";
+
+        [Fact]
+        public void ManufacturerTableIsReadFromAnIntactFile()
+        {
+            string path = WriteIni(Body, true);
+            IniFile.CIniFileDataBase db = new IniFile.CIniFileDataBase(path);
+            System.IO.File.Delete(path);
+
+            Assert.True(db.ContainsId(0x5D));
+            Assert.Equal("Maker", db.Name(0x5D));
+        }
+
+        [Fact]
+        public void FileWithAWrongChecksumGivesNoTable()
+        {
+            string path = WriteIni(Body, false);
+            IniFile.CIniFileDataBase db = new IniFile.CIniFileDataBase(path);
+            System.IO.File.Delete(path);
+
+            Assert.False(db.ContainsId(0x5D));
+        }
+
+        [Fact]
+        public void ValueIsFoundByKeyInItsSection()
+        {
+            string path = WriteIni(Body, true);
+            string version = IniFile.CIniFileReader.GetIniFileString(path, "file version", "VERSION", "none");
+            string missing = IniFile.CIniFileReader.GetIniFileString(path, "Manufacturers", "Version", "none");
+            System.IO.File.Delete(path);
+
+            Assert.Equal("1.0", version);
+            Assert.Equal("none", missing);
+        }
+    }
+}
