@@ -240,6 +240,29 @@ namespace Tests
         }
 
         [Fact]
+        public void TriggeredObserverGetsTheReadValueOnce()
+        {
+            byte[] response = new byte[2 + 32];
+            new CAttrVarValueAsciiString("AGAIN", 32).GetValueBytes().CopyTo(response, 2);
+            _host.Responses[12] = response;
+            _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);
+            List<string> seen = new List<string>();
+            ManualResetEvent answered = new ManualResetEvent(false);
+            int message = Attr("var_message", DeviceDriverAccess.Functions.eAttrVariable.Value);
+            tAttributeFlags attrFlags;
+            tParamFlags paramFlags;
+
+            ((DeviceDriverAccess.ISimpleObserve)_driver).TriggerObserve(message, eOnOfflineIdx.online,
+                (v, a, p, id, idx) => { seen.Add(((CAttrVarValue)v).GetValueString()); answered.Set(); }, out attrFlags, out paramFlags);
+            Assert.True(answered.WaitOne(5000));
+            ManualResetEvent written = new ManualResetEvent(false);
+            _driver.ValueMenuItemSetValue(message, eOnOfflineIdx.online, "LATER", (v, p, id, idx) => written.Set());
+
+            Assert.True(written.WaitOne(5000));
+            Assert.Equal(new[] { "AGAIN" }, seen);
+        }
+
+        [Fact]
         public void ErrorResponseCodeMarksTheValue()
         {
             _host.Responses[12] = new byte[] { 6, 0 };

@@ -329,13 +329,21 @@ namespace DeviceDriver
 			return attr;
 		}
 
-		/// <summary>Reads or calculates the attribute again; the observer gets the result.</summary>
+		/// <summary>Reads or calculates the attribute again; the observer gets the next result, once.</summary>
 		public Types.IAttributeValueBase TriggerObserve(int iAttrId, Types.eOnOfflineIdx idx, Types.tObserverCallBack observer, out Types.tAttributeFlags enAttrFlags, out Types.tParamFlags enParamFlags)
 		{
 			CAttr attr = Require(iAttrId, idx);
+			Types.tObserverCallBack once = null;
+			once = delegate(Types.IAttributeValueBase value, Types.tAttributeFlags attrFlags, Types.tParamFlags paramFlags, int iId, Types.eOnOfflineIdx onOffline)
+			{
+				attr.StopObserve(iAttrId, once);
+				if (observer != null)
+				{
+					observer(value, attrFlags, paramFlags, iId, onOffline);
+				}
+			};
 			attr.MarkDirty();
-			attr.StartObserve(iAttrId, observer);
-			attr.StopObserve(iAttrId, observer);
+			attr.StartObserve(iAttrId, once);
 			attr.GetFlags(out enAttrFlags, out enParamFlags);
 			return attr;
 		}
