@@ -623,18 +623,8 @@ namespace DeviceDriver
 
 		private static uint Parse(string address)
 		{
-			return (uint)ReadBytes(ConvertIntToByteArray((ulong)System.Net.IPAddress.Parse(address).Address, 4));
-		}
-
-		/// <summary>IPAddress.Address keeps the first octet in the low byte.</summary>
-		private static ulong ReadBytes(byte[] littleEndian)
-		{
-			ulong value = 0;
-			for (int i = littleEndian.Length - 1; i >= 0; i--)
-			{
-				value = (value << 8) | littleEndian[i];
-			}
-			return value;
+			byte[] b = System.Net.IPAddress.Parse(address).GetAddressBytes();
+			return ((uint)b[0] << 24) | ((uint)b[1] << 16) | ((uint)b[2] << 8) | b[3];
 		}
 
 		public override string GetValueString()
