@@ -1,0 +1,531 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Resources;
+using System.Text;
+using System.Xml;
+using CWBaseDefinitions;
+using Jigfdt.Fdt100;
+using Microsoft.Win32;
+
+namespace CWGenericBase
+{
+    /// <summary>Base of a DTM: takes the FDT calls of the frame and drives the DTM's handlers in the FDT order
+    /// (construction: InitializeComponents; Environment2: InitializeChannels, InitializeDataSet,
+    /// CalculateParameters, CheckLicense, OnConfigured; ReleaseDtm: ReleaseComponents).</summary>
+    public abstract class CWBaseDTM : IDtm, IDtm2, IDtmInformation, IDtmParameter, IDtmDocumentation, IDtmActiveXInformation, IDtmChannel
+    {
+        /// <summary>Ids of the licence variables of the business object.</summary>
+        public enum eLicenseData
+        {
+            /// <summary>0 unlicensed, 1 default (demo) licence, 2 fully licensed.</summary>
+            DEVICELICENSESTATE = 21,
+            /// <summary>Valid when the DTM is unlicensed.</summary>
+            DEVICEUNLICENSED = 22,
+            /// <summary>Valid when the DTM runs under the default licence.</summary>
+            DEVICEDEMOMODE = 23,
+        }
+
+        /// <summary>Ids of the configuration variables every DTM has.</summary>
+        public enum eConfigData
+        {
+            SHOW_PRIVATE_DIALOG = 0,
+            /// <summary>The communication log ("CommunicationLog").</summary>
+            COMM_LOG = 1,
+            /// <summary>The DTM's tag.</summary>
+            LONGTAG = 12,
+        }
+
+        /// <summary>The DTM's FDT parameter document (DTMParameterSchema).</summary>
+        public class ParameterInfo
+        {
+            private string _versionInformation = "";
+            private readonly StringBuilder _languages = new StringBuilder();
+            private readonly StringBuilder _busCategories = new StringBuilder();
+
+            public string Tag { get; set; }
+
+            public string Description { get; set; }
+
+            public void Initialize(string name, string vendor, DTMACCESS access, string version, DateTime date)
+            {
+                _versionInformation = FdtXml.VersionInformation(name, vendor, access, version, date);
+                _languages.Length = 0;
+                _busCategories.Length = 0;
+            }
+
+            public void AddLanguage(LANGUAGE_ID language)
+            {
+                _languages.Append(FdtXml.Language(language));
+            }
+
+            public void AddBusCategory(string id, string name, COMMTYPE type)
+            {
+                _busCategories.Append(FdtXml.BusCategory(id, name, type));
+            }
+
+            public string GetParameterInfo()
+            {
+                return "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\"" + FdtXml.Header + "><fdt:DtmDeviceType>" + _versionInformation
+                    + "<fdt:Languages>" + _languages + "</fdt:Languages><fdt:BusCategories>" + _busCategories
+                    + "</fdt:BusCategories></fdt:DtmDeviceType><DtmDevice" + FdtXml.Attr("fdt:tag", Tag)
+                    + FdtXml.Attr("description", Description) + "/></FDT>";
+            }
+        }
+
+        private const string FdtDtmCategory = "{036D1490-387B-11D4-86E1-00E0987270B9}";
+
+        private readonly List<CWChannel> _channels = new List<CWChannel>();
+        private FunctionInfo _functions;
+        private string _deviceName;
+        private License _license;
+
+        protected CWBaseDTM()
+        {
+            Tracer = new CWTracer(GetType().Name);
+            Events = new CWDtmEvents(this);
+            Topology = new CWTopology(this);
+            Components = new CWComponents(this);
+            ActiveX = new CWActiveX();
+            Delegates = new CWDelegates();
+            Configuration = new CWDtmConfiguration();
+            Resource = new CWResource();
+            Parameter = new ParameterInfo();
+            CurrentState = FDT_STATE.DISCONNECTED;
+            IsLicensed = true;
+        }
+
+        #region properties
+        public CWTracer Tracer { get; private set; }
+
+        public CWBaseComm CommModule { get; private set; }
+
+        public CWBaseBusinessObject BOModule { get; private set; }
+
+        public CWDtmEvents Events { get; private set; }
+
+        public CWTopology Topology { get; private set; }
+
+        public CWComponents Components { get; private set; }
+
+        public CWActiveX ActiveX { get; private set; }
+
+        public CWDelegates Delegates { get; private set; }
+
+        public CWDtmConfiguration Configuration { get; private set; }
+
+        public CWResource Resource { get; private set; }
+
+        public ParameterInfo Parameter { get; private set; }
+
+        public FDT_STATE CurrentState { get; private set; }
+
+        /// <summary>The frame's container (also its IFdtTopology, IDtmEvents and IDtmScanEvents).</summary>
+        public IFdtContainer FdtContainer { get; private set; }
+
+        public string SystemTag { get; private set; }
+
+        /// <summary>The label the frame shows for the DTM.</summary>
+        public string SystemGuiLabel { get; private set; }
+
+        /// <summary>The communication of the parent channel (IDtm.SetCommunication).</summary>
+        public IFdtCommunication ParentCommunication { get; private set; }
+
+        /// <summary>The name of the DTM's (first) device type.</summary>
+        public string DtmDeviceName
+        {
+            get
+            {
+                if (_deviceName == null)
+                {
+                    InformationInfo info = new InformationInfo();
+                    HandleIDtmInformation_GetInformation(ref info);
+                    _deviceName = info.DeviceTypes.Count > 0 ? info.DeviceTypes[0].Name : GetType().Name;
+                }
+                return _deviceName;
+            }
+        }
+
+        /// <summary>The folder of the DTM's data files: the folder of its assembly.</summary>
+        public string DtmDataPath
+        {
+            get { return Path.GetDirectoryName(GetType().Assembly.Location); }
+        }
+
+        public string XMLSchemaPath
+        {
+            get { return Path.Combine(DtmDataPath, "Schema"); }
+        }
+
+        public Version AssemblyVersion
+        {
+            get { return GetType().Assembly.GetName().Version; }
+        }
+
+        /// <summary>The licence client; its server notifications reach Handle_OnLicenseServerLost and
+        /// Handle_OnLicenseStateChanged.</summary>
+        public License License
+        {
+            get { return _license; }
+            set
+            {
+                _license = value;
+                if (_license != null)
+                {
+                    _license.LicenseServerLost += Handle_OnLicenseServerLost;
+                    _license.LicenseStateChanged += Handle_OnLicenseStateChanged;
+                }
+            }
+        }
+
+        /// <summary>The answer of the last CheckLicense.</summary>
+        public bool IsLicensed { get; private set; }
+        #endregion
+
+        #region methods
+        public void AddChannel(CWChannel channel)
+        {
+            _channels.Add(channel);
+        }
+
+        /// <summary>The channel with the path, or null.</summary>
+        public CWChannel Channel(string channelPath)
+        {
+            return _channels.Find(c => c.ChannelPath == channelPath);
+        }
+
+        /// <summary>Recalculates the function list; with notify the frame is told it changed.</summary>
+        public void RecalculateFunctions(bool notify)
+        {
+            FunctionInfo functions = new FunctionInfo();
+            CalculateFunctions(ref functions);
+            _functions = functions;
+            if (notify)
+            {
+                Events.OnFunctionChanged();
+            }
+        }
+
+        /// <summary>With changed, tells the frame that the DTM's parameters changed (it saves the DTM).</summary>
+        public void OnParameterChanged(bool changed)
+        {
+            if (changed)
+            {
+                Events.OnParameterChanged();
+            }
+        }
+
+        /// <summary>The FDT documentation of the DTM: the persistent variables of the business object.</summary>
+        public string CreateDocumentation(string dtmName, string module, DATASET dataSet)
+        {
+            StringBuilder xml = new StringBuilder("<FDT xmlns=\"x-schema:DTMDocumentationSchema.xml\"" + FdtXml.Header + "><DtmDocumentation");
+            xml.Append(FdtXml.Attr("name", dtmName)).Append(FdtXml.Attr("module", module)).Append(FdtXml.Attr("fdt:tag", Parameter.Tag)).Append(">");
+            foreach (CWGenericDataType variable in BOModule.Objects)
+            {
+                if (variable.Persistent == PERSISTENT.FULL)
+                {
+                    xml.Append("<Variable").Append(FdtXml.Attr("name", variable.Name)).Append(FdtXml.Attr("value", variable.String))
+                        .Append(FdtXml.Attr("unit", variable.Unit)).Append("/>");
+                }
+            }
+            return xml.Append("</DtmDocumentation></FDT>").ToString();
+        }
+
+        /// <summary>IDtm2.Environment2: the DTM learns its place in the frame and configures itself; false when
+        /// the licence check refuses the instance.</summary>
+        public bool Environment2(string systemTag, IFdtContainer container, string systemGuiLabel)
+        {
+            SystemTag = systemTag;
+            FdtContainer = container;
+            SystemGuiLabel = systemGuiLabel;
+            InitializeChannels(DtmDeviceName);
+            BOModule.InitializeDataSet(DtmDeviceName);
+            ParameterInfo parameter = Parameter;
+            CalculateParameters(ref parameter);
+            if (Parameter.Tag == null)
+            {
+                Parameter.Tag = BOModule.GetObject(DATASET.CWT_STANDARD, (int)eConfigData.LONGTAG).String;
+            }
+            IsLicensed = CheckLicense(DtmDeviceName);
+            if (!IsLicensed)
+            {
+                OperationNotLicensed(LICENSE_OPERATION.INSTANTIATION);
+                return false;
+            }
+            OnConfigured();
+            return true;
+        }
+
+        public bool SetSystemGuiLabel(string systemGuiLabel)
+        {
+            SystemGuiLabel = systemGuiLabel;
+            return true;
+        }
+
+        /// <summary>Loads the DTM's saved data (name → value).</summary>
+        public void LoadPersistentData(Hashtable values)
+        {
+            Handle_LoadPersistentData(values);
+        }
+
+        /// <summary>Saves the DTM's data; refused (false) while the DTM is unlicensed.</summary>
+        public bool SavePersistentData(ResXResourceWriter writer)
+        {
+            if (!IsLicensed)
+            {
+                RefuseUnlicensed(LICENSE_OPERATION.SAVE);
+                return false;
+            }
+            BOModule.SavePersistentData(writer);
+            return true;
+        }
+
+        /// <summary>FDT component-category registration of the DTM class (regasm).</summary>
+        public static void RegisterAll(string key, string clsid)
+        {
+            using (RegistryKey categories = Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + clsid + @"}\Implemented Categories\" + FdtDtmCategory))
+            {
+            }
+        }
+
+        public static void UnregisterAll(string key, string clsid)
+        {
+            Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{" + clsid + @"}\Implemented Categories\" + FdtDtmCategory, false);
+        }
+
+        internal void ChangeState(FDT_STATE state)
+        {
+            FDT_STATE old = CurrentState;
+            CurrentState = state;
+            Delegates.RaiseStateChanged(old, state);
+        }
+
+        internal void RefuseUnlicensed(LICENSE_OPERATION operation)
+        {
+            OperationNotLicensed(operation);
+        }
+        #endregion
+
+        #region handlers of the derived DTM
+        /// <summary>Wires the communication module and the business object to the DTM and initializes
+        /// them.</summary>
+        protected virtual bool InitializeComponents(CWBaseComm commModule, CWBaseBusinessObject boModule)
+        {
+            CommModule = commModule;
+            BOModule = boModule;
+            boModule.DTMModule = this;
+            commModule.DTMModule = this;
+            commModule.BOModule = boModule;
+            commModule.Initialize();
+            boModule.Initialize();
+            return true;
+        }
+
+        /// <summary>Releases the licence and the modules.</summary>
+        protected virtual bool ReleaseComponents()
+        {
+            UncheckLicense();
+            CommModule.Release();
+            BOModule.Release();
+            return true;
+        }
+
+        protected abstract bool InitializeChannels(string deviceName);
+
+        protected abstract bool CalculateParameters(ref ParameterInfo parameterInfo);
+
+        protected abstract bool CalculateFunctions(ref FunctionInfo functionInfo);
+
+        protected abstract void HandleIDtmInformation_GetInformation(ref InformationInfo dtmInfo);
+
+        protected abstract bool HandleIDtmDocumentation_GetDocumentation(string functionCall, int functionId, ref string documentation);
+
+        /// <summary>Without a licence client the DTM is licensed; with one, as far as its server grants.</summary>
+        protected virtual bool CheckLicense(string dtmDeviceName)
+        {
+            return _license == null || _license.IsLicensed;
+        }
+
+        protected virtual void UncheckLicense()
+        {
+            if (_license != null)
+            {
+                _license.DetachClient();
+            }
+        }
+
+        protected virtual void OperationNotLicensed(LICENSE_OPERATION operation)
+        {
+            Events.OnErrorMessage(operation + " is not licensed for " + DtmDeviceName);
+        }
+
+        public virtual void Handle_OnLicenseServerLost()
+        {
+            IsLicensed = false;
+            RecalculateFunctions(true);
+        }
+
+        public virtual void Handle_OnLicenseStateChanged(bool oldState, bool newState)
+        {
+            IsLicensed = newState;
+            RecalculateFunctions(true);
+        }
+
+        /// <summary>Called once the DTM is configured (after Environment2).</summary>
+        protected virtual void OnConfigured()
+        {
+            RecalculateFunctions(false);
+        }
+
+        protected virtual void Handle_LoadPersistentData(Hashtable values)
+        {
+            BOModule.LoadPersistentData(values);
+        }
+
+        protected virtual bool HandleIDtm_PrivateDialogEnabled(bool enabled)
+        {
+            return BOModule.WriteValue(DATASET.CWT_STANDARD, (int)eConfigData.SHOW_PRIVATE_DIALOG, enabled);
+        }
+
+        /// <summary>Takes the tag of the parameter document.</summary>
+        protected virtual bool HandleIDtmParameter_SetParameters(string parameterPath, string xml)
+        {
+            XmlElement device = new XmlSeeker(xml).SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
+            if (device == null)
+            {
+                return false;
+            }
+            Parameter.Tag = device.GetAttribute("tag", BaseFunctions.FdtDataTypesNamespace);
+            return true;
+        }
+
+        protected virtual bool HandleIDtmParameter_GetParameters(string parameterPath, ref string parameters)
+        {
+            parameters = Parameter.GetParameterInfo();
+            return true;
+        }
+
+        /// <summary>A function's user interface opens in the DTM's GUI container.</summary>
+        protected virtual bool HandleIDtmActiveXInformation_GetActiveXProgId(string functionCall, int functionId, ref string progId)
+        {
+            if (GetFunction(functionId) == null)
+            {
+                return false;
+            }
+            progId = Configuration.ContainerProgId;
+            return true;
+        }
+
+        protected virtual bool HandleIDtmActiveXInformation_GetActiveXGuid(string functionCall, int functionId, ref string guid)
+        {
+            if (GetFunction(functionId) == null)
+            {
+                return false;
+            }
+            guid = Configuration.ContainerGuid;
+            return true;
+        }
+        #endregion
+
+        /// <summary>The entry of the function list with the id, or null.</summary>
+        public FunctionInfo.Function GetFunction(int functionId)
+        {
+            if (_functions == null)
+            {
+                RecalculateFunctions(false);
+            }
+            return _functions.GetFunction(functionId);
+        }
+
+        /// <summary>The functionId of an FDT function-call document (-1 when it names none).</summary>
+        private static int FunctionId(string functionCall)
+        {
+            XmlAttribute id = new XmlSeeker(functionCall).SelectSingleNode("//@functionId") as XmlAttribute;
+            return id == null ? -1 : Convert.ToInt32(id.Value);
+        }
+
+        #region FDT interfaces
+        /// <summary>The DTM can be opened once the frame gave it its environment.</summary>
+        bool IDtm.Config(string userInfo)
+        {
+            return FdtContainer != null;
+        }
+
+        string IDtm.GetFunctions(string operationState)
+        {
+            RecalculateFunctions(false);
+            return _functions.ToXml();
+        }
+
+        bool IDtm.InvokeFunctionRequest(string invokeId, string functionCall)
+        {
+            bool known = GetFunction(FunctionId(functionCall)) != null;
+            Events.OnInvokedFunctionFinished(invokeId, known);
+            return known;
+        }
+
+        bool IDtm.PrivateDialogEnabled(bool enabled)
+        {
+            return HandleIDtm_PrivateDialogEnabled(enabled);
+        }
+
+        bool IDtm.SetCommunication(IFdtCommunication communication)
+        {
+            ParentCommunication = communication;
+            return true;
+        }
+
+        bool IDtm.ReleaseDtm()
+        {
+            return ReleaseComponents();
+        }
+
+        string IDtmInformation.GetInformation()
+        {
+            InformationInfo info = new InformationInfo();
+            HandleIDtmInformation_GetInformation(ref info);
+            return info.ToXml();
+        }
+
+        string IDtmParameter.GetParameters(string parameterPath)
+        {
+            string parameters = null;
+            return HandleIDtmParameter_GetParameters(parameterPath, ref parameters) ? parameters : null;
+        }
+
+        bool IDtmParameter.SetParameters(string parameterPath, string xmlDocument)
+        {
+            return HandleIDtmParameter_SetParameters(parameterPath, xmlDocument);
+        }
+
+        string IDtmDocumentation.GetDocumentation(string functionCall)
+        {
+            if (!IsLicensed)
+            {
+                RefuseUnlicensed(LICENSE_OPERATION.PRINT);
+                return null;
+            }
+            string documentation = null;
+            return HandleIDtmDocumentation_GetDocumentation(functionCall, FunctionId(functionCall), ref documentation) ? documentation : null;
+        }
+
+        string IDtmActiveXInformation.GetActiveXGuid(string functionCall)
+        {
+            string guid = null;
+            return HandleIDtmActiveXInformation_GetActiveXGuid(functionCall, FunctionId(functionCall), ref guid) ? guid : null;
+        }
+
+        string IDtmActiveXInformation.GetActiveXProgId(string functionCall)
+        {
+            string progId = null;
+            return HandleIDtmActiveXInformation_GetActiveXProgId(functionCall, FunctionId(functionCall), ref progId) ? progId : null;
+        }
+
+        IFdtChannel[] IDtmChannel.GetChannels()
+        {
+            return _channels.ToArray();
+        }
+        #endregion
+    }
+}
