@@ -156,6 +156,13 @@ namespace SDKTYPELIBLib
 
         void UnlockGUI();
     }
+
+    /// <summary>The components (observers, modules) of a user interface, added by name; the manager binds each
+    /// to the host's variables.</summary>
+    public interface IXPComponentManager
+    {
+        void AddComponent(string name, object component);
+    }
 }
 
 namespace CWBASEINTERFACESLib
