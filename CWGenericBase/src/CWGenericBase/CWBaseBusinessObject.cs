@@ -88,6 +88,19 @@ namespace CWGenericBase
             get { return _objects.Values; }
         }
 
+        /// <summary>A user's edit of the variable of that name (see WriteGUIValue).</summary>
+        public bool WriteGUIValue(string name, object value)
+        {
+            foreach (KeyValuePair<int, CWGenericDataType> entry in _objects)
+            {
+                if (entry.Value.Name == name)
+                {
+                    return WriteGUIValue(DATASET.GUI, entry.Key, value);
+                }
+            }
+            return false;
+        }
+
         public CWDataSet DataSet(DATASET dataSet)
         {
             return new CWDataSet(this, dataSet);
