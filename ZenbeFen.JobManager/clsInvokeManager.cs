@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace ZenbeFen.JobManager
 {
     /// <summary>
     /// Hands work to the thread the jobs run on, one item at a time in the order it came: the
-    /// UI thread the job manager was created on (its WinForms synchronization context), so that
+    /// UI thread the job manager was created on (a thread that holds WinForms controls), so that
     /// jobs may touch its controls, or else a worker thread that runs while work is waiting.
     /// </summary>
     public class clsInvokeManager
@@ -17,20 +18,19 @@ namespace ZenbeFen.JobManager
             WAIT_COMPLETE_UNTIL_CANCELED,
         }
 
-        private readonly SynchronizationContext _context;
-        private readonly Thread _threadContext;
+        private readonly Control _marshal;
         private readonly string _strName;
         private readonly Queue<Action> _queue = new Queue<Action>();
         private Thread _threadWorker;
 
         internal clsInvokeManager(bool bOwnThread, string strName)
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            // The plain SynchronizationContext posts to the thread pool, which keeps no order.
-            if (!bOwnThread && context != null && context.GetType() != typeof(SynchronizationContext))
+            // A control of its own marshals to this thread: Mono's WindowsFormsSynchronizationContext
+            // posts to the first UI thread of the process, whichever thread it was taken on.
+            if (!bOwnThread && SynchronizationContext.Current is WindowsFormsSynchronizationContext)
             {
-                _context = context;
-                _threadContext = Thread.CurrentThread;
+                _marshal = new Control();
+                _marshal.CreateControl();
             }
             _strName = strName;
         }
@@ -42,23 +42,22 @@ namespace ZenbeFen.JobManager
         {
             get
             {
-                Thread current = Thread.CurrentThread;
-                if (_context != null)
+                if (_marshal != null)
                 {
-                    return current != _threadContext;
+                    return _marshal.InvokeRequired;
                 }
                 lock (_queue)
                 {
-                    return current != _threadWorker;
+                    return Thread.CurrentThread != _threadWorker;
                 }
             }
         }
 
         internal void BeginInvoke(Action action)
         {
-            if (_context != null)
+            if (_marshal != null)
             {
-                _context.Post(delegate { action(); }, null);
+                _marshal.BeginInvoke(action);
                 return;
             }
             lock (_queue)
