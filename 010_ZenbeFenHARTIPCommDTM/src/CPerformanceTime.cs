@@ -13,13 +13,6 @@ namespace ZenbeFen.HARTIPCommDTM
 		long	_startTickInc;
 
 
-		[System.Runtime.InteropServices.DllImport("kernel32.dll")]
-		private static extern int QueryPerformanceCounter(ref long lpPerformanceCount);
-
-		[System.Runtime.InteropServices.DllImport("kernel32.dll")]
-		private static extern int QueryPerformanceFrequency(ref long lpFrequency);
-
-
 		/// <summary>
 		///		constructor 
 		/// </summary>
@@ -27,7 +20,7 @@ namespace ZenbeFen.HARTIPCommDTM
 		{
 			long freqUnit=1;
 
-			QueryPerformanceFrequency(ref freqUnit);
+			freqUnit = System.Diagnostics.Stopwatch.Frequency;
 			// Frequency is kept in ticks per millisecond, e.g. 10,000,000 ticks per second gives
 			// 10000.
 			_frequency = freqUnit/1000.0;
@@ -44,7 +37,7 @@ namespace ZenbeFen.HARTIPCommDTM
 			{
 				long ret=0;
 
-				QueryPerformanceCounter(ref ret);
+				ret = System.Diagnostics.Stopwatch.GetTimestamp();
 
 				return ret;
 			}
@@ -56,7 +49,7 @@ namespace ZenbeFen.HARTIPCommDTM
 			{
 				long ret=0;
 
-				QueryPerformanceCounter(ref ret);
+				ret = System.Diagnostics.Stopwatch.GetTimestamp();
 
 				return ret / _frequency;
 			}
@@ -69,7 +62,7 @@ namespace ZenbeFen.HARTIPCommDTM
 			{
 				long ret=0;
 
-				QueryPerformanceCounter(ref ret);
+				ret = System.Diagnostics.Stopwatch.GetTimestamp();
 
 				return (ret - _startTick) / _frequency;
 			}
@@ -86,7 +79,7 @@ namespace ZenbeFen.HARTIPCommDTM
 			{
 				long curr = 0, ret;
 
-				QueryPerformanceCounter(ref curr);
+				curr = System.Diagnostics.Stopwatch.GetTimestamp();
 				ret = curr - _startTickInc;
 				_startTickInc = curr;
 
@@ -97,7 +90,7 @@ namespace ZenbeFen.HARTIPCommDTM
 
 		public void SetStart() 
 		{	
-			QueryPerformanceCounter(ref _startTick);
+			_startTick = System.Diagnostics.Stopwatch.GetTimestamp();
 			_startTickInc = _startTick;
 		}
 

@@ -128,7 +128,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             // Child parameters are written whenever the protocol is not HART-IP and a callback
             // exists, even if the connection was refused above. Comparison is upper-case, so the
             // constant must be upper-case to ever match.
-            if (protocolId.ToUpper() != CLocalDefinitions.CSTRINGHART_DTM_ID && callBack != null)
+            if (protocolId.ToUpper() != CEMuxCommMain._HartIpProtocolId && callBack != null)
             {
                 SetChildParameters(callBack as IDtmParameter);
             }
@@ -262,7 +262,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 						element = xmlSeeker.SelectSingleNode(_FdtHartExtensionPath + _ActiveProtocolVariable
 							+ _EnumeratorEntrySubPath) as XmlElement;
 						
-						success = SetEnumVariableValue(element, _HartIpProtocolIdIndex, CLocalDefinitions.CSTRINGHART_DTM_ID);
+						success = SetEnumVariableValue(element, _HartIpProtocolIdIndex, CEMuxCommMain._HartIpProtocolId);
 
 						// Should Retrieve valid element
                         //Master has only short tag.
@@ -403,12 +403,12 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 // only when none of four others, HART-IP included, is present. Categories with no
                 // communication type entries always count; those with entries count only if one is
                 // marked required.
-                if (supportedProtocols.ContainsKey(CLocalDefinitions.CSTRINGHART_DTM_ID))
+                if (supportedProtocols.ContainsKey(CEMuxCommMain._HartIpProtocolId))
 				{
 					success = true;
 				}
                 else if (supportedProtocols.ContainsKey("036D1498-387B-11D4-86E1-00E0987270B9")
-						 && !supportedProtocols.ContainsKey(CLocalDefinitions.CSTRINGHART_DTM_ID)
+						 && !supportedProtocols.ContainsKey(CEMuxCommMain._HartIpProtocolId)
                          && !supportedProtocols.ContainsKey("58001A08-C178-4A59-A76B-9EF9111CB83D")
                          && !supportedProtocols.ContainsKey("EF708CB7-A2A1-42AF-890C-15CEB680CC12")
                          && !supportedProtocols.ContainsKey("98503B8F-0FFB-4EB7-BB67-F4D6BD16DB8D"))
@@ -467,7 +467,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 								}
 								else if (attribute.Name == _BusAddressAttributeName)
 								{
-                                    attribute.Value = CLocalDefinitions.CSTRINGHART_DTM_ID;
+                                    attribute.Value = CEMuxCommMain._HartIpProtocolId;
 								}
 
 							}

@@ -1,10 +1,8 @@
 using System;
 using Jigfdt.Fdt100;
 using CWGenericBase;
-using CWGuiComponents;
 using CWStdComDTM;
 using CWStdComDTM.Job;
-using CWCommunication;
 using ZenbeFen.HARTIPCommDTM.HART;
 using System.Runtime.InteropServices;
 
@@ -94,8 +92,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			bool bRet = false;
 			// handshake with FDTContainer
 			FDTStateChangeRequest(CWBaseDefinitions.FDT_STATE.FDT_ST_CheckComState);
-			FDTStateChangeRequest(CWBaseDefinitions.FDT_STATE.FDT_ST_Connecting);
-			FDTStateChangeRequest(CWBaseDefinitions.FDT_STATE.FDT_ST_ConnectedOffline);
+			FDTStateChangeRequest(CWBaseDefinitions.FDT_STATE.CONNECTING);
+			FDTStateChangeRequest(CWBaseDefinitions.FDT_STATE.ONLINE);
 
             bRet = true;
 			return bRet;
@@ -124,7 +122,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
         {
             if (Tracer != null)
             {
-                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.TL_MESSAGE,
+                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.NORMAL,
                     string.Format("+HandleNewJob: JobID={0}", Job != null ? Job.ID.ToString() : "null"));
             }
 
@@ -169,7 +167,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
             if (Tracer != null)
             {
-                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.TL_MESSAGE,
+                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.NORMAL,
                     string.Format("-HandleNewJob: return {0}", bRet));
             }
 
@@ -206,7 +204,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
         {
             if (Tracer != null)
             {
-                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.TL_MESSAGE,
+                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.NORMAL,
                     String.Format("+CSMuxCommComm::OnJobStatusChange: JobId={0}, jobState={1}",
                     Job != null ? Job.ID.ToString() : "null", Job != null ? Job.JobState.ToString() : "null"));
             }
@@ -214,7 +212,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             if (Job != null)
             {
                 // in case of job failure -> log job info
-                if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_FAILURE)
+                if (Job.JobState == enumJobState.ERROR)
                 {
                     LogFailedJob(Job, "OnJobStatusChange");
                 }
@@ -224,7 +222,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 if (Job is CStdDriverConnectJob)
                 {
                     // job successful finished
-                    if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_SUCCESS)
+                    if (Job.JobState == enumJobState.FINISHED)
                     {
                         if (Job.Channel != null)
                         {
@@ -250,7 +248,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
                     }
                     // job failed
-                    else if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_FAILURE)
+                    else if (Job.JobState == enumJobState.ERROR)
                     {
                         // A failed connect is still passed to clsConnectJob so the failure result
                         // reaches the host; the channel check used on success is not made here.
@@ -264,8 +262,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 else if (Job is CStdDriverDisconnectJob)
                 {
                     // job finished
-                    if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_SUCCESS ||
-                        Job.JobState == enumJobState.E_JOBSTATE_FINISHED_FAILURE)
+                    if (Job.JobState == enumJobState.FINISHED ||
+                        Job.JobState == enumJobState.ERROR)
                     {
                         // A close job is queued only when a channel is attached; the error message
                         // below is raised on failure either way.
@@ -276,7 +274,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                             AddJob(CloseChannelJob);
                         }
 
-                        if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_FAILURE)
+                        if (Job.JobState == enumJobState.ERROR)
                         {
                             DTMModule.Events.OnErrorMessage(DTMModule.Resource.GetResourceLabel(
                                 "ERRORS", _cstrCOMPortClosingFailed));
@@ -289,8 +287,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 else if (Job is CStdDriverTransactionJob)
                 {
                     // job finished
-                    if (Job.JobState == enumJobState.E_JOBSTATE_FINISHED_SUCCESS ||
-                        Job.JobState == enumJobState.E_JOBSTATE_FINISHED_FAILURE)
+                    if (Job.JobState == enumJobState.FINISHED ||
+                        Job.JobState == enumJobState.ERROR)
                     {
                         if (Job.Channel != null)
                         {
@@ -321,7 +319,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
             if (Tracer != null)
             {
-                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.TL_MESSAGE,
+                Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.NORMAL,
                     String.Format("-CSMuxCommComm::OnJobStatusChange"));
             }
         }
@@ -340,11 +338,11 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 Log(
                     String.Format("Job failed, JobID={0}, ErrorCode={1}",
                     Job != null ? Job.ID.ToString() : "null", Job != null ? Job.ErrorCode.ToString() : "null"),
-                    enumLogMessageType.CriticalError);
+                    enumLogMessageType.CE_LOG_ERROR);
 
                 if (Tracer != null)
                 {
-                    Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.TL_MESSAGE,
+                    Tracer.Trace(TRACE_MODULE.TM_DTMDRIVER, TRACE_LEVEL.NORMAL,
                         String.Format("Error: job failed, JobID={0}, ErrorCode={1}",
                         Job != null ? Job.ID.ToString() : "null", Job != null ? Job.ErrorCode.ToString() : "null"));
                 }

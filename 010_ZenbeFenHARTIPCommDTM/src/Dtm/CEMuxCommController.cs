@@ -109,7 +109,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 				{   
 					if (Tracer != null)
 					{
-						Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "+StartJob: JobID=" + ((Job != null) ? Job.ID : "null"));
+						Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "+StartJob: JobID=" + ((Job != null) ? Job.ID : "null"));
 					}
 
 					// add the job to the queue for later execution
@@ -118,7 +118,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
 					if (Tracer != null)
 					{
-						Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "-StartJob");
+						Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "-StartJob");
 					}
 				}
 				finally
@@ -192,14 +192,14 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			bool bSuccess = false;
 			
 			// check if we are disconnected
-			if (_CommModule.DTMModule.CurrentState == FDT_STATE.CE_STATE_DISCONNECTED)
+			if (_CommModule.DTMModule.CurrentState == FDT_STATE.DISCONNECTED)
 			{
 				// we have to send a connect request to the dtm to indicate, that the next state is connected
 				_CommModule.ConnectRequest();
 			}
 
 			// check if we are really connected
-			if (_CommModule.DTMModule.CurrentState == FDT_STATE.CE_STATE_CONNECTED)
+			if (_CommModule.DTMModule.CurrentState == FDT_STATE.ONLINE)
 			{
 				CEMuxCommUDP UPDSocket = null;
 				bSuccess = true;
@@ -220,7 +220,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 				// check for the correct communication-ressource
 				if (bSuccess)
 				{
-					enumErrorCodes enResult = enumErrorCodes.NO_ERROR;
+					enumErrorCodes enResult = enumErrorCodes.Ok;
 					CHARTUDPProtocolGenerator udpgenerator = ((CHARTUDPProtocolGenerator)ConnectJob.ProtocolGenerator);
 
 					_byMaxRetries	= udpgenerator.Retries;
@@ -229,7 +229,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 					UPDSocket = new CEMuxCommUDP(_CommModule.DTMModule, m_Tracer, udpgenerator.Address, udpgenerator.Portnr, udpgenerator.Mode);
 					enResult = UPDSocket.Connect();
 
-					if (enResult != enumErrorCodes.NO_ERROR)
+					if (enResult != enumErrorCodes.Ok)
 					{
 						ConnectJob.ErrorCode = (int)enResult;
 						bSuccess = false;
@@ -259,7 +259,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 					if ((message == null) || (!message.Valid))
 					{
 						UPDSocket.Close();
-						ConnectJob.ErrorCode = (int)enumErrorCodes.SERVICE_ERROR_CONNECT_TIMEOUT_FAILED;      
+						ConnectJob.ErrorCode = (int)enumErrorCodes.EtherConnectFailed;      
 						bSuccess = false;
 					} 
 				}
@@ -297,7 +297,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			{
 				if (Tracer != null)
 				{
-					Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "Error: Socket Connect failed, JobID=" + ((_CurrentJob != null) ?  _CurrentJob.ID : "null"));
+					Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "Error: Socket Connect failed, JobID=" + ((_CurrentJob != null) ?  _CurrentJob.ID : "null"));
 				}
 				if (_CommModule != null)
 				{
@@ -347,14 +347,14 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 				// The state passes through UNKNOWN_CONTENT before DISCONNECTED, so observers of
 				// the state change see both transitions.
 				_CommModule.SetFDTState(FDT_STATE.CE_STATE_UNKNOWN_CONTENT);
-				_CommModule.SetFDTState(FDT_STATE.CE_STATE_DISCONNECTED);
+				_CommModule.SetFDTState(FDT_STATE.DISCONNECTED);
 				DisconnectJob.JobState = enumJobState.FINISHED;
 			}
 			else
 			{
 				if (Tracer != null)
 				{ 
-					Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "Error: COM closing failed, JobID=" + ((_CurrentJob != null) ? _CurrentJob.ID : "null"));
+					Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "Error: COM closing failed, JobID=" + ((_CurrentJob != null) ? _CurrentJob.ID : "null"));
 				}
 				DisconnectJob.ErrorCode = (int)CStdDriverJob.enumErrorCodes.DRIVER_ERROR_DISCONNECT_COM_FAILED;
 				DisconnectJob.JobState = enumJobState.ERROR;
@@ -371,7 +371,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
 			if ((TransJob.ProtocolGenerator != null) || (TransJob.ProtocolFilter != null))
 			{
-				if (_CommModule.DTMModule.CurrentState != FDT_STATE.CE_STATE_CONNECTED)
+				if (_CommModule.DTMModule.CurrentState != FDT_STATE.ONLINE)
 				{
 					FinishFailedTransactionJob(TransJob, (int)CStdDriverJob.enumErrorCodes.DRIVER_ERROR_DEVICE_NOT_CONNECTED);
 					return;
@@ -399,7 +399,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 						{
 							if (Tracer != null)
 							{
-								Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "Sent: " + ConvertByteArrayToLogString(abySendFrame));
+								Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "Sent: " + ConvertByteArrayToLogString(abySendFrame));
 							}
 							this._CommModule.Log("Sent: " + ConvertByteArrayToLogString(abySendFrame), CStdDriverComm.enumLogMessageType.CE_LOG_INFORMATIONAL);
 						}
@@ -446,7 +446,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 							{
 								if (Tracer != null)
 								{
-									Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "Recv: " + ConvertByteArrayToLogString(TransJob.DataResponse));
+									Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "Recv: " + ConvertByteArrayToLogString(TransJob.DataResponse));
 								}
 								
 								if (_CommModule != null)
@@ -561,7 +561,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 		{
 			if (Tracer != null)
 			{ 
-				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "+CanRetry");
+				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "+CanRetry");
 			}
 
 			bool bResult = false;
@@ -579,7 +579,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			
 			if (Tracer != null)
 			{ 
-				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "-CanRetry: return=" + bResult.ToString());
+				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "-CanRetry: return=" + bResult.ToString());
 			}
 			return bResult;
 		}
@@ -589,7 +589,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 		{
 			if (Tracer != null)
 			{ 
-				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "Error: transaction job failed (JobID=" + TransJob.ID + ", ErrorCode=" + iError + ")");
+				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "Error: transaction job failed (JobID=" + TransJob.ID + ", ErrorCode=" + iError + ")");
 			}
 
 			if (_CommModule != null)
@@ -621,7 +621,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 		{
 			if (Tracer != null)
 			{ 
-				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.TRACE_LEVEL_INFO, "current job finished successfully (ID=" + TransJob.ID + ")");
+				Tracer.Trace(TRACE_MODULE.TRACE_CLASS_APPLICATION, TRACE_LEVEL.NORMAL, "current job finished successfully (ID=" + TransJob.ID + ")");
 			}
 			TransJob.JobSubState = CStdDriverTransactionJob.enumJobSubState.FINISH;
 			TransJob.JobState = CWStdComDTM.enumJobState.FINISHED;

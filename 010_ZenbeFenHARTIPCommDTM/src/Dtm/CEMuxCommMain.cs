@@ -294,31 +294,31 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
         {
             switch (enLicenseOperation)
             {
-                case LICENSE_OPERATION.OP_INSTANTIATE:
+                case LICENSE_OPERATION.INSTANTIATION:
                     {
                         // The device DTM cannot be instantiated to create the device-specific online parameter setting.
                         Events.OnErrorMessage(string.Format(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelInstantiationNotLicensed), DtmDeviceName));
                         break;
                     }
-                case LICENSE_OPERATION.OP_ONLINE:
+                case LICENSE_OPERATION.ONLINE:
                     {
                         // The device DTM has no license for online operation. Only offline operations may be executed.
                         Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelOnlineOperationsNotLicensed));
                         break;
                     }
-                case LICENSE_OPERATION.OP_PRINT:
+                case LICENSE_OPERATION.PRINT:
                     {
                         // The device DTM has no license for printing reports. Documentation cannot be printed.
                         Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelPrintOperationNotLicensed));
                         break;
                     }
-                case LICENSE_OPERATION.OP_SAVE:
+                case LICENSE_OPERATION.SAVE:
                     {
                         // The device DTM has no license for saving the project. The project data may not be saved.
                         Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelSaveOperationNotLicensed));
                         break;
                     }
-                case LICENSE_OPERATION.OP_SDK:
+                case LICENSE_OPERATION.MODULE:
                     {
                         // A SDK-Interface or functionality of the SDK-Manager has not been licensed.
                         Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelSDKModuleNotLicensed));                      
@@ -336,7 +336,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelLicenseServerLost));            
             // The DTM is only disconnected when it is online. Functions are recalculated in every
             // case, so licence-dependent entries are re-evaluated.
-            if (CurrentState == FDT_STATE.FDT_STATE_ONLINE)
+            if (CurrentState == FDT_STATE.ONLINE)
             {
                 CommModule.DisconnectRequest();
             }
@@ -352,7 +352,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 if (!bNewState)
                 {
                     Events.OnErrorMessage(Resource.GetResourceLabel(_cstrLabelScopeErrors, _cstrLabelLicenseExpired));
-                    if (CurrentState == FDT_STATE.FDT_STATE_ONLINE)
+                    if (CurrentState == FDT_STATE.ONLINE)
                     {
                         CommModule.DisconnectRequest();
                     }   
@@ -419,13 +419,13 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             }
             FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_DEVICE, "",
                                         "", _ciStandardFunctionIdConfiguration,
-                                        STATUS.FDT_STATUS_ENABLED, "PFFDTCOMM.HARTIPCommDTM.ConfigurationControl",
+                                        STATUS.ENABLED, "PFFDTCOMM.HARTIPCommDTM.ConfigurationControl",
                                         "",
                                         DATASET.CWT_STANDARD);
 
             FuncInfo.AddUserFunction("Set DTM addresses", "SetAddresses", "Help SetAddresses",
                             _ciUserFunctionIdSetAddress,
-                            isLicensed ? STATUS.FDT_STATUS_ENABLED : STATUS.FDT_STATUS_DISABLED,
+                            isLicensed ? STATUS.ENABLED : STATUS.FDT_STATUS_DISABLED,
                             FEATURE.FDT_FEATURE_BASIC, "PFFDTCOMM.HARTIPCommDTM.DtmAddressControl", "",
                             DATASET.CWT_STANDARD);
 
@@ -433,7 +433,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             FuncInfo.AddUserFunction("Log", "",
                                 "",
                                 _ciUserFunctionIdLog,
-                                isDemoVersion ? STATUS.FDT_STATUS_DISABLED : STATUS.FDT_STATUS_ENABLED,
+                                isDemoVersion ? STATUS.FDT_STATUS_DISABLED : STATUS.ENABLED,
                                 FEATURE.FDT_FEATURE_BASIC, "PFHARTIPCommSDKModule.LogCtrl",
                                 "",
                                 DATASET.CWT_STANDARD);
@@ -441,7 +441,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             FuncInfo.AddUserFunction("About", "",
                                         "",
                                         _ciUserFunctionIdAbout,
-                                        STATUS.FDT_STATUS_ENABLED, FEATURE.FDT_FEATURE_ABOUT, "ZenbeFen.AboutBox.HARTIPCommAboutBox",
+                                        STATUS.ENABLED, FEATURE.FDT_FEATURE_ABOUT, "ZenbeFen.AboutBox.HARTIPCommAboutBox",
                                         "",
                                         DATASET.CWT_STANDARD);
             return true;
@@ -512,7 +512,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             // relative to the DTM data path.
             if (CLocalDefinitions.CDEVICEICON != "")
             {
-                DeviceInfo.SetIcon(DtmDataPath + "\\" + CLocalDefinitions.CDEVICEICON); //add path
+                DeviceInfo.SetIcon(Path.Combine(DtmDataPath, CLocalDefinitions.CDEVICEICON)); //add path
             }
 
             DtmInfo.AddDeviceType(DeviceInfo);
@@ -639,13 +639,13 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             }
             // store the list in the persistent dtm member
             // which can be exported to container
-            BOModule.WriteValue(DATASET.CWT_STANDARD, (int)eConfigData.SD_COMM_LOG, doc.InnerXml);
+            BOModule.WriteValue(DATASET.CWT_STANDARD, (int)VAR.AddressData, doc.InnerXml);
         }
 
         internal void AddChildDTMToList(string strSystemTag)
         {
 
-            string strOldChildDtmList = BOModule.GetObject(DATASET.CWT_STANDARD, (int)eConfigData.SD_COMM_LOG).String;
+            string strOldChildDtmList = BOModule.GetObject(DATASET.CWT_STANDARD, (int)VAR.AddressData).String;
 
             // An empty list means CreateChildDTMList has not run yet. In that case nothing is
             // added, and the next rebuild picks up the child.
@@ -661,13 +661,13 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 // a second Device element for it.
                 elements.AppendChild(GetDTMInfo(doc, strSystemTag));
 
-                BOModule.WriteValue(DATASET.CWT_STANDARD, (int)eConfigData.SD_COMM_LOG, doc.InnerXml);
+                BOModule.WriteValue(DATASET.CWT_STANDARD, (int)VAR.AddressData, doc.InnerXml);
             }
         }
 
         internal void RemoveChildDTMFromList(string strSystemTag)
         {
-            string strOldChildDtmList = BOModule.GetObject(DATASET.CWT_STANDARD, (int)eConfigData.SD_COMM_LOG).String;
+            string strOldChildDtmList = BOModule.GetObject(DATASET.CWT_STANDARD, (int)VAR.AddressData).String;
 
             // When the stored list is empty, nothing is written back.
             if (strOldChildDtmList != string.Empty)
@@ -694,7 +694,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
                 // The list is written back even when no element matched, which leaves the content
                 // unchanged.
-                BOModule.WriteValue(DATASET.CWT_STANDARD, (int)eConfigData.SD_COMM_LOG, doc.InnerXml);
+                BOModule.WriteValue(DATASET.CWT_STANDARD, (int)VAR.AddressData, doc.InnerXml);
             }
         }
 

@@ -25,8 +25,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             _lockObject = new object();
             // The socket timeout is read once here, in milliseconds, and bounds both the socket
             // send/receive options and the receive polling loops.
-            _socketTimeout = (int)_dtm.BOModule.GetObject(CWBaseDefinitions.DATASET.APPLICATION_RUNTIME,
-                                               (int)CEMuxCommBO.APPLICATION_RUNTIME.SOCKETTIMEOUT).Int;
+            _socketTimeout = (int)_dtm.BOModule.GetObject(CWBaseDefinitions.DATASET.GUI,
+                                               (int)VAR.VarSocketTimeout).Int;
         }
 
         #region Dispose

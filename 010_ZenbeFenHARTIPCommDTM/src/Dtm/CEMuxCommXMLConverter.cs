@@ -29,7 +29,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
         /// Defaults to the HART-IP id; BuildJobFromXMLConnectRequest overwrites it depending on
         /// which address attribute it finds.
         /// </summary>
-        private string _protocolId = CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTIP;
+        private string _protocolId = CEMuxCommMain._HartIpProtocolId;
 
 		override public string ProtocolId ( )
 		{
@@ -41,8 +41,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             // The comparison is done on the upper-cased id, so the protocol constants have to be
             // upper case to match. A null protocolId throws here.
             protocolId = protocolId.ToUpper();
-            bool bResult = (protocolId == CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTIP) 
-                        || (protocolId == CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTUDP);
+            bool bResult = (protocolId == CEMuxCommMain._HartIpProtocolId) 
+                        || (protocolId == CEMuxCommMain._HartUdpProtocolId);
 
 			return bResult; 
 		}
@@ -120,13 +120,13 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
                     // ipAddress takes precedence over address; the attribute that supplies the
                     // address also decides which protocol id ProtocolId reports later.
-                    _protocolId = CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTIP;
+                    _protocolId = CEMuxCommMain._HartIpProtocolId;
                 }
                 else if (eConnectRequest.HasAttribute(_UdpIpAddressAttribute))
                 {
                     strIpAddress = eConnectRequest.Attributes[_UdpIpAddressAttribute].Value;
 
-                    _protocolId = CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTUDP;
+                    _protocolId = CEMuxCommMain._HartUdpProtocolId;
                 }
 				
                 // no gateway
@@ -158,7 +158,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                         {
                             nShortAddress = Convert.ToByte(eConnectRequest.Attributes[_ShortAddressAttribute].Value.Trim(), 10);
                             bShortAddressValid = true;
-                            _protocolId = CEMuxCommDTM.CSTR_PROTOCOL_ID_HARTIP;
+                            _protocolId = CEMuxCommMain._HartIpProtocolId;
                         }
                         catch
                         {
@@ -226,7 +226,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                     szXmlDocument = CWHARTXMLConverter.BuildHARTConnectResponseFrame(
                         "",     // ESPTag
                         hartPG.PreambleCount.ToString(),
-                        hartPG.MasterType == enumHARTMaster.primary ? "1":"0",
+                        hartPG.MasterType == enumMasterType.PrimaryMaster ? "1":"0",
                         Job.CommRef,
                         hartPG.LongAddress,
                         hartPG.ShortAddress.ToString()
@@ -287,6 +287,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			{
 				strCommRef = Node.Value;
 				Job = new CStdDriverDisconnectJob (Channel, callback, strInvokeId, strXMLDisconnectRequest);
+				Job.CommRef = strCommRef;
 			}
 
 			return Job;
@@ -490,7 +491,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
 			// Any job state other than result gives a generic failed-communication error frame
 			// instead of a data response.
-			if (Job.JobState == enumJobState.result)
+			if (Job.JobState == enumJobState.FINISHED)
 			{
 				CHARTUDPProtocolGenerator hartPG = (CHARTUDPProtocolGenerator)Job.ProtocolGenerator;
 				CHARTUDPProtocolFilter hartPF = (CHARTUDPProtocolFilter)Job.ProtocolFilter;
@@ -536,7 +537,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 			if (_DTMModule.CommModule != null && _DTMModule.CommModule.Tracer != null)
 			{			
 				_DTMModule.CommModule.Tracer.Trace(TRACE_MODULE.XML_CONVERTER, TRACE_LEVEL.NORMAL, "Error: " + strMsg );
-				((CEMuxCommComm)_DTMModule.CommModule).Log(String.Format ( "{0}: {1}", strFunctionName, strMsg), CStdDriverComm.enumLogMessageType.Error);
+				((CEMuxCommComm)_DTMModule.CommModule).Log(String.Format ( "{0}: {1}", strFunctionName, strMsg), CStdDriverComm.enumLogMessageType.CE_LOG_ERROR);
 			}
 		}
 
@@ -545,7 +546,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             if (_DTMModule.CommModule != null && _DTMModule.CommModule.Tracer != null)
             {
                 _DTMModule.CommModule.Tracer.Trace(TRACE_MODULE.XML_CONVERTER, TRACE_LEVEL.NORMAL, string.Format("Exception ({0}): {1}", strMsg, e.ToString()));
-                ((CEMuxCommComm)_DTMModule.CommModule).Log(string.Format("Exception ({0}): {1}", strMsg, e.ToString()), CStdDriverComm.enumLogMessageType.Error);
+                ((CEMuxCommComm)_DTMModule.CommModule).Log(string.Format("Exception ({0}): {1}", strMsg, e.ToString()), CStdDriverComm.enumLogMessageType.CE_LOG_ERROR);
             }
 		}
 		#endregion

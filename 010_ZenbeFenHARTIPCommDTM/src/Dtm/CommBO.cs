@@ -139,8 +139,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             this.AddObjectInt(VAR.DtmInstallPath, GetType().Assembly.Location, "", PERSISTENT.NOT, true, null).Handling = HANDLING.READ_ONLY;
             this.AddObjectInt(VAR.DtmCopyright, "(C) Example Software GmbH", "", PERSISTENT.NOT, true, null).Handling = HANDLING.READ_ONLY;
             this.AddObjectInt(VAR.VarDTMOnline, 0x0000, "", PERSISTENT.NOT, true, null);
-            this.AddObjectInt(VAR.VarDevicePicture, DTMModule.DtmDataPath + @"\DEVICE.PNG", "", PERSISTENT.NOT, true, null);
-            this.AddObjectInt(VAR.VarManufacturerPicture, DTMModule.DtmDataPath + @"\MANUFACTURER.PNG", "", PERSISTENT.NOT, true, null);
+            this.AddObjectInt(VAR.VarDevicePicture, System.IO.Path.Combine(DTMModule.DtmDataPath, "DEVICE.PNG"), "", PERSISTENT.NOT, true, null);
+            this.AddObjectInt(VAR.VarManufacturerPicture, System.IO.Path.Combine(DTMModule.DtmDataPath, "MANUFACTURER.PNG"), "", PERSISTENT.NOT, true, null);
 
             // Editing the project tag goes through OnProjectTagChanged, which copies it into the
             // module parameter and raises a parameter change.
@@ -231,10 +231,10 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             // The project tag is read-only in STANDARD and writable once online but inactive.
             switch (eNewState)
             {
-                case CWBaseDefinitions.FDT_STATE.STANDARD:
+                case CWBaseDefinitions.FDT_STATE.DISCONNECTED:
                     this.GetObject(CWBaseDefinitions.DATASET.GUI,(int)VAR.VarProjectTag).Handling = CWBaseDefinitions.HANDLING.READ_ONLY;
                     break;
-                case CWBaseDefinitions.FDT_STATE.ONLINE_INACTIVE:
+                case CWBaseDefinitions.FDT_STATE.ONLINE:
                     this.GetObject(CWBaseDefinitions.DATASET.GUI,(int)VAR.VarProjectTag).Handling = CWBaseDefinitions.HANDLING.READ_WRITE_COMM;
                     // VarDTMOnline returns to 0 only when leaving ONLINE_ACTIVE, and becomes 1
                     // only when entering it from ONLINE_INACTIVE. Other transitions leave it
@@ -245,7 +245,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                     }
                     break;
                 case CWBaseDefinitions.FDT_STATE.ONLINE_ACTIVE:
-                    if (eOldState == CWBaseDefinitions.FDT_STATE.ONLINE_INACTIVE)
+                    if (eOldState == CWBaseDefinitions.FDT_STATE.ONLINE)
                     {
                         this.GetObject(DATASET.GUI, (int)VAR.VarDTMOnline).Value = 1;//DTM is in state online and read trough the device again
                     }

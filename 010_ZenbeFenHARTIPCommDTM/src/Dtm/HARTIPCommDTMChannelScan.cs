@@ -33,7 +33,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 		private string						_request = "";
 		private bool						_isChannelScan = false;
 
-		private const string				_PfdcpToolSubPath = "PfdcpTool\\PfdcpTool.exe";
+		private static readonly string		_PfdcpToolSubPath = "PfdcpTool" + System.IO.Path.DirectorySeparatorChar + "PfdcpTool.exe";
 		private const string				_PfdcpToolParameters = "-lstdev";
 
 		private const string				_cstrATTR_MANUFACTURERID	= "ManufacturerId";

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CWGuiControls.GenericControl;
 using CWGuiControls;
-using ZenbeFen.HARTIPCommDTM.Definitions;
 using ZenbeFen.HARTIPCommDTM.GUI.Controls;
-using ZenbeFen.HARTIPCommDTM.Dev;
 using ZenbeFen.HARTIPCommDTM.GUI.Display;
 using Microsoft.Win32;
 

@@ -5,8 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CWGuiControls.GenericControl;
 using CWGuiControls;
-using ZenbeFen.HARTIPCommDTM.Definitions;
-using ZenbeFen.HARTIPCommDTM.Dev;
 using ZenbeFen.HARTIPCommDTM.GUI.Display;
 using Microsoft.Win32;
 

@@ -238,22 +238,22 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
 			m_VariableWriter = variablewriter;
 
 			// add observers for the addresses
-			m_ComponentManager.AddComponent(VAR.AddressData.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.AddressData.ToString(), this, (int)OBSERVER.ADDRESS_DATA, enumSDKStdAttributeObserver.enumSDK_UPDATEVIRT));
+			m_ComponentManager.AddComponent(VAR.AddressData.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.AddressData.ToString(), this, (int)OBSERVER.ADDRESS_DATA, enumSDKStdAttributeObserver.enumSDK_UPDATEVIRT));
 
 			// add observers for the instrument names
-			m_ComponentManager.AddComponent(VAR.ColDeviceName.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.ColDeviceName.ToString(), this, (int)OBSERVER.COL_DEVICENAME, enumSDKStdAttributeObserver.enumSDK_VALUE));
+			m_ComponentManager.AddComponent(VAR.ColDeviceName.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.ColDeviceName.ToString(), this, (int)OBSERVER.COL_DEVICENAME, enumSDKStdAttributeObserver.eSDK_VALUE));
 
 			// add observers for the tags
-			m_ComponentManager.AddComponent(VAR.ColTag.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.ColTag.ToString(), this, (int)OBSERVER.COL_TAG, enumSDKStdAttributeObserver.enumSDK_VALUE));
+			m_ComponentManager.AddComponent(VAR.ColTag.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.ColTag.ToString(), this, (int)OBSERVER.COL_TAG, enumSDKStdAttributeObserver.eSDK_VALUE));
 
 			// add observers for the addresses
-			m_ComponentManager.AddComponent(VAR.ColAddress.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.ColAddress.ToString(), this, (int)OBSERVER.COL_ADDRESS, enumSDKStdAttributeObserver.enumSDK_VALUE));
+			m_ComponentManager.AddComponent(VAR.ColAddress.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.ColAddress.ToString(), this, (int)OBSERVER.COL_ADDRESS, enumSDKStdAttributeObserver.eSDK_VALUE));
 
 			// add observers for the UDP-Addresses
-			m_ComponentManager.AddComponent(VAR.ColUdpAddress.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.ColUdpAddress.ToString(), this, (int)OBSERVER.COL_UDP_ADDRESS, enumSDKStdAttributeObserver.enumSDK_VALUE));
+			m_ComponentManager.AddComponent(VAR.ColUdpAddress.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.ColUdpAddress.ToString(), this, (int)OBSERVER.COL_UDP_ADDRESS, enumSDKStdAttributeObserver.eSDK_VALUE));
 
 			// add observers for the UDP-Ports
-			m_ComponentManager.AddComponent(VAR.ColUdpPort.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDK_RDEXT, VAR.ColUdpPort.ToString(), this, (int)OBSERVER.COL_UDP_PORT, enumSDKStdAttributeObserver.enumSDK_VALUE));
+			m_ComponentManager.AddComponent(VAR.ColUdpPort.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead, VAR.ColUdpPort.ToString(), this, (int)OBSERVER.COL_UDP_PORT, enumSDKStdAttributeObserver.eSDK_VALUE));
 
 		}
 
@@ -498,7 +498,7 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
 
 				}
 			}
-			else if (enObserver == enumSDKStdAttributeObserver.enumSDK_VALUE)
+			else if (enObserver == enumSDKStdAttributeObserver.eSDK_VALUE)
 			{
 				switch((OBSERVER)iVariable)
 				{
@@ -638,10 +638,10 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
 			}
 
 			// now apply new settings and write the xml definition !
-			if (WriteVariable(enumSDKAccessType.enumSDK_RDEXT, VAR.MenuConfiguration.ToString(), VAR.AddressDataUpdate.ToString(), m_XmlDoc.InnerXml) == true)
+			if (WriteVariable(enumSDKAccessType.enumSDKAccessRead, VAR.MenuConfiguration.ToString(), VAR.AddressDataUpdate.ToString(), m_XmlDoc.InnerXml) == true)
 			{
 				// The plain address data is written only after the update write has succeeded.
-				m_VariableWriter.WriteVariable(enumSDKAccessType.enumSDK_RDEXT, VAR.MenuConfiguration.ToString(), VAR.AddressData.ToString(), m_XmlDoc2.InnerXml);
+				m_VariableWriter.WriteVariable(enumSDKAccessType.enumSDKAccessRead, VAR.MenuConfiguration.ToString(), VAR.AddressData.ToString(), m_XmlDoc2.InnerXml);
 
 				// the value was written data holder is free for update !
 				for (int i=1; i<gridData.Cols.Count; i++)
@@ -704,7 +704,7 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
 		{
 			get
 			{
-				return enumHandling.Normal;
+				return enumHandling.ENABLED;
 			}
 			set
 			{
@@ -794,7 +794,7 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
 		{
 			get
 			{
-				return enumSDKAccessType.enumSDK_RDEXT;
+				return enumSDKAccessType.enumSDKAccessRead;
 			}
 			set
 			{

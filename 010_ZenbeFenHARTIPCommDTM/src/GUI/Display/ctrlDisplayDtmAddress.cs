@@ -84,7 +84,7 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
             // 
             // btDownload
             // 
-            this.btDownload.AccessType = SDKTYPELIBLib.enumSDKAccessType.NORMAL;
+            this.btDownload.AccessType = SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead;
             this.btDownload.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.btDownload.LabelUsage = CWGuiControls.enumSDKLabelUsage.ENGINEERING;
             this.btDownload.Location = new System.Drawing.Point(228, 4);
@@ -171,11 +171,11 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
         /// </summary>
         protected override void OnInitialised()
         {
-            ComponentManager.AddComponent(VAR.ButtonDtmAddressDownload.ToString(), new CWSingleObserver(enumSDKAccessType.NORMAL,
-                VAR.ButtonDtmAddressDownload.ToString(), this, (int)OBSERVER.BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.ATTRIB_VALIDITY));
+            ComponentManager.AddComponent(VAR.ButtonDtmAddressDownload.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead,
+                VAR.ButtonDtmAddressDownload.ToString(), this, (int)OBSERVER.BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 
-            ComponentManager.AddComponent(VAR.VarDTMOnline.ToString(), new CWSingleObserver(enumSDKAccessType.NORMAL,
-                VAR.VarDTMOnline.ToString(), this, (int)OBSERVER.DTM_ONLINE, enumSDKStdAttributeObserver.ATTRIB_VALUE));
+            ComponentManager.AddComponent(VAR.VarDTMOnline.ToString(), new CWSingleObserver(enumSDKAccessType.enumSDKAccessRead,
+                VAR.VarDTMOnline.ToString(), this, (int)OBSERVER.DTM_ONLINE, enumSDKStdAttributeObserver.eSDK_VALUE));
 
             base.OnInitialised();
         }
@@ -192,12 +192,12 @@ namespace ZenbeFen.HARTIPCommDTM.GUI.Display
         /// </summary>
         private void DoOnUpdate(int iVariable, enumSDKStdAttributeObserver enObserver, object newValue)
         {
-            if (enObserver == enumSDKStdAttributeObserver.ATTRIB_VALIDITY)
+            if (enObserver == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY)
             {
                 if ((OBSERVER)iVariable == OBSERVER.BUTTON_DOWNLOAD) btDownload.Text = newValue.ToString();
                 else return;
             }
-            else if (enObserver == enumSDKStdAttributeObserver.ATTRIB_VALUE)
+            else if (enObserver == enumSDKStdAttributeObserver.eSDK_VALUE)
             {
                 bool bValue;
 
