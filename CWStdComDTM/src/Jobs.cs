@@ -120,12 +120,9 @@ namespace CWStdComDTM
             : base(channel, invokeId)
         {
             Callback = callback;
-            ProtocolId = protocolId;
         }
 
         public IFdtCommunicationEvents Callback { get; private set; }
-
-        public string ProtocolId { get; private set; }
 
         public IProtocolGenerator ProtocolGenerator { get; set; }
     }

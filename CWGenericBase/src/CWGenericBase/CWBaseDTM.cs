@@ -284,9 +284,7 @@ namespace CWGenericBase
         /// <summary>FDT component-category registration of the DTM class (regasm).</summary>
         public static void RegisterAll(string key, string clsid)
         {
-            using (RegistryKey categories = Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + clsid + @"}\Implemented Categories\" + FdtDtmCategory))
-            {
-            }
+            Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + clsid + @"}\Implemented Categories\" + FdtDtmCategory).Close();
         }
 
         public static void UnregisterAll(string key, string clsid)

@@ -43,12 +43,6 @@ namespace CWGenericBase
         /// <summary>The invoke id of the FDT 1.2.1 scan in progress (null when none).</summary>
         public string IFdtChannelScanInvokeId { get; private set; }
 
-        /// <summary>The protocol ids the channel carries.</summary>
-        public string[] SupportedProtocols
-        {
-            get { return _protocols; }
-        }
-
         /// <summary>The callback of the child connected under the communication reference, or null.</summary>
         public IFdtCommunicationEvents GetCommCallback(string commRef)
         {

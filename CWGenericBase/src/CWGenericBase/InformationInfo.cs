@@ -121,7 +121,7 @@ namespace CWGenericBase
         /// <summary>One entry of the function list.</summary>
         public class Function
         {
-            internal Function(int id, string name, string label, string help, STATUS status, string progId, string init, bool standard)
+            internal Function(int id, string name, string label, string help, STATUS status, string progId, bool standard)
             {
                 Id = id;
                 Name = name;
@@ -129,7 +129,6 @@ namespace CWGenericBase
                 Help = help;
                 Status = status;
                 ProgId = progId;
-                Init = init;
                 Standard = standard;
             }
 
@@ -146,8 +145,6 @@ namespace CWGenericBase
             /// <summary>ProgId of the user interface the function opens.</summary>
             public string ProgId { get; private set; }
 
-            public string Init { get; private set; }
-
             public bool Standard { get; private set; }
 
             internal FEATURE Feature { get; set; }
@@ -160,13 +157,13 @@ namespace CWGenericBase
         public void AddStandardFunction(APPLIDS applicationId, string label, string help, int id, STATUS status, string progId,
             string init, DATASET dataSet)
         {
-            _functions.Add(new Function(id, label, label, help, status, progId, init, true) { ApplicationId = applicationId });
+            _functions.Add(new Function(id, label, label, help, status, progId, true) { ApplicationId = applicationId });
         }
 
         public void AddUserFunction(string label, string name, string help, int id, STATUS status, FEATURE feature, string progId,
             string init, DATASET dataSet)
         {
-            _functions.Add(new Function(id, name, label, help, status, progId, init, false) { Feature = feature });
+            _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature });
         }
 
         /// <summary>The function with the id, or null.</summary>
