@@ -192,7 +192,8 @@ namespace Tests
         [Fact]
         public void ConverterBuildsConnectJobFromRequest()
         {
-            CEMuxCommXMLConverter converter = new CEMuxCommXMLConverter(new CEMuxCommMain());
+            CEMuxCommMain dtm = new CEMuxCommMain();
+            CEMuxCommXMLConverter converter = new CEMuxCommXMLConverter(dtm);
             CStdDriverConnectJob job = converter.BuildJobFromXMLConnectRequest(null, null, "1", CEMuxCommMain._HartUdpProtocolId,
                 "<FDT " + HartCommNs + "><ConnectRequest address=\"127.0.0.1\" port=\"5094\"><ShortAddress shortAddress=\"3\"/></ConnectRequest></FDT>");
             CHARTUDPProtocolGenerator generator = (CHARTUDPProtocolGenerator)job.ProtocolGenerator;
@@ -202,6 +203,7 @@ namespace Tests
             Assert.Equal(CEMuxCommMain._HartIpProtocolId, converter.ProtocolId());
             Assert.Null(converter.BuildJobFromXMLConnectRequest(null, null, "1", CEMuxCommMain._HartIpProtocolId,
                 "<FDT " + HartCommNs + "><ConnectRequest ipAddress=\"127.0.0.1\" shortAddress=\"3\"/></FDT>"));
+            ((IDtm)dtm).ReleaseDtm();
         }
 
         [Fact]
