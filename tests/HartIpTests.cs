@@ -246,5 +246,21 @@ namespace Tests
                 ((IDtm)dtm).ReleaseDtm();
             }
         }
+
+        [Fact]
+        public void ConnectToASilentDeviceIsAnsweredWithACommunicationError()
+        {
+            using (FakeHartIpDevice device = new FakeHartIpDevice(request => new byte[0][]))
+            {
+                CEMuxCommMain dtm = StartDtm();
+                IFdtCommunication channel = (IFdtCommunication)((IDtmChannel)dtm).GetChannels()[0];
+                ChildCallback child = new ChildCallback();
+                Assert.True(channel.ConnectRequest(child, "1", CEMuxCommMain._HartIpProtocolId,
+                    "<FDT " + HartCommNs + "><ConnectRequest ipAddress=\"127.0.0.1\" port=\"" + device.Port + "\" shortAddress=\"0\"/></FDT>"));
+                Assert.Equal("failed", child.Next("CommunicationError").GetAttribute("communicationError"));
+                Assert.Empty(child.Responses);
+                ((IDtm)dtm).ReleaseDtm();
+            }
+        }
     }
 }
