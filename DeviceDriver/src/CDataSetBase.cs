@@ -148,6 +148,12 @@ namespace DeviceDriver
 			return (found != null) ? found.GetAttr((short)Functions.eAttrVariable.Value) as CAttrVarValue : null;
 		}
 
+		/// <summary>The driver's label table.</summary>
+		protected ILabelTable Labels
+		{
+			get { return _labels; }
+		}
+
 		internal IEnumerable<CTLO> Tlos
 		{
 			get { return _tlos; }
@@ -185,6 +191,17 @@ namespace DeviceDriver
 		}
 
 		public CTLOvariable AddVariable(CAttrVarHandling handling, Enum tlo, params object[] parts)
+		{
+			return AddVariable(handling, tlo, TloName(tlo), parts);
+		}
+
+		/// <summary>Adds the variable "name_i_j" of an indexed family; label and help are those of the name.</summary>
+		public CTLOvariable AddIndexedVariable(Enum tlo, int[] index, params object[] parts)
+		{
+			return AddVariable(null, tlo, CDataBase.IndexedName(TloName(tlo), index), parts);
+		}
+
+		private CTLOvariable AddVariable(CAttrVarHandling handling, Enum tlo, string sName, object[] parts)
 		{
 			CAttrVarValidity validity = null;
 			CAttrVarUnit unit = null;
@@ -227,7 +244,7 @@ namespace DeviceDriver
 					rangeMax = new CAttrVarRange(GetVar((Enum)part), Functions.eAttrVariable.Range_Max);
 				}
 			}
-			CTLOvariable variable = new CTLOvariable(TloName(tlo), Label(tlo), Help(tlo), handling, validity, rangeMin, unit, null, value, enums);
+			CTLOvariable variable = new CTLOvariable(sName, Label(tlo), Help(tlo), handling, validity, rangeMin, unit, null, value, enums);
 			variable.SetRangeMax(rangeMax);
 			Register(variable);
 			return variable;
