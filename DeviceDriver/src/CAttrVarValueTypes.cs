@@ -601,6 +601,12 @@ namespace DeviceDriver
 			FireUpdate();
 		}
 
+		/// <summary>A long is a time in .NET ticks, as GetValueParts hands it out; other numbers are HART units.</summary>
+		protected override object ConvertValue(object value)
+		{
+			return (value is long) ? TicksToTimeValue((long)value) : base.ConvertValue(value);
+		}
+
 		public override string GetValueString()
 		{
 			long ticks;
