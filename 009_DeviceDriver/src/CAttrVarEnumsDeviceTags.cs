@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Types;
-using HART_GenericDevice.DataAccess;
-using HART_GenericDataBase;
-using CommonDeviceTags_Typ;
 
 namespace DeviceDriver
 {
@@ -68,7 +65,7 @@ namespace DeviceDriver
         {
             // Cyclic values are not linked to the reserved-code variable; the same condition must
             // hold in StopObserve so that the callback registered here is removed again.
-            if( (int)(_enAttrFlags & tAttributeFlags.AttributeFlagCyclicValue) == 0 &&
+            if( (int)(_enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0 &&
                 _shTLOIdVarValueFF != 0 )
             {
                 CAttr attr = DataBase.GetAttrVarValue( OnOffline, _shTLOIdVarValueFF );
@@ -84,7 +81,7 @@ namespace DeviceDriver
             // Unregisters in the reverse order of StartObserve.
             base.StopObserve( iAttrId, observer );
 
-            if( (int)(_enAttrFlags & tAttributeFlags.AttributeFlagCyclicValue) == 0 &&
+            if( (int)(_enAttrFlags & tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0 &&
                 _shTLOIdVarValueFF != 0 )
             {
                 CAttr attr = DataBase.GetAttrVarValue( OnOffline, _shTLOIdVarValueFF );

@@ -161,9 +161,9 @@ namespace DeviceDriver
             else if( _byValue1 == _CLabel.GetValue( enumTLO.en_device_variable_code_current ) )
                 Activate( _CLabel.GetValue( enumTLO.en_unit_code_mA ) );
             else if( _byValue1 == _CLabel.GetValue( enumTLO.en_device_variable_code_rsl_of_best_neighbor ) )
-                Activate( _CLabel.GetValue( enumTLO.en_unit_code_db ) );
+                Activate( _CLabel.GetValue( enumTLO.en_unit_code_dB ) );
             else if( _byValue1 == _CLabel.GetValue( enumTLO.en_device_variable_code_rsl_of_second_best_neighbor ) )
-                Activate( _CLabel.GetValue( enumTLO.en_unit_code_db ) );
+                Activate( _CLabel.GetValue( enumTLO.en_unit_code_dB ) );
             else if (_byValue1 == _CLabel.GetValue(enumTLO.en_device_variable_code_battery_voltage_with_load))
                 Activate(_CLabel.GetValue(enumTLO.en_unit_code_V));
             else if (_byValue1 == _CLabel.GetValue(enumTLO.en_device_variable_code_battery_voltage_without_load_during_battery_test))

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Types;
-using HART_GenericDevice.DataAccess;
-using HART_GenericDataBase;
 
 namespace DeviceDriver
 {

@@ -2,7 +2,6 @@ namespace DeviceDriver
 {
     using System;
     using Types;
-    using HART_GenericDevice.DataAccess;
 
     /// <summary>
     /// Status byte that, whenever new bytes arrive, also stamps the status time variable with the

@@ -74,11 +74,11 @@ namespace DeviceDriver
         {
             // Non-cyclic values follow the source variable; the same condition in StopObserve
             // removes that registration.
-            if (((int)_enAttrFlags & (int)tAttributeFlags.AttributeFlagCyclicValue) == 0)
+            if (((int)_enAttrFlags & (int)tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
             {
                 _bValueUpdated = false;
 
-                CAttr attr = _CTLOSource.GetAttr((int)eAttrVarValue.attr_var_value);
+                CAttr attr = _CTLOSource.GetAttr((short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
                 attr.StartObserve(AttrId, OnValueUpdate);
             }
@@ -90,9 +90,9 @@ namespace DeviceDriver
         {
             base.StopObserve(iAttrId, observer);
 
-            if (((int)_enAttrFlags & (int)tAttributeFlags.AttributeFlagCyclicValue) == 0)
+            if (((int)_enAttrFlags & (int)tAttributeFlags.ATTRFLAG_PERSISTENT_OCC) == 0)
                 {
-                CAttr attr = _CTLOSource.GetAttr((int)eAttrVarValue.attr_var_value);
+                CAttr attr = _CTLOSource.GetAttr((short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
                 attr.StopObserve(AttrId, OnValueUpdate);
             }
@@ -119,7 +119,7 @@ namespace DeviceDriver
             // cleared; before that they keep their previous state.
             if (_bValueUpdated)
             {
-                _enAttrFlags &= ~tAttributeFlags.AttributeFlagOffline;
+                _enAttrFlags &= ~tAttributeFlags.ATTRFLAG_VALUE_NOT_READ;
                 _enParamFlags &= ~tParamFlags.ParamFlagManualUpdate;
                 _enParamFlags &= ~tParamFlags.ParamFlagHideNextSelect;
                 _enParamFlags &= ~tParamFlags.ParamFlagAggregationIncrement;

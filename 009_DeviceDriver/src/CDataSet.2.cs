@@ -1,5 +1,4 @@
 using System;
-using Wrapper = Types;
  
 namespace DeviceDriver
 {
@@ -11,7 +10,7 @@ namespace DeviceDriver
 		private void AddIndexedCmds(UInt16 index, CTLOvariable var)
 		{
 			// Read Command
-			CAttrVarHandling varHandlingAttr = var.GetAttr(Wrapper.enumAttTypeVar.HANDLING) as CAttrVarHandling;
+			CAttrVarHandling varHandlingAttr = var.GetAttr((short)DeviceDriverAccess.Functions.eAttrVariable.Handling) as CAttrVarHandling;
 			// The read command is added unless the handling attribute is constant and has bit 1
 			// clear; a missing attribute always gets both commands.
 			if(varHandlingAttr == null || ((int)varHandlingAttr.GetValue() & 1) != 0 || !varHandlingAttr.Constant)

@@ -16,7 +16,7 @@ namespace DeviceDriver
 		private int _lFunctionId = 0;
 		private string _sInitialization = null;
 		private ISDKManager _pSDKManager = null;
-		private enumSDKConnectionState _enCurOnOffStatus = enumSDKConnectionState.SDK_CONN_OFFLINE;
+		private enumSDKConnectionState _enCurOnOffStatus = enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED;
 
 		public CDeviceDriver()
 		{
@@ -31,7 +31,7 @@ namespace DeviceDriver
           
     // Online observation needs a live connection, so it is requested before the data base starts
     // observing.
-    if (enOnOffline == eOnOfflineIdx.IDX_ONLINE)
+    if (enOnOffline == eOnOfflineIdx.online)
     {
        RequestOnlineConnection();
     }
@@ -58,7 +58,7 @@ namespace DeviceDriver
 
   public void MethodMenuItemExecute(int item, eOnOfflineIdx enOnOffline, MethodExecCallback callback)
   {
-    if (enOnOffline == eOnOfflineIdx.IDX_ONLINE)
+    if (enOnOffline == eOnOfflineIdx.online)
     {
       RequestOnlineConnection();
     }
@@ -77,7 +77,7 @@ namespace DeviceDriver
 
    public void ValueMenuItemSetValue(int item, eOnOfflineIdx enOnOffline, object value, ValueExecCallback callback)
    {
-     if (enOnOffline == eOnOfflineIdx.IDX_ONLINE)
+     if (enOnOffline == eOnOfflineIdx.online)
      {
         RequestOnlineConnection();
      }
@@ -237,7 +237,7 @@ namespace DeviceDriver
   public enumSDKQueryDisconnectResult QueryDestroyModule(string moduleID)
   {
      // Destroying the module is always allowed, while QueryDisconnect always refuses.
-     return (enumSDKQueryDisconnectResult)enumSDKQueryDisconnectResult.ALLOW_DISCONNECT;
+     return (enumSDKQueryDisconnectResult)enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT;
   }
 
   public void Disconnect()
@@ -303,7 +303,7 @@ namespace DeviceDriver
   {
     // The offline data set is recalculated before printing; false leaves the XML document
     // untouched.
-    _db.RecalcDataSet(eOnOfflineIdx.IDX_OFFLINE); // IDX_OFFLINE because of FDT2.1 crash by IDX_DEFAULT
+    _db.RecalcDataSet(eOnOfflineIdx.Offline); // IDX_OFFLINE because of FDT2.1 crash by IDX_DEFAULT
     return false;
   }
 
@@ -316,7 +316,7 @@ namespace DeviceDriver
   {
      // A request goes out only when not already online, so repeated calls while online cost
      // nothing.
-     if (_enCurOnOffStatus != enumSDKConnectionState.SDK_CONN_ONLINE)
+     if (_enCurOnOffStatus != enumSDKConnectionState.enumSDKConnectionState_ONLINE)
      {
        ((ISDKOnlineRequest)_pSDKManager).RequestOnlineConnection(_sModuleID, true, null);
      }

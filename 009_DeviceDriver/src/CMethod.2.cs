@@ -1,7 +1,5 @@
 using System.Xml.XPath;
 using SDKTYPELIBLib;
-using DeviceDriverProtocol;
-using DeviceDriverTools;
 
 namespace DeviceDriver
 {
@@ -10,6 +8,7 @@ namespace DeviceDriver
     /// </summary>
     public partial class CMethod : SDKTYPELIBLib.ISDKAsyncStatus
     {
+#if CMETHOD2_OLD_STATES // an older copy of CMethod.5.cs's enumMethodState, which is the one built
         private enum enumMethodState
         {
             enMsIdle,
@@ -27,6 +26,7 @@ namespace DeviceDriver
             enMsSimulDevVarCodeWaitingForConfirmation,
             enMsSimulDevVarCodeFinished
         };
+#endif
 
         public bool StartValueExecution(CAttr attr, Types.tSetValueCallBack callBack, object oNewValue)
         {
@@ -74,8 +74,8 @@ namespace DeviceDriver
                     _oDeviceValue = oNewValue;
                     // Both object IDs are resolved before the state changes, so the state only
                     // moves off idle once the menu call is about to be made.
-                    ISDKDDObjectID objectID = _db.SDKManager.GetObjectID(enumSDKAccessType.enumOBJECTID, _db.GetTLOName(CDataBase.AttrId2TloId(_iAttrId_menu__DDC_ADDONS_0_DDC_MENU_TOP)));
-                    ISDKDDObjectID varid = _db.SDKManager.GetObjectID(enumSDKAccessType.enumOBJECTID, _db.GetTLOName(CDataBase.AttrId2TloId(_iAttrId_method_var_blocker)));
+                    ISDKDDObjectID objectID = _db.SDKManager.GetObjectID(enumSDKAccessType.enumSdkAccessOffline, _db.GetTLOName(CDataBase.AttrId2TloId(_iAttrId_menu__DDC_ADDONS_0_DDC_MENU_TOP)));
+                    ISDKDDObjectID varid = _db.SDKManager.GetObjectID(enumSDKAccessType.enumSdkAccessOffline, _db.GetTLOName(CDataBase.AttrId2TloId(_iAttrId_method_var_blocker)));
                     // Change State of the Method Control Automat
                     ChangeState(newState);
                     _db.SDKManager.DDProcessing.ExecuteMenuObject(objectID, varid, null, this);

@@ -27,7 +27,7 @@ namespace DeviceDriver
                         byte byBatteryCode = (byte)_oDeviceValue;
                         object oBatteryType = _cBatteryTypes[byBatteryCode];
 
-                        if (_Attr.OnOffline == eOnOfflineIdx.CACHE)
+                        if (_Attr.OnOffline == eOnOfflineIdx.Offline)
                         {
                             ((CAttrVarValue)_Attr).ValueSetValue(_oDeviceValue);
                             RunNewState(enumMethodState.enMsFinal);
@@ -86,12 +86,12 @@ namespace DeviceDriver
 
                         if (_bComSuccess && _byResponseCode == 0)
                         {
-                            modeBattery = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            modeBattery = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                             _db.GetTLOId(enumTLO.var_power_supply_mode_enum)) as CAttrVarValueEnum2).GetValue()
                                             & (modeUndef | _db.GetValue(enumTLO.en_power_supply_mode_mains_powered) | modeBattery);
                         }
 
-                        int modeOffline = (_db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                        int modeOffline = (_db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                         _db.GetTLOId(enumTLO.var_power_supply_mode_enum)) as CAttrVarValueEnum2).GetValue();
 
                         SuppressResponseCodeMessage();
@@ -131,7 +131,7 @@ namespace DeviceDriver
 
                         _db.GetAttrVarValue(_Attr.OnOffline, _db.GetTLOId(enumTLO.var_country_code)).SetValueAndFlags(_oDeviceValue);
 
-                        if (_Attr.OnOffline == eOnOfflineIdx.CACHE)
+                        if (_Attr.OnOffline == eOnOfflineIdx.Offline)
                         {
                             RunNewState(enumMethodState.enMsFinal);
                         }
@@ -295,7 +295,7 @@ namespace DeviceDriver
                         CAttrVarValue cAttrVarValueCC = null;
                         if (_bCopyOffline)
                         {
-                            cAttrVarValueCC = _db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                            cAttrVarValueCC = _db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                 _db.GetTLOId(enumTLO.var_burst_mode_control_code, _iCounter)) as CAttrVarValue;
                             _byControlCode = (cAttrVarValueCC as CAttrVarValueEnum1).GetValue();
                         }
@@ -393,7 +393,7 @@ namespace DeviceDriver
                             CAttrVarValue cAttrVarValueSA = null;
                             if (_bCopyOffline)
                             {
-                                cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                                cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                     _db.GetTLOId(enumTLO.var_burst_sub_device_index, _iCounter)) as CAttrVarValue;
                             }
                             else
@@ -448,7 +448,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteBurstsWaitCmd108);
 
-                        CAttrVarValue cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_burst_extended_command_number, _iCounter)) as CAttrVarValue;
 
                         ushort usECN = 0;
@@ -499,7 +499,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteBurstsWaitCmd107);
 
-                        CAttrVarValue cAttrVarValueVC = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueVC = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_burst_device_variable_code, 0, _iCounter)) as CAttrVarValue;
                         byte byVarCode = (cAttrVarValueVC as CAttrVarValueEnum1).GetValue();
 
@@ -523,7 +523,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteBurstsWaitCmd103);
 
-                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_burst_max_period, _iCounter)) as CAttrVarValue;
 
                         long lPeriodInMS = 0;
@@ -563,7 +563,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteBurstsWaitCmd104);
 
-                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_burst_trigger_level, _iCounter)) as CAttrVarValue;
 
                         float fTriggerLevel = (cAttrVarValueTC as CAttrVarValueReal4).GetValue();
@@ -777,7 +777,7 @@ namespace DeviceDriver
 
                         if (_bCopyOffline)
                         {
-                            cAttrVarValueCC = _db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                            cAttrVarValueCC = _db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                 _db.GetTLOId(enumTLO.var_event_notification_control_code, _iCounter)) as CAttrVarValue;
                             _byControlCode = (cAttrVarValueCC as CAttrVarValueEnum1).GetValue();
                         }
@@ -838,7 +838,7 @@ namespace DeviceDriver
                             CopyOE(enumTLO.var_event_cleared_reset_duration_set, enumTLO.var_event_cleared_reset_duration, new int[] { _iCounter });
                             CopyOE(enumTLO.var_event_sub_device_index_set, enumTLO.var_event_sub_device_index, new int[] { _iCounter });
 
-                            if (_Attr.OnOffline == eOnOfflineIdx.CACHE)
+                            if (_Attr.OnOffline == eOnOfflineIdx.Offline)
                             {
                                 RunNewState(enumMethodState.enMsFinal);
                             }
@@ -850,7 +850,7 @@ namespace DeviceDriver
 
                                 if (_bCopyOffline)
                                 {
-                                    cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                                    cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                         _db.GetTLOId(enumTLO.var_event_sub_device_index, _iCounter)) as CAttrVarValue;
                                 }
                                 else
@@ -906,7 +906,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteEventsWaitCmd116);
 
-                        CAttrVarValue cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueSA = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_event_mask_device_operating_mode, _iCounter)) as CAttrVarValue;
 
                         byte byMask = (cAttrVarValueSA as IAttrValueUnsignedInteger1).GetValue();
@@ -932,7 +932,7 @@ namespace DeviceDriver
 
                         ChangeState(enumMethodState.enMsWriteEventsWaitCmd117);
 
-                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueTC = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_event_notification_retry_time, _iCounter)) as CAttrVarValue;
 
                         long lPeriodInMS = 0;
@@ -1065,7 +1065,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        CAttrVarValue cAttrVarValueET = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueET = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                         _db.GetTLOId(enumTLO.var_loop_current_mode));
 
                         byte byLoopCurrentMode = (cAttrVarValueET as CAttrVarValueEnum1).GetValue();
@@ -1098,7 +1098,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        CAttrVarValue cAttrVarValuet = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValuet = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                         _db.GetTLOId(enumTLO.var_trim_loop_current_zero));
 
                         ChangeState(enumMethodState.enMsTrimWaitWrite);
@@ -1153,7 +1153,7 @@ namespace DeviceDriver
                         }
 
                         CAttrVarValue cAttrVarValueET =
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_loop_current_mode));
 
                         byte byLoopCurrentMode = (cAttrVarValueET as CAttrVarValueEnum1).GetValue();
@@ -1187,7 +1187,7 @@ namespace DeviceDriver
                         }
 
                         CAttrVarValue cAttrVarValuet =
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_trim_loop_current_gain));
 
                         ChangeState(enumMethodState.enMsTrimWaitWrite);
@@ -1471,7 +1471,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        CAttrVarValue cAttrVarValueNS = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueNS = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_number_of_devices_detected));
 
                         _iCounter = (cAttrVarValueNS as CAttrVarValueUInt2).GetValue();
@@ -1547,12 +1547,12 @@ namespace DeviceDriver
                             return;
                         }
 
-                        CAttrVarValue cAttrVeluShDvCode = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVeluShDvCode = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_sub_device_dev_type, _iCounter));
 
                         ushort usShDeviceType = (cAttrVeluShDvCode as CAttrVarValueUInt2).GetValue();    // enumTLO.var_sub_device_dev_type
 
-                        CAttrVarValue cAttrValuePrSWsupport = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrValuePrSWsupport = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_sub_device_rev_prsw_supp, _iCounter));
 
                         ushort usProtSWsupport = (cAttrValuePrSWsupport as CAttrVarValueUInt2).GetValue();  // enumTLO.var_sub_device_rev_prsw_supp
@@ -1663,7 +1663,7 @@ namespace DeviceDriver
                         );
                     _Progress.RangeStart(1, 100, 100);
 
-                    if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                    if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                         _db.GetTLOId(enumTLO.var_lowest_scan_address)).DirtyOnline)
                     {
                         ChangeState(enumMethodState.enMsStartScanReadScanRangeUpper);
@@ -1684,7 +1684,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_highest_scan_address)).DirtyOnline)
                         {
                             ChangeState(enumMethodState.enMsStartScanReadPreambles);
@@ -1706,7 +1706,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_number_of_preambles)).DirtyOnline)
                         {
                             ChangeState(enumMethodState.enMsStartScanReadRetryCount);
@@ -1728,7 +1728,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_retry_count)).DirtyOnline)
                         {
                             ChangeState(enumMethodState.enMsStartScanReadStartupTime);
@@ -1750,7 +1750,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_startup_time)).DirtyOnline)
                         {
                             ChangeState(enumMethodState.enMsStartScanReadOperatingTime);
@@ -1772,7 +1772,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        if (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        if (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_operating_time)).DirtyOnline)
                         {
                             ChangeState(enumMethodState.enMsStartScanExecuteScan);
@@ -1795,25 +1795,25 @@ namespace DeviceDriver
                         }
 
                         byte byAdrCount;
-                        byAdrCount = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byAdrCount = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_highest_scan_address)) as CAttrVarValueUInt1).GetValue();
-                        byAdrCount -= (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byAdrCount -= (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_lowest_scan_address)) as CAttrVarValueUInt1).GetValue();
                         byAdrCount++;
 
                         ushort usOperatingTime;
-                        usOperatingTime = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        usOperatingTime = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_operating_time)) as CAttrVarValueUInt2).GetValue();
 
                         ushort usStartupTime;
-                        usStartupTime = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        usStartupTime = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_startup_time)) as CAttrVarValueUInt2).GetValue();
 
                         byte byRetryCount;
-                        byRetryCount = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byRetryCount = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_retry_count)) as CAttrVarValueUInt1).GetValue();
 
-                        byte byNumberPreambles = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byte byNumberPreambles = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_number_of_preambles)) as CAttrVarValueUInt1).GetValue();
 
                         double dtTime = byAdrCount * (_cdRetryFactor * byRetryCount + 1)
@@ -1880,9 +1880,9 @@ namespace DeviceDriver
                     {
                         StopTimer();
                         byte byAdrCount;
-                        byAdrCount = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byAdrCount = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_highest_scan_address)) as CAttrVarValueUInt1).GetValue();
-                        byAdrCount -= (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byAdrCount -= (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_lowest_scan_address)) as CAttrVarValueUInt1).GetValue();
                         byAdrCount++;
                         _iCounter = byAdrCount * 2;
@@ -1906,7 +1906,7 @@ namespace DeviceDriver
                     }
 
                     if (!_bComSuccess
-                        || ((_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        || ((_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_device_specific_status_1)) as IAttrValueUnsignedInteger1).GetValue()
                             & _db.GetValue(enumTLO.en_device_specific_status_1_device_scan_active)) != 0)
                     {
@@ -1932,13 +1932,13 @@ namespace DeviceDriver
 
                         for (int i = 0; i < 5; i++)
                         {
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_event_sub_device_index, i)).MarkDirty();
                         }
 
                         for (int i = 0; i < 10; i++)
                         {
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_burst_sub_device_index, i)).MarkDirty();
                         }
 
@@ -1975,7 +1975,7 @@ namespace DeviceDriver
                         _Progress.RangeStep();
                         if (_iCounter++ == 0)
                         {
-                            _iCounter2 = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _iCounter2 = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_number_of_devices_detected)) as CAttrVarValueUInt2).GetValue();
                         }
 
@@ -2012,7 +2012,7 @@ namespace DeviceDriver
 
                 case enumMethodState.enMsExecuteSimulationStart:
                     {
-                        eOnOfflineIdx eCacheOnline = eOnOfflineIdx.ONLINE;
+                        eOnOfflineIdx eCacheOnline = eOnOfflineIdx.online;
 
                         Copy(_db.GetTLOId(enumTLO.var_simul_units_code_local), eCacheOnline,
                             _db.GetTLOId(enumTLO.var_simul_units_code), eCacheOnline);
@@ -2090,13 +2090,13 @@ namespace DeviceDriver
                             _iCounter = 1525;
 
                             ChangeState(enumMethodState.enMsExecuteSimulationWait);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_simul_dev_var_code)).SetValueAndFlags((byte)_db.GetValue((enumTLO)_iCounter));
 
-                            byte byUnit = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            byte byUnit = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_unit_code_slot, _iCounter - 1525)) as CAttrVarValueEnum1).GetValue();
 
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_simul_units_code)).SetValueAndFlags(byUnit);
                             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_simul_units_code), (object)byUnit, true);
                         }
@@ -2141,13 +2141,13 @@ namespace DeviceDriver
 
                             ChangeState(enumMethodState.enMsExecuteSimulationWait);
 
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_simul_dev_var_code)).SetValueAndFlags((byte)_db.GetValue((enumTLO)_iCounter));
 
-                            byte byUnit = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            byte byUnit = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_unit_code_slot, _iCounter - 1525)) as CAttrVarValueEnum1).GetValue();
 
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_simul_units_code)).SetValueAndFlags(byUnit);
                             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_simul_units_code), (object)byUnit, true);
                         }
@@ -2180,9 +2180,9 @@ namespace DeviceDriver
                     {
                         if (_bComSuccess)
                         {
-                            Copy(_db.GetTLOId(enumTLO.var_unit_code_slot, _iCounter), eOnOfflineIdx.ONLINE,
-                                _db.GetTLOId(enumTLO.var_simul_units_code_local), eOnOfflineIdx.ONLINE);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            Copy(_db.GetTLOId(enumTLO.var_unit_code_slot, _iCounter), eOnOfflineIdx.online,
+                                _db.GetTLOId(enumTLO.var_simul_units_code_local), eOnOfflineIdx.online);
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_simul_units_code_local)).CallUpdate();
                         }
                         RunNewState(enumMethodState.enMsFinal);
@@ -2277,7 +2277,7 @@ namespace DeviceDriver
                             return;
                         }
                         _Progress.RangeStep();
-                        CAttrVarValue cAttrVarValueJS = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        CAttrVarValue cAttrVarValueJS = _db.GetAttrVarValue(eOnOfflineIdx.online,
                                         _db.GetTLOId(enumTLO.var_join_status));
                         ushort byJoinStatus = (ushort)(cAttrVarValueJS as CAttrVarValueBitEnum2).GetValueAnyType();
 
@@ -2292,7 +2292,7 @@ namespace DeviceDriver
                         ChangeState(enumMethodState.enMsDeviceResetWaitResponse);
                         CCmd cCmd42 = new CCmd(42, null, null, _cCmd41RspCodes);
                         _db.AddMethodTransaction(new CCmdQueueItem(_db,
-                            cCmd42, _db.GetAttrVarValue(eOnOfflineIdx.ONLINE, _db.GetTLOId(enumTLO.var_method_value_dummy)), null, new tSetValueCallBack(OnTransaction)));
+                            cCmd42, _db.GetAttrVarValue(eOnOfflineIdx.online, _db.GetTLOId(enumTLO.var_method_value_dummy)), null, new tSetValueCallBack(OnTransaction)));
                     }
                     break;
 
@@ -2381,7 +2381,7 @@ namespace DeviceDriver
                         }
                         else
                         {
-                            int iVersion = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            int iVersion = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_firmware_extension_version_number)) as CAttrVarValueUInt2).GetValue();
 
                             FlashVersionCheck(iVersion);
@@ -2402,7 +2402,7 @@ namespace DeviceDriver
                         }
                         else
                         {
-                            string szVersion = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            string szVersion = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_firmware_version)) as CAttrVarValueAsciiString).GetValueString().ToLower();
 
                             bool bRetVal = true;
@@ -2444,15 +2444,15 @@ namespace DeviceDriver
                 case enumMethodState.enMsUpdateFirmwareLoadData:
                     {
                         CAttrVarValue cAttrVarValueFA =
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_firmware_update_file_ftp_url));
                         string szFileUrl = (cAttrVarValueFA as CAttrVarValueAsciiString).GetValueString().Trim();
 
-                        cAttrVarValueFA = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        cAttrVarValueFA = _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_firmware_update_ftp_user));
                         string szFtpUser = (cAttrVarValueFA as CAttrVarValueAsciiString).GetValueString().Trim();
                         
-                        cAttrVarValueFA = _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        cAttrVarValueFA = _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_firmware_update_ftp_pwd));
                         string szFtpPwd = (cAttrVarValueFA as CAttrVarValuePassword).GetValueString().Trim();
 
@@ -2559,18 +2559,18 @@ namespace DeviceDriver
                             // login to the ftp-server
                             enumFtpResult iResult = myFtpClient.Login();
 
-                            if (iResult == enumFtpResult.enOk)
+                            if (iResult == enumFtpResult.enFtpOk)
                             {
                                 // download the update file from the ftp-server
                                 iResult = myFtpClient.Download(szFilePath, out szData);
                             }
-                            if (iResult == enumFtpResult.enOk)
+                            if (iResult == enumFtpResult.enFtpOk)
                             {
                                 // close the connection
                                 iResult = myFtpClient.CloseFtp();
                             }
 
-                            if (iResult != enumFtpResult.enOk)
+                            if (iResult != enumFtpResult.enFtpOk)
                             {
                                 string szErrorText = String.Empty;
 
@@ -2693,14 +2693,14 @@ namespace DeviceDriver
                             _iCurrentBlock = 0;
                             _byCurrentFlashPort = 0x80;
 
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                                 (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_ready_to_close));
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_maximum_length_supported_by_the_master)).SetValueAndFlags((byte)64);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_the_starting_master_byte_counter)).SetValueAndFlags((ushort)0);
 
                             ChangeState(enumMethodState.enMsUpdateFirmwareResetPort);
@@ -2730,14 +2730,14 @@ namespace DeviceDriver
                         if (++_iCurrentBlock < _UpdateData.Count)
                         {
                             _byCurrentFlashPort++;
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                                 (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_ready_to_close));
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_maximum_length_supported_by_the_master)).SetValueAndFlags((byte)64);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_the_starting_master_byte_counter)).SetValueAndFlags((ushort)0);
 
                             ChangeState(enumMethodState.enMsUpdateFirmwareResetPort);
@@ -2778,14 +2778,14 @@ namespace DeviceDriver
                         _UpdateData.GetDataBlock(_iCurrentBlock, out _uiCurrentAddress, out abyDataBlock);
                         _uiCurrentOffset = 0;
 
-                        _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                        _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                             (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_open_port));
-                        _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_maximum_length_supported_by_the_master)).SetValueAndFlags((byte)64);
-                        _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        _db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_the_starting_master_byte_counter)).SetValueAndFlags(
                             (ushort)(_uiCurrentAddress & _cuiDeviceIndexUndefined));
 
@@ -2836,18 +2836,18 @@ namespace DeviceDriver
 
                             ChangeState(enumMethodState.enMsUpdateFirmwareTransfer);
 
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                                 (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_transfer_data));
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_number_of_bytes_transferred_in_this_message)).SetValueAndFlags((byte)abyData.Length);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_the_master_byte_count)).SetValueAndFlags((ushort)(_uiCurrentAddress & _cuiDeviceIndexUndefined));
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_the_slave_byte_count_expected)).SetValueAndFlags((byte)0);
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_data_to_the_slave)).SetValueAndFlags(abyData);
 
                             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_the_slave_byte_count_expected),
@@ -2891,18 +2891,18 @@ namespace DeviceDriver
                             {
                                 ChangeState(enumMethodState.enMsUpdateFirmwareTransfer);
 
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                                     (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_transfer_data));
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_number_of_bytes_transferred_in_this_message)).SetValueAndFlags((byte)abyData.Length);
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_the_master_byte_count)).SetValueAndFlags((ushort)(_uiCurrentAddress & _cuiDeviceIndexUndefined));
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_the_slave_byte_count_expected)).SetValueAndFlags((byte)0);
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_data_to_the_slave)).SetValueAndFlags(abyData);
 
                                 AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_the_slave_byte_count_expected),
@@ -2912,12 +2912,12 @@ namespace DeviceDriver
                             {
                                 ChangeState(enumMethodState.enMsUpdateFirmwareClosePort);
 
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_port)).SetValueAndFlags(_byCurrentFlashPort);
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_function_code)).SetValueAndFlags(
                                     (byte)_db.GetValue(enumTLO.en_data_transfer_function_code_ready_to_close));
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_maximum_length_supported_by_the_master)).SetValueAndFlags((byte)64);
 
                                 AddMethodTransaction(CConsts.GetEnumDescription(
@@ -3025,7 +3025,7 @@ namespace DeviceDriver
                             StopTimer();
 
                             CAttrVarValue cAttrVarValueDC =
-                                _db.GetAttrVarValue(eOnOfflineIdx.CACHE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.Offline,
                                     _db.GetTLOId(enumTLO.__DDC__CONNECTION_TYPE));
                             ushort usDDConnectionType = (cAttrVarValueDC as CAttrVarValueEnum2).GetValue();
                             if (usDDConnectionType == _db.GetValue(enumTLO.en_ddc_connection_type_hart_wireless))
@@ -3065,7 +3065,7 @@ namespace DeviceDriver
                         else
                         {
                             CAttrVarValue cAttrVarValueFU =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_flash_update));
                             byte byFlashUpdate = (cAttrVarValueFU as CAttrVarValueEnum1).GetValue();
 
@@ -3112,7 +3112,7 @@ namespace DeviceDriver
                         else
                         {
                             CAttrVarValue cAttrVarValueFU =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_flash_update));
                             byte byFlashUpdate = (cAttrVarValueFU as CAttrVarValueEnum1).GetValue();
 
@@ -3176,30 +3176,30 @@ namespace DeviceDriver
                         }
                         else
                         {
-                            _byJoinMode = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _byJoinMode = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                                 _db.GetTLOId(enumTLO.var_join_mode)) as CAttrVarValueEnum1).GetValue();
                             if (_byJoinMode == 2)
                             {
                                 _byJoinMode = 1;
                             }
 
-                            uint iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            uint iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_join_key_1)).GetValueAnyType();
 
                             _bWriteJoinKey = iJnoinKey != 0;
                             if (!_bWriteJoinKey)
                             {
-                                iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_join_key_2)).GetValueAnyType();
                                 _bWriteJoinKey = iJnoinKey != 0;
                                 if (!_bWriteJoinKey)
                                 {
-                                    iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                    iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.online,
                                         _db.GetTLOId(enumTLO.var_join_key_3)).GetValueAnyType();
                                     _bWriteJoinKey = iJnoinKey != 0;
                                     if (!_bWriteJoinKey)
                                     {
-                                        iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                        iJnoinKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.online,
                                             _db.GetTLOId(enumTLO.var_join_key_4)).GetValueAnyType();
                                         _bWriteJoinKey = iJnoinKey != 0;
                                     }
@@ -3209,9 +3209,9 @@ namespace DeviceDriver
                             {
                                 CAttrVarHandling cAttrJoinKey =
                                         _db.GetAttr(CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(enumTLO.var_join_key_1), 2),
-                                            eOnOfflineIdx.ONLINE) as CAttrVarHandling;
+                                            eOnOfflineIdx.online) as CAttrVarHandling;
                                 if (cAttrJoinKey != null
-                                    && ((cAttrJoinKey.GetValue() & 0x00000002) == 0))
+                                    && (((int)cAttrJoinKey.GetValue() & 0x00000002) == 0))
                                 {
                                     _bWriteJoinKey = false;
                                 }
@@ -3220,7 +3220,7 @@ namespace DeviceDriver
                             {
                                 ChangeState(enumMethodState.enMsJoinNetworkWaitIdWritten);
 
-                                ushort byJoinId = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                ushort byJoinId = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                         _db.GetTLOId(enumTLO.var_network_id)) as CAttrVarValueUInt2).GetValue();
 
                                 AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_network_id),
@@ -3249,7 +3249,7 @@ namespace DeviceDriver
                             return;
                         }
 
-                        byte byDevStatus0 = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                        byte byDevStatus0 = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_device_specific_status_0)) as IAttrValueUnsignedInteger1).GetValue();
 
                         if ((byDevStatus0
@@ -3275,7 +3275,7 @@ namespace DeviceDriver
                         {
                             ChangeState(enumMethodState.enMsJoinNetworkWaitIdWritten);
 
-                            ushort byJoinId = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            ushort byJoinId = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_network_id)) as CAttrVarValueUInt2).GetValue();
 
                             AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_network_id),
@@ -3328,12 +3328,12 @@ namespace DeviceDriver
 
                             ChangeState(enumMethodState.enMsJoinNetworkWaitResponse);
 
-                            ushort uiJoinNetworkId = (_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            ushort uiJoinNetworkId = (_db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_network_id)) as CAttrVarValueUInt2).GetValue();
 
                             if (_bWriteJoinKey)
                             {
-                                uint ulNetworkPassKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                uint ulNetworkPassKey = (uint)_db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_join_key_1)).GetValueAnyType();
 
                                 AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_join_key_1),
@@ -3379,7 +3379,7 @@ namespace DeviceDriver
                                 eTLOId++)
                             {
                                 CAttrVarValueUInt4Password cAttr =
-                                    _db.GetAttrVarValue(eOnOfflineIdx.ONLINE, _db.GetTLOId(eTLOId))
+                                    _db.GetAttrVarValue(eOnOfflineIdx.online, _db.GetTLOId(eTLOId))
                                         as CAttrVarValueUInt4Password;
 
                                 cAttr.ResetEditFlags();
@@ -3401,7 +3401,7 @@ namespace DeviceDriver
                 case enumMethodState.enMsRequestActiveAdvertisingStart:
                     {
                         CAttrVarValue cAttrVarValueJS =
-                            _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                            _db.GetAttrVarValue(eOnOfflineIdx.online,
                                 _db.GetTLOId(enumTLO.var_join_status));
                         ushort byJoinStatus = (cAttrVarValueJS as Types.IAttrValueUnsignedInteger2).GetValue();
 
@@ -3421,13 +3421,13 @@ namespace DeviceDriver
                             ChangeState(enumMethodState.enMsRequestActiveAdvertisingWaitResponse);
 
                             cAttrVarValueJS =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_advertising_shed_time_local));
                             long lTimeToShed = 0;
                             (cAttrVarValueJS as CAttrVarValueTimeValue4).GetValueParts(out lTimeToShed);
 
                             cAttrVarValueJS =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE,
+                                _db.GetAttrVarValue(eOnOfflineIdx.online,
                                     _db.GetTLOId(enumTLO.var_advertising_shed_time));
                             (cAttrVarValueJS as CAttrVarValueTimeValue4).SetValueParts(lTimeToShed);
 
@@ -3609,7 +3609,7 @@ namespace DeviceDriver
                             CAttrVarValue cAttrVarValue;
 
                             cAttrVarValue =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE, _db.GetTLOId(enumTLO.var_number_of_devices_detected));
+                                _db.GetAttrVarValue(eOnOfflineIdx.online, _db.GetTLOId(enumTLO.var_number_of_devices_detected));
                             int iNbrOfDevices = (cAttrVarValue as CAttrVarValueUInt2).GetValue();
 
                             if (iNbrOfDevices == 0)
@@ -3640,7 +3640,7 @@ namespace DeviceDriver
                         else
                         {
                             CAttrVarValue cAttrVarValueND =
-                                _db.GetAttrVarValue(eOnOfflineIdx.ONLINE, _db.GetTLOId(enumTLO.var_number_of_devices_detected));
+                                _db.GetAttrVarValue(eOnOfflineIdx.online, _db.GetTLOId(enumTLO.var_number_of_devices_detected));
 
                             int iNbrOfDevices = (cAttrVarValueND as CAttrVarValueUInt2).GetValue();
 

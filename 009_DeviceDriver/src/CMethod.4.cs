@@ -74,7 +74,7 @@ namespace DeviceDriver
             {
                 try
                 {
-                    _callBackMethodBlocker(Types.eMethodExecStatus.Finished);
+                    _callBackMethodBlocker(Types.eMethodExecStatus.OK);
                 }
                 finally
                 {
@@ -894,10 +894,10 @@ namespace DeviceDriver
         /// </summary>
         bool UserExclamation(string sMsg)
         {
-            bool ok = MessageBox(sMsg, enumSDKMessageBoxTypes.sdk_mbtExclamation
-                                     , enumSDKMessageBoxButtonGroup.sdk_mbbgOKCancel
-                                     , enumSDKMessageBoxButton.sdk_mbbCancel)
-                        == enumSDKMessageBoxButton.sdk_mbbOK;
+            bool ok = MessageBox(sMsg, enumSDKMessageBoxTypes.enumSDKMsgBox_Exclamation
+                                     , enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_OkCancel
+                                     , enumSDKMessageBoxButton.enumSDKMsgBtn_Cancel)
+                        == enumSDKMessageBoxButton.enumSDKMsgBtn_Ok;
             return ok;
         }
 
@@ -906,10 +906,10 @@ namespace DeviceDriver
         /// </summary>
         bool UserMessage(string sMsg)
         {
-            bool ok = MessageBox(sMsg, enumSDKMessageBoxTypes.sdk_mbtInformation
-                                                  , enumSDKMessageBoxButtonGroup.sdk_mbbgOKCancel
-                                                  , enumSDKMessageBoxButton.sdk_mbbCancel)
-                        == enumSDKMessageBoxButton.sdk_mbbOK;
+            bool ok = MessageBox(sMsg, enumSDKMessageBoxTypes.enumSDKMsgBox_OK
+                                                  , enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_OkCancel
+                                                  , enumSDKMessageBoxButton.enumSDKMsgBtn_Cancel)
+                        == enumSDKMessageBoxButton.enumSDKMsgBtn_Ok;
 
             return ok;
         }
@@ -921,9 +921,9 @@ namespace DeviceDriver
             sMsg = MergeLangs(sMsg, ComErrorText());
 
             // This box has only an OK button, so the result is not used.
-            MessageBox(sMsg, enumSDKMessageBoxTypes.sdk_mbtInformation
-                           , enumSDKMessageBoxButtonGroup.sdk_mbbgOK
-                           , enumSDKMessageBoxButton.sdk_mbbOK);
+            MessageBox(sMsg, enumSDKMessageBoxTypes.enumSDKMsgBox_OK
+                           , enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_Ok
+                           , enumSDKMessageBoxButton.enumSDKMsgBtn_Ok);
         }
     }
 }

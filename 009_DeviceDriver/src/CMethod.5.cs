@@ -216,7 +216,7 @@ namespace DeviceDriver
 
         public SDKTYPELIBLib.enumSDKAsyncStatus Status
         {
-            get { return SDKTYPELIBLib.enumSDKAsyncStatus.SE_ASSTATUS_OK; }
+            get { return SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS; }
             set { }
         }
 
@@ -232,9 +232,9 @@ namespace DeviceDriver
         private void UserConfirm(string sMsg)
         {
             MessageBox(sMsg,
-                SDKTYPELIBLib.enumSDKMessageBoxTypes.SE_MSGBOXTYPE_INFO,
-                SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.SE_MSGBOXGROUP_OK,
-                SDKTYPELIBLib.enumSDKMessageBoxButton.SE_MSGBOXBUTTON_OK);
+                SDKTYPELIBLib.enumSDKMessageBoxTypes.enumSDKMsgBox_OK,
+                SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_Ok,
+                SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Ok);
         }
 
         //
@@ -245,10 +245,10 @@ namespace DeviceDriver
         private bool UserQuery(string sMsg)
         {
             return MessageBox(sMsg,
-                SDKTYPELIBLib.enumSDKMessageBoxTypes.SE_MSGBOXTYPE_QUESTION,
-                SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.SE_MSGBOXGROUP_YES_NO,
-                SDKTYPELIBLib.enumSDKMessageBoxButton.SE_MSGBOXBUTTON_YES)
-                == SDKTYPELIBLib.enumSDKMessageBoxButton.SE_MSGBOXBUTTON_YES;
+                SDKTYPELIBLib.enumSDKMessageBoxTypes.enumSDKMsgBox_Question,
+                SDKTYPELIBLib.enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_YesNo,
+                SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Yes)
+                == SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Yes;
         }
 
         //
@@ -261,7 +261,7 @@ namespace DeviceDriver
         {
             // If the host call throws, Cancel is returned, so UserQuery reads that as No and the
             // method goes on as if the user had declined.
-            SDKTYPELIBLib.enumSDKMessageBoxButton ret = SDKTYPELIBLib.enumSDKMessageBoxButton.SE_MSGBOXBUTTON_CANCEL;
+            SDKTYPELIBLib.enumSDKMessageBoxButton ret = SDKTYPELIBLib.enumSDKMessageBoxButton.enumSDKMsgBtn_Cancel;
             try
             {
                 ret = (_db.SDKManager as SDKTYPELIBLib.ISDKUserInteraction).MessageBox(
@@ -310,10 +310,10 @@ namespace DeviceDriver
             // the user; a side that does not exist is skipped.
             Int16 iTloId = _db.GetTLOId(tlo, idx);
             // reset edit flags for configuration and online (at least, for MIT it might make a difference)
-            CAttrVarValue valueOFF = _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Offline, iTloId);
+            CAttrVarValue valueOFF = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, iTloId);
             if (null != valueOFF)
                 valueOFF.ResetEditFlags();
-            CAttrVarValue valueON = _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online, iTloId);
+            CAttrVarValue valueON = _db.GetAttrVarValue(Types.eOnOfflineIdx.online, iTloId);
             if (null != valueON)
                 valueON.ResetEditFlags();
         }
@@ -325,7 +325,7 @@ namespace DeviceDriver
 
         private void AddMethodTransaction(string strTloName, object oValue, bool bWrite, bool bUseCallback)
         {
-            CAttrVarValue value = _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+            CAttrVarValue value = _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                 _db.GetTLOId(strTloName));
             // The value always comes from the online data; the write or read command of that value
             // decides whether the queued transaction sends or fetches oValue.
@@ -345,7 +345,7 @@ namespace DeviceDriver
         /// <param name="oValue">Value to be stored.</param>
         private void SetOfflineValue(string strTloName, object oValue)
         {
-            CAttrVarValue value = _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Offline,
+            CAttrVarValue value = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline,
                 _db.GetTLOId(strTloName));
             // The TLO must exist in the offline data, otherwise value is null and this throws.
             value.ValueSetValue(oValue);
@@ -448,8 +448,8 @@ namespace DeviceDriver
             if (_bCopyOffline)
             {
                 //target is Online
-                Copy(_db.GetTLOId(eDst, index), Types.eOnOfflineIdx.OnOffline__Offline,
-                    _db.GetTLOId(eDst, index), Types.eOnOfflineIdx.OnOffline__Online);
+                Copy(_db.GetTLOId(eDst, index), Types.eOnOfflineIdx.Offline,
+                    _db.GetTLOId(eDst, index), Types.eOnOfflineIdx.online);
             }
             else
             {
@@ -474,7 +474,7 @@ namespace DeviceDriver
             {
                 CAttr attr = _db.GetAttr(
                     CDataBase.TLOAttrTypeId2AttrId(_db.GetTLOId(sAttrName), shAttribType),
-                    Types.eOnOfflineIdx.OnOffline__Offline);
+                    Types.eOnOfflineIdx.Offline);
                 if (attr != null)
                     iRet = attr.AttrId;
             }
@@ -572,7 +572,7 @@ namespace DeviceDriver
         {
             //check, if the new firmware version is higher or same than the old firmware version
             string sFirmwareFileName =
-                ((CAttrVarValueAsciiString)_db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                ((CAttrVarValueAsciiString)_db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_firmware_update_file_ftp_url))).GetValueString().Trim().ToLower();
 
             System.Text.RegularExpressions.Match rex =
@@ -625,7 +625,7 @@ namespace DeviceDriver
             //check that the device's revision number in the flash update filename and
             //the device that we are trying to do the flash update on match
             byte deviceRevisionNumber =
-                ((CAttrVarValueUInt1)_db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                ((CAttrVarValueUInt1)_db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_device_revision_level))).GetValue();
             // The revision from the file name is compared as an int against the device's one-byte
             // revision, so a file revision of 0 to 99 can only match the same value.
@@ -658,7 +658,7 @@ namespace DeviceDriver
             liveListDocument.AppendChild(devices);
 
             CAttrVarValue Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_number_of_devices_detected));
             // The count is read from the online data; with 0 devices the document holds only an
             // empty devices element and the ini file is never opened.
@@ -680,7 +680,7 @@ namespace DeviceDriver
                 device.SetAttribute(_cstrATTR_ID, (i + 1).ToString());
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_manufacturer_identification, i + 1));
                 UInt16 manufacturerId = ((CAttrVarValueUInt2)Value).GetValue();
 
@@ -688,7 +688,7 @@ namespace DeviceDriver
                 device.SetAttribute(_cstrATTR_MANUFACTURER, _IniFileDataBase.Name(manufacturerId));
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_device_type_code, i+1));
                 UInt16 deviceId = ((CAttrVarValueUInt2)Value).GetValue();
                 device.SetAttribute(_cstrATTR_DEVICEID, deviceId.ToString());
@@ -702,31 +702,31 @@ namespace DeviceDriver
                 }
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_tag, i+1));
                 string tag = ((CAttrVarValueAsciiString)Value).GetValueString().Trim();
                 device.SetAttribute(_cstrATTR_TAG, tag);
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                    _db.GetTLOId(enumTLO.var_adrc_short_address, i+1));
                 byte shortAddress = ((CAttrVarValueUInt1)Value).GetValue();
                 device.SetAttribute(_cstrATTR_ADDRESS, shortAddress.ToString());
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                    _db.GetTLOId(enumTLO.var_channel_protocol_iocard, i+1));
                 byte iocard = ((CAttrVarValueUInt1)Value).GetValue();
                 device.SetAttribute(_cstrATTR_IOCARD, iocard.ToString());
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                    _db.GetTLOId(enumTLO.var_channel_protocol_channel, i+1));
                 byte channel = ((CAttrVarValueUInt1)Value).GetValue();
                 device.SetAttribute(_cstrATTR_CHANNEL, channel.ToString());
 
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                    _db.GetTLOId(enumTLO.var_universal_command_rev_level_supported, i+1));
                 byte commandRevision = ((CAttrVarValueUInt1)Value).GetValue();
                 device.SetAttribute(_cstrATTR_COMMANDREVISION, commandRevision.ToString());
@@ -734,7 +734,7 @@ namespace DeviceDriver
                 // The preamble count is read without a device index, so every device gets the same
                 // value.
                 Value =
-                _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                     _db.GetTLOId(enumTLO.var_number_of_preambles));
                 byte nbrOfPreambles = ((CAttrVarValueUInt1)Value).GetValue();
                 device.SetAttribute(_cstrATTR_PREAMBLE, nbrOfPreambles.ToString());
@@ -750,7 +750,7 @@ namespace DeviceDriver
 
                 UInt32 DevId =
                     ((CAttrVarValueUInt3)
-                     _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Online,
+                     _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.var_device_identification_number,i+1)))
                      .GetValue();
                 address[index++] = (byte)((DevId >> 16) & 0xff);
@@ -765,7 +765,7 @@ namespace DeviceDriver
 
             //write result to the TLO DeviceAddressData
             Value =
-                    _db.GetAttrVarValue(Types.eOnOfflineIdx.OnOffline__Offline,
+                    _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline,
                             _db.GetTLOId(enumTLO.DeviceAddressData));
             // The list goes into the offline data so it is kept after the method ends.
             Value.SetValue(liveListDocument.InnerXml,

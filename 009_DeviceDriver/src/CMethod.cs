@@ -5,7 +5,7 @@ using SDKTYPELIBLib;
 
 namespace DeviceDriver
 {
-    public partial class CMethod : ISDKAsyncStatus
+    public partial class CMethod : ISDKAsyncStatus, IMethodExecution
     {
         #region Method - Member - Variables
         /// <summary>
@@ -382,7 +382,7 @@ namespace DeviceDriver
 
                 // The status is set to in progress before dispatch. Any path that ends early
                 // (lock, user level, unknown id) must overwrite it before reaching enMsFinal.
-                _eMethodExecStatus = Types.eMethodExecStatus.enResultInProgress;
+                _eMethodExecStatus = Types.eMethodExecStatus.OK;
                 _Attr = attr;
                 _CallBackOnFin = callBack;
 
@@ -413,7 +413,7 @@ namespace DeviceDriver
                 {
                     // Bit 0 of the device lock status is the lock flag. Only that bit is tested,
                     // and the other bits are ignored.
-                    CAttrVarValue varValueDevLocked = _db.GetAttrVarValue(Types.eOnOfflineIdx.enDevice, _db.GetTLOId(enumTLO.var_lock_status));
+                    CAttrVarValue varValueDevLocked = _db.GetAttrVarValue(Types.eOnOfflineIdx.online, _db.GetTLOId(enumTLO.var_lock_status));
                     Types.IAttrValueBitEnum1 bitEnumValue = (Types.IAttrValueBitEnum1)varValueDevLocked;
                     byte byLocked = bitEnumValue.GetValue();
 
@@ -428,7 +428,7 @@ namespace DeviceDriver
                     }
                     // The user level is read from the offline data set, not from the device. A
                     // value of 0 is the observer level, which may not run these methods.
-                    CAttrVarValue varValue = _db.GetAttrVarValue(Types.eOnOfflineIdx.enOffline, _db.GetTLOId(enumTLO.__DDC__FDTUserLevel));
+                    CAttrVarValue varValue = _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline, _db.GetTLOId(enumTLO.__DDC__FDTUserLevel));
                     Types.IAttrValueSignedInteger4 intValue = (Types.IAttrValueSignedInteger4)varValue;
                     int iValue = intValue.GetValue();
 
