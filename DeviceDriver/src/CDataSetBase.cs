@@ -322,6 +322,12 @@ namespace DeviceDriver
 			return AddMenu(tlo, null, null, items, true);
 		}
 
+		/// <summary>The menu "name_i_j" of an indexed family; its items are TLO names (the indexed ones spelled out).</summary>
+		public CTLOmenu AddIndexedMenu(Enum tlo, int[] index, string[] items)
+		{
+			return AddMenu(tlo, CDataBase.IndexedName(TloName(tlo), index), null, null, items, false);
+		}
+
 		private CTLOmenu AddMenu(Enum tlo, CAttrMenuStyle style, CAttrMenuValidity validity, Array items, bool bReadOnly)
 		{
 			string[] names = new string[items.Length];
@@ -329,7 +335,12 @@ namespace DeviceDriver
 			{
 				names[i] = TloName((Enum)items.GetValue(i));
 			}
-			CTLOmenu menu = new CTLOmenu(TloName(tlo), new CAttrMenuLabel(_labels.GetLabel(tlo)), null, new CAttrMenuItems(names, bReadOnly), validity, style);
+			return AddMenu(tlo, TloName(tlo), style, validity, names, bReadOnly);
+		}
+
+		private CTLOmenu AddMenu(Enum tlo, string sName, CAttrMenuStyle style, CAttrMenuValidity validity, string[] names, bool bReadOnly)
+		{
+			CTLOmenu menu = new CTLOmenu(sName, new CAttrMenuLabel(_labels.GetLabel(tlo)), null, new CAttrMenuItems(names, bReadOnly), validity, style);
 			Register(menu);
 			return menu;
 		}
