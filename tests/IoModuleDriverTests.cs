@@ -45,7 +45,10 @@ namespace Tests
                 "method_start_scan_silent", "label_function_reset", "label_function_lock_unlock", "label_function_update_firmaware",
                 "label_function_set_dtm_addresses", "label_function_set_device_addresses", "label_function_device_dtm_info",
                 "label_function_self_test", "label_function_about", "label_wired_scan_not_supported", "standardModuleOfflinePrint",
-                "standardModuleOnlinePrint", "standardModuleDiagnosisPrint", "menu_device_dtm_info" };
+                "standardModuleOnlinePrint", "standardModuleDiagnosisPrint", "menu_device_dtm_info",
+                // and the burst and event dialogs of 011 (message 9, event 4, their last status masks)
+                "menu_process_monitoring_control_9", "var_burst_trigger_mode_code_9", "var_burst_device_variable_code_valvabex_7_9",
+                "menu_event_notification_control_4", "var_event_mask_standardized_status_3_4", "var_event_mask_device_specific_status_16_4" };
 
             foreach (string name in names)
             {

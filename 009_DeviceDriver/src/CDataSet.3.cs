@@ -74,6 +74,12 @@ namespace DeviceDriver
 			AddVariable(enumTLO.label_function_self_test);
 			AddVariable(enumTLO.label_function_about);
 			AddVariable(enumTLO.label_wired_scan_not_supported);
+			foreach (enumTLO label in new enumTLO[] { enumTLO.label_button_apply, enumTLO.label_button_cancel, enumTLO.label_event, enumTLO.label_event_mask_standard,
+				enumTLO.label_event_mask_device_specific, enumTLO.label_field_device_database, enumTLO.label_press_enter_to_accept, enumTLO.label_press_escape_to_cancel,
+				enumTLO.var_device_name, enumTLO.var_manufacturer })
+			{
+				AddVariable(label);
+			}
 			Local(AddVariable(enumTLO.var_method_value_dummy, R_Storage, new CAttrVarValueUInt2(0)), true);
 
 			//*************************************************************************************************
@@ -218,6 +224,20 @@ namespace DeviceDriver
 						new CAttrVarEnums(deviceVariableCodes));
 					AddIndexedVariable(enumTLO.var_burst_units_code_set, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)));
 				}
+				// Shown by the burst dialog (011): read back by 105.
+				CTLOvariable period = AddIndexedVariable(enumTLO.var_burst_period, idx, R_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
+				CTLOvariable triggerMode = AddIndexedVariable(enumTLO.var_burst_trigger_mode_code, idx, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_trigger_mode_continuous)),
+					new CAttrVarEnums(triggerModes));
+				CTLOvariable variableClass = AddIndexedVariable(enumTLO.var_burst_device_variable_class, idx, R_Storage, new CAttrVarValueEnum1(0));
+				CTLOvariable units = AddIndexedVariable(enumTLO.var_burst_units_code, idx, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)),
+					new CAttrVarEnumsUnitsSI(Label, GetVar(enumTLO.var_si_units_only), unitItems));
+				AddIndexedVariable(enumTLO.var_burst_extended_command_number_valvabex, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
+				for (int j = 0; j < _ciBurstDeviceVarsMax; j++)
+				{
+					AddIndexedVariable(enumTLO.var_burst_device_variable_code_valvabex, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
+						new CAttrVarEnums(deviceVariableCodes));
+				}
+				AddIndexedVariable(enumTLO.var_burst_mode_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_burst_mode_control_code_off)));
 				AddIndexedVariable(enumTLO.var_burst_period_edit, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
 				AddIndexedVariable(enumTLO.var_burst_min_period_set, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
 				AddIndexedVariable(enumTLO.var_burst_max_period_set, idx, RW1_Storage, TimeValue(_cuiBurstMaxPeriodDefaultValue));
@@ -230,7 +250,7 @@ namespace DeviceDriver
 
 				List<CTLOvariable> read = new List<CTLOvariable> { control, Var(enumTLO.var_burst_command_number_expansion_flag, idx, new CAttrVarValueUInt1(31)) };
 				read.AddRange(codes);
-				read.AddRange(new CTLOvariable[] { msg, burstTotal, command, minPeriod, maxPeriod, updateMode, classification, triggerUnits, level });
+				read.AddRange(new CTLOvariable[] { msg, burstTotal, command, period, maxPeriod, triggerMode, variableClass, units, level });
 				AddCmd(105, new CTLOvariable[] { msg }, read.ToArray(), _crc0Succ, _crc2InvSel, _crc5TooFewData, _crc9InvalidBurstMessage, _crc32Busy);
 				AddCmd(102, new CTLOvariable[] { subDevice, msg }, new CTLOvariable[] { subDevice, msg }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
 				AddCmd(103, new CTLOvariable[] { msg, minPeriod, maxPeriod }, new CTLOvariable[] { msg, minPeriod, maxPeriod }, _crc0Succ, _crc5TooFewData, _crc8UpdateFailure, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
@@ -240,6 +260,18 @@ namespace DeviceDriver
 				AddCmd(107, codesAndMsg.ToArray(), codesAndMsg.ToArray(), _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc8UpdateFailure, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
 				AddCmd(108, new CTLOvariable[] { command, msg }, new CTLOvariable[] { command, msg }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
 				AddCmd(109, new CTLOvariable[] { control, msg }, new CTLOvariable[] { control, msg }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc8UpdateFailure, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
+				List<string> dialog = new List<string>();
+				foreach (enumTLO item in new enumTLO[] { enumTLO.var_burst_mode_control_code, enumTLO.var_burst_sub_device_index, enumTLO.var_burst_trigger_mode_code,
+					enumTLO.var_burst_period, enumTLO.var_burst_max_period, enumTLO.var_burst_device_variable_class, enumTLO.var_burst_units_code,
+					enumTLO.var_burst_trigger_level, enumTLO.var_burst_extended_command_number, enumTLO.var_burst_extended_command_number_valvabex })
+				{
+					dialog.Add(CDataBase.IndexedName(TloName(item), b));
+				}
+				for (int j = 0; j < _ciBurstDeviceVarsMax; j++)
+				{
+					dialog.Add(CDataBase.IndexedName(TloName(enumTLO.var_burst_device_variable_code), j, b));
+				}
+				AddIndexedMenu(enumTLO.menu_process_monitoring_control, idx, dialog.ToArray());
 			}
 
 			//*************************************************************************************************
@@ -265,10 +297,20 @@ namespace DeviceDriver
 				CTLOvariable maskStatus = AddIndexedVariable(enumTLO.var_event_mask_device_status, idx, RW1_Storage, new CAttrVarValueBitEnum1());
 				CTLOvariable maskExtended = AddIndexedVariable(enumTLO.var_event_mask_extended_device_status, idx, RW1_Storage, new CAttrVarValueBitEnum1());
 				CTLOvariable maskMode = AddIndexedVariable(enumTLO.var_event_mask_device_operating_mode, idx, RW1_Storage, new CAttrVarValueBitEnum1());
-				CTLOvariable maskStandard = AddIndexedVariable(enumTLO.var_event_mask_standardized_status, idx, RW1_Storage, new CAttrVarValueBitEnum1());
 				CTLOvariable maskSaturated = AddIndexedVariable(enumTLO.var_event_mask_analog_channel_saturated, idx, RW1_Storage, new CAttrVarValueBitEnum1());
 				CTLOvariable maskFixed = AddIndexedVariable(enumTLO.var_event_mask_analog_channel_fixed, idx, RW1_Storage, new CAttrVarValueBitEnum1());
-				CTLOvariable maskSpecific = AddIndexedVariable(enumTLO.var_event_mask_device_specific_status, idx, RW1_Storage, new CAttrVarValueBitEnum1());
+				CTLOvariable[] maskStandard = new CTLOvariable[_ciNumStandardizedStatus];
+				for (int k = 0; k < maskStandard.Length; k++)
+				{
+					maskStandard[k] = AddIndexedVariable(enumTLO.var_event_mask_standardized_status, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
+				}
+				CTLOvariable[] maskSpecific = new CTLOvariable[_ciNumDeviceSpecStatus];
+				for (int k = 0; k < maskSpecific.Length; k++)
+				{
+					maskSpecific[k] = AddIndexedVariable(enumTLO.var_event_mask_device_specific_status, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
+				}
+				AddIndexedVariable(enumTLO.var_event_notification_retry_time_edit, idx, RW1_Storage, TimeValue((uint)_ciEventNotificationRetryTimeDefaultValue));
+				AddIndexedVariable(enumTLO.var_event_notification_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)));
 				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_notification_retry_time_set, enumTLO.var_event_maximum_update_time_set,
 					enumTLO.var_event_cleared_reset_duration, enumTLO.var_event_cleared_reset_duration_set, enumTLO.var_event_activated_delay_set })
 				{
@@ -293,20 +335,47 @@ namespace DeviceDriver
 				}
 				AddIndexedVariable(enumTLO.var_event_type_word_set, idx, RW1_Storage, new CAttrVarValueBitEnum2(0));
 
-				CTLOvariable[] masks = new CTLOvariable[] { msg, maskStatus, maskExtended, maskMode, maskStandard, maskSaturated, maskFixed, maskSpecific };
-				AddCmd(115, new CTLOvariable[] { msg }, new CTLOvariable[] { msg, eventCount, status, control, firstUnack, retry, maxUpdate, debounce, maskStatus, maskExtended, maskMode, maskStandard, maskSaturated, maskFixed, maskSpecific },
-					_crc0Succ, _crc2InvSel, _crc5TooFewData, _crc32Busy);
+				// The masks follow the status bytes of command 48: device-specific 0..5, extended, operating
+				// mode, standardized 0, analog saturated, standardized 1..3, analog fixed, device-specific 6..16.
+				List<CTLOvariable> masks = new List<CTLOvariable> { maskStatus };
+				masks.AddRange(new ArraySegment<CTLOvariable>(maskSpecific, 0, 6));
+				masks.AddRange(new CTLOvariable[] { maskExtended, maskMode, maskStandard[0], maskSaturated, maskStandard[1], maskStandard[2], maskStandard[3], maskFixed });
+				masks.AddRange(new ArraySegment<CTLOvariable>(maskSpecific, 6, maskSpecific.Length - 6));
+				List<CTLOvariable> summary = new List<CTLOvariable> { msg, eventCount, status, control, firstUnack, retry, maxUpdate, debounce };
+				summary.AddRange(masks);
+				AddCmd(115, new CTLOvariable[] { msg }, summary.ToArray(), _crc0Succ, _crc2InvSel, _crc5TooFewData, _crc32Busy);
+				masks.Insert(0, msg);
 				AddCmd(102, new CTLOvariable[] { subDevice, offset }, new CTLOvariable[] { subDevice, offset }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc9InvalidBurstMessage, _crc16AccRestr, _crc32Busy);
-				AddCmd(116, masks, masks, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc16AccRestr, _crc32Busy);
+				AddCmd(116, masks.ToArray(), masks.ToArray(), _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc16AccRestr, _crc32Busy);
 				AddCmd(117, new CTLOvariable[] { msg, retry, maxUpdate, debounce }, new CTLOvariable[] { msg, retry, maxUpdate, debounce }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc8UpdateFailure, _crc16AccRestr, _crc32Busy);
 				AddCmd(118, new CTLOvariable[] { msg, control }, new CTLOvariable[] { msg, control }, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc16AccRestr, _crc32Busy);
+				List<string> dialog = new List<string>();
+				foreach (CTLOvariable item in summary)
+				{
+					if (item != msg && item != eventCount)
+					{
+						dialog.Add(item.Name);
+					}
+				}
+				dialog.Add(subDevice.Name);
+				AddIndexedMenu(enumTLO.menu_event_notification_control, idx, dialog.ToArray());
 			}
 
 			//*************************************************************************************************
 			// Wired sub-devices: 84 (identity summary by sub-device index), 77 (command 0 passed to a
 			// sub-device; the DTM sets the address values, then reads the response of device n)
 			//*************************************************************************************************
-			AddVariable(enumTLO.var_number_of_devices_detected, R_Storage, new CAttrVarValueUInt2());
+			AddCmd(74, null, new CTLOvariable[]
+			{
+				Var(enumTLO.var_maximum_number_of_io_cards, R_Storage, new CAttrVarValueUInt1(1)),
+				Var(enumTLO.var_maximum_number_of_channels_per_io_card, R_Storage, new CAttrVarValueUInt1(1)),
+				Var(enumTLO.var_maximum_number_of_subdevices_per_channel, R_Storage, new CAttrVarValueUInt1()),
+				Var(enumTLO.var_number_of_devices_detected, R_Storage, new CAttrVarValueUInt2()),
+				Var(enumTLO.var_maximum_number_of_delayed_responses, R_Storage, new CAttrVarValueUInt1()),
+				AddVariable(enumTLO.var_master_mode, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_master_mode_Primary_Master)),
+					CreateEnumItems(enumTLO.en_master_mode_Secondary_Master, enumTLO.en_master_mode_Primary_Master)),
+				Var(enumTLO.var_retry_count, RW1_Storage, new CAttrVarValueUInt1(2))
+			}, _crc0Succ, _crc16AccRestr, _crc32Busy);
 			CTLOvariable[] passThrough = new CTLOvariable[]
 			{
 				Var(enumTLO.var_sub_device_iocard, RW1_Storage, new CAttrVarValueUInt1()),
@@ -361,7 +430,6 @@ namespace DeviceDriver
 			AddVariable(enumTLO.var_loop_current_mode, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_loop_current_mode_enabled)),
 				CreateEnumItems(enumTLO.en_loop_current_mode_disabled, enumTLO.en_loop_current_mode_enabled));
 			AddVariable(enumTLO.var_number_of_preambles, RW1_Storage, new CAttrVarValueUInt1(5));
-			AddVariable(enumTLO.var_retry_count, RW1_Storage, new CAttrVarValueUInt1(2));
 			AddVariable(enumTLO.var_lowest_scan_address, RW1_Storage, new CAttrVarValueUInt1(0));
 			AddVariable(enumTLO.var_highest_scan_address, RW1_Storage, new CAttrVarValueUInt1(15));
 			AddVariable(enumTLO.var_start_scan, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_start_scan_none)),
@@ -485,12 +553,14 @@ namespace DeviceDriver
 			// Menus
 			//*************************************************************************************************
 			AddMenu(enumTLO.__DDC_ADDONS_0_DDC_MENU_TOP, new enumTLO[] { enumTLO.method_var_blocker });
-			AddMenu(enumTLO.__DDC__DOWNLOAD_MENU, new enumTLO[]
+			enumTLO[] upDownload = new enumTLO[]
 			{
 				enumTLO.var_short_tag, enumTLO.var_descriptor, enumTLO.var_date_code, enumTLO.var_message, enumTLO.var_final_assembly_number,
 				enumTLO.var_long_tag, enumTLO.var_network_id, enumTLO.var_radio_power, enumTLO.var_loop_current_mode, enumTLO.var_number_of_preambles,
 				enumTLO.var_retry_count, enumTLO.var_lowest_scan_address, enumTLO.var_highest_scan_address
-			});
+			};
+			AddMenu(enumTLO.__DDC__DOWNLOAD_MENU, upDownload);
+			AddMenu(enumTLO.__DDC__UPLOAD_MENU, upDownload);
 			AddMenu(enumTLO.menu_param_identification, new enumTLO[] { enumTLO.var_long_tag, enumTLO.var_short_tag, enumTLO.var_descriptor, enumTLO.var_message, enumTLO.var_date_code, enumTLO.var_final_assembly_number });
 			AddMenu(enumTLO.menu_param_wireless_communication, new enumTLO[] { enumTLO.var_network_id, enumTLO.var_radio_power, enumTLO.var_join_mode, enumTLO.var_join_status, enumTLO.method_join_network });
 			AddMenu(enumTLO.menu_param_wired_communication, new enumTLO[] { enumTLO.var_number_of_preambles, enumTLO.var_retry_count, enumTLO.var_lowest_scan_address, enumTLO.var_highest_scan_address, enumTLO.method_start_scan });

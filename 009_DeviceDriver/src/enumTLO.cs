@@ -2073,4 +2073,5 @@ internal enum enumTLO
     var_tag,
     var_universal_command_rev_level_supported,
     en_unit_code_percent_lel,
+    __DDC__UPLOAD_MENU,
 }
