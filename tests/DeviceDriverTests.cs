@@ -31,7 +31,8 @@ namespace Tests
         public enumSDKQueryDisconnectResult DestroyModule(string moduleID) { return enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT; }
         public void RequestOnlineConnection(string moduleID, bool bRequest, object varArgument) { }
         public void ErrorMessage(string moduleID, string strMessage) { }
-        public enumSDKMessageBoxButton MessageBox(string moduleID, string strText, enumSDKMessageBoxTypes enType, enumSDKMessageBoxButtonGroup enButtons, enumSDKMessageBoxButton enDefaultButton) { return enDefaultButton; }
+        public readonly List<string> Messages = new List<string>();
+        public enumSDKMessageBoxButton MessageBox(string moduleID, string strText, enumSDKMessageBoxTypes enType, enumSDKMessageBoxButtonGroup enButtons, enumSDKMessageBoxButton enDefaultButton) { Messages.Add(strText); return enDefaultButton; }
         public bool PrivateDialogEnabled() { return false; }
         public void ProgressBar(string moduleID, string strText, short shPercent, bool bVisible) { }
         public string DataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }

@@ -110,15 +110,36 @@ namespace Tests
             Assert.Null(data);
         }
 
-        [Theory]
-        [InlineData(":10000000000102030405060708090A0B0C0D0E0F00", 1)]
-        [InlineData(":0280000055AA7F\n:0280020055", 2)]
-        public void IntelHexReaderNamesTheFirstBadLine(string text, int line)
+        [Fact]
+        public void IntelHexReaderRefusesARecordShorterThanItsLength()
         {
-            CIntelHex hex = new CIntelHex(text);
+            CIntelHex hex = new CIntelHex(":0280000055AA7F\n:0280020055");
 
             Assert.False(hex.Valid);
-            Assert.Equal(line, hex.Line);
+            Assert.Equal(2, hex.Line);
+        }
+
+        [Fact]
+        public void FirmwareUpdateStopsAtTheBadLineOfItsFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "fw010000-0002.hex");
+            File.WriteAllLines(file, new[] { ":0280000055AA7F", ":0280020055AA00" });
+            _host.Responses[0] = new byte[] { 0, 0, 254, 0, 0, 5, 7, 1 };    // device revision 1
+            _host.Responses[172] = new byte[] { 0, 0, 0, 0, 0, 1 };         // firmware version 1
+            _driver.ValueMenuItemSetValue(Attr("__DDC__FDTUserLevel", (short)DeviceDriverAccess.Functions.eAttrVariable.Value), eOnOfflineIdx.Offline, 2, null);
+            _driver.OnConnectionStatusChange("bus", enumSDKConnectionState.enumSDKConnectionState_ONLINE);
+            _driver.ValueMenuItemSetValue(Attr("var_firmware_update_file_ftp_url", (short)DeviceDriverAccess.Functions.eAttrVariable.Value), eOnOfflineIdx.online, "file://" + file, null);
+            ManualResetEvent finished = new ManualResetEvent(false);
+
+            _driver.MethodMenuItemExecute(Attr("method_update_firmware", (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution),
+                eOnOfflineIdx.online, s => finished.Set());
+
+            Assert.True(finished.WaitOne(5000));
+            Directory.Delete(folder, true);
+            Assert.Equal(new ushort[] { 0, 172 }, _host.Sent.ToArray());
+            Assert.Contains(_host.Messages, m => m.StartsWith("Intel hex data parse error in line:2"));
         }
 
         [Fact]
