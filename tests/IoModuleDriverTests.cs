@@ -73,6 +73,23 @@ namespace Tests
             Assert.Equal(2u, items.GetItem_Value(2));
         }
 
+        [Fact]
+        public void BurstSubDeviceListFollowsTheDetectedSubDevices()
+        {
+            _driver.ValueMenuItemSetValue(Attr("var_number_of_devices_detected", (short)DeviceDriverAccess.Functions.eAttrVariable.Value), eOnOfflineIdx.Offline, (ushort)1, null);
+            tAttributeFlags attrFlags;
+            tParamFlags paramFlags;
+
+            CAttrVarEnums items = (CAttrVarEnums)_driver.StartObserve(Attr("var_burst_sub_device_index_0", (short)DeviceDriverAccess.Functions.eAttrVariable.Enums),
+                eOnOfflineIdx.Offline, null, out attrFlags, out paramFlags);
+
+            // Sub-devices 0 and 1 and, as the message still reports for it, the module itself (0xFFFF).
+            Assert.Equal(tListItemFlags.it_flags_Enabled, items.GetItem_Flags(1));
+            Assert.Equal(tListItemFlags.it_flags_Hidden, items.GetItem_Flags(2));
+            Assert.Equal(0xFFFFu, items.GetItem_Value(6));
+            Assert.Equal(tListItemFlags.it_flags_Enabled, items.GetItem_Flags(6));
+        }
+
         static string WriteHex(params string[] lines)
         {
             string path = Path.GetTempFileName();

@@ -194,6 +194,21 @@ namespace DeviceDriver
 			Indexed(enumTLO.var_country_code, enumTLO.var_si_units_only);
 
 			//*************************************************************************************************
+			// I/O system: 74 (the count of detected sub-devices that the burst and event lists follow)
+			//*************************************************************************************************
+			AddCmd(74, null, new CTLOvariable[]
+			{
+				Var(enumTLO.var_maximum_number_of_io_cards, R_Storage, new CAttrVarValueUInt1(1)),
+				Var(enumTLO.var_maximum_number_of_channels_per_io_card, R_Storage, new CAttrVarValueUInt1(1)),
+				Var(enumTLO.var_maximum_number_of_subdevices_per_channel, R_Storage, new CAttrVarValueUInt1()),
+				Var(enumTLO.var_number_of_devices_detected, R_Storage, new CAttrVarValueUInt2()),
+				Var(enumTLO.var_maximum_number_of_delayed_responses, R_Storage, new CAttrVarValueUInt1()),
+				AddVariable(enumTLO.var_master_mode, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_master_mode_Primary_Master)),
+					CreateEnumItems(enumTLO.en_master_mode_Secondary_Master, enumTLO.en_master_mode_Primary_Master)),
+				Var(enumTLO.var_retry_count, RW1_Storage, new CAttrVarValueUInt1(2))
+			}, _crc0Succ, _crc16AccRestr, _crc32Busy);
+
+			//*************************************************************************************************
 			// Burst messages 0..9: 102 (sub-device), 103 (periods), 104 (trigger), 105 (read), 107 (device
 			// variables), 108 (command), 109 (control); the *_set values are the edit copies of the dialog
 			//*************************************************************************************************
@@ -365,17 +380,6 @@ namespace DeviceDriver
 			// Wired sub-devices: 84 (identity summary by sub-device index), 77 (command 0 passed to a
 			// sub-device; the DTM sets the address values, then reads the response of device n)
 			//*************************************************************************************************
-			AddCmd(74, null, new CTLOvariable[]
-			{
-				Var(enumTLO.var_maximum_number_of_io_cards, R_Storage, new CAttrVarValueUInt1(1)),
-				Var(enumTLO.var_maximum_number_of_channels_per_io_card, R_Storage, new CAttrVarValueUInt1(1)),
-				Var(enumTLO.var_maximum_number_of_subdevices_per_channel, R_Storage, new CAttrVarValueUInt1()),
-				Var(enumTLO.var_number_of_devices_detected, R_Storage, new CAttrVarValueUInt2()),
-				Var(enumTLO.var_maximum_number_of_delayed_responses, R_Storage, new CAttrVarValueUInt1()),
-				AddVariable(enumTLO.var_master_mode, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_master_mode_Primary_Master)),
-					CreateEnumItems(enumTLO.en_master_mode_Secondary_Master, enumTLO.en_master_mode_Primary_Master)),
-				Var(enumTLO.var_retry_count, RW1_Storage, new CAttrVarValueUInt1(2))
-			}, _crc0Succ, _crc16AccRestr, _crc32Busy);
 			CTLOvariable[] passThrough = new CTLOvariable[]
 			{
 				Var(enumTLO.var_sub_device_iocard, RW1_Storage, new CAttrVarValueUInt1()),
@@ -641,11 +645,16 @@ namespace DeviceDriver
 			return value;
 		}
 
-		/// <summary>The sub-device a burst or event message reports for, listed by the detected sub-devices (0xFFFF: the module itself).</summary>
+		/// <summary>
+		/// The sub-device a burst or event message reports for, listed by the count of detected
+		/// sub-devices; the reserved codes (0xFFFF: the module itself) are listed while it holds them.
+		/// </summary>
 		private CTLOvariable BurstSubDevice(enumTLO tlo, int[] index, CTLO[] items)
 		{
-			return AddIndexedVariable(tlo, index, (Types.eHandling)3, new CAttrVarValueEnum2ffOk(CAttrVarValueEnum2ffOk._cushAllow0xffff),
-				new CAttrVarEnumsDeviceTags(Label, GetVar(enumTLO.var_number_of_devices_detected), items));
+			CAttrVarEnumsDeviceTags tags = new CAttrVarEnumsDeviceTags(Label, GetVar(enumTLO.var_number_of_devices_detected), items);
+			CTLOvariable var = AddIndexedVariable(tlo, index, (Types.eHandling)3, new CAttrVarValueEnum2ffOk(CAttrVarValueEnum2ffOk._cushAllow0xffff), tags);
+			tags.Set0xFFvariable(var.TloId);
+			return var;
 		}
 
 		/// <summary>The enum items first..last that have a value in the label table.</summary>
