@@ -13,7 +13,7 @@ namespace ZenbeFen.AboutBox
 	/// Summary description for LBFBModuleAboutBox.
 	/// </summary>
 	//##ModelId=49D3A4FA0372
-	public class LBFBModuleAboutBox : GenericAboutBox
+	public class LBFBModuleAboutBox : ZenbeFen.GenericAboutBox.GenericAboutBox
 	{
 		//##ModelId=49D3A4FA0375
 		public LBFBModuleAboutBox()
