@@ -12,7 +12,7 @@ namespace CWGenericSDKModule
     /// <summary>Watches attributes of one host variable: once attached to the host's SDK manager (by the
     /// component manager it is added to) it tells its callback each attribute's value at once and on every
     /// change, under the caller's id.</summary>
-    public class CWSingleObserver : ISDKObserverCallback
+    public class CWSingleObserver : ISDKObserverCallback, IXPComponent
     {
         private readonly enumSDKAccessType _access;
         private readonly string _variable;

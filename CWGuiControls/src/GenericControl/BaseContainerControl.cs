@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using CWGenericBase;
+using CWGenericSDKModule;
 using Jigfdt.Fdt100;
 using Microsoft.Win32;
 using SDKTYPELIBLib;
