@@ -35,8 +35,6 @@ namespace CWStdComDTM
             public bool DirectConnect { get; set; }
         }
 
-        private const int MaxLogLength = 65536;
-
         private readonly LinkedList<ICommonJob> _jobs = new LinkedList<ICommonJob>();
         private readonly AutoResetEvent _trigger = new AutoResetEvent(false);
         private Thread _thread;
@@ -129,14 +127,15 @@ namespace CWStdComDTM
             return connect != null || disconnect != null || transaction != null;
         }
 
-        /// <summary>Appends the message to the DTM's communication log (the "CommunicationLog" variable).</summary>
+        /// <summary>Hands the message to the DTM's communication log (the "CommunicationLog" variable): each value is
+        /// one line whose first character tells its kind ('!' error, '+' information), as the log module (007) reads
+        /// it.</summary>
         public void AddLog(string message, enumLogMessageType type)
         {
             CWGenericDataType log = BOModule.GetObject(DATASET.CWT_STANDARD, (int)CWBaseDTM.eConfigData.COMM_LOG);
             if (log != null)
             {
-                string text = log.String + DateTime.Now.ToString("HH:mm:ss.fff") + " " + type + ": " + message + "\n";
-                log.Value = text.Length > MaxLogLength ? text.Substring(text.Length - MaxLogLength) : text;
+                log.Value = (type == enumLogMessageType.CE_LOG_ERROR ? "!" : "+") + DateTime.Now.ToString("HH:mm:ss.fff") + " " + message;
             }
         }
 
