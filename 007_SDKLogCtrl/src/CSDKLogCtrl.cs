@@ -11,13 +11,6 @@ namespace SDKLogCtrl
 	[ComVisible(true),GuidAttribute("269507DE-CFAE-4A4E-A179-0B29E2E49A41"),ProgIdAttribute("NorraNiaSDKModule.LogCtrl")]
     public class CSDKLogCtrl : CWGenericSDKModule.CWBaseSDKControl, CWGenericSDKModule.IXPObserverCallback, CWGenericSDKModule.IXPLabelModuleObserverCallback
 	{
-		#region DllImport
-		[DllImport ("user32.dll", CharSet=CharSet.Auto)] 
-		static extern int SendMessage (IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
-		const int ciWM_VSCROLL = 0x115;
-		const int ciSB_BOTTOM = 7;
-		#endregion
-
 		#region Class Members
 		private System.ComponentModel.Container components = null;
 
@@ -573,25 +566,25 @@ namespace SDKLogCtrl
         {
             // Writes a start-up line through the normal path, so it is queued like any other
             // message and filtered by its first character.
-            DoLogUpdate(0, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttrValue, Localization.CLocHelper.GetString("Label.LogSucceed"));
+            DoLogUpdate(0, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE, Localization.CLocHelper.GetString("Label.LogSucceed"));
 
             // Subscribes to value changes of the communication log variable; every update arrives
             // through IXPObserverCallback.OnUpdate with callback id 0.
-            this.ComponentManager.AddComponent("MyObserver", new CWGenericSDKModule.CWSingleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, _cstrVarCommLog, this, _ciObserverCallbackCommLog, new SDKTYPELIBLib.enumSDKStdAttributeObserver[] { SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttrValue }));
+            this.ComponentManager.AddComponent("MyObserver", new CWGenericSDKModule.CWSingleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, _cstrVarCommLog, this, _ciObserverCallbackCommLog, new SDKTYPELIBLib.enumSDKStdAttributeObserver[] { SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE }));
 
             // Each label observer sends its localised text back with its own callback id, which
             // DoOnUpdate maps to the control to rename.
-            this.ComponentManager.AddComponent(this.btnClear.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", this.btnClear.Name, this, _ciObserverCallbackBtnClear, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent(this.btnStop.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", this.btnStop.Name, this, _ciObserverCallbackBtnStop, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent(this.btnSave.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", this.btnSave.Name, this, _ciObserverCallbackBtnSave, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("tabLogLogging", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "tabLogLogging", this, _ciObserverCallbackTabLogLogging, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("tabLogSettings", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "tabLogSettings", this, _ciObserverCallbackTabLogSettings, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("chkFilterInformation", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "chkFilterInformation", this, _ciObserverCallbackChkInformation, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("chkFilterWarning", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "chkFilterWarning", this, _ciObserverCallbackChkWarning, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("chkFilterError", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "chkFilterError", this, _ciObserverCallbackChkError, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("chkFilterComment", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "chkFilterComment", this, _ciObserverCallbackChkComment, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent("chkFilterStatus", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", "chkFilterStatus", this, _ciObserverCallbackChkStatus, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
-            this.ComponentManager.AddComponent(this.grpFilter.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessTypeRead, "SDKLogCtrl", this.grpFilter.Name, this, _ciObserverCallbackFrameSettings, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent(this.btnClear.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", this.btnClear.Name, this, _ciObserverCallbackBtnClear, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent(this.btnStop.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", this.btnStop.Name, this, _ciObserverCallbackBtnStop, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent(this.btnSave.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", this.btnSave.Name, this, _ciObserverCallbackBtnSave, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("tabLogLogging", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "tabLogLogging", this, _ciObserverCallbackTabLogLogging, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("tabLogSettings", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "tabLogSettings", this, _ciObserverCallbackTabLogSettings, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("chkFilterInformation", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "chkFilterInformation", this, _ciObserverCallbackChkInformation, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("chkFilterWarning", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "chkFilterWarning", this, _ciObserverCallbackChkWarning, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("chkFilterError", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "chkFilterError", this, _ciObserverCallbackChkError, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("chkFilterComment", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "chkFilterComment", this, _ciObserverCallbackChkComment, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent("chkFilterStatus", new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", "chkFilterStatus", this, _ciObserverCallbackChkStatus, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
+            this.ComponentManager.AddComponent(this.grpFilter.Name, new CWGenericSDKModule.CWLabelModuleObserver(SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead, "SDKLogCtrl", this.grpFilter.Name, this, _ciObserverCallbackFrameSettings, new CWGenericSDKModule.enumLabelModuleObserverType[1]));
             
 
             return;
@@ -676,6 +669,9 @@ namespace SDKLogCtrl
 
 					if (bPrintMsg)
 					{
+						// The rich text box belongs to the UI thread: the message is drawn there.
+						this.Invoke(new delAddLogMess(delegate(string strText)
+						{
 						// Auto-scroll follows the caret: only if it sits at the very end before
 						// the append does the view jump to the bottom, otherwise the user's caret
 						// position is put back after the append.
@@ -683,7 +679,7 @@ namespace SDKLogCtrl
 						int  iStartSelection = rtfLog.SelectionStart;
 
 						rtfLog.SelectionColor = aColor;
-						rtfLog.AppendText (strNewText + "\n");
+						rtfLog.AppendText (strText + "\n");
 
 						// Keep log size control
 						if (rtfLog.TextLength > _ciMaxCharsInLog)
@@ -700,12 +696,13 @@ namespace SDKLogCtrl
 						if (bAutoScroll)
 						{
 							if ((rtfLog.IsHandleCreated) && ( !rtfLog.IsDisposed))
-								SendMessage(rtfLog.Handle, ciWM_VSCROLL, (IntPtr) ciSB_BOTTOM, IntPtr.Zero);
+								{ rtfLog.SelectionStart = rtfLog.TextLength; rtfLog.ScrollToCaret(); }
 						}
 						else
 						{
 							rtfLog.SelectionStart = iStartSelection;
 						}
+						}), strNewText);
 					}
                 }
             }
@@ -840,7 +837,7 @@ namespace SDKLogCtrl
         }
         void CWGenericSDKModule.IXPObserverCallback.OnUpdate(int iVariable, SDKTYPELIBLib.enumSDKStdAttributeObserver enObserver, object newValue)
         {
-            System.Diagnostics.Debug.Assert(enObserver == SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttrValue);
+            System.Diagnostics.Debug.Assert(enObserver == SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE);
 
             DoLogUpdate(iVariable, enObserver, newValue);
         }

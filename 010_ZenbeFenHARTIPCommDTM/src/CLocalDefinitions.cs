@@ -24,7 +24,7 @@ namespace ZenbeFen.HARTIPCommDTM
 		public const string CGUI_CLASSID				= "8389F49F-1166-4B2C-81A8-93F6C338B2E1";
 				
 		public const string CUI_ABOUTBOX_PROGID			= "ZenbeFen.AboutBox.HARTIPCommAboutBox";
-		public const string CUI_LOGMODULE_PROGID		= "PFHARTIPCommSDKModule.LogCtrl";
+		public const string CUI_LOGMODULE_PROGID		= "NorraNiaSDKModule.LogCtrl";
 
 		public const string CDTM_DEVICENAME				= "HART IP Communication V2";
 		public const string CDTM_PROJECTTAG				= "HART IP Communication V2";

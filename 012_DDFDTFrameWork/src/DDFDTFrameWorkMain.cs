@@ -156,7 +156,7 @@ namespace DDFDTFrameWork
         private const int			_ciFunctionIdAboutBox						= 20002;
 
         //  ProgIds for the inner ActiveX forms
-		private const string		_cstrInnerProgIdAbout						= "ZenbeFen.AboutBox.LBFBBackplaneAboutBox";
+		private const string		_cstrInnerProgIdAbout						= "ZenbeFen.AboutBox.LBFBModuleAboutBox";
 
         //  init strings for the function ids
         private readonly string     _cstrInitOnline;

@@ -43,7 +43,7 @@ namespace DDFDTFrameWork
 		public const string _cstrGUIDCustomerGUIContainer = "327C4DCF-4B55-4723-B524-0234B1B342A1";
 
 		/// <summary>バージョン情報定数</summary>
-		public const string ABOUT_BOX_DTM_PROGID = "ZenbeFen.AboutBox.LBFBBackplaneAboutBox";
+		public const string ABOUT_BOX_DTM_PROGID = "ZenbeFen.AboutBox.LBFBModuleAboutBox";
 		/// <summary>監査証跡ログ取得フラグ</summary>
 		public const bool ENABLE_AUDIT_TRAIL_LOG = false;
 

@@ -434,7 +434,7 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                                 "",
                                 _ciUserFunctionIdLog,
                                 isDemoVersion ? STATUS.FDT_STATUS_DISABLED : STATUS.ENABLED,
-                                FEATURE.FDT_FEATURE_BASIC, "PFHARTIPCommSDKModule.LogCtrl",
+                                FEATURE.FDT_FEATURE_BASIC, "NorraNiaSDKModule.LogCtrl",
                                 "",
                                 DATASET.CWT_STANDARD);
 
