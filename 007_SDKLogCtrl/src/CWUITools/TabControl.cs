@@ -53,7 +53,7 @@ namespace CWUITools.Controls
             set
             {
                 _bIDEPixelBorder = value;
-                foreach (TabPage page in TabPages)
+                foreach (System.Windows.Forms.TabPage page in TabPages)
                 {
                     page.BorderStyle = value ? BorderStyle.FixedSingle : BorderStyle.None;
                 }
@@ -77,7 +77,7 @@ namespace CWUITools.Controls
         protected override void OnControlAdded(ControlEventArgs e)
         {
             base.OnControlAdded(e);
-            ((TabPage)e.Control).BorderStyle = _bIDEPixelBorder ? BorderStyle.FixedSingle : BorderStyle.None;
+            ((System.Windows.Forms.TabPage)e.Control).BorderStyle = _bIDEPixelBorder ? BorderStyle.FixedSingle : BorderStyle.None;
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
@@ -86,7 +86,7 @@ namespace CWUITools.Controls
             bool bBold = _bBoldSelectedPage && e.Index == SelectedIndex;
             using (Font font = new Font(Font, bBold ? FontStyle.Bold : FontStyle.Regular))
             {
-                TextRenderer.DrawText(e.Graphics, TabPages[e.Index].Title, font, e.Bounds, ForeColor);
+                TextRenderer.DrawText(e.Graphics, base.TabPages[e.Index].Text, font, e.Bounds, ForeColor);
             }
         }
 
