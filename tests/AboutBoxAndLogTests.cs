@@ -63,7 +63,7 @@ namespace Tests
                 Assert.Equal(new[] { "This DTM was developed by ZenbeFen GmbH 2019", "Compilation time: unknown", "DTM version: 1.0" }, Lines(box));
             }
         }
-    
+
         private static T Find<T>(Control control, string name) where T : Control
         {
             return (T)control.Controls.Find(name, true).Single();
@@ -100,7 +100,7 @@ namespace Tests
                 Until(() => Text.Text.Contains("Communication log started"));
             }
 
-            /// <summary>A line as the DTM's comm module writes it, or (kind given by its first character) straight into the log variable.</summary>
+            /// <summary>A line written straight into the DTM's log variable (its first character gives its kind).</summary>
             public void Write(string line)
             {
                 Dtm.BOModule.GetObject(DATASET.CWT_STANDARD, (int)CWBaseDTM.eConfigData.COMM_LOG).Value = line;
@@ -177,6 +177,7 @@ namespace Tests
                 };
                 answer.Start();
                 Find<Button>(log.Log, "btnSave").PerformClick();
+                answer.Dispose();
                 Assert.Contains("after restart", File.ReadAllText(file));
                 Assert.StartsWith("{\\rtf", File.ReadAllText(file));
                 File.Delete(file);
