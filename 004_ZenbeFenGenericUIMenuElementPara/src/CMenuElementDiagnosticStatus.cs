@@ -471,14 +471,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			switch(pSdkAsyncStatus.Status)
 			{
                     // Still in progress
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusStarted:
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusInProgress:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
                     {
                         break;
                     }
                     // Cancelled
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCanceled:
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusAborted:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
                     {
                         Log.Error(null, string.Format("Entering to object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 
@@ -487,8 +487,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                         break;
                     }
                     // Completed successfully
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteSucceeded:
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteWithWarnings:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
                     {
                         Trace.WriteLine(string.Format("Entered to object {0}.{1}.", _strParentMenuName, _strParameterName));
 
@@ -503,7 +503,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                         break;
                     }
                     // Completed with an error and some explicit error message
-                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteFailed:
+                case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
                     {
                         Log.Error(null, string.Format("Failed to enter object {0}.{1}.", _strParentMenuName, _strParameterName), new Exception(pSdkAsyncStatus.ErrorInformation));
 
@@ -540,14 +540,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                     switch (pSdkAsyncStatus.Status)
                     {
                             // Still in progress
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusStarted:
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusInProgress:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
                             {
                                 break;
                             }
                             // Cancelled
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCanceled:
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusAborted:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
                             {
                                 Log.Error(null, string.Format("Executing of object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 
@@ -556,8 +556,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                                 break;
                             }
                             // Completed successfully
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteSucceeded:
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteWithWarnings:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
                             {
                                 Trace.WriteLine(string.Format("Executed object {0}.{1} value: {2}.", _strParentMenuName, _strParameterName, pSdkAsyncStatus.OwnerData));
 
@@ -566,7 +566,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                                 break;
                             }
                             // Completed with an error and some explicit error message
-                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteFailed:
+                        case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
                             {
                                 Log.Error(null, string.Format("Failed to execute object {0}.{1} value: {2}.", _strParentMenuName, _strParameterName, pSdkAsyncStatus.OwnerData), new Exception(pSdkAsyncStatus.ErrorInformation));
 
@@ -621,14 +621,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			switch(pSdkAsyncStatus.Status)
 			{
 					// Still in progress
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusStarted:
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusInProgress:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
 					{
 						break;
 					}
 					// Cancelled
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCanceled:
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusAborted:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
 					{
 						Log.Error(null, string.Format("Exiting from object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 
@@ -637,8 +637,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 						break;
 					}
 					// Completed successfully
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteSucceeded:
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteWithWarnings:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 					{
 						Trace.WriteLine(string.Format("Exited from object {0}.{1}.", _strParentMenuName, _strParameterName));
 							
@@ -647,7 +647,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 						break;
 					}
 					// Completed with an error and some explicit error message
-				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSdkAsyncStatusCompleteFailed:
+				case SDKTYPELIBLib.enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 					{
                         Log.Error(null, string.Format("Failed to exit from object {0}.{1}.", _strParentMenuName, _strParameterName), new Exception(pSdkAsyncStatus.ErrorInformation));
 
@@ -672,9 +672,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				if(!Released)
 				{
 					// This control can no more work in edit mode
-					Mode	= EnumDeviceParameterMode.Normal;
+					Mode	= EnumDeviceParameterMode.Editable;
 
-					_ttmToolTip.SetStaticToolTip(Editor as Control, ZenbeFen.WinForms.Controls.ToolTipInfo.Empty, ToolTipStaticPosition.None);
+					_ttmToolTip.SetStaticToolTip(Editor as Control, ZenbeFen.WinForms.Controls.ToolTipInfo.Empty, ToolTipStaticPosition.BottomLeft);
 
 					if(ViewContainer != null)
 					{
@@ -701,7 +701,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 							// Resetting the status observer drops the status left over from
 							// editing so that it is evaluated again.
-							if((pObserver = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverStatus]) != null)
+							if((pObserver = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_STATUS]) != null)
 							{
 								pObserver.Reset();
 							}
@@ -740,7 +740,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private void OnEditor_ValueChanged(object sender, System.EventArgs e)
 		{
 			ToolTipInfo		pttiPush				= new ToolTipInfo("Press [Enter] to accept the new value.");
-			enumDeviceParameterStatusIconType		enStatus	= enumDeviceParameterStatusIconType.YellowExclamation;
+			enumDeviceParameterStatusIconType		enStatus	= enumDeviceParameterStatusIconType.ChangedByUser;
 
 			// Current value equals original value
 			if(CCommonUsed.VarEquals(_oValueBeforeEdit, Editor.Value))
@@ -749,7 +749,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				pttiPush		= ToolTipInfo.Empty;
 
 				// Good status
-				enStatus		= enumDeviceParameterStatusIconType.GreenCheck;
+				enStatus		= enumDeviceParameterStatusIconType.NotChanged;
 			}
 			else
 			{
@@ -758,7 +758,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				{
 					pttiPush	= new ToolTipInfo("Press [Escape] to cancel changes.");
 
-					enStatus	= enumDeviceParameterStatusIconType.RedX;
+					enStatus	= enumDeviceParameterStatusIconType.Invalid;
 				}
 			}
 
@@ -768,7 +768,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				SetStatus(enStatus);
 			}
 
-			_ttmToolTip.SetStaticToolTip(Editor as Control, pttiPush, ToolTipStaticPosition.None);
+			_ttmToolTip.SetStaticToolTip(Editor as Control, pttiPush, ToolTipStaticPosition.BottomLeft);
 		}
 
 		/// <summary>
@@ -781,14 +781,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				// Update static tooltip position on focus change
 				switch(m.Msg)
 				{
-					case Win32Constants.WM_SETFOCUS:
-					case Win32Constants.WM_KILLFOCUS:
+					case WinMessages.WM_SETFOCUS:
+					case WinMessages.WM_KILLFOCUS:
 					{
 						ToolTipInfo					pttiInfo	= _ttmToolTip.GetStaticToolTip(Editor as Control);
 
 						if(pttiInfo != ZenbeFen.WinForms.Controls.ToolTipInfo.Empty)
 						{
-							_ttmToolTip.SetStaticToolTip(Editor as Control, pttiInfo, ToolTipStaticPosition.None);
+							_ttmToolTip.SetStaticToolTip(Editor as Control, pttiInfo, ToolTipStaticPosition.BottomLeft);
 						}
 
 						break;
@@ -880,7 +880,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				switch(enMode)
 				{
-					case EnumDeviceParameterMode.Normal:
+					case EnumDeviceParameterMode.Editable:
                         // The value-changed handler is attached only in Edit mode and removed in
                         // Normal mode, so the status icon follows typing only while editing.
                         Editor.ValueChanged -= new System.EventHandler(OnEditor_ValueChanged);
@@ -904,7 +904,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
             // normal one; InitDefaultVisualStyle uses the same choice.
             EditButton.Image	= enMode == EnumDeviceParameterMode.Edit ? CButtonImageResources.ButtonImages.Images[2] : CButtonImageResources.ButtonImages.Images[0];
 
-            if (enMode == EnumDeviceParameterMode.Normal)
+            if (enMode == EnumDeviceParameterMode.Editable)
             {
                 // Focus goes back to the editor only when this control held the focus as edit mode
                 // ended.
@@ -934,7 +934,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 					break;
 				}
-				case enumDeviceParameterButtonType.Accept:
+				case enumDeviceParameterButtonType.Confirm:
 				{
 					doSave();
 					break;
@@ -1105,7 +1105,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
         private bool                    _bAvailableWasTrue  = false;
 
 		// Cached informations from View Element
-		private SDKTYPELIBLib.enumSDKConnectionState		_enCurrentConnectionState = SDKTYPELIBLib.enumSDKConnectionState.enumSdkConnectionStateIDLE;
+		private SDKTYPELIBLib.enumSDKConnectionState		_enCurrentConnectionState = SDKTYPELIBLib.enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED;
 		private string										_strLanguageId			= "en";
 		private bool										_bGuiLocked				= false;
 
@@ -1126,14 +1126,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 		private CObserverCollection							_pObserversCache		= new CObserverCollection();
 		private string										_strHelp				= string.Empty;
-		private enumDeviceParameterStatusIconType			_enStatus				= enumDeviceParameterStatusIconType.Unknown;
+		private enumDeviceParameterStatusIconType			_enStatus				= enumDeviceParameterStatusIconType.Insecure;
 		private bool										_bValidity				= true;
 		private enumMenuElementParameterValueHandling		_enHandling				= enumMenuElementParameterValueHandling.ReadWrite;
-		private	SDKTYPELIBLib.enumSDKVariableType			_enType					= SDKTYPELIBLib.enumSDKVariableType.enumSdkVariableTypeBool;
+		private	SDKTYPELIBLib.enumSDKVariableType			_enType					= SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNDEFINED;
 		private int											_iMenuItemsExtFlags		= 0x0001;
 
 		private bool										_bIsDatasetLocked		= true;
-		private enumUserRoleKind							_enUserRole				= enumUserRoleKind.user_none;
+		private enumUserRoleKind							_enUserRole				= enumUserRoleKind.Observer;
 
 		// Editation flags - due to asynchronous manipulation with device
 		private bool										_bEditSequenceRunning	= false;
@@ -1226,20 +1226,20 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		{
 			if(Mode != EnumDeviceParameterMode.Edit)
 			{
-				if(Mode != EnumDeviceParameterMode.Disable)
+				if(Mode != EnumDeviceParameterMode.BrowseOnly)
 				{
 					// Read-only applies when the data set is locked, there is no user role, the
 					// handling is ReadOnly, an edit display does not allow editing, or a plain
 					// menu item carries the read-only extension flag 0x0001.
-					if(_bIsDatasetLocked || _enUserRole == enumUserRoleKind.user_none || _enHandling == enumMenuElementParameterValueHandling.ReadOnly ||
-						(BelongsToEditDisplay && (HandlingByEditDisplay & (int)enumMenuElementParameterValueHandling.Editable) == 0 ||
+					if(_bIsDatasetLocked || _enUserRole == enumUserRoleKind.Observer || _enHandling == enumMenuElementParameterValueHandling.ReadOnly ||
+						(BelongsToEditDisplay && (HandlingByEditDisplay & (int)enumMenuElementParameterValueHandling.ReadWrite) == 0 ||
 						(_strParentMenuName != null && _strParentMenuName != string.Empty && !BelongsToEditDisplay && (_iMenuItemsExtFlags & 0x0001) > 0)))
 					{
 						Mode			= EnumDeviceParameterMode.ReadOnly;
 					}
 					else
 					{
-						Mode			= EnumDeviceParameterMode.Normal;
+						Mode			= EnumDeviceParameterMode.Editable;
 					}
 				}
 
@@ -1248,16 +1248,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					// Because ?: binds loosest, the whole left side decides whether validity
 					// counts at all. Without a parameter name or a validity observer the control
 					// is visible; otherwise it needs validity and no 0x0004 flag.
-					bool								bVisibility		= (Mode != EnumDeviceParameterMode.Disable || _strParameterName != null) && _strParameterName != string.Empty &&
-						_pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverIsValid] != null ?
+					bool								bVisibility		= (Mode != EnumDeviceParameterMode.BrowseOnly || _strParameterName != null) && _strParameterName != string.Empty &&
+						_pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY] != null ?
 							_bValidity && ((_iMenuItemsExtFlags & 0x0004) == 0) : true;
 
 					// Inside an editable edit display the rule is replaced: the element shows when
 					// its handling is editable and the value is valid or there is no validity
 					// observer.
-					if(BelongsToEditDisplay && (HandlingByEditDisplay & (int)enumMenuElementParameterValueHandling.Editable) > 0)
+					if(BelongsToEditDisplay && (HandlingByEditDisplay & (int)enumMenuElementParameterValueHandling.ReadWrite) > 0)
 					{
-						bVisibility				= (((int)_enHandling & (int)enumMenuElementParameterValueHandling.Editable) > 0) && (_pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverIsValid] == null || _bValidity) ;
+						bVisibility				= (((int)_enHandling & (int)enumMenuElementParameterValueHandling.ReadWrite) > 0) && (_pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY] == null || _bValidity) ;
 					}
 
 					if(Visible != bVisibility)
@@ -1337,11 +1337,11 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			if(strParameterName != null && strParameterName != string.Empty)
 			{
-				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValueDescription);
+				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_TEXT);
 
 				IObserver			pObserver;
 
-				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValueDescription)) != null)
+				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_TEXT)) != null)
 				{
 					pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnLabelObserver_ValueCnanged);
 
@@ -1349,9 +1349,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					_pObserversCache.Add(pObserver);
 				}
 
-				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverHelp);
+				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP);
 
-				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverHelp)) != null)
+				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP)) != null)
 				{
 					pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnHelpObserver_ValueCnanged);
 
@@ -1359,9 +1359,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					_pObserversCache.Add(pObserver);
 				}
 
-				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverIsValid);
+				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY);
 
-				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverIsValid)) != null)
+				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY)) != null)
 				{
 					pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnValidityObserver_ValueCnanged);
 
@@ -1369,9 +1369,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					_pObserversCache.Add(pObserver);
 				}
 
-				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValue);
+				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE);
 
-				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValue)) != null)
+				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE)) != null)
 				{
 					pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnValueObserver_ValueChanged);
 
@@ -1379,9 +1379,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					_pObserversCache.Add(pObserver);
 				}
 
-				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverOptionalAvaliable);
+				_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.SDK_STDATTR_OBSERVER_AVAILABLE);
 
-				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverOptionalAvaliable)) != null)
+				if((pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.SDK_STDATTR_OBSERVER_AVAILABLE)) != null)
 				{
 					pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnAvailableObserver_ValueChanged);
 
@@ -1398,9 +1398,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					// name would throw here.
 					_htCatLabels.Add(strCatLabelId, string.Empty);
 
-					_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValueDescription);
+					_alRequiredInternalObservers.Add(SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_TEXT);
 
-					if((pObserver = pObserverManager.GetObserver(SdkAccessType, strCatLabelId, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverValueDescription)) != null)
+					if((pObserver = pObserverManager.GetObserver(SdkAccessType, strCatLabelId, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_TEXT)) != null)
 					{
 						pObserver.ValueCnanged	+=new ObserverValueChangedEventHandler(OnCatIdLabelObserver_ValueCnanged);
 
@@ -1410,7 +1410,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				}
 
 				// DDL type is fixed
-				SetEditorValueSdkType(SDKTYPELIBLib.enumSDKVariableType.enumSdkVariableTypeString);
+				SetEditorValueSdkType(SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_STRING);
 			}
 		}
 
@@ -1544,7 +1544,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			
 			// The element counts as valid only in normal SDK access, whatever the observer
 			// reports.
-			_bValidity							= bNewValidity && ViewContainer.SdkAccessType == SDKTYPELIBLib.enumSDKAccessType.enumSdkAccessNormal;
+			_bValidity							= bNewValidity && ViewContainer.SdkAccessType == SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessRead;
 
 			EvaluateControlMode();
 		}
@@ -1712,7 +1712,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				IObserver					pObserver;
 
-				if((pObserver = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverStatus]) != null)
+				if((pObserver = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_STATUS]) != null)
 				{
 					enStatus				= ParseObservedStatus(pObserver.Value);
 				}
@@ -1777,57 +1777,57 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 					switch(iSdkStatus)
 					{
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeValid:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeWarningLimitReached:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_READ:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_AVAILABLE:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.GreenCheck;
+							enStatus			= enumDeviceParameterStatusIconType.NotChanged;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeWarningBadValue:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_MODIFIED:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.YellowExclamation;
+							enStatus			= enumDeviceParameterStatusIconType.ChangedByUser;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeError:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeInvalid:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeFatalError:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_BAD:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_BAD_COMM:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_INVALID:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.RedX;
+							enStatus			= enumDeviceParameterStatusIconType.Invalid;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeFatalHighLimitHigh:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_UNCERTAIN:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.ArrowUp;
+							enStatus			= enumDeviceParameterStatusIconType.DynamicValid1;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeFatalLowLimitLow:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_INACTIVE:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.ArrowDown;
+							enStatus			= enumDeviceParameterStatusIconType.DynamicValid2;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeUnknown:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeWarningLimitHigh:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeWarningLimitLow:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_GOOD:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_CHECKED:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_UPDATED:
 						{
-							enStatus			= enumDeviceParameterStatusIconType.Unknown;
+							enStatus			= enumDeviceParameterStatusIconType.Insecure;
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeUnavailable:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeForbidden:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeNotimplemented:
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeSdkException:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_LOCKED:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_CALCULATED:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_DEFAULT:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_SUBSTITUTED:
 						{
 							Log.Error(this, string.Format("Unsupported status is received: {0}", iSdkStatus));
 
 							break;
 						}
-						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSdkObserverTypeWrongStatus:
+						case SDKTYPELIBLib.enumSDKObserverStatusType.enumSDKObserverStatusType_WRONG:
 						{
 							Log.Error(this, string.Format("Wrong status is received: {0}", iSdkStatus));
 
@@ -1836,7 +1836,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 						default:
 						{
 							// Display error - not known status
-							enStatus		= enumDeviceParameterStatusIconType.RedX;
+							enStatus		= enumDeviceParameterStatusIconType.Invalid;
 
 							Log.Error(this, string.Format("Unknown status is received: {0}", iSdkStatus));
 
@@ -1899,7 +1899,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				// The menu availability observer is keyed by the parent menu name; all others are
 				// keyed by the parameter name.
-				IObserver		pObserver		= _pObserversCache[pEnumeratedObserver == SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSdkStdAttributeObserverMenuAvaliable ? _strParentMenuName : _strParameterName, pEnumeratedObserver];
+				IObserver		pObserver		= _pObserversCache[pEnumeratedObserver == SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT ? _strParentMenuName : _strParameterName, pEnumeratedObserver];
 
 				pSB.AppendFormat("\t{0}[{1}] {2} observer: {3}\n", pObserver != null ? "+" : "-", pObserver != null ? pObserver.CallbackCont : 0, pEnumeratedObserver, pObserver != null ? pObserver.Value != null ? pObserver.Value.GetType() == typeof(string) ? CCommonUsed.WrapWords((string)pObserver.Value, _ciLabelTooltipMaxWidthInChars) : pObserver.Value : "" : "");
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using ZenbeFen.GenericUI.Framework.Common;
 using ZenbeFen.GenericUI.Framework.Configuration;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;

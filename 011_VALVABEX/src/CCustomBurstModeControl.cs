@@ -370,7 +370,7 @@ namespace VALVABEX
 
 		private void ResetWritten()
 		{
-			if (this.ViewContainer.SdkAccessType == enumSDKAccessType.enSDKServer)
+			if (this.ViewContainer.SdkAccessType == enumSDKAccessType.enumSdkAccessOffline)
 			{
 				// Only in server access mode; a method call that the device side uses to clear its
 				// edit written state.
@@ -473,7 +473,7 @@ namespace VALVABEX
 				// In server mode the buffers are written directly and observers restarted here;
 				// otherwise the write goes through a device method and the restart waits for
 				// MethodWriteEditDone.
-				if (ViewContainer.SdkAccessType == enumSDKAccessType.enSDKServer)
+				if (ViewContainer.SdkAccessType == enumSDKAccessType.enumSdkAccessOffline)
 				{
 					Group0.EditAction(CEditParameter.enumEditAction.enEditActionWriteBuffer);
 					Group1.EditAction(CEditParameter.enumEditAction.enEditActionWriteBuffer);
@@ -510,12 +510,12 @@ namespace VALVABEX
 				{
 					// Success and every listed failure restart the observers and undo the edits
 					// back to buffer contents; any other status leaves the observers stopped.
-					case enumSDKAsyncStatus.enASS_CallSucceeded:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
 					case enumSDKAsyncStatus.enASS_ConnectionLost:
 					case enumSDKAsyncStatus.enASS_TimeOut:
 					case enumSDKAsyncStatus.enASS_AccessDenied:	// after 5 times = Comm Error
 					case enumSDKAsyncStatus.enASS_ConfiguredFail:
-					case enumSDKAsyncStatus.enASS_CallFailed: // = Comm Error
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED: // = Comm Error
 					case enumSDKAsyncStatus.enASS_OperationForbiddenOffline: // e. g. if call origin is SDK && for data fetching
 						CEditPanel Group0 = _ePanel0;
 						CEditPanel Group1 = _ePanel1;

@@ -5,14 +5,11 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using CWComDefines;
-using CWGenericAccess;
 using SDKTYPELIBLib;
 using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
 using ZenbeFen.GenericUI.Framework.Observation;
-using C1.Win.C1FlexGrid;
 
 namespace VALVABEX
 {
@@ -480,7 +477,7 @@ namespace VALVABEX
 
                 this._ObserversCache.Add(base.ViewContainer.ObserverManager.GetObserver(base.ViewContainer.SdkAccessType,
                                                                                         strDDIdentifier,
-                                                                                        enumSDKStdAttributeObserver.enumCONTENT,
+                                                                                        enumSDKStdAttributeObserver.eSDK_VALUE,
                                                                                         OnDeviceStatusValueChanged));
             }
         }

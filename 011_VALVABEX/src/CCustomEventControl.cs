@@ -213,22 +213,22 @@ namespace VALVABEX
 
             // Observed labels let the SDK set the localized button texts through LabelChanged.
             _ObserversCache.Add(pViewContainer.ObserverManager.GetObserver(pViewContainer.SdkAccessType
-                                    , _csId_label_button_cancel, enumSDKStdAttributeObserver.enLabelValue
+                                    , _csId_label_button_cancel, enumSDKStdAttributeObserver.eSDK_TEXT
                                     , LabelChanged));
 
             _ObserversCache.Add(pViewContainer.ObserverManager.GetObserver(pViewContainer.SdkAccessType
-                                , _csId_label_button_apply, enumSDKStdAttributeObserver.enLabelValue
+                                , _csId_label_button_apply, enumSDKStdAttributeObserver.eSDK_TEXT
                                 , LabelChanged));
 
             // The handling of the retry time edit entry decides, through HandlingChanged, whether
             // Apply can be used while the event is enabled.
             _ObserversCache.Add(pViewContainer.ObserverManager.GetObserver(pViewContainer.SdkAccessType
-                            , "var_event_notification_retry_time_edit" + strIndexInit, enumSDKStdAttributeObserver.enHandlingOk
+                            , "var_event_notification_retry_time_edit" + strIndexInit, enumSDKStdAttributeObserver.eSDK_HANDLING
                             , HandlingChanged));
 
             // Watches the control code edit value so Apply reflects whether the event is enabled.
             _ObserversCache.Add(pViewContainer.ObserverManager.GetObserver(pViewContainer.SdkAccessType
-                            , "var_event_notification_control_code_edit" + strIndexInit, enumSDKStdAttributeObserver.enValue
+                            , "var_event_notification_control_code_edit" + strIndexInit, enumSDKStdAttributeObserver.eSDK_VALUE
                             , ValueChanged));
 
             // The tab control must be initialized with the container before tabs are added. Tab
@@ -397,7 +397,7 @@ namespace VALVABEX
         {
             // Only offline: running "method_edit_written" clears the written state of the edit.
             // Online access skips this.
-            if (this.ViewContainer.SdkAccessType == enumSDKAccessType.enOffline)
+            if (this.ViewContainer.SdkAccessType == enumSDKAccessType.enumSdkAccessOffline)
             {
                 WriteValue("method_edit_written", null);
             }
@@ -487,7 +487,7 @@ namespace VALVABEX
 
             _cEditTabControl.EditAction(CEditParameter.enumEditAction.enEditActionSaveToBuffer);
 
-            if (ViewContainer.SdkAccessType == enumSDKAccessType.enOffline)
+            if (ViewContainer.SdkAccessType == enumSDKAccessType.enumSdkAccessOffline)
             {
                 // Offline, the buffer is written at once. The observers are then restarted, after
                 // the flags reset, in the same order as in Initialize.
@@ -521,10 +521,10 @@ namespace VALVABEX
                     // Every final status, including error, cancel and timeout, restarts the
                     // observers. Cancel then drops any edits not written to the device. Other
                     // statuses are progress and are ignored.
-                    case enumSDKAsyncStatus.enDone:
-                    case enumSDKAsyncStatus.enError:
-                    case enumSDKAsyncStatus.enCanceled:
-                    case enumSDKAsyncStatus.enTimeout:
+                    case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+                    case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
+                    case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+                    case enumSDKAsyncStatus.enASS_TimeOut:
                         {
                             _cEditTabControl.EditAction(CEditParameter.enumEditAction.enEditActionUpdateFlagReset);
 

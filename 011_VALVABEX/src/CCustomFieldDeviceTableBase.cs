@@ -12,7 +12,6 @@ using SDKTYPELIBLib;
 
 using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Controls;
-using ZenbeFen.GenericUI.Framework.DD;
 using ZenbeFen.GenericUI.Framework.Observation;
 
 namespace VALVABEX {
@@ -59,7 +58,7 @@ namespace VALVABEX {
 				}
 			}
 
-			private enumSDKObserverStatusType _enObserverStatus = enumSDKObserverStatusType.DD_EXECUTION_STATE_UNDEFINED;
+			private enumSDKObserverStatusType _enObserverStatus = enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_READ;
 
 			/// <summary>
 			/// Starts as UNDEFINED, which counts as present, so a row is treated as absent only
@@ -67,7 +66,7 @@ namespace VALVABEX {
 			/// </summary>
 			public bool DevicePresent {
 				get {
-					return ((_enObserverStatus != enumSDKObserverStatusType.DD_EXECUTION_STATE_UNRESOLVED) && 
+					return ((_enObserverStatus != enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_AVAILABLE) && 
 						(_enObserverStatus != enumSDKObserverStatusType.DD_EXECUTION_STATE_MISSING_BLOCK_INFO));
 				}
 			}
@@ -368,18 +367,18 @@ namespace VALVABEX {
 			_aGridItemMatrix = new GridItem[NumColumns, _ciNumberOfRows];
 			_ObserversCache = new CObserverCollection();
 			int iColumn = -1;
-			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrNumberOfDevicesDetected, enumSDKStdAttributeObserver.DD_STD_ATTR_LOCAL_MODIFIED, new ObserverValueChangedEventHandler(NumberSubDevciesChanged)));
-			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrGroupBoxTextLabelId, enumSDKStdAttributeObserver.DD_STD_ATTR_VARIABLE_LABEL, new ObserverValueChangedEventHandler(LabelUpdate)));
-			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_s, enumSDKStdAttributeObserver.DD_STD_ATTR_VARIABLE_LABEL, new ObserverValueChangedEventHandler(LabelUpdate)));
-			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_mA, enumSDKStdAttributeObserver.DD_STD_ATTR_VARIABLE_LABEL, new ObserverValueChangedEventHandler(LabelUpdate)));
-			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_V, enumSDKStdAttributeObserver.DD_STD_ATTR_VARIABLE_LABEL, new ObserverValueChangedEventHandler(LabelUpdate)));
+			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrNumberOfDevicesDetected, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(NumberSubDevciesChanged)));
+			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrGroupBoxTextLabelId, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(LabelUpdate)));
+			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_s, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(LabelUpdate)));
+			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_mA, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(LabelUpdate)));
+			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, _cstrUnitLabelId_V, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(LabelUpdate)));
 
 			foreach(DataColumn objDataColumn in _dataTable.Columns) {
 				++iColumn;
 				// The header label for a column is taken from the variable of the first device, so
 				// row-1 identifiers serve both as the header source and as cell data.
 				string strIds = objDataColumn.ColumnName + (_ciFirstDeviceRowOffset);
-				_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.DD_STD_ATTR_VARIABLE_LABEL, new ObserverValueChangedEventHandler(ColumnHeaderTextObserver_ValueChanged)));
+				_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(ColumnHeaderTextObserver_ValueChanged)));
 				for(int iRow = 0; iRow < _ciNumberOfRows; ++iRow) {
 					strIds = objDataColumn.ColumnName + (iRow + _ciFirstDeviceRowOffset); 
 					GridItem objGridItem = new GridItem(iColumn, iRow);
@@ -389,7 +388,7 @@ namespace VALVABEX {
 					// Hashtable.Add throws if a column name plus a row suffix repeats, so column
 					// names must be distinct.
 					_htGridItem.Add(strIds, objGridItem);
-					_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.DD_STD_ATTR_LOCAL_MODIFIED, new ObserverValueChangedEventHandler(CellValueObserver_ValueChanged)));
+					_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(CellValueObserver_ValueChanged)));
 				}
 			}
 
@@ -398,7 +397,7 @@ namespace VALVABEX {
 			// status lands on the manufacturer GridItem.
 			for(int iRow = 0; iRow < _ciNumberOfRows; ++iRow) {
 				string strIds = _cstrManufacturerId + (iRow + _ciFirstDeviceRowOffset); 
-                _ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.DD_STD_ATTR_UNKNOWN_BLOCK, new ObserverValueChangedEventHandler(RowStatusChanged)));
+                _ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strIds, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_STATUS, new ObserverValueChangedEventHandler(RowStatusChanged)));
 			}
 		}
 

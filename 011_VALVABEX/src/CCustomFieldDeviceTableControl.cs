@@ -5,8 +5,6 @@ using ZenbeFen.WinForms.Controls;
 using SDKTYPELIBLib;
 
 using ZenbeFen.GenericUI.Framework;
-using ZenbeFen.GenericUI.Framework.Menu;
-using ZenbeFen.GenericUI.Framework.DD;
 using ZenbeFen.GenericUI.Framework.Observation;
 
 namespace VALVABEX {

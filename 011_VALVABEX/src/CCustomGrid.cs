@@ -3,8 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CWAppFramework;
-using AppFramework;
 
 
 namespace VALVABEX 

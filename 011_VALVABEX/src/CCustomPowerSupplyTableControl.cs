@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using CommModule;
 
 
 namespace VALVABEX
@@ -110,10 +109,10 @@ namespace VALVABEX
 		{
 			switch(column)
 			{
-				case _ciColManufacturerID:
-				case _ciColExpandedDeviceTypeCode:
-				case _ciColDeviceID:
-				case _ciColUniversalCommandRevisionLevel:
+				case _ciColManufacturer:
+				case _ciColDeviceTypeCode:
+				case _ciColDeviceId:
+				case _ciColHartRevLevel:
 				case _ciColLongTag:
                     // Only identity and tag columns trigger a refresh of the row; changes
                     // elsewhere are ignored.
@@ -123,8 +122,8 @@ namespace VALVABEX
 		}
 		protected override void HandleDeviceData(int row)
 		{
-			object manufacturerId = _aGridItemMatrix[_ciColManufacturerID, row].Value;
-			object expandedDeviceTypeCode = _aGridItemMatrix[_ciColExpandedDeviceTypeCode, row].Value;
+			object manufacturerId = _aGridItemMatrix[_ciColManufacturer, row].Value;
+			object expandedDeviceTypeCode = _aGridItemMatrix[_ciColDeviceTypeCode, row].Value;
 			UInt32 uiManufacturerId = 0;
 			UInt32 uiExpandedDeviceTypeCode = 0;
 			if (manufacturerId != null)
@@ -140,7 +139,7 @@ namespace VALVABEX
 			if (uiManufacturerId == 0
 				|| uiExpandedDeviceTypeCode == 0
 				|| row >= NumberOfSubDevices
-				|| ! _aGridItemMatrix[_ciColManufacturerID, row].DevicePresent
+				|| ! _aGridItemMatrix[_ciColManufacturer, row].DevicePresent
 				)
 			{
 				for (int i = 0 ; i < NumColumns ; i ++)
@@ -149,9 +148,9 @@ namespace VALVABEX
 				}
 				return;
 			}
-			_dataTable.Rows[row][_ciColDeviceID] = string.Format(_csFormatDeviceId, 
-				Convert.ToUInt32(_aGridItemMatrix[_ciColDeviceID, row].Value));
-			_dataTable.Rows[row][_ciColUniversalCommandRevisionLevel] = _aGridItemMatrix[_ciColUniversalCommandRevisionLevel, row].Value;
+			_dataTable.Rows[row][_ciColDeviceId] = string.Format(_csFormatDeviceId, 
+				Convert.ToUInt32(_aGridItemMatrix[_ciColDeviceId, row].Value));
+			_dataTable.Rows[row][_ciColHartRevLevel] = _aGridItemMatrix[_ciColHartRevLevel, row].Value;
 			_dataTable.Rows[row][_ciColLongTag] = _aGridItemMatrix[_ciColLongTag, row].Value;
 
 			bool bClearDataTable = true;
@@ -161,26 +160,26 @@ namespace VALVABEX
 			// power values to be blanked below.
 			if (manufacturer == string.Empty)
 			{
-				_dataTable.Rows[row][_ciColManufacturerID] = _aGridItemMatrix[_ciColManufacturerID, row].Value;
-				_dataTable.Rows[row][_ciColExpandedDeviceTypeCode] = string.Format(
+				_dataTable.Rows[row][_ciColManufacturer] = _aGridItemMatrix[_ciColManufacturer, row].Value;
+				_dataTable.Rows[row][_ciColDeviceTypeCode] = string.Format(
 				    _csFormatExpandedDeviceTypeCode, 
-					Convert.ToUInt32(_aGridItemMatrix[_ciColExpandedDeviceTypeCode, row].Value));
+					Convert.ToUInt32(_aGridItemMatrix[_ciColDeviceTypeCode, row].Value));
 			}
 			else
 			{
-				_dataTable.Rows[row][_ciColManufacturerID] = manufacturer;
+				_dataTable.Rows[row][_ciColManufacturer] = manufacturer;
 				IniFile.CIniFileDeviceType deviceData = _IniFileData.DeviceData(uiManufacturerId, uiExpandedDeviceTypeCode);
 				// A known manufacturer with an unknown device type still shows the manufacturer
 				// name but no power values.
 				if (deviceData == null)
 				{
-					_dataTable.Rows[row][_ciColExpandedDeviceTypeCode] =
+					_dataTable.Rows[row][_ciColDeviceTypeCode] =
 						string.Format(_csFormatExpandedDeviceTypeCode, 
-						Convert.ToUInt32(_aGridItemMatrix[_ciColExpandedDeviceTypeCode, row].Value));
+						Convert.ToUInt32(_aGridItemMatrix[_ciColDeviceTypeCode, row].Value));
 				}
 				else
 				{
-					_dataTable.Rows[row][_ciColExpandedDeviceTypeCode] = deviceData.Description;
+					_dataTable.Rows[row][_ciColDeviceTypeCode] = deviceData.Description;
 					// Values from the description file are shown as text with their unit appended.
 					_dataTable.Rows[row][_ciColStartUpVoltage] = deviceData.StartupVoltage + _strUnitLabelId_V;
 					_dataTable.Rows[row][_ciColStartUpTime] = deviceData.StartupTime + _strUnitLabelId_s;

@@ -275,7 +275,7 @@ namespace VALVABEX
 							// variables ending in "1", row 1 those ending in "2", and so on.
 							string strDDID = strColumnVariable + (iRowIndex + 1).ToString();
 							IObserver obs = ViewContainer.ObserverManager.GetObserver(ViewContainer.SdkAccessType, strDDID, 
-								enumSDKStdAttributeObserver.enumSDKStdAttribObsrvValue, true);
+								enumSDKStdAttributeObserver.eSDK_VALUE, true);
 							// Each value observer goes into the cache so DestroyObservers can
 							// dispose it on release.
 							_ObserversCache.Add(obs);
@@ -366,10 +366,10 @@ namespace VALVABEX
 			// The caption observer reads the text name of the label variable, not its value.
 			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 				ViewContainer.SdkAccessType, _GridLabelVariable, 
-				enumSDKStdAttributeObserver.enumSDKStdAttribObsrvTextName, new ObserverValueChangedEventHandler(GridCaptionObserver_ValueChanged)));
+				enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(GridCaptionObserver_ValueChanged)));
 			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 				ViewContainer.SdkAccessType, _GridRowsCountVariable, 
-				enumSDKStdAttributeObserver.enumSDKStdAttribObsrvValue, new ObserverValueChangedEventHandler(GridRowsCountObserver_ValueChanged)));
+				enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(GridRowsCountObserver_ValueChanged)));
 
 			// Column headers take the text names of the first row's variables.
 			foreach(string strColumnVariable in _GridColumnVariables)
@@ -377,7 +377,7 @@ namespace VALVABEX
 				string strDDID = strColumnVariable + _ciFirstDeviceRowOffset;
 				_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 					ViewContainer.SdkAccessType, strDDID, 
-					enumSDKStdAttributeObserver.enumSDKStdAttribObsrvTextName, new ObserverValueChangedEventHandler(ColumnHeaderTextObserver_ValueChanged)));
+					enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(ColumnHeaderTextObserver_ValueChanged)));
 			}
 		}
 

@@ -307,7 +307,7 @@ namespace VALVABEX
 							Obs.IObserver observer = ViewContainer.ObserverManager.GetObserver(
 								ViewContainer.SdkAccessType,
 								strDDIdentifier,
-								enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE,
+								enumSDKStdAttributeObserver.eSDK_VALUE,
 								true);
 							// Cell observers join the shared cache so that DestroyObservers
 							// disposes them on Release, even if the row is never hidden.
@@ -413,13 +413,13 @@ namespace VALVABEX
 			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 				ViewContainer.SdkAccessType,
 				CCustomWirelessHealthStatus._GridLabelVariable,
-				enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELPTEXT,
+				enumSDKStdAttributeObserver.eSDK_TEXT,
 				new Obs.ObserverValueChangedEventHandler(GridCaptionObserver_ValueChanged)
 				));
 			_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 				ViewContainer.SdkAccessType,
 				CCustomWirelessHealthStatus._GridRowsCountVariable,
-				enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE,
+				enumSDKStdAttributeObserver.eSDK_VALUE,
 				new Obs.ObserverValueChangedEventHandler(GridRowsCountObserver_ValueChanged)
 				));
 
@@ -430,7 +430,7 @@ namespace VALVABEX
 				_ObserversCache.Add(ViewContainer.ObserverManager.GetObserver(
 					ViewContainer.SdkAccessType,
 					strColumnHeaderDDIdentifier,
-					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELPTEXT,
+					enumSDKStdAttributeObserver.eSDK_TEXT,
 					new Obs.ObserverValueChangedEventHandler(ColumnHeaderTextObserver_ValueChanged)
 					));
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using ZenbeFen.GenericUI.Framework;
-using ZenbeFen.GenericUI.Framework.Common;
 using ZenbeFen.GenericUI.Framework.Configuration;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
@@ -67,7 +66,7 @@ namespace VALVABEX
 					_ObserversCache = new CObserverCollection();
 					// Only the value observer is registered here; the observer on the edit
 					// parameter is added on the first value callback, in ParamValueChanged.
-					_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, _sParIdValue, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumObserverValue, new ObserverValueChangedEventHandler(ParamValueChanged)));
+					_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, _sParIdValue, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(ParamValueChanged)));
 				}
 			}
 		}
@@ -134,7 +133,7 @@ namespace VALVABEX
 				// even if later callbacks arrive.
 				_bEditStarted = true;
 				if(_ObserversCache != null)
-					_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, _sParIdEdit, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumObserverValue, new ObserverValueChangedEventHandler(ParamEditChanged)));
+					_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, _sParIdEdit, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(ParamEditChanged)));
 			}
 		}
 

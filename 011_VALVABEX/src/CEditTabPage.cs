@@ -29,7 +29,7 @@ namespace VALVABEX
 			_ObserversCache = new CObserverCollection();
 			// Watches the display name of the label id, so the tab text follows the localized name
 			// the device reports.
-			_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, sLabelId, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumObserverMenuDisplayName, new ObserverValueChangedEventHandler(ParamLabelChanged)));
+			_ObserversCache.Add(_refViewContainer.ObserverManager.GetObserver(_refViewContainer.SdkAccessType, sLabelId, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(ParamLabelChanged)));
 		}
 
 		/// <summary>

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using ZenbeFen.GenericUI.Framework;
-using ZenbeFen.GenericUI.Framework.Structures;
 using ZenbeFen.GenericUI.Framework.Observation;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.SdkLayer;
@@ -524,7 +523,7 @@ namespace VALVABEX
 		/// </summary>
 		public ZenbeFen.GenericUI.Framework.Controls.enumDeviceParameterStatusIconPosition StatusIconPosition
 		{
-			get { return ZenbeFen.GenericUI.Framework.Controls.enumDeviceParameterStatusIconPosition.IconInTopLeftCorner; }
+			get { return ZenbeFen.GenericUI.Framework.Controls.enumDeviceParameterStatusIconPosition.AfterLabel; }
 			set { }
 		}
 
@@ -560,7 +559,7 @@ namespace VALVABEX
 
 				// Add an observer for the text of the column header.
 				this._ObserversCache.Add(this.ViewContainer.ObserverManager.GetObserver(this.ViewContainer.SdkAccessType,
-					strVariableName, enumSDKStdAttributeObserver.Label, new ObserverValueChangedEventHandler(this.ColumnHeaderTextObserver_ValueChanged)));
+					strVariableName, enumSDKStdAttributeObserver.eSDK_TEXT, new ObserverValueChangedEventHandler(this.ColumnHeaderTextObserver_ValueChanged)));
 
 				// Column 0 is the device selector. It gets no per-row value observers, and its
 				// combo items come from the detected-device count instead.
@@ -571,7 +570,7 @@ namespace VALVABEX
 
 					// Get number of devices detected using observer.
 					this._ObserversCache.Add(this.ViewContainer.ObserverManager.GetObserver(this.ViewContainer.SdkAccessType, _cstrNumberOfDevicesDetected,
-						enumSDKStdAttributeObserver.Standard, new ObserverValueChangedEventHandler(this.NumDevDetectedObserver_ValueChanged)));
+						enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(this.NumDevDetectedObserver_ValueChanged)));
 				}
 				else
 				{
@@ -583,7 +582,7 @@ namespace VALVABEX
 						// because the loop's first row (iRow 0) adds it, so
 						// EnumItemsObserver_ValueChanged depends on at least one row existing.
 						this._ObserversCache.Add(this.ViewContainer.ObserverManager.GetObserver(this.ViewContainer.SdkAccessType,
-							strVariableName, enumSDKStdAttributeObserver.EnumItems, new ObserverValueChangedEventHandler(this.EnumItemsObserver_ValueChanged)));
+							strVariableName, enumSDKStdAttributeObserver.eSDK_ITEM_LIST, new ObserverValueChangedEventHandler(this.EnumItemsObserver_ValueChanged)));
 					}
 
 					// Add a grid item and an observer for each row.
@@ -597,7 +596,7 @@ namespace VALVABEX
 
 						// Add the collection of the registered observer.
 						this._ObserversCache.Add(this.ViewContainer.ObserverManager.GetObserver(this.ViewContainer.SdkAccessType,
-							strVariableName, enumSDKStdAttributeObserver.Standard, new ObserverValueChangedEventHandler(this.CellValueObserver_ValueChanged)));
+							strVariableName, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(this.CellValueObserver_ValueChanged)));
 					}
 				}
 			}
@@ -645,7 +644,7 @@ namespace VALVABEX
 		private void EnableCellValueObserver(int iColumn, int iRow, bool bEnable)
 		{
 			// Get the instance of IObserver first
-			IObserver observer = this._ObserversCache[this._customGrid.Columns[iColumn].Name + iRow, enumSDKStdAttributeObserver.Standard];
+			IObserver observer = this._ObserversCache[this._customGrid.Columns[iColumn].Name + iRow, enumSDKStdAttributeObserver.eSDK_VALUE];
 			// The lookup can return null when a column has no Standard observer for that row, for
 			// example column 0.
 			if (observer != null)
@@ -662,7 +661,7 @@ namespace VALVABEX
 		private void DestroyObserver(string strID)
 		{
 			// Get the instance of IObserver first
-			IObserver observer = this._ObserversCache[strID, enumSDKStdAttributeObserver.Standard];
+			IObserver observer = this._ObserversCache[strID, enumSDKStdAttributeObserver.eSDK_VALUE];
 
 			// If possible, it is deleted one by one.
 			if (observer is IDisposable)
@@ -804,7 +803,7 @@ namespace VALVABEX
 
 				// Create an observer for each device found
 				this._ObserversCache.Add(this.ViewContainer.ObserverManager.GetObserver(this.ViewContainer.SdkAccessType,
-				_cstrLongTagConnected + unDetectedDevice, enumSDKStdAttributeObserver.Standard, new ObserverValueChangedEventHandler(this.LongTagObserver_ValueChanged)));
+				_cstrLongTagConnected + unDetectedDevice, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(this.LongTagObserver_ValueChanged)));
 			}
 
 			// Set the data to combobox

@@ -38,7 +38,6 @@ using System.Reflection;
 #region Assembly Delay Sign and Key Information attributes
 
 [assembly: AssemblyDelaySign(false)]
-[assembly: AssemblyKeyFile("WCA_Calibration_Pack.KeyPair.snk")]
 
 
 #endregion

@@ -331,7 +331,7 @@ namespace VALVABEX
 			ISDKManager sdkmgr = null;
 			// Default used only when there is no view container, in which case nothing is
 			// executed.
-			enumSDKAccessType sdkaccess = enumSDKAccessType.SDK_ACCESS_LOCAL_OFFLINE;
+			enumSDKAccessType sdkaccess = enumSDKAccessType.enumSdkAccessOffline;
 
 			if (viewContainer != null)
 			{

@@ -402,12 +402,12 @@ namespace VALVABEX
                 // The observer on the device list is added only once, and only after the refresh
                 // request is no longer in the sent or sending state, so the list is not read
                 // before data arrives.
-                if ((status.Status != enumSDKAsyncStatus.SDKAS_SENT) &&
-                    (status.Status != enumSDKAsyncStatus.SDKAS_SENDING) &&
+                if ((status.Status != enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING) &&
+                    (status.Status != enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED) &&
                     (m_DeviceListObserverAdded == false))	// wait with populating device list until reception of data
                 {
                     m_DeviceListObserverAdded = true;
-                    AddObserver(CVAR_DEVICE_READ_DATA, enumSDKAccessType.AccessRead, enumSDKStdAttributeObserver.AdsoValue, new ObserverValueChangedEventHandler(OnDeviceAddressListChanged));
+                    AddObserver(CVAR_DEVICE_READ_DATA, enumSDKAccessType.enumSDKAccessRead, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(OnDeviceAddressListChanged));
                 }
             }
         }

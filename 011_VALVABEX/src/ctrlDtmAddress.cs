@@ -6,7 +6,6 @@ using SDKTYPELIBLib;
 using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Observation;
 using ZenbeFen.GenericUI.Framework.Controls;
-using ZenbeFen.GenericUI.Framework.DD;
 using System.Xml;
 
 namespace VALVABEX
@@ -238,34 +237,34 @@ namespace VALVABEX
 		{
 			// button for updating the DTMs
 			AddObserver(CVAR_DTM_BUTTON_DOWNLOAD,
-				enumSDKStdAttributeObserver.enumObserverValue |
+				enumSDKStdAttributeObserver.eSDK_VALUE |
 				enumSDKStdAttributeObserver.enumObserverLocalizedValue |
 				enumSDKStdAttributeObserver.enumObserverIndex,
 				new ObserverValueChangedEventHandler(OnLabelChanged));
 
 			// headers for the list (DTM Description, Device Tag, Device Address)
 			AddObserver(CVAR_DTM_COL_DEVICE, 
-				enumSDKStdAttributeObserver.enumObserverValue |
+				enumSDKStdAttributeObserver.eSDK_VALUE |
 				enumSDKStdAttributeObserver.enumObserverLocalizedValue |
 				enumSDKStdAttributeObserver.enumObserverIndex,
 				new ObserverValueChangedEventHandler(OnLabelChanged));
 
 			AddObserver(CVAR_DTM_COL_TAG, 
-				enumSDKStdAttributeObserver.enumObserverValue |
+				enumSDKStdAttributeObserver.eSDK_VALUE |
 				enumSDKStdAttributeObserver.enumObserverLocalizedValue |
 				enumSDKStdAttributeObserver.enumObserverIndex,
 				new ObserverValueChangedEventHandler(OnLabelChanged));
 
 			AddObserver(CVAR_DTM_COL_SHORTADDRESS, 
-				enumSDKStdAttributeObserver.enumObserverValue |
+				enumSDKStdAttributeObserver.eSDK_VALUE |
 				enumSDKStdAttributeObserver.enumObserverLocalizedValue |
 				enumSDKStdAttributeObserver.enumObserverIndex,
 				new ObserverValueChangedEventHandler(OnLabelChanged));
 
 			// Read XML-formatted information from device configuration file
 			AddObserver(CVAR_DTM_READ_DATA, 
-				enumSDKAccessType.enumOnlineAccess, 
-				enumSDKStdAttributeObserver.enumObserverValue,
+				enumSDKAccessType.enumSDKAccessRead, 
+				enumSDKStdAttributeObserver.eSDK_VALUE,
 				new ObserverValueChangedEventHandler(OnDTMAddressListChanged));
 
 			// We do NOT need an observation of the widget itself, since this just processes the responses of the manager and does not warrant an update itself

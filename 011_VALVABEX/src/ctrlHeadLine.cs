@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using ZenbeFen.GenericUI.Framework;
-using ZenbeFen.GenericUI.Framework.Base;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
 using ZenbeFen.GenericUI.Framework.Observation;
@@ -207,8 +206,8 @@ namespace VALVABEX
             // designer text is measured at once.
             if (_strVariableId != string.Empty)
             {
-                IObserver pObserver = ViewContainer.ObserverManager.GetObserver(enumSDKAccessType.SDK_READ,
-                                        _strVariableId, enumSDKStdAttributeObserver.SDK_STD_ATTRIB_OBSKEY_TEXT,
+                IObserver pObserver = ViewContainer.ObserverManager.GetObserver(enumSDKAccessType.enumSDKAccessRead,
+                                        _strVariableId, enumSDKStdAttributeObserver.eSDK_TEXT,
                                         new ObserverValueChangedEventHandler(OnLabelChanged));
 
                 _ObserversCache.Add(pObserver);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.Xml.Schema;
-using ZenbeFen.GenericUI.Framework.Form;
 
 namespace VALVABEX
 {

@@ -1,4 +1,3 @@
-using ZenbeFen.GenericUI.Framework.Form;
 using ZenbeFen.JobManager;
 
 namespace VALVABEX

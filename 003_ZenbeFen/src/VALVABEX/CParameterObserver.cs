@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using ZenbeFen.GenericUI.Framework.Form;
 using ZenbeFen.GenericUI.Framework.Observation;
 using ZenbeFen.GenericUI.Framework.Interface;
 
@@ -29,7 +28,7 @@ namespace VALVABEX
 
             _Observers.Add(cont.ObserverManager.GetObserver(cont.SdkAccessType,
                                     sParamId,
-									SDKTYPELIBLib.enumSDKStdAttributeObserver.SDK_STDATTR_OBSERVER_CURRENTVALUE,
+									SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE,
                                     new ObserverValueChangedEventHandler(CallBackValueChanged)));
             _Observers.Add(cont.ObserverManager.GetObserver(cont.SdkAccessType,
                                     sParamId,

@@ -51,7 +51,7 @@ namespace ZenbeFen.GenericUI
 		/// <summary>
 		/// Online is the default until the OnlineDataSet start-up parameter says otherwise.
 		/// </summary>
-		private SDKTYPELIBLib.enumSDKAccessType	_enSdkAcessType		= enumSDKAccessType.enumSdkAccessOnline;
+		private SDKTYPELIBLib.enumSDKAccessType	_enSdkAcessType		= enumSDKAccessType.enumSDKAccessRead;
 
 		#endregion
 
@@ -384,7 +384,7 @@ namespace ZenbeFen.GenericUI
 				CCommonUsed.ShowSdkErrorMessageBox(base.SDKManager, base.ModuleID, strErrorMsg);
 
 				SDKTYPELIBLib.enumSDKQueryDisconnectResult result = base.SDKManager.DestroyModule(base.ModuleID);
-				if (result != SDKTYPELIBLib.enumSDKQueryDisconnectResult.enumQueryResultDisconnectGranted)
+				if (result != SDKTYPELIBLib.enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT)
 					Log.Error(this, String.Format("Failed to destroy module (Module ID: {0}) after configuration error. DestroyModule method exited with result: {1}", this.ModuleID, result), ex);
 
 				// Nepokracuj v inicializaci
@@ -412,7 +412,7 @@ namespace ZenbeFen.GenericUI
 			// FormatException, and nothing here catches it. An absent or empty value leaves the
 			// default online access.
 			if (strOnlineDataSet != null && strOnlineDataSet != String.Empty)
-				_enSdkAcessType = Convert.ToBoolean(strOnlineDataSet) ? enumSDKAccessType.enumSdkAccessOnline : enumSDKAccessType.enumSdkAccessOffline;
+				_enSdkAcessType = Convert.ToBoolean(strOnlineDataSet) ? enumSDKAccessType.enumSDKAccessRead : enumSDKAccessType.enumSdkAccessOffline;
 
 			#endregion
 

@@ -334,22 +334,22 @@ namespace ZenbeFen.GenericUI.Areas
                                 // attribute is switched off in configuration.
                                 switch ((enumMenuElementType)subMenuItemContext.Type)
                                 {
-                                    case enumMenuElementType.emParameter:
+                                    case enumMenuElementType.Variable:
                                     {
                                         this.CreateMenuElementParameter(_SelectedMenuItemContext.Name, subMenuItemContext);
                                     } 
                                     break;
-                                    case enumMenuElementType.emMethod:
+                                    case enumMenuElementType.Method:
                                     {
                                         this.CreateMenuElementMethod(_SelectedMenuItemContext.Name, subMenuItemContext);
                                     } 
                                     break;
-                                    case enumMenuElementType.emEdd:
+                                    case enumMenuElementType.EditDisplay:
                                     {
                                         this.CreateMenuElementEditDisplay(_SelectedMenuItemContext.Name, subMenuItemContext);
                                     } 
                                     break;
-                                    case enumMenuElementType.emCustomControl:
+                                    case enumMenuElementType.Menu:
                                     {
                                         if(_EddMenuStyleAttributeSupported)
                                         {

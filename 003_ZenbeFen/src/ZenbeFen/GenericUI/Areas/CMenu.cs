@@ -8,8 +8,6 @@ using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
 using ZenbeFen.GenericUI.Framework.Configuration;
-using ZenbeFen.GenericUI.Framework.Configuration.AccessRights;
-using ZenbeFen.GenericUI.Framework.Interface.Access;
 using SDKTYPELIBLib;
 using Infrastructure = BrinoLin.Infrastructure;
 
@@ -323,9 +321,9 @@ namespace ZenbeFen.GenericUI.Areas
                 // Create observer for synchronization of the function bar button to the response variable if possible.
                 if (ViewContainer != null)
                 {
-                    _ShowDDMnemonicObserver = ViewContainer.ObserverManager.GetObserver(SDKTYPELIBLib.enumSDKAccessType.Variable,
+                    _ShowDDMnemonicObserver = ViewContainer.ObserverManager.GetObserver(SDKTYPELIBLib.enumSDKAccessType.enumSdkAccessOffline,
                                                                                         _ShowDDMnemonicVariableName,
-                                                                                        enumSDKStdAttributeObserver.Value,
+                                                                                        enumSDKStdAttributeObserver.eSDK_VALUE,
                                                                                         new ZenbeFen.GenericUI.Framework.Observation.ObserverValueChangedEventHandler(this.OnShowDDMnemonicObserver_ValueCnanged));
                     if (_ShowDDMnemonicObserver == null)
                     {
@@ -421,11 +419,11 @@ namespace ZenbeFen.GenericUI.Areas
                     ISDKManager pSDKManager = ViewContainer.SDKManager;
                     if (pSDKManager != null)
                     {
-                        ISDKDDObjectID pMenuID = pSDKManager.GetObjectID(SDKTYPELIBLib.enumSDKAccessType.Variable, _ShowDDMnemonicMenuName);
+                        ISDKDDObjectID pMenuID = pSDKManager.GetObjectID(SDKTYPELIBLib.enumSDKAccessType.enumSdkAccessOffline, _ShowDDMnemonicMenuName);
                         if (pMenuID != null)
                         {
                             // Id of the response variable
-                            ISDKDDObjectID pShowDDMnemonicID = pSDKManager.GetObjectID(SDKTYPELIBLib.enumSDKAccessType.Variable, _ShowDDMnemonicVariableName);
+                            ISDKDDObjectID pShowDDMnemonicID = pSDKManager.GetObjectID(SDKTYPELIBLib.enumSDKAccessType.enumSdkAccessOffline, _ShowDDMnemonicVariableName);
                             if (pShowDDMnemonicID != null)
                             {
                                 pSDKManager.DDProcessing.ExecuteMenuObject(pMenuID, pShowDDMnemonicID, iShowFriendlyNames, null);

@@ -327,7 +327,7 @@ namespace ZenbeFen.GenericUI.Areas
             string[] variables;
             // In non-intrusive mode each column gets one extra row: diagnostic status on the left
             // and its timestamp on the right.
-            if (this.SdkAccessType == enumSDKAccessType.SDKAccessTypeNonIntrusive)
+            if (this.SdkAccessType == enumSDKAccessType.enumSDKAccessRead)
             {
                 variables = new string[]
 					{
@@ -404,7 +404,7 @@ namespace ZenbeFen.GenericUI.Areas
                 {
                     dp.ApplyConfiguration(configuration);
                     ((IMenuElement)dp).Initialize(this.ViewContainer, strVariableId);
-                    dp.Mode = EnumDeviceParameterMode.LabelOnlyWithTooltip;
+                    dp.Mode = EnumDeviceParameterMode.BrowseOnly;
                     // Elements start hidden. The panel reports height changes through
                     // VisibleParametersHeightChanged once they become visible, and that event
                     // recalculates the header height.

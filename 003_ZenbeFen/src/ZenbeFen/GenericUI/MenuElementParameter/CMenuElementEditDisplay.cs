@@ -23,7 +23,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 	{
 		private System.Windows.Forms.ImageList _imglStatusIcon;
 		private System.ComponentModel.IContainer components = null;
-		private enumSDKConnectionState _enCurrentConnectionState = enumSDKConnectionState.SDKStateOffline;
+		private enumSDKConnectionState _enCurrentConnectionState = enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED;
 		private const int _ciLabelTooltipMaxWidthInChars = 100;
 		private string _strLanguageId = "en";
 		private bool _bGuiLocked = false;
@@ -46,7 +46,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		/// reports an unlocked state.
 		/// </summary>
 		private bool _bIsDatasetLocked = true;
-		private enumUserRoleKind _enUserRole = enumUserRoleKind.Spezi;
+		private enumUserRoleKind _enUserRole = enumUserRoleKind.Undefined;
 
 		/// <summary>
 		/// Remembers whether an edit sequence was running when the GUI was locked, so focus can go
@@ -161,14 +161,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			switch (enMode)
 			{
-				case EnumDeviceParameterMode.Help:
+				case EnumDeviceParameterMode.BrowseOnly:
 					this.HelpButton.Visible = false;
 					break;
-				case EnumDeviceParameterMode.Monitor:
+				case EnumDeviceParameterMode.ReadOnly:
 					break;
-				case EnumDeviceParameterMode.Configure:
+				case EnumDeviceParameterMode.Editable:
 					break;
-				case EnumDeviceParameterMode.Instrument:
+				case EnumDeviceParameterMode.Edit:
 					break;
 			}
 			this.SetEditorStateByControlMode(this.Editor, enMode);
@@ -184,12 +184,12 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				pEditor.Editable = true;	//any mode
 				switch (enMode)
 				{
-					case EnumDeviceParameterMode.Monitor:
-					case EnumDeviceParameterMode.Help:
+					case EnumDeviceParameterMode.ReadOnly:
+					case EnumDeviceParameterMode.BrowseOnly:
 						pEditor.ReadOnly = true;
 						break;
-					case EnumDeviceParameterMode.Configure:
-					case EnumDeviceParameterMode.Instrument:
+					case EnumDeviceParameterMode.Editable:
+					case EnumDeviceParameterMode.Edit:
 						pEditor.ReadOnly = false;
 						break;
 				}
@@ -200,13 +200,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		{
 			switch (enButtonType)
 			{
-				case enumDeviceParameterButtonType.EditButton:
+				case enumDeviceParameterButtonType.Edit:
 					break;
-				case enumDeviceParameterButtonType.HelpButton:
+				case enumDeviceParameterButtonType.Help:
 					break;
-				case enumDeviceParameterButtonType.UptatedButton:
+				case enumDeviceParameterButtonType.Confirm:
 					break;
-				case enumDeviceParameterButtonType.CancelButton:
+				case enumDeviceParameterButtonType.Cancel:
 					break;
 
 			}
@@ -366,14 +366,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private void EvaluateControlMode()
 		{
 			if (_bIsDatasetLocked ||
-				(this._enUserRole == enumUserRoleKind.OPUser) ||
+				(this._enUserRole == enumUserRoleKind.Observer) ||
 				((this._strParentMenuName != null) && (this._strParentMenuName != string.Empty) && IsSetMenuItemsExtReadonlyFlag))
 			{
-				this.Mode = EnumDeviceParameterMode.Monitor;
+				this.Mode = EnumDeviceParameterMode.ReadOnly;
 			}
 			else
 			{
-				this.Mode = EnumDeviceParameterMode.Configure;
+				this.Mode = EnumDeviceParameterMode.Editable;
 			}
 
 			// Bit 4 of the parent menu flags hides the control.
@@ -451,7 +451,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			// to be called only with a CSdkAsyncStatus.
 			switch (pAsyncStatus.Status)
 			{
-				case enumSDKAsyncStatus.ASYNC_STATUS_FAILED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 				{
 					strMessage = string.Format("Failed to start {0}.{1} edit display.", this._strParentMenuName, this._strParameterName);
 					string strErrorInfo = pAsyncStatus.ErrorInformation;
@@ -466,19 +466,19 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					_bEditSequenceRunning = false;
 				}
 					break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTING:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
 					break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTING_CANCELLED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_USER_ACTION_CANCELLED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
 				{
 					strMessage = string.Format("Starting of {0}.{1} edit display is cancelled.", this._strParentMenuName, this._strParameterName);
 					Log.Error((object)null, strMessage);
 					_bEditSequenceRunning = false;
 				}
 					break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_SUCCEEDED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_USER_ACTION_SUCCEEDED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 				{
 					// Success can be reported with more than one status value, so the flag makes
 					// sure only one form is created.
@@ -558,7 +558,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 					switch (iType)
 					{
-						case enumMenuElementType.sdkAOMenu:
+						case enumMenuElementType.Variable:
 							// Handling value 1 marks display items and 3 marks edit items,
 							// matching the handling bits documented on CreateMenuElementParameter.
 							IMenuElement pMenuElement = this.CreateMenuElementParameter(strName, this._strParentMenuName, this._strParameterName, 1);
@@ -588,7 +588,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 					switch (iType)
 					{
-						case enumMenuElementType.sdkAOMenu:
+						case enumMenuElementType.Variable:
 							IMenuElement pMenuElement = this.CreateMenuElementParameter(strName, this._strParentMenuName, this._strParameterName, 3);
 							if (pMenuElement is Control)
 							{
@@ -684,26 +684,26 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			switch (pAsyncStatus.Status)
 			{
-				case enumSDKAsyncStatus.ASYNC_STATUS_FAILED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 				{
 					strMessage = string.Format("Failed to exit from edit display {0}.{1}.", this._strParentMenuName, this._strParameterName);
 					Log.Error((object)null, strMessage, new Exception(pAsyncStatus.ErrorInformation));
 					bEditSequenceFinished = true;
 				}
 				break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTING:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
 					break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_STARTING_CANCELLED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_USER_ACTION_CANCELLED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
 				{
 					strMessage = string.Format("Exiting from edit display {0}.{1} is cancelled.", this._strParentMenuName, this._strParameterName);
 					Log.Error((object)null, strMessage);
 					bEditSequenceFinished = true;
 				}
 				break;
-				case enumSDKAsyncStatus.ASYNC_STATUS_SUCCEEDED:
-				case enumSDKAsyncStatus.ASYNC_STATUS_USER_ACTION_SUCCEEDED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 				{
 					bEditSequenceFinished = true;
 				}
@@ -744,16 +744,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				IObserver pObserver;
 
 				// label - observes NlsLabel
-				pObserver = pObserverManager.GetObserver(this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.sdkAONlsLabel);
+				pObserver = pObserverManager.GetObserver(this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.eSDK_TEXT);
 				if (pObserver != null)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnLabelObserver_ValueCnanged);
 					_pObserversCache.Add(pObserver);
 				}
-				this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.sdkAONlsLabel);
+				this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.eSDK_TEXT);
 
 				// status observer - no own code, implicit observance
-				this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.sdkAOStatus);
+				this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_STATUS);
 
 				// edit display items observe sdkAOEditDisplayItemsExt
                 pObserver = pObserverManager.GetObserver(this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.sdkAOEditDisplayItemsExt);
@@ -767,17 +767,17 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				//evaluate ReadOnly|Hidden state from parent Menu
 				if ((strParentMenuName != null) && (strParentMenuName != string.Empty))
 				{
-					pObserver = pObserverManager.GetObserver(this.SdkAccessType, strParentMenuName, enumSDKStdAttributeObserver.sdkAOMenuItemsExt);
+					pObserver = pObserverManager.GetObserver(this.SdkAccessType, strParentMenuName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT);
 					if (pObserver != null)
 					{
 						pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnParentMenuObserver_ValueCnanged);
 						_pObserversCache.Add(pObserver);
 					}
-					this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.sdkAOMenuItemsExt);
+					this._alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT);
 				}
 
 				// dataset lock state
-				pObserver = pObserverManager.GetObserver(enumSDKAccessType.sdkWellKnownMDCParameter, "__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.sdkAOCreation);
+				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enumSdkAccessOffline, "__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.eSDK_VALUE);
 				if (pObserver != null)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnDatasetLockObserver_ValueCnanged);
@@ -785,7 +785,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				}
 				
 				// user role level
-				pObserver = pObserverManager.GetObserver(enumSDKAccessType.sdkWellKnownMDCParameter, "__DDC__FDTUserLevel", enumSDKStdAttributeObserver.sdkAOCreation);
+				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enumSdkAccessOffline, "__DDC__FDTUserLevel", enumSDKStdAttributeObserver.eSDK_VALUE);
 				if (pObserver != null)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnUserRoleObserver_ValueCnanged);
@@ -1052,7 +1052,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				// The parent menu flags observer is keyed by the parent menu name, and all other
 				// observers by the parameter name.
-				IObserver pObserver = this._pObserversCache[ (iObserver == enumSDKStdAttributeObserver.sdkAOMenuItemsExt) ? this._strParentMenuName : this._strParameterName, iObserver];
+				IObserver pObserver = this._pObserversCache[ (iObserver == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT) ? this._strParentMenuName : this._strParameterName, iObserver];
 				strInfo.AppendFormat(
 					"\t{0}[{1}] {2} observer: {3}\n",
 					pObserver != null ? "+" : "-",

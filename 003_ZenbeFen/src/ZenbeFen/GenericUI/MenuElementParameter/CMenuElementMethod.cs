@@ -27,7 +27,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 		private System.ComponentModel.IContainer	components				= null;
 
-		private enumSDKConnectionState				_enCurrentConnectionState	= enumSDKConnectionState.enSDKConnectionState_DD_CONNECTION_CLOSED_NO_ERROR;
+		private enumSDKConnectionState				_enCurrentConnectionState	= enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED;
 		private string								_strLanguageId				= "en";
 		private bool								_bGuiLocked					= false;
 
@@ -43,9 +43,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		/// <summary>
 		/// READONLY until the parent menu reports its flags, so the button starts read-only.
 		/// </summary>
-		private int									_iMenuItemsExtFlags			= (int)enumSDKmenuItemsExt.enSDK_MENUITEMS_EXT_READONLY;
+		private int									_iMenuItemsExtFlags			= (int)CCommonUsed.enumMenuItemsExtFlagsMask.ReadOnly;
 		private bool								_bIsDatasetLocked			= true;
-		private enumUserRoleKind					_enUserRole					= enumUserRoleKind.enUndefined;
+		private enumUserRoleKind					_enUserRole					= enumUserRoleKind.Undefined;
 		private bool								_bWasFocusedBeforeLockGUI	= false;
 		private bool								_bEditSequenceRunning		= false;
 
@@ -129,16 +129,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			switch (enMode)
 			{
-				case EnumDeviceParameterMode.EditReadOnly:
+				case EnumDeviceParameterMode.BrowseOnly:
 					// In EditReadOnly the help button is hidden after the base has applied the
 					// mode style, so it overrides the base setting.
 					this.HelpButton.Visible = false;
 					break;
 				case EnumDeviceParameterMode.ReadOnly:
 					break;
-				case EnumDeviceParameterMode.Edit:
+				case EnumDeviceParameterMode.Editable:
 					break;
-				case EnumDeviceParameterMode.Simulation:
+				case EnumDeviceParameterMode.Edit:
 					break;
 			}
 
@@ -158,14 +158,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				pEditor.Editable = true;
 				switch (enMode)
 				{
-					case EnumDeviceParameterMode.EditReadOnly:
+					case EnumDeviceParameterMode.BrowseOnly:
 					case EnumDeviceParameterMode.ReadOnly:
 						pEditor.ReadOnly = true;
 						break;
-					case EnumDeviceParameterMode.Edit:
+					case EnumDeviceParameterMode.Editable:
 						pEditor.ReadOnly = false;
 						break;
-					case EnumDeviceParameterMode.Simulation:
+					case EnumDeviceParameterMode.Edit:
 						pEditor.ReadOnly = false;
 						break;
 					default:
@@ -183,7 +183,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					break;
 				case enumDeviceParameterButtonType.Cancel:
 					break;
-				case enumDeviceParameterButtonType.Default:
+				case enumDeviceParameterButtonType.Confirm:
 					break;
 				case enumDeviceParameterButtonType.Help:
 					break;
@@ -343,7 +343,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			// menu flags this item READONLY. The menu flag counts only with a parent menu and
 			// outside an edit display. The initial values (dataset locked, READONLY flag set) keep
 			// the button read-only until the observers report.
-			if (_bIsDatasetLocked || _enUserRole == enumUserRoleKind.enReadOnlyUser ||
+			if (_bIsDatasetLocked || _enUserRole == enumUserRoleKind.Observer ||
 				(((null != _strParentMenuName) && (string.Empty != _strParentMenuName)) &&
 				 !BelongsToEditDisplay &&
 				 IsSetMenuItemsExtReadonlyFlag))
@@ -352,15 +352,15 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			}
 			else
 			{
-				Mode = EnumDeviceParameterMode.Edit;
+				Mode = EnumDeviceParameterMode.Editable;
 			}
 
 			// Visible when the method is valid and its parent's flags lack UNVISIBLE, or when no
 			// validity observer exists for this parameter. The second case keeps the button shown
 			// when validity can never be reported, because _bValidity then stays at its initial
 			// true.
-			base.Visible = (_bValidity && ((_iMenuItemsExtFlags & (int)enumSDKmenuItemsExt.enSDK_MENUITEMS_EXT_UNVISIBLE) == 0x0)
-							|| (_pObserversCache[_strParameterName, enumSDKStdAttributeObserver.enSDKCoderSourceValid] == null)
+			base.Visible = (_bValidity && ((_iMenuItemsExtFlags & (int)CCommonUsed.enumMenuItemsExtFlagsMask.Hidden) == 0x0)
+							|| (_pObserversCache[_strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY] == null)
 							);
 		}
 
@@ -368,7 +368,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		{
 			get
 			{
-				return ((this._iMenuItemsExtFlags & (int)enumSDKmenuItemsExt.enSDK_MENUITEMS_EXT_READONLY) > 0x0);
+				return ((this._iMenuItemsExtFlags & (int)CCommonUsed.enumMenuItemsExtFlagsMask.ReadOnly) > 0x0);
 			}
 		}
 
@@ -441,16 +441,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				// Finished and Finished_Error on enter count as a cancel. The sequence ends there
 				// and the method is not executed.
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished:
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Error:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
 					Log.Error (null, String.Format ("Entering to object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 					_bEditSequenceRunning = false;
 					break;
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Ok:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
 				// Abort on enter is treated like success and the method is still executed. Only a
 				// final callback from the execute or exit step clears _bEditSequenceRunning.
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Abort:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 					// Execute:
 					CSdkAsyncStatusHelper.ExecuteMenuObject(ViewContainer.SDKManager,
 															SdkAccessType,
@@ -462,13 +462,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					break;
 
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Error:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 					Log.Error(null, String.Format("Failed to enter object {0}.{1}.", _strParentMenuName, _strParameterName), new Exception(pStatus.ErrorInformation));
 					_bEditSequenceRunning = false;
 					break;
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Queued:
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Running:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
 					break;
 
 				case enumSDKAsyncStatus.enSDKAsyncStatus_Invalid:
@@ -495,17 +495,17 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 				switch (pStatus.Status)
 				{
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Queued:
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Running:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
 						bFinalize = false;
 						break;
 
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Finished:
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Error:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
 						Log.Error(null, String.Format("Executing of object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 						break;
 
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Error:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 						string errorInformation = pStatus.ErrorInformation;
 						// A null or empty SDK error text is replaced so the message box always
 						// shows something. The log entry still records the raw text.
@@ -519,8 +519,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 						break;
 
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Ok:
-					case enumSDKAsyncStatus.enSDKAsyncStatus_Abort:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+					case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 						break;
 
 					default:
@@ -552,23 +552,23 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			switch (pStatus.Status)
 			{
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Error:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_FAILED:
 					Log.Error(null, String.Format("Failed to exit from object {0}.{1}.", _strParentMenuName, _strParameterName), new Exception(pStatus.ErrorInformation));
 					bFinalize = true;
 					break;
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Queued:
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Running:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING:
 					break;
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished:
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Error:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_ABORTED:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_CANCELED:
 					Log.Error(null, String.Format("Exiting from object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 					bFinalize = true;
 					break;
 
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Finished_Ok:
-				case enumSDKAsyncStatus.enSDKAsyncStatus_Abort:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS:
+				case enumSDKAsyncStatus.enumSDKAsyncStatus_SUCCESS_COMM:
 					bFinalize = true;
 					break;
 
@@ -597,7 +597,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				IObserver					pObserver;
 
-				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enSDKCoderLabel);
+				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.eSDK_TEXT);
 				if (null != pObserver)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(this.OnLabelObserver_ValueCnanged);
@@ -605,54 +605,54 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				}
 				// The attribute is recorded even when no observer was returned. The debug listing
 				// then shows it with a "-" marker.
-				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enSDKCoderLabel);
+				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.eSDK_TEXT);
 
-				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enSDKCoderHelp);
+				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP);
 				if (null != pObserver)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(this.OnHelpObserver_ValueCnanged);
 					_pObserversCache.Add(pObserver);
 				}
-				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enSDKCoderHelp);
+				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP);
 
 
-				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enSDKCoderSourceValid);
+				pObserver = pObserverManager.GetObserver(SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY);
 				if (null != pObserver)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler (this.OnValidityObserver_ValueCnanged);
 					_pObserversCache.Add(pObserver);
 				}
-				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enSDKCoderSourceValid);
+				_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY);
 
 
 				// The menu-items-ext flags belong to the parent menu, so they are observed only
 				// when a parent name was given. That observer is keyed by the parent name.
 				if ((null != strParentMenuName) && (string.Empty != strParentMenuName))
 				{
-					pObserver = pObserverManager.GetObserver(SdkAccessType, strParentMenuName, enumSDKStdAttributeObserver.enSDKCoderMenuItemsExt);
+					pObserver = pObserverManager.GetObserver(SdkAccessType, strParentMenuName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT);
 					if (null != pObserver)
 					{
 						pObserver.ValueCnanged += new ObserverValueChangedEventHandler(this.OnParentMenuObserver_ValueCnanged);
 						_pObserversCache.Add(pObserver);
 					}
-					_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enSDKCoderMenuItemsExt);
+					_alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT);
 				}
 
 				// The dataset lock and user role are global variables shared by all elements. They
 				// are not listed in _alRequiredInternalObservers and so never appear in the debug
 				// listing.
-				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enSDKAccessVariable,											
+				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enumSdkAccessOffline,											
 					"__DDC__DATASETLOCKSTATE",
-					enumSDKStdAttributeObserver.enSDKVariableValue);
+					enumSDKStdAttributeObserver.eSDK_VALUE);
 				if (null != pObserver)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(this.OnDatasetLockObserver_ValueCnanged);
 					_pObserversCache.Add(pObserver);
 				}
 
-				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enSDKAccessVariable,
+				pObserver = pObserverManager.GetObserver(enumSDKAccessType.enumSdkAccessOffline,
 					"__DDC__FDTUserLevel",
-					enumSDKStdAttributeObserver.enSDKVariableValue);
+					enumSDKStdAttributeObserver.eSDK_VALUE);
 				if (null != pObserver)
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler(this.OnUserRoleObserver_ValueCnanged);
@@ -766,7 +766,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			}
 			if (!found)
 			{
-				_iMenuItemsExtFlags = (int)enumSDKmenuItemsExt.enSDK_MENUITEMS_EXT_READONLY;
+				_iMenuItemsExtFlags = (int)CCommonUsed.enumMenuItemsExtFlagsMask.ReadOnly;
 				Log.Error(this, String.Format("HandleObservedMenuItemsExt: invalid value received for parameter={0}", _strParameterName));
 			}
 
@@ -867,7 +867,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				// The menu-items-ext observer is registered under the parent menu name and all
 				// others under the parameter name. The lookup key must follow the same rule.
-				pObserver = _pObserversCache[enObserverType == enumSDKStdAttributeObserver.enSDKCoderMenuItemsExt ? _strParentMenuName : _strParameterName, enObserverType];
+				pObserver = _pObserversCache[enObserverType == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT ? _strParentMenuName : _strParameterName, enObserverType];
 				obsInfo.AppendFormat("\t{0}[{1}] {2} observer: {3}\n",
 										pObserver != null ? "+" : "-",
 										pObserver != null ? pObserver.CallbackCont : 0,

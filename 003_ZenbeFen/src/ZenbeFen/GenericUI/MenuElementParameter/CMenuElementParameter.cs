@@ -67,7 +67,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private string						_sDEToolTipInfo = "Zum Übernehmen des neuen Wertes [Enter] drücken.";
 		private string						_sENToolTipInfo = "Press [Enter] to accept the new value.";
 // Rev.1.1.0.1 {
-		private enumSDKConnectionState		_enCurrentConnectionState = enumSDKConnectionState.enumSDKConnectionState_CONNECTED;
+		private enumSDKConnectionState		_enCurrentConnectionState = enumSDKConnectionState.enumSDKConnectionState_ONLINE;
 // Rev.1.1.0.1 }
 		private string						_strLanguageId = "en";
 		private bool						_bGuiLocked = false;
@@ -94,7 +94,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private CObserverCollection		_pObserversCache = new CObserverCollection();
 
 		private enumDeviceParameterStatusIconType	
-										_enStatus = enumDeviceParameterStatusIconType.StatusIconActive;
+										_enStatus = enumDeviceParameterStatusIconType.Insecure;
 
 		private bool					_bValidity = true;
 		private enumMenuElementParameterValueHandling 
@@ -105,7 +105,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private int						_iMenuItemsExtFlags = 0;
 
 		private bool					_bIsDatasetLocked = true;
-		private enumUserRoleKind		_enUserRole = enumUserRoleKind.enumUserRole_UNDEFINED;
+		private enumUserRoleKind		_enUserRole = enumUserRoleKind.Undefined;
 
 		#endregion LABEL CHANGES
 
@@ -187,7 +187,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			this.StatusIcon.Image = this._imglStatusIcon.Images[ (int)this._enStatus ];
 
 // Rev.1.1.0.1 {
-			this.Mode = EnumDeviceParameterMode.WhileEdit;
+			this.Mode = EnumDeviceParameterMode.Edit;
 // Rev.1.1.0.1 }
 			this.LayoutInfo.SetPrefferedLayout( CDeviceParameterLayoutInfo.GetPrefferedLayoutInfo( this, pSource.LayoutInfo ) );
 			this.Visible = true;
@@ -407,7 +407,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				// Clears the "press Enter" hint while the write is outstanding.
 				if ( _ttmToolTip != null )
 				{
-					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.FollowMouse );					
+					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.BottomLeft );					
 				}
 
 				_bSaveSequenceRunning = true;
@@ -551,7 +551,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
                     Interlocked.Increment( ref this._iMenuObjectEntered );
 // Rev.1.1.0.1 {
-					this.Mode = EnumDeviceParameterMode.WhileEdit;
+					this.Mode = EnumDeviceParameterMode.Edit;
 // Rev.1.1.0.1 }
 					break;
 				}
@@ -602,9 +602,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 							_bSaveSequenceRunning = false;
 							if ( this.Focused || ContainsFocus )
 							{
-								SetStatus( enumDeviceParameterStatusIconType.StatusIconError );
+								SetStatus( enumDeviceParameterStatusIconType.Invalid );
                                 _ttmToolTip.SetStaticToolTip( Editor as Control, 
-                                    new ToolTipInfo("Press [Escape] to cancel changes."), ToolTipStaticPosition.FollowMouse );
+                                    new ToolTipInfo("Press [Escape] to cancel changes."), ToolTipStaticPosition.BottomLeft );
 							}
 							else
 							{
@@ -721,11 +721,11 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				if ( !Released )
 				{
 // Rev.1.1.0.1 {
-					if ( this.Mode == EnumDeviceParameterMode.WhileEdit )
-						this.Mode = EnumDeviceParameterMode.ReadWrite;
+					if ( this.Mode == EnumDeviceParameterMode.Edit )
+						this.Mode = EnumDeviceParameterMode.Editable;
 // Rev.1.1.0.1 }
 
-					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.FollowMouse );
+					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.BottomLeft );
 
 					if ( ViewContainer != null )
 					{
@@ -787,22 +787,22 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			if(CCommonUsed.VarEquals(this._oValueBeforeEdit, this.Editor.Value))
 			{
 				tti = ToolTipInfo.Empty;
-				enStatus = enumDeviceParameterStatusIconType.StatusIconNone;
+				enStatus = enumDeviceParameterStatusIconType.NotChanged;
 			}
 			else if(!this.Editor.IsValidValueEntered)
 			{
                 tti = new ToolTipInfo("Press [Escape] to cancel changes.");
-				enStatus = enumDeviceParameterStatusIconType.StatusIconError;
+				enStatus = enumDeviceParameterStatusIconType.Invalid;
 			}
 			else
 			{
-				enStatus = enumDeviceParameterStatusIconType.StatusIconModified;
+				enStatus = enumDeviceParameterStatusIconType.ChangedByUser;
 			}
 
 			if(enStatus != _enStatus)
 				SetStatus(enStatus);
 
-			_ttmToolTip.SetStaticToolTip( Editor as Control, tti, ToolTipStaticPosition.FollowMouse );
+			_ttmToolTip.SetStaticToolTip( Editor as Control, tti, ToolTipStaticPosition.BottomLeft );
 		}
 		#endregion Editor support
 
@@ -821,7 +821,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 						ToolTipInfo ttiCurrent = _ttmToolTip.GetStaticToolTip( Editor as Control );
 						if ( ttiCurrent != ToolTipInfo.Empty )
 						{
-							_ttmToolTip.SetStaticToolTip( Editor as Control, ttiCurrent, ToolTipStaticPosition.FollowMouse );
+							_ttmToolTip.SetStaticToolTip( Editor as Control, ttiCurrent, ToolTipStaticPosition.BottomLeft );
 						}
 						break;
 					}
@@ -983,11 +983,11 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				switch ( enMode )
 				{
-					case EnumDeviceParameterMode.ReadWrite:
+					case EnumDeviceParameterMode.Editable:
 						this.Editor.ValueChanged -= new EventHandler( OnEditor_ValueChanged );
 						SetStatus();
 						break;
-					case EnumDeviceParameterMode.WhileEdit:
+					case EnumDeviceParameterMode.Edit:
 						this.Editor.ValueChanged += new EventHandler( OnEditor_ValueChanged );
 						break;
 				}
@@ -997,10 +997,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 			// Image 2 is the edit-mode image and 0 the idle one; InitDefaultVisualStyle uses the
 			// same pair.
-			this.EditButton.Image = ( enMode == EnumDeviceParameterMode.WhileEdit ) ?
+			this.EditButton.Image = ( enMode == EnumDeviceParameterMode.Edit ) ?
 				CButtonImageResources.ButtonImages.Images[ 2 ] : CButtonImageResources.ButtonImages.Images[ 0 ];
 
-			if ( enMode == EnumDeviceParameterMode.ReadWrite )
+			if ( enMode == EnumDeviceParameterMode.Editable )
 			{
 				if ( this.Focused || ContainsFocus )
 				{
@@ -1022,7 +1022,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					this._oValueBeforeEdit = this.Editor.Value;
 					doPreEdit();
 					break;
-				case enumDeviceParameterButtonType.Save:
+				case enumDeviceParameterButtonType.Confirm:
 					doSave();
 					break;
 				case enumDeviceParameterButtonType.Cancel:
@@ -1137,7 +1137,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		{
 			ApplyConfiguration( CDeviceParameterConfiguration.GetMenuElementParameterConfiguration() );
 
-			this.EditButton.Image = ( this.Mode == EnumDeviceParameterMode.WhileEdit ) ?
+			this.EditButton.Image = ( this.Mode == EnumDeviceParameterMode.Edit ) ?
 				CButtonImageResources.ButtonImages.Images[ 2 ] : CButtonImageResources.ButtonImages.Images[ 0 ];
 			this.EditButton.BtnShape = emunType.BtnShape.Ellipse;
 			this.EditButton.BtnStyle = emunType.XPStyle.Silver;
@@ -1197,27 +1197,27 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 		private void EvaluateControlMode( bool bEvaluateVisibility )
 		{
-			if ( this.Mode != EnumDeviceParameterMode.Disabled )
+			if ( this.Mode != EnumDeviceParameterMode.BrowseOnly )
 			{
 				// Any one of these forces ReadOnly: locked dataset, observer role, zero handling,
 				// an edit display without bit 2 in HandlingByEditDisplay, or bit 1 of the parent
 				// menu's item flags on a plain menu item. A running edit is cancelled first so the
 				// SDK menu object is not left entered.
 				if ( _bIsDatasetLocked || 
-					_enUserRole == enumUserRoleKind.enumUserRole_OBSERVER || 
+					_enUserRole == enumUserRoleKind.Observer || 
 					(int)_enHandling == 0 ||
 					( BelongsToEditDisplay && ( HandlingByEditDisplay & 2 ) == 0 ) ||
 					( _strParentMenuName != null && _strParentMenuName != string.Empty && !BelongsToEditDisplay && ( _iMenuItemsExtFlags & 1 ) > 0 ) )
 				{
-					if ( this.Mode == EnumDeviceParameterMode.WhileEdit )
+					if ( this.Mode == EnumDeviceParameterMode.Edit )
 					{
 						doCancel();
 					}
 					this.Mode = EnumDeviceParameterMode.ReadOnly;
 				}
-				else if ( this.Mode != EnumDeviceParameterMode.WhileEdit )
+				else if ( this.Mode != EnumDeviceParameterMode.Edit )
 				{
-					this.Mode = EnumDeviceParameterMode.ReadWrite;
+					this.Mode = EnumDeviceParameterMode.Editable;
 				}
 			}
 
@@ -1226,7 +1226,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				bool bVisible = true;
 				// Visibility from validity and the bit-4 menu flag applies only once a VALIDITY
 				// observer exists; without one the control stays visible.
-				if ( ( this.Mode != EnumDeviceParameterMode.Disabled || _strParameterName != null ) &&
+				if ( ( this.Mode != EnumDeviceParameterMode.BrowseOnly || _strParameterName != null ) &&
 					_strParameterName != string.Empty &&
 					_pObserversCache[ _strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY ] != null )
 				{
@@ -1243,7 +1243,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 				// Hiding the control during an edit cancels it so the value reverts and the menu
 				// object is exited.
-				if ( !bVisible && this.Mode == EnumDeviceParameterMode.WhileEdit )
+				if ( !bVisible && this.Mode == EnumDeviceParameterMode.Edit )
 				{
 					doCancel();
 				}
@@ -1262,14 +1262,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				if ( _enCurrentConnectionState != enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED )
 				{
 					_ttiHiddenEditorStaticTooltip = _ttmToolTip.GetStaticToolTip( Editor as Control );
-					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.FollowMouse );
+					_ttmToolTip.SetStaticToolTip( Editor as Control, ToolTipInfo.Empty, ToolTipStaticPosition.BottomLeft );
 				}
 				else if ( _ttiHiddenEditorStaticTooltip != ToolTipInfo.Empty )
 				{
 					ToolTipInfo ttiCurrent = _ttmToolTip.GetStaticToolTip( Editor as Control );
 					if ( ttiCurrent == ToolTipInfo.Empty )
 					{
-						_ttmToolTip.SetStaticToolTip( Editor as Control, _ttiHiddenEditorStaticTooltip, ToolTipStaticPosition.FollowMouse );
+						_ttmToolTip.SetStaticToolTip( Editor as Control, _ttiHiddenEditorStaticTooltip, ToolTipStaticPosition.BottomLeft );
 					}
 				}
 			}
@@ -1326,7 +1326,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		{
 			if ( strParameterName != null && strParameterName != string.Empty )
 			{
-				IObserver pObserver = pObserverManager.GetObserver( this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL );
+				IObserver pObserver = pObserverManager.GetObserver( this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.eSDK_TEXT );
 				if ( pObserver != null )
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler( OnLabelObserver_ValueCnanged );
@@ -1334,7 +1334,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				}
 				// Each attribute is recorded as required whether or not an observer was found;
 				// GetObserversInfo lists missing ones as "-".
-				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL );
+				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.eSDK_TEXT );
 
 				pObserver = pObserverManager.GetObserver( this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP );
 				if ( pObserver != null )
@@ -1368,13 +1368,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				}
 				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY );
 
-				pObserver = pObserverManager.GetObserver( this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING );
+				pObserver = pObserverManager.GetObserver( this.SdkAccessType, strParameterName, enumSDKStdAttributeObserver.eSDK_HANDLING );
 				if ( pObserver != null )
 				{
 					pObserver.ValueCnanged += new ObserverValueChangedEventHandler( OnHandlingObserver_ValueCnanged );
 					_pObserversCache.Add( pObserver );
 				}
-				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING );
+				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.eSDK_HANDLING );
 
 				// STATUS_EXT is preferred; the plain STATUS observer is only subscribed when
 				// STATUS_EXT is unavailable. The handler is passed to GetObserver rather than
@@ -1414,14 +1414,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 
 				// These offline observers are cached but not listed in the required list, so they
 				// do not appear in the info text.
-				IObserver pDdcObserver = pObserverManager.GetObserver( enumSDKAccessType.enumSDKAccessType_OFFLINE, "__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE );
+				IObserver pDdcObserver = pObserverManager.GetObserver( enumSDKAccessType.enumSdkAccessOffline, "__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.eSDK_VALUE );
 				if ( pDdcObserver != null )
 				{
 					pDdcObserver.ValueCnanged += new ObserverValueChangedEventHandler( OnDatasetLockObserver_ValueCnanged );
 					_pObserversCache.Add( pDdcObserver );
 				}
 
-				pDdcObserver = pObserverManager.GetObserver( enumSDKAccessType.enumSDKAccessType_OFFLINE, "__DDC__FDTUserLevel", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE );
+				pDdcObserver = pObserverManager.GetObserver( enumSDKAccessType.enumSdkAccessOffline, "__DDC__FDTUserLevel", enumSDKStdAttributeObserver.eSDK_VALUE );
 				if ( pDdcObserver != null )
 				{
 					pDdcObserver.ValueCnanged += new ObserverValueChangedEventHandler( OnUserRoleObserver_ValueCnanged );
@@ -1903,26 +1903,26 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					{
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_READ:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_NOT_AVAILABLE:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconNone;
+							enStatus = enumDeviceParameterStatusIconType.NotChanged;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_MODIFIED:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconModified;
+							enStatus = enumDeviceParameterStatusIconType.ChangedByUser;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_BAD:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_BAD_COMM:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_INVALID:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconError;
+							enStatus = enumDeviceParameterStatusIconType.Invalid;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_UNCERTAIN:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconWarning;
+							enStatus = enumDeviceParameterStatusIconType.DynamicValid1;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_INACTIVE:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconInactive;
+							enStatus = enumDeviceParameterStatusIconType.DynamicValid2;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_GOOD:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_CHECKED:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_UPDATED:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconActive;
+							enStatus = enumDeviceParameterStatusIconType.Insecure;
 							break;
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_LOCKED:
 						case enumSDKObserverStatusType.enumSDKObserverStatusType_CALCULATED:
@@ -1934,7 +1934,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 							BrinoLin.Infrastructure.Logging.Log.Error( this, string.Format( "Wrong status is received: {0}", enSdkStatus ) );
 							break;
 						default:
-							enStatus = enumDeviceParameterStatusIconType.StatusIconError;
+							enStatus = enumDeviceParameterStatusIconType.Invalid;
 							BrinoLin.Infrastructure.Logging.Log.Error( this, string.Format( "Unknown status is received: {0}", enSdkStatus ) );
 							break;
 					}

@@ -1,5 +1,4 @@
 using ZenbeFen.GenericUI;
-using ZenbeFen.XmlForms;
 using System.Xml.Serialization;
 namespace ZenbeFen.GenericUI.MenuElementParameter {
     /// <summary>

@@ -352,7 +352,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
           get
           { 
-            return enumSDKVariableType.VariableTypeNotInitialized; 
+            return enumSDKVariableType.enumSDKVariableType_UNDEFINED; 
           }
           set
           {}

@@ -15,7 +15,6 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 	using ZenbeFen.GenericUI.Framework;
 	using ZenbeFen.GenericUI.Framework.Controls;
 	using ZenbeFen.GenericUI.Framework.Controls.Style;
-	using ZenbeFen.GenericUI.Framework.Enums;
 	using ZenbeFen.GenericUI.Framework.Interface;
 	using ZenbeFen.GenericUI.Framework.Observation;
 
@@ -43,7 +42,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 		string _strParameterName = string.Empty;
 		bool _bInitialized = false;
 		CEditorControlStyle _pStyle = null;
-		enumSDKVariableType _enValueSdkType = enumSDKVariableType.Byte;
+		enumSDKVariableType _enValueSdkType = enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8;
 		object _oValue = null;
 		bool _bEditable = false;
 		bool _bReadOnly = true;
@@ -373,10 +372,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 
 			switch( enSdkValueType )
 			{
-				case enumSDKVariableType.Byte:
-				case enumSDKVariableType.Short:
-				case enumSDKVariableType.Long:
-				case enumSDKVariableType.Longlong:
+				case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+				case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16:
+				case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED32:
+				case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
 					bResult = true;
 					break;
 				default:
@@ -410,7 +409,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 			{
 				_bEditModeEnabled = value;
 				// The value observer is enabled only outside edit mode.
-				_pObserversCache[_strParameterName, enumSDKStdAttributeObserver.ValueState].Enabled = !_bEditModeEnabled;
+				_pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE].Enabled = !_bEditModeEnabled;
 				if( _bEditModeEnabled )
 				{
 					OnValueChanged();
@@ -421,7 +420,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 					// ticks that were not applied.
 					if( _pObserversCache != null )
 					{
-						_oValue = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.ValueState].Value;
+						_oValue = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE].Value;
 						RefreshDisplayValue();
 					}
 				}
@@ -432,7 +431,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 		{
 			if( _pObserversCache != null )
 			{
-				IObserver pValueObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.ValueState];
+				IObserver pValueObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
 				if( pValueObserver != null )
 				{
 					pValueObserver.Reset();
@@ -494,14 +493,14 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 					Type typeID;
 					switch( _enValueSdkType )
 					{
-						case enumSDKVariableType.Byte:
+						case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
 							typeID = typeof( Byte );
 							break;
-						case enumSDKVariableType.Short:
+						case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16:
 							typeID = typeof( UInt16 );
 							break;
-						case enumSDKVariableType.Long:
-						case enumSDKVariableType.Longlong:
+						case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED32:
+						case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
 							typeID = typeof( UInt32 );
 							break;
 						default:
@@ -825,7 +824,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 			{
 				//***************
 				// Value observer
-				IObserver pValueObserver = ObserverManager.GetObserver( SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.ValueState );
+				IObserver pValueObserver = ObserverManager.GetObserver( SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE );
 				if( pValueObserver != null )
 				{
 					pValueObserver.ValueCnanged += new ObserverValueChangedEventHandler( this.OnValueObserver_ValueCnanged );
@@ -833,7 +832,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 				}
 				// The observer type is recorded even when no observer was returned, so
 				// GetObserversInfo can list it as missing.
-				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.ValueState );
+				_alRequiredInternalObservers.Add( enumSDKStdAttributeObserver.eSDK_VALUE );
 
 				StartValueTypeRelatedObservers();
 			}
@@ -849,13 +848,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 			{
 				//************************
 				// ValidEnumLabelList observer
-				IObserver pValidEnumLabelListObserver = ObserverManager.GetObserver( SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.ValidEnumLabelList );
+				IObserver pValidEnumLabelListObserver = ObserverManager.GetObserver( SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.eSDK_ITEM_LIST );
 				if( pValidEnumLabelListObserver != null )
 				{
 					pValidEnumLabelListObserver.ValueCnanged += new ObserverValueChangedEventHandler( this.OnValidEnumLabelList_ValueCnanged );
 					_pVlueTypeRelatedObserversCache.Add( pValidEnumLabelListObserver );
 				}
-				_alRequiredValueTypeRelatedObservers.Add( enumSDKStdAttributeObserver.ValidEnumLabelList );
+				_alRequiredValueTypeRelatedObservers.Add( enumSDKStdAttributeObserver.eSDK_ITEM_LIST );
 			}
 		}
 

@@ -398,7 +398,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         public event EventHandler ValueChanged;
         public event EventHandler ValueObserverTriggered;
 
-        private SDKTYPELIBLib.enumSDKVariableType _enValueSdkType = SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UBYTE;
+        private SDKTYPELIBLib.enumSDKVariableType _enValueSdkType = SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8;
         public SDKTYPELIBLib.enumSDKVariableType ValueSdkType
         {
             get { return _enValueSdkType; }
@@ -427,10 +427,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
             bool bSupported = false;
             switch(enSdkValueType)
             {
-                case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UBYTE:
-                case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UWORD:
-                case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UDWORD:
-                case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_ULONG64:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED32:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
                     bSupported = true;
                     break;
             }
@@ -471,7 +471,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                 IObserver cObserver;
                 if (_pObserversCache != null)
                 {
-                    cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver._STD_OBS_VALUE_STRING];
+                    cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                     if (cObserver != null)
                     {
                         cObserver.Enabled = !_bEditModeEnabled;
@@ -505,7 +505,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if (_pObserversCache != null)
             {
-                IObserver cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver._STD_OBS_VALUE_STRING];
+                IObserver cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                 if (cObserver != null)
                 {
                     // Resetting the observer asks it to fetch the value again. The new value then
@@ -596,16 +596,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                     Type tType;
                     switch (_enValueSdkType)
                     {
-                        case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UBYTE:
+                        case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
                             tType = byte.MaxValue.GetType();
                             break;
 
-                        case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UWORD:
+                        case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16:
                             tType = UInt16.MaxValue.GetType();
                             break;
 
-                        case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_UDWORD:
-                        case SDKTYPELIBLib.enumSDKVariableType._ENUM_SDK_VARIABLE_TYPE_ULONG64:
+                        case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED32:
+                        case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
                             tType = UInt32.MaxValue.GetType();
                             break;
 
@@ -816,7 +816,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if (_pObserversCache != null)
             {
-                IObserver cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver._STD_OBS_VALUE_STRING];
+                IObserver cObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                 if (cObserver != null)
                 {
                     // This returns null when no observer is cached or when the cache has been
@@ -1102,13 +1102,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
             {
                 IObserver cObserver = null;
 
-                cObserver = ObserverManager.GetObserver(SdkAccessType, _strParameterName, enumSDKStdAttributeObserver._STD_OBS_VALUE_STRING);
+                cObserver = ObserverManager.GetObserver(SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE);
                 if (cObserver != null)
                 {
                     cObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnValueObserver_ValueCnanged);
                     _pObserversCache.Add(cObserver);
                 }
-                _alRequiredInternalObservers.Add(enumSDKStdAttributeObserver._STD_OBS_VALUE_STRING);
+                _alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.eSDK_VALUE);
 
                 StartValueTypeRelatedObservers();
             }
@@ -1123,13 +1123,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
             {
                 IObserver cObserver = null;
 
-                cObserver = ObserverManager.GetObserver(SdkAccessType, _strParameterName, enumSDKStdAttributeObserver._STD_OBS_AUTOENUMLIST_ALL_VALID_ENUM_LABEL_VALUE_NAME_PAIR);
+                cObserver = ObserverManager.GetObserver(SdkAccessType, _strParameterName, enumSDKStdAttributeObserver.eSDK_ITEM_LIST);
                 if (cObserver != null)
                 {
                     cObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnValidEnumLabelList_ValueCnanged);
                     _pVlueTypeRelatedObserversCache.Add(cObserver);
                 }
-                _alRequiredValueTypeRelatedObservers.Add(enumSDKStdAttributeObserver._STD_OBS_AUTOENUMLIST_ALL_VALID_ENUM_LABEL_VALUE_NAME_PAIR);
+                _alRequiredValueTypeRelatedObservers.Add(enumSDKStdAttributeObserver.eSDK_ITEM_LIST);
             }
         }
 

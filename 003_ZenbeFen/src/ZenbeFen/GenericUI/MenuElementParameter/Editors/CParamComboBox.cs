@@ -81,7 +81,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         private bool _bInitialized = false ;
         private CEditorControlStyle _pStyle = null;
 
-        private enumSDKVariableType _enValueSdkType = enumSDKVariableType.eSDKVariableTypeVT_UI1;
+        private enumSDKVariableType _enValueSdkType = enumSDKVariableType.enumSDKVariableType_ENUMERATED8;
         private object _oValue = null;
         private bool _bEditable = false;
         private bool _bReadOnly = true ;
@@ -416,18 +416,18 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             switch(enSdkValueType)
             {
-                case SDKTYPELIBLib.enumSDKVariableType.eSDKVariableTypeVT_UI1 :
-                case SDKTYPELIBLib.enumSDKVariableType.eSDKVariableTypeVT_UI2 :
-                case SDKTYPELIBLib.enumSDKVariableType.eSDKVariableTypeVT_UI4 :
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED8 :
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED16 :
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED32 :
                     return true ;
 
-                case SDKTYPELIBLib.enumSDKVariableType.eSDKVariableTypeVT_I4 :
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INDEX :
                     return true ;
 
                 default :
                 {
                     // VT_ERROR is accepted as well as the listed numeric types.
-                    if (enSdkValueType == enumSDKVariableType.eSDKVariableTypeVT_ERROR)
+                    if (enSdkValueType == enumSDKVariableType.enumSDKVariableType_ENUMERATED)
                         return true;
 
                     return false;
@@ -467,7 +467,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 
                 if (_pObserversCache != null)
                 {
-                    IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALUE];
+                    IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                     if (pObserver != null)
                         pObserver.Enabled = !_bEditModeEnabled;
                 }
@@ -500,7 +500,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if (_pObserversCache != null)
             {
-                IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALUE];
+                IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                 if (pObserver != null)
                     pObserver.Reset();
             }
@@ -598,16 +598,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         {
                             switch (_enValueSdkType)
                             {
-                                case enumSDKVariableType.eSDKVariableTypeVT_UI1 :
+                                case enumSDKVariableType.enumSDKVariableType_ENUMERATED8 :
                                     pTargetType = ((byte)0xff).GetType();
                                     break;
-                                case enumSDKVariableType.eSDKVariableTypeVT_UI2 :
+                                case enumSDKVariableType.enumSDKVariableType_ENUMERATED16 :
                                     pTargetType = ((ushort)0xffffu).GetType();
                                     break;
-                                case enumSDKVariableType.eSDKVariableTypeVT_UI4 :
+                                case enumSDKVariableType.enumSDKVariableType_ENUMERATED32 :
                                 // Both VT_UI4 and VT_I4 map to uint here, so a signed item ID that
                                 // is negative makes ChangeType throw.
-                                case enumSDKVariableType.eSDKVariableTypeVT_I4  :
+                                case enumSDKVariableType.enumSDKVariableType_INDEX  :
                                     pTargetType = ((uint)0xffffffffu).GetType();
                                     break;
                                 default :
@@ -799,7 +799,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if (_pObserversCache != null)
             {
-                IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALUE];
+                IObserver pObserver = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE];
                 if (pObserver != null)
                     return pObserver.Value ;
             }
@@ -941,7 +941,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if (_strParameterName != null && _strParameterName != string.Empty)
             {
-                IObserver pObserver = base.ObserverManager.GetObserver(SdkAccessType , _strParameterName, enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALUE);
+                IObserver pObserver = base.ObserverManager.GetObserver(SdkAccessType , _strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE);
                 if (pObserver != null)
                 {
                     pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnValueObserver_ValueCnanged);
@@ -949,7 +949,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                 }
                 // The observer type is recorded even if none was found, so GetObserversInfo lists
                 // it as missing.
-                _alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALUE);
+                _alRequiredInternalObservers.Add(enumSDKStdAttributeObserver.eSDK_VALUE);
 
                 StartValueTypeRelatedObservers();
             }
@@ -979,13 +979,13 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                     return;
                 }
 
-                pObserver = base.ObserverManager.GetObserver(SdkAccessType , _strParameterName, enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALID_ENUM_LIST);
+                pObserver = base.ObserverManager.GetObserver(SdkAccessType , _strParameterName, enumSDKStdAttributeObserver.eSDK_ITEM_LIST);
                 if (pObserver != null)
                 {
                     pObserver.ValueCnanged += new ObserverValueChangedEventHandler(OnValidEnumLabelList_ValueCnanged);
                     _pVlueTypeRelatedObserversCache.Add(pObserver);
                 }
-                _alRequiredValueTypeRelatedObservers.Add(enumSDKStdAttributeObserver.eSDKStdAttributeObserverVALID_ENUM_LIST);
+                _alRequiredValueTypeRelatedObservers.Add(enumSDKStdAttributeObserver.eSDK_ITEM_LIST);
             }
         }
 

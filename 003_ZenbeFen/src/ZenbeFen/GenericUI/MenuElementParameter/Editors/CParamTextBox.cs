@@ -48,7 +48,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         private CVariableRanges _vrParamRanges = null;
 
         private bool _bEditModeEnabled = false;
-        private SDKTYPELIBLib.enumSDKVariableType _enValueSdkType = SDKTYPELIBLib.enumSDKVariableType.VarString;
+        private SDKTYPELIBLib.enumSDKVariableType _enValueSdkType = SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_STRING;
         private object _oValue = null;
         private bool _bEditable = false;
         private bool _bReadOnly = true;
@@ -422,37 +422,37 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 
             switch ( enSdkValueType )
             {
-                case SDKTYPELIBLib.enumSDKVariableType.VarChar:
-                case SDKTYPELIBLib.enumSDKVariableType.VarUChar:
-                case SDKTYPELIBLib.enumSDKVariableType.VarShort:
-                case SDKTYPELIBLib.enumSDKVariableType.VarUShort:
-                case SDKTYPELIBLib.enumSDKVariableType.VarLong:
-                case SDKTYPELIBLib.enumSDKVariableType.VarULong:
-                case SDKTYPELIBLib.enumSDKVariableType.VarLLong:
-                case SDKTYPELIBLib.enumSDKVariableType.VarULLong:
-                case SDKTYPELIBLib.enumSDKVariableType.VarFloat:
-                case SDKTYPELIBLib.enumSDKVariableType.VarDouble:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER8:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED8:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER16:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED16:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER32:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED32:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER64:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED64:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_FLOAT:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DOUBLE:
                 case SDKTYPELIBLib.enumSDKVariableType.VarMd5:
 
-                case SDKTYPELIBLib.enumSDKVariableType.VarStringDate:
-                case SDKTYPELIBLib.enumSDKVariableType.VarStringTime:
-                case SDKTYPELIBLib.enumSDKVariableType.VarStringDateTime:
-                case SDKTYPELIBLib.enumSDKVariableType.VarDateTime:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIMESTAMP:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME:
                 case SDKTYPELIBLib.enumSDKVariableType.VarFileDateTime:
 
-                case SDKTYPELIBLib.enumSDKVariableType.VarString:
-                case SDKTYPELIBLib.enumSDKVariableType.VarPassword:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_STRING:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_PASSWORD:
 
-                case SDKTYPELIBLib.enumSDKVariableType.VarOctetString:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_OCTETSTRING:
 
-                case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated:
-                case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated8:
-                case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated1:
-                case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated2:
-                case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated4:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED8:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED16:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED32:
                 case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated8:
-                case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated:
-                case SDKTYPELIBLib.enumSDKVariableType.VarIndex:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED:
+                case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INDEX:
                     bIsSupported = true;
                     break;
             }
@@ -495,7 +495,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                     // This assumes the value observer is in the cache. If the parameter name was
                     // empty, or no observer was returned, the indexer result is dereferenced here
                     // without a check.
-                    _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.STD_ATTR_VALUE].Enabled = !_bEditModeEnabled;
+                    _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE].Enabled = !_bEditModeEnabled;
                 }
                 if ( _bEditModeEnabled )
                 {
@@ -505,7 +505,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                 {
                     if ( _pObserversCache != null )
                     {
-                        _oValue = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.STD_ATTR_VALUE].Value;
+                        _oValue = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE].Value;
 
                         RefreshDisplayValue();
                     }
@@ -521,7 +521,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             if ( _pObserversCache != null )
             {
-                IObserver pValueObserver2 = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.STD_ATTR_VALUE];
+                IObserver pValueObserver2 = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE];
                 if ( pValueObserver2 != null )
                 {
                     pValueObserver2.Reset();
@@ -620,10 +620,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         // Override type code to be more accurate with SDK Types
                         switch ( _enValueSdkType )
                         {
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringDate:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringTime:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringDateTime:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarDateTime:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIMESTAMP:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME:
                             case SDKTYPELIBLib.enumSDKVariableType.VarFileDateTime:
                                 _tValueUnderlyingTypeCode = TypeCode.DateTime;
                                 break;
@@ -634,55 +634,55 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         // Define value type code using SDK type
                         switch ( _enValueSdkType )
                         {
-                            case SDKTYPELIBLib.enumSDKVariableType.VarFloat:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated2:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated4:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_FLOAT:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED16:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED32:
                             case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated8:
                                 _tValueUnderlyingTypeCode = TypeCode.Single;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarDouble:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated8:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated1:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarIndex:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DOUBLE:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED8:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INDEX:
                                 _tValueUnderlyingTypeCode = TypeCode.Double;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarChar:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER8:
                                 _tValueUnderlyingTypeCode = TypeCode.SByte;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarUChar:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED8:
                                 _tValueUnderlyingTypeCode = TypeCode.Byte;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarShort:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER16:
                                 _tValueUnderlyingTypeCode = TypeCode.Int16;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarUShort:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED16:
                                 _tValueUnderlyingTypeCode = TypeCode.UInt16;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarLong:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarLLong:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER32:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER64:
                                 _tValueUnderlyingTypeCode = TypeCode.Int32;
                                 break;
-                            case SDKTYPELIBLib.enumSDKVariableType.VarULong:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarULLong:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED32:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED64:
                                 _tValueUnderlyingTypeCode = TypeCode.UInt32;
                                 break;
                             case SDKTYPELIBLib.enumSDKVariableType.VarMd5:
                                 _tValueUnderlyingTypeCode = TypeCode.UInt64;
                                 break;
 
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringDate:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringTime:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarStringDateTime:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarDateTime:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIMESTAMP:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME:
                             case SDKTYPELIBLib.enumSDKVariableType.VarFileDateTime:
                                 _tValueUnderlyingTypeCode = TypeCode.DateTime;
                                 break;
 
-                            case SDKTYPELIBLib.enumSDKVariableType.VarString:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarPassword:
-                            case SDKTYPELIBLib.enumSDKVariableType.VarOctetString:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_STRING:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_PASSWORD:
+                            case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_OCTETSTRING:
                                 _tValueUnderlyingTypeCode = TypeCode.String;
                                 break;
 
@@ -1117,16 +1117,16 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 
                 switch ( ValueSdkType )
                 {
-                    case SDKTYPELIBLib.enumSDKVariableType.VarFloat:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarDouble:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarBitEnumerated8:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated1:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated2:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated4:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_FLOAT:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DOUBLE:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED8:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED16:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED32:
                     case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated8:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarEnumerated:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarIndex:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_ENUMERATED:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INDEX:
                         string strParameterValueSpecialCase = string.Empty;
                         // If parameter value is floating point
                         // check parameter for not a number, positive and negative infinity representations.
@@ -1174,20 +1174,20 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         }
                         break;
 
-                    case SDKTYPELIBLib.enumSDKVariableType.VarChar:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarLLong:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarLong:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER8:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER64:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER32:
                     case SDKTYPELIBLib.enumSDKVariableType.VarMd5:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarShort:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarUChar:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarULLong:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarULong:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarUShort:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarString:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_INTEGER16:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED8:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED64:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED32:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_UNSIGNED16:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_STRING:
                         strDisplayValue = CCommonUsed.SinglePrintf( strFormat, oValue );
                         break;
 
-                    case SDKTYPELIBLib.enumSDKVariableType.VarPassword:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_PASSWORD:
                         if ( oValue != null )
                         {
                             // Every character becomes "*", so only the length of the password is
@@ -1197,10 +1197,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         }
                         break;
 
-                    case SDKTYPELIBLib.enumSDKVariableType.VarStringDateTime:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarStringDate:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarStringTime:
-                    case SDKTYPELIBLib.enumSDKVariableType.VarDateTime:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIMESTAMP:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME:
+                    case SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME:
                     case SDKTYPELIBLib.enumSDKVariableType.VarFileDateTime:
                         TimeHelper thTimeHelper = new TimeHelper();
                         thTimeHelper.Set( ValueSdkType, oValue );
@@ -1263,26 +1263,26 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
         {
             switch ( ValueSdkType )
             {
-                case enumSDKVariableType.VarChar:
-                case enumSDKVariableType.VarUChar:
-                case enumSDKVariableType.VarShort:
-                case enumSDKVariableType.VarUShort:
-                case enumSDKVariableType.VarLong:
-                case enumSDKVariableType.VarULong:
-                case enumSDKVariableType.VarLLong:
-                case enumSDKVariableType.VarULLong:
-                case enumSDKVariableType.VarFloat:
-                case enumSDKVariableType.VarDouble:
+                case enumSDKVariableType.enumSDKVariableType_INTEGER8:
+                case enumSDKVariableType.enumSDKVariableType_UNSIGNED8:
+                case enumSDKVariableType.enumSDKVariableType_INTEGER16:
+                case enumSDKVariableType.enumSDKVariableType_UNSIGNED16:
+                case enumSDKVariableType.enumSDKVariableType_INTEGER32:
+                case enumSDKVariableType.enumSDKVariableType_UNSIGNED32:
+                case enumSDKVariableType.enumSDKVariableType_INTEGER64:
+                case enumSDKVariableType.enumSDKVariableType_UNSIGNED64:
+                case enumSDKVariableType.enumSDKVariableType_FLOAT:
+                case enumSDKVariableType.enumSDKVariableType_DOUBLE:
                 case enumSDKVariableType.VarMd5:
 
-                case enumSDKVariableType.VarEnumerated:
-                case enumSDKVariableType.VarEnumerated1:
-                case enumSDKVariableType.VarEnumerated2:
-                case enumSDKVariableType.VarEnumerated4:
+                case enumSDKVariableType.enumSDKVariableType_ENUMERATED:
+                case enumSDKVariableType.enumSDKVariableType_ENUMERATED8:
+                case enumSDKVariableType.enumSDKVariableType_ENUMERATED16:
+                case enumSDKVariableType.enumSDKVariableType_ENUMERATED32:
                 case enumSDKVariableType.VarEnumerated8:
-                case enumSDKVariableType.VarBitEnumerated:
-                case enumSDKVariableType.VarBitEnumerated8:
-                case enumSDKVariableType.VarIndex:
+                case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED:
+                case enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED8:
+                case enumSDKVariableType.enumSDKVariableType_INDEX:
                     return true;
 
                 default:
@@ -1382,7 +1382,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
             if ( _strParameterName != null && _strParameterName != string.Empty )
             {
                 IObserver pValueObserver = base.ObserverManager.GetObserver( base.SdkAccessType,
-                    _strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.STD_ATTR_VALUE );
+                    _strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE );
                 if ( pValueObserver != null )
                 {
                     pValueObserver.ValueCnanged += new ObserverValueChangedEventHandler( OnValueObserver_ValueCnanged );
@@ -1390,7 +1390,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                 }
                 // The attribute is recorded even when no observer was returned, so
                 // GetObserversInfo can list it as missing with a "-" marker.
-                _alRequiredInternalObservers.Add( SDKTYPELIBLib.enumSDKStdAttributeObserver.STD_ATTR_VALUE );
+                _alRequiredInternalObservers.Add( SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE );
 
                 StartValueTypeRelatedObservers();
             }
