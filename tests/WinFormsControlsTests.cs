@@ -6,6 +6,7 @@ using ZenbeFen.WinForms.Controls;
 
 namespace Tests
 {
+    [Collection("WinForms")]
     public class WinFormsControlsTests
     {
         public class Item
