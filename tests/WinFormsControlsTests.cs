@@ -6,7 +6,6 @@ using ZenbeFen.WinForms.Controls;
 
 namespace Tests
 {
-    [Collection("WinForms")]
     public class WinFormsControlsTests
     {
         public class Item
