@@ -17,8 +17,6 @@ namespace VALVABEX
     {
         #region Wrapper of WINAPI
 
-        [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
-        static extern IntPtr SendMessageLVItem(IntPtr hWnd, int msg, int wParam, ref LVITEM lvi);
 
         #endregion
         
@@ -771,9 +769,7 @@ namespace VALVABEX
         }
         
         /// <summary>
-        /// A ListView has no managed indent property, so the indent is set through LVM_SETITEM.
-        /// Only LVIF_INDENT is in the mask, so all other item fields stay unchanged. Reading Handle
-        /// creates the native control if it does not exist yet.
+        /// Sets the indent of one item (ListViewItem.IndentCount, as LVM_SETITEM with LVIF_INDENT did).
         /// </summary>
         private void SetItemIndent(int iItemIndex)
         {
@@ -784,7 +780,7 @@ namespace VALVABEX
                 lvi.mask    = LVIF_INDENT;
                 lvi.iIndent = 1;
                 lvi.iItem   = iItemIndex;
-                SendMessageLVItem(this._lvErrorStatus.Handle, LVM_SETITEM, 0, ref lvi);
+                this._lvErrorStatus.Items[lvi.iItem].IndentCount = lvi.iIndent;
             }
         }
  

@@ -78,8 +78,6 @@ namespace VALVABEX {
 			}
 		}
 		
-		[DllImport("user32")]
-		public static extern int GetSystemMetrics(int nIndex);
 		private Hashtable				    _htGridItem = null;
 		protected GridItem[,]               _aGridItemMatrix = null;
 
@@ -161,7 +159,7 @@ namespace VALVABEX {
 			_dataGrid.Location = new Point(_ciLocationX, _ciLocationY);
 			// Height covers four device rows plus one header row, each with 2 pixels of padding,
 			// plus room for a horizontal scrollbar so that it does not hide the last row.
-			_dataGrid.Height = (_dataGrid.PreferredRowHeight + _ciHeightOffset) * (_ciNumberOfRows + _ciFirstDeviceRowOffset) + _ciDataGridHeightOffset + GetSystemMetrics( SM_CYHSCROLL );
+			_dataGrid.Height = (_dataGrid.PreferredRowHeight + _ciHeightOffset) * (_ciNumberOfRows + _ciFirstDeviceRowOffset) + _ciDataGridHeightOffset + SystemInformation.HorizontalScrollBarHeight;
 			_dataGrid.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
 
 			_groupBox.Text = _cstrGroupBoxText;

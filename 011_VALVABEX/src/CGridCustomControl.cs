@@ -30,8 +30,6 @@ namespace VALVABEX
 		/// SM_CYHSCROLL host parameter to get system metrics for getting system scrollbar width.
 		/// </summary>
 		private const int SM_CYHSCROLL = 3;
-		[DllImport("user32")]
-		private static extern int GetSystemMetrics(int nIndex);
 
 		#endregion
 
@@ -284,7 +282,7 @@ namespace VALVABEX
 			// Set control size.
 			this._customGrid.Location = new Point(_ciBorder, _ciBorder);
 			// In order to prevent the cut height if the scroll shows up because it exceeded the height, add the scrollbar height beforehand.
-			this._customGrid.Height += GetSystemMetrics(SM_CYHSCROLL);
+			this._customGrid.Height += SystemInformation.HorizontalScrollBarHeight;
 
 			// Anchoring to both Left and Right stretches the grid with the control's width. Its
 			// height is fixed here and does not follow the control.

@@ -365,13 +365,13 @@ namespace VALVABEX
         protected override void OnInitialized()
         {
             // Label changed event to be observed
-            AddObserver(CVAR_DTM_BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_DEVICE, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_TAG, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_SHORTADDRESS, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));            
-            AddObserver(CVAR_DTM_COL_MANUFACTURER, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));            
-            AddObserver(CVAR_DTM_PRESS_ENTER_TO_ACCEPT, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_PRESS_ESCAPE_TO_CANCEL, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_DEVICE, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_TAG, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_SHORTADDRESS, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));            
+            AddObserver(CVAR_DTM_COL_MANUFACTURER, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));            
+            AddObserver(CVAR_DTM_PRESS_ENTER_TO_ACCEPT, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_PRESS_ESCAPE_TO_CANCEL, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
             
             // call once to set initial data
             ExecuteObject(CMETHOD_READLIVELIST, null, new EventHandler(OnRefreshLivelist) );
