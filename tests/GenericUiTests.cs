@@ -1,9 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
+using SDKTYPELIBLib;
 using VALVABEX;
 using Xunit;
+using ZenbeFen.GenericUI;
+using ZenbeFen.GenericUI.Framework.Controls;
+using ZenbeFen.GenericUI.MenuElementParameter;
+using ZenbeFen.GenericUI.MenuElementParameter.Editors;
+using ZenbeFen.WinForms.Controls;
+using ZenbeFen.GenericUI.Framework.Configuration;
+using ZenbeFen.GenericUI.Framework.Interface;
+using ZenbeFen.GenericUI.Framework.SdkLayer;
 
 namespace Tests
 {
@@ -24,6 +37,21 @@ namespace Tests
             }
         }
 
+        private class Parameter : CMenuElementParameter
+        {
+            public IDeviceParameterValueEditor Editor(enumSDKVariableType type) { return GetEditorByValueSdkType(type); }
+        }
+
+        private class PowerSupplyTable : CCustomPowerSupplyTableControl
+        {
+            public DataTable Data { get { return _dataTable; } }
+        }
+
+        private class FieldDeviceTable : CCustomFieldDeviceTableControl
+        {
+            public DataTable Data { get { return _dataTable; } }
+        }
+
         // Their static layout fields and DD ids are never assigned in the first commit (no initializer, no static
         // constructor) and the ids are nowhere in the code, so their constructors throw: left out here.
         private static readonly Type[] Unassigned = { typeof(CCustomWiredCommunicationStatus), typeof(CCustomWirelessHealthStatus) };
@@ -33,7 +61,7 @@ namespace Tests
         {
             FrameworkConfigurationTests.Navigator();
             List<string> failed = new List<string>();
-            IEnumerable<Type> types = typeof(ZenbeFen.GenericUI.CGenericUserControl).Assembly.GetTypes()
+            IEnumerable<Type> types = typeof(CGenericUserControl).Assembly.GetTypes()
                 .Where(t => typeof(Control).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(CGridCustomControl) && !Unassigned.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null);
             foreach (Type type in types.Concat(new[] { typeof(Grid) }))
             {
@@ -41,6 +69,140 @@ namespace Tests
                 catch (Exception ex) { failed.Add(type.Name + ": " + (ex.InnerException ?? ex).ToString().Split((char)10).Take(8).Aggregate((a, b) => a + b)); }
             }
             Assert.True(failed.Count == 0, string.Join("\n", failed));
+        }
+
+        /// <summary>
+        /// The generic device page on a form, initialized by the host as the frame does, with the shipped UI
+        /// configuration and the given INI file in the host's data folder.
+        /// </summary>
+        private static CGenericUserControl Page(Form form, string ini, out GenericUiHost host)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "GenericUi" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "UIConfiguration.xml", "UIConfiguration.xsd" })
+            {
+                File.Copy(Path.Combine(FrameworkConfigurationTests.ShippedFolder(), file), Path.Combine(folder, file));
+            }
+            if (ini != null)
+            {
+                File.WriteAllBytes(Path.Combine(folder, "LBFBIOModuleconfig.ini"), Encoding.ASCII.GetBytes(ini));
+            }
+            host = new GenericUiHost(folder);
+            CGenericUserControl page = new CGenericUserControl();
+            form.Controls.Add(page);
+            form.Show();
+            ((ISDKModule)page).Initialize("page", 0, "RootMenu=root", host);
+            return page;
+        }
+
+        /// <summary>An INI file of the field-device database: one manufacturer, one device type, MD5 checksum.</summary>
+        private static string Ini()
+        {
+            string body = "[File Version]\r\nVersion=1.0\r\n[Manufacturers]\r\n0x26=Acme\r\n[0x00000026 Devices]\r\n" +
+                "0x2601=Positioner;12,5;3;3,6;11;2\r\n[Checksum]\r\n";
+            byte[] md5 = MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(body));
+            return body + string.Concat(md5.Select(b => b.ToString("x2"))) + "\r\n";
+        }
+
+        private static void Device(GenericUiHost host, int index, uint manufacturer, uint type, string tag)
+        {
+            host.Set("manufacturer_id_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, manufacturer);
+            host.Set("expanded_device_type_code_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, type);
+            host.Set("device_id_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, (uint)0x123456);
+            host.Set("long_tag_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, tag);
+        }
+
+        [Fact]
+        public void PowerSupplyAndFieldDeviceTablesFillFromTheIniFile()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, Ini(), out host);
+                PowerSupplyTable power = new PowerSupplyTable();
+                FieldDeviceTable field = new FieldDeviceTable();
+                ((IMenuElement)power).Initialize(page, "power", "menu");
+                ((IMenuElement)field).Initialize(page, "field", "menu");
+                host.Set("en_unit_code_V", enumSDKStdAttributeObserver.eSDK_TEXT, " V");
+                host.Set("var_number_of_devices_detected", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)2);
+                Device(host, 1, 0x26, 0x2601, "TAG1");
+                Device(host, 2, 0x27, 0x2701, "TAG2");
+                Device(host, 3, 0x26, 0x2601, "TAG3");
+
+                // Known device: names and supply values from the INI file; unknown manufacturer: raw ids.
+                Assert.Equal(new object[] { "Acme", "Positioner", "0x123456" }, power.Data.Rows[0].ItemArray.Take(3).ToArray());
+                Assert.Equal("12.5 V", power.Data.Rows[0][5]);
+                Assert.Equal("11 V", power.Data.Rows[0][8]);
+                Assert.Equal(new object[] { "39", "0x2701" }, power.Data.Rows[1].ItemArray.Take(2).ToArray());
+                Assert.Equal(string.Empty, power.Data.Rows[1][5]);
+                Assert.Equal(new object[] { "Acme", "Positioner", "0x123456" }, field.Data.Rows[0].ItemArray.Take(3).ToArray());
+                Assert.Equal("TAG1", field.Data.Rows[0][4]);
+                // Beyond the detected device count the row stays empty.
+                Assert.Equal(string.Empty, field.Data.Rows[2][0]);
+            }
+        }
+    
+        [Fact]
+        public void ParameterRowPicksTheEditorBySdkVariableType()
+        {
+            FrameworkConfigurationTests.Navigator();
+            using (Parameter row = new Parameter())
+            {
+                Assert.IsType<CParamTextBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_UNSIGNED16));
+                Assert.IsType<CParamTextBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME));
+                Assert.IsType<CParamComboBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_ENUMERATED8));
+                Assert.IsType<CParamCheckedComboBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16));
+            }
+        }
+
+        [Fact]
+        public void CheckedComboBoxEditorSetsAndClearsTheBitsOfTheValue()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                CParamCheckedComboBox editor = new CParamCheckedComboBox();
+                editor.Editable = true;
+                editor.ReadOnly = false;
+                form.Controls.Add(editor);
+                editor.Initialize(page, "bits");
+                host.Set("bits", enumSDKStdAttributeObserver.eSDK_ITEM_LIST, new object[,] { { (byte)1, "A" }, { (byte)2, "B" }, { (byte)4, "C" } });
+                host.Set("bits", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x05);
+                CheckedComboBox box = (CheckedComboBox)editor.Controls[0];
+
+                box.SetItemChecked(1, true);
+                Assert.Equal((byte)0x07, editor.Value);
+                box.SetItemChecked(0, false);
+                Assert.Equal((byte)0x06, editor.Value);
+                Assert.True(editor.EditModeEnabled);
+            }
+        }
+    
+        [Fact]
+        public void ControlFactoryCreatesTheConfiguredClassesOfTheShippedConfiguration()
+        {
+            FrameworkConfigurationTests.Navigator();
+            using (Control footer = CControlFactory.CreateFooter())
+            using (Control status = CControlFactory.CreateCustomControl("MenuStyleCustomNAMURErrorStatusControl"))
+            {
+                Assert.IsType<ZenbeFen.GenericUI.Areas.CFooter>(footer);
+                Assert.IsType<CCustomErrorStatusControl>(status);
+            }
+        }
+
+        [Fact]
+        public void DevicePageBuildsHeaderToolbarAndFooterFromTheConfiguration()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                IViewContainer page = Page(form, null, out host);
+                Assert.IsType<ZenbeFen.GenericUI.Areas.CValvabexEhHeader>(page.Header);
+                Assert.IsType<ZenbeFen.GenericUI.Areas.CMenu>(page.Menu);
+                Assert.IsType<ZenbeFen.GenericUI.Areas.CFooter>(page.Footer);
+                Assert.True(((CGenericUserControl)page).IsInitialized);
+            }
         }
     }
 }
