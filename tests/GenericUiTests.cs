@@ -79,9 +79,10 @@ namespace Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "GenericUi" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            foreach (string file in new[] { "UIConfiguration.xml", "UIConfiguration.xsd" })
+            string shipped = FrameworkConfigurationTests.ShippedFolder();
+            foreach (string file in Directory.GetFiles(shipped, "*.png").Concat(new[] { "UIConfiguration.xml", "UIConfiguration.xsd" }))
             {
-                File.Copy(Path.Combine(FrameworkConfigurationTests.ShippedFolder(), file), Path.Combine(folder, file));
+                File.Copy(Path.Combine(shipped, file), Path.Combine(folder, Path.GetFileName(file)));
             }
             if (ini != null)
             {
@@ -202,6 +203,32 @@ namespace Tests
                 Assert.IsType<ZenbeFen.GenericUI.Areas.CMenu>(page.Menu);
                 Assert.IsType<ZenbeFen.GenericUI.Areas.CFooter>(page.Footer);
                 Assert.True(((CGenericUserControl)page).IsInitialized);
+            }
+        }
+    
+        [Fact]
+        public void HeaderDiagnosticStatusShowsTheMostSevereBitOnceAvailable()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                CMenuElementDiagnosticStatus status = (CMenuElementDiagnosticStatus)CControlFactory.CreateHeaderMenuElementDiagnosticStatus();
+                form.Controls.Add(status);
+                status.Initialize(page, "var_diagnostic_status", "menu");
+                foreach (string state in new[] { "StartUp", "Good", "OutOfSpecification", "Maintenance", "Service", "Failure" })
+                {
+                    host.Set("var_diagnostic_status_" + state, enumSDKStdAttributeObserver.eSDK_TEXT, state);
+                }
+
+                host.Set("var_diagnostic_status", enumSDKStdAttributeObserver.eSDK_VALUE, 0x0C);
+                Assert.Equal("StartUp", status.EditorValue);
+                host.Set("var_diagnostic_status", enumSDKStdAttributeObserver.SDK_STDATTR_OBSERVER_AVAILABLE, true);
+                Assert.Equal("Maintenance", status.EditorValue);
+                host.Set("var_diagnostic_status", enumSDKStdAttributeObserver.eSDK_VALUE, 0x03);
+                Assert.Equal("Failure", status.EditorValue);
+                host.Set("var_diagnostic_status", enumSDKStdAttributeObserver.eSDK_VALUE, 0x10);
+                Assert.Equal("Good", status.EditorValue);
             }
         }
     }
