@@ -39,7 +39,7 @@ namespace Tests
 
         private class Parameter : CMenuElementParameter
         {
-            public IDeviceParameterValueEditor Editor(enumSDKVariableType type) { return GetEditorByValueSdkType(type); }
+            public IDeviceParameterValueEditor EditorFor(enumSDKVariableType type) { return GetEditorByValueSdkType(type); }
         }
 
         private class PowerSupplyTable : CCustomPowerSupplyTableControl
@@ -149,10 +149,10 @@ namespace Tests
             FrameworkConfigurationTests.Navigator();
             using (Parameter row = new Parameter())
             {
-                Assert.IsType<CParamTextBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_UNSIGNED16));
-                Assert.IsType<CParamTextBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME));
-                Assert.IsType<CParamComboBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_ENUMERATED8));
-                Assert.IsType<CParamCheckedComboBox>(row.Editor(enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16));
+                Assert.IsType<CParamTextBox>(row.EditorFor(enumSDKVariableType.enumSDKVariableType_UNSIGNED16));
+                Assert.IsType<CParamTextBox>(row.EditorFor(enumSDKVariableType.enumSDKVariableType_DATE_AND_TIME));
+                Assert.IsType<CParamComboBox>(row.EditorFor(enumSDKVariableType.enumSDKVariableType_ENUMERATED8));
+                Assert.IsType<CParamCheckedComboBox>(row.EditorFor(enumSDKVariableType.enumSDKVariableType_BIT_ENUMERATED16));
             }
         }
 
