@@ -4,6 +4,10 @@ using System.Windows.Forms;
 using Xunit;
 using ZenbeFen.WinForms.Controls;
 
+// Mono's System.Drawing (libgdiplus with pango) crashes the test host when two threads measure or
+// draw text at once, so the WinForms tests of all classes must not run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     public class WinFormsControlsTests
