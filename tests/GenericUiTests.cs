@@ -231,5 +231,26 @@ namespace Tests
                 Assert.Equal("Good", status.EditorValue);
             }
         }
+    
+        [Fact]
+        public void NamurErrorStatusListsTheActiveFaultsIndentedUnderFailure()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                const string style = "MenuStyleCustomNAMURErrorStatusControl";
+                Control control = CControlFactory.CreateCustomControl(style);
+                form.Controls.Add(control);
+                ((IMenuElement)control).Initialize(page, "status", "menu", CControlFactory.BuildInitStringForCustomControl(style));
+                host.Set("DeviceStatus_6", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x02);
+
+                ListView list = control.Controls.OfType<ListView>().Single();
+                Assert.Equal(new[] { "Failure", "Battery end of life", "Maintenance", "Out Of Specification", "Function Check" },
+                    list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+                Assert.Equal(1, list.Items[1].IndentCount);
+                Assert.Equal("Battery empty", list.Items[1].SubItems[1].Text);
+            }
+        }
     }
 }

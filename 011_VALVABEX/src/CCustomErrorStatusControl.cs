@@ -74,9 +74,8 @@ namespace VALVABEX
         }
 
         /// <summary>
-        /// This layout is passed by reference to the native list view, so the order and types of
-        /// the fields must not change. CharSet.Auto matches the SendMessage import so that pszText
-        /// is marshalled with the same width.
+        /// The list-view item record of LVM_SETITEM; SetItemIndent takes the item index and the
+        /// indent from it.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         private struct LVITEM
