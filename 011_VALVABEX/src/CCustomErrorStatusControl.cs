@@ -10,6 +10,7 @@ using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
 using ZenbeFen.GenericUI.Framework.Observation;
+using C1.Win.C1FlexGrid;
 
 namespace VALVABEX
 {
