@@ -71,22 +71,32 @@ namespace Tests
             Assert.True(failed.Count == 0, string.Join("\n", failed));
         }
 
+        // The host's data folder: the shipped UI configuration and images (the configuration is read once per process,
+        // so one folder serves every test) and the INI file a test writes.
+        private static readonly Lazy<string> DataFolder = new Lazy<string>(() =>
+        {
+            string shipped = FrameworkConfigurationTests.ShippedFolder();
+            string folder = Path.Combine(shipped, "GenericUiData");
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(shipped, "*.png").Concat(new[] { "UIConfiguration.xml", "UIConfiguration.xsd" }))
+            {
+                File.Copy(Path.Combine(shipped, file), Path.Combine(folder, Path.GetFileName(file)), true);
+            }
+            return folder;
+        });
+
         /// <summary>
         /// The generic device page on a form, initialized by the host as the frame does, with the shipped UI
         /// configuration and the given INI file in the host's data folder.
         /// </summary>
         private static CGenericUserControl Page(Form form, string ini, out GenericUiHost host)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "GenericUi" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string shipped = FrameworkConfigurationTests.ShippedFolder();
-            foreach (string file in Directory.GetFiles(shipped, "*.png").Concat(new[] { "UIConfiguration.xml", "UIConfiguration.xsd" }))
-            {
-                File.Copy(Path.Combine(shipped, file), Path.Combine(folder, Path.GetFileName(file)));
-            }
+            string folder = DataFolder.Value;
+            string iniFile = Path.Combine(folder, "LBFBIOModuleconfig.ini");
+            File.Delete(iniFile);
             if (ini != null)
             {
-                File.WriteAllBytes(Path.Combine(folder, "LBFBIOModuleconfig.ini"), Encoding.ASCII.GetBytes(ini));
+                File.WriteAllBytes(iniFile, Encoding.ASCII.GetBytes(ini));
             }
             host = new GenericUiHost(folder);
             CGenericUserControl page = new CGenericUserControl();
