@@ -87,6 +87,12 @@ namespace DeviceDriver
 			get { return Array.ConvertAll(_request, v => v.TloId); }
 		}
 
+		/// <summary>Bytes sent before the request variables and echoed before the response variables.</summary>
+		public virtual byte[] Prefix
+		{
+			get { return new byte[0]; }
+		}
+
 		/// <summary>The class of a response code; an unlisted code is a success when 0 and an error otherwise.</summary>
 		public CResponseCode FindResponseCode(byte byCode)
 		{
@@ -102,10 +108,29 @@ namespace DeviceDriver
 		}
 	}
 
-	/// <summary>One command to send: the command, the value it is about, a value to write first, and who to tell.</summary>
+	/// <summary>
+	/// A command that reads or writes one variable of an indexed table: the two-byte index goes
+	/// first in the request and comes back first in the response.
+	/// </summary>
+	public class CCmdIndexed : CCmd
+	{
+		private readonly ushort _usIndex;
+
+		public CCmdIndexed(ushort usCmdNo, ushort usIndex, CTLOvariable[] request, CTLOvariable[] response, params CResponseCode[] responseCodes)
+			: base(usCmdNo, request, response, responseCodes)
+		{
+			_usIndex = usIndex;
+		}
+
+		public override byte[] Prefix
+		{
+			get { return new byte[] { (byte)(_usIndex >> 8), (byte)_usIndex }; }
+		}
+	}
+
+	/// <summary>One command to send (for the database given): the command, the value it is about, a value to write first, and who to tell.</summary>
 	public class CCmdQueueItem
 	{
-		private readonly CDataBase _db;
 		private readonly CCmd _cmd;
 		private readonly CAttrVarValue _var;
 		private readonly object _value;
@@ -113,16 +138,10 @@ namespace DeviceDriver
 
 		public CCmdQueueItem(CDataBase db, CCmd cmd, CAttrVarValue var, object value, Types.tSetValueCallBack callBack)
 		{
-			_db = db;
 			_cmd = cmd;
 			_var = var;
 			_value = value;
 			_callBack = callBack;
-		}
-
-		public CDataBase DataBase
-		{
-			get { return _db; }
 		}
 
 		public CCmd Cmd

@@ -78,11 +78,6 @@ namespace DeviceDriver
 			set { _sCurrentResponseCodeMessage = value; }
 		}
 
-		/// <summary>True while a method runs.</summary>
-		public bool MethodIsActive
-		{
-			get { return _iMethodActive > 0; }
-		}
 		#endregion
 
 		#region ids
@@ -334,13 +329,21 @@ namespace DeviceDriver
 			return attr;
 		}
 
-		/// <summary>Reads or calculates the attribute again; the observer gets the result.</summary>
+		/// <summary>Reads or calculates the attribute again; the observer gets the next result, once.</summary>
 		public Types.IAttributeValueBase TriggerObserve(int iAttrId, Types.eOnOfflineIdx idx, Types.tObserverCallBack observer, out Types.tAttributeFlags enAttrFlags, out Types.tParamFlags enParamFlags)
 		{
 			CAttr attr = Require(iAttrId, idx);
+			Types.tObserverCallBack once = null;
+			once = delegate(Types.IAttributeValueBase value, Types.tAttributeFlags attrFlags, Types.tParamFlags paramFlags, int iId, Types.eOnOfflineIdx onOffline)
+			{
+				attr.StopObserve(iAttrId, once);
+				if (observer != null)
+				{
+					observer(value, attrFlags, paramFlags, iId, onOffline);
+				}
+			};
 			attr.MarkDirty();
-			attr.StartObserve(iAttrId, observer);
-			attr.StopObserve(iAttrId, observer);
+			attr.StartObserve(iAttrId, once);
 			attr.GetFlags(out enAttrFlags, out enParamFlags);
 			return attr;
 		}
@@ -455,8 +458,9 @@ namespace DeviceDriver
 		}
 
 		/// <summary>
-		/// Sends one command: the request is the bytes of the request variables; the response
-		/// bytes after the response code and device status go into the response variables. A
+		/// Sends one command: the request is the command's prefix and the bytes of the request
+		/// variables; the response bytes after the response code, device status and the echoed
+		/// prefix go into the response variables. A
 		/// response code the command classes as an error leaves the values as they were and
 		/// marks the action error; a failed transfer marks the communication error.
 		/// </summary>
@@ -468,7 +472,7 @@ namespace DeviceDriver
 			{
 				var.ValueSetValue(item.Value);
 			}
-			List<byte> request = new List<byte>();
+			List<byte> request = new List<byte>(cmd.Prefix);
 			foreach (CTLOvariable req in cmd.Request)
 			{
 				CAttrVarValue value = (req.TloId == (var != null ? var.TloId : (short)0)) ? var : Online(req);
@@ -495,7 +499,7 @@ namespace DeviceDriver
 			_sCurrentResponseCodeMessage = (code.ResponseAction == CResponseCode.enResponseAction.Success) ? null : CAttrText.LangText(code.Message, _sLanguageId);
 			if (code.ResponseAction != CResponseCode.enResponseAction.Error)
 			{
-				int idx = 2;
+				int idx = 2 + cmd.Prefix.Length;
 				foreach (CTLOvariable rsp in cmd.Response)
 				{
 					CAttrVarValue value = Online(rsp);
@@ -533,13 +537,23 @@ namespace DeviceDriver
 		#endregion
 
 		#region up/download and persistence
+		/// <summary>Refused (false) while a method runs: their commands would mix.</summary>
 		public bool PerformUploadFromDevice(bool bCopyToOffline)
 		{
+			if (_iMethodActive > 0)
+			{
+				return false;
+			}
 			return _upDownload.PerformUploadFromDevice(bCopyToOffline, _enConnectionStatus == enumSDKConnectionState.enumSDKConnectionState_ONLINE);
 		}
 
+		/// <summary>Refused (false) while a method runs.</summary>
 		public bool PerformDownloadToDevice()
 		{
+			if (_iMethodActive > 0)
+			{
+				return false;
+			}
 			return _upDownload.PerformDownloadToDevice(_enConnectionStatus == enumSDKConnectionState.enumSDKConnectionState_ONLINE);
 		}
 
