@@ -262,5 +262,41 @@ namespace Tests
                 Assert.Equal("Battery empty", list.Items[1].SubItems[1].Text);
             }
         }
+    
+        [Fact]
+        public void DeviceStatusShowsTheTextOfTheLowestSetBit()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                CCustomDeviceStatusControl status = new CCustomDeviceStatusControl();
+                form.Controls.Add(status);
+                ((IMenuElement)status).Initialize(page, "status", "menu");
+                host.Set("standard_150_device_status", enumSDKStdAttributeObserver.eSDK_ITEM_LIST,
+                    new object[,] { { 0, "OK" }, { 1, "Malfunction" }, { 2, "Configuration changed" }, { 4, "Cold start" } });
+                Func<string[]> texts = () => status.Controls.OfType<Label>().Select(l => l.Text).ToArray();
+
+                host.Set("standard_150_device_status", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x06);
+                Assert.Contains("Configuration changed", texts());
+                host.Set("standard_150_device_status", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x00);
+                Assert.Contains("OK", texts());
+            }
+        }
+
+        [Fact]
+        public void HeadlineShowsTheLabelOfItsVariable()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                ctrlHeadLine headline = new ctrlHeadLine();
+                form.Controls.Add(headline);
+                ((IMenuElement)headline).Initialize(page, "headline", "menu", "variable_id=label_inputs");
+                host.Set("label_inputs", enumSDKStdAttributeObserver.eSDK_TEXT, "Inputs");
+                Assert.Contains("Inputs", headline.Controls.OfType<Label>().Select(l => l.Text));
+            }
+        }
     }
 }
