@@ -106,6 +106,16 @@ namespace Tests
             return page;
         }
 
+        /// <summary>A menu element on a page of its own form, initialized as the display does (with an init string).</summary>
+        private static GenericUiHost Show(Form form, Control element, string initString)
+        {
+            GenericUiHost host;
+            CGenericUserControl page = Page(form, null, out host);
+            form.Controls.Add(element);
+            ((IMenuElement)element).Initialize(page, "element", "menu", initString);
+            return host;
+        }
+
         /// <summary>An INI file of the field-device database: one manufacturer, one device type, MD5 checksum.</summary>
         private static string Ini()
         {
@@ -247,12 +257,10 @@ namespace Tests
         {
             using (Form form = new Form())
             {
-                GenericUiHost host;
-                CGenericUserControl page = Page(form, null, out host);
+                FrameworkConfigurationTests.Navigator();
                 const string style = "MenuStyleCustomNAMURErrorStatusControl";
                 Control control = CControlFactory.CreateCustomControl(style);
-                form.Controls.Add(control);
-                ((IMenuElement)control).Initialize(page, "status", "menu", CControlFactory.BuildInitStringForCustomControl(style));
+                GenericUiHost host = Show(form, control, CControlFactory.BuildInitStringForCustomControl(style));
                 host.Set("DeviceStatus_6", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x02);
 
                 ListView list = control.Controls.OfType<ListView>().Single();
@@ -268,11 +276,8 @@ namespace Tests
         {
             using (Form form = new Form())
             {
-                GenericUiHost host;
-                CGenericUserControl page = Page(form, null, out host);
                 CCustomDeviceStatusControl status = new CCustomDeviceStatusControl();
-                form.Controls.Add(status);
-                ((IMenuElement)status).Initialize(page, "status", "menu");
+                GenericUiHost host = Show(form, status, string.Empty);
                 host.Set("standard_150_device_status", enumSDKStdAttributeObserver.eSDK_ITEM_LIST,
                     new object[,] { { 0, "OK" }, { 1, "Malfunction" }, { 2, "Configuration changed" }, { 4, "Cold start" } });
                 Func<string[]> texts = () => status.Controls.OfType<Label>().Select(l => l.Text).ToArray();
@@ -289,11 +294,8 @@ namespace Tests
         {
             using (Form form = new Form())
             {
-                GenericUiHost host;
-                CGenericUserControl page = Page(form, null, out host);
                 ctrlHeadLine headline = new ctrlHeadLine();
-                form.Controls.Add(headline);
-                ((IMenuElement)headline).Initialize(page, "headline", "menu", "variable_id=label_inputs");
+                GenericUiHost host = Show(form, headline, "variable_id=label_inputs");
                 host.Set("label_inputs", enumSDKStdAttributeObserver.eSDK_TEXT, "Inputs");
                 Assert.Contains("Inputs", headline.Controls.OfType<Label>().Select(l => l.Text));
             }
