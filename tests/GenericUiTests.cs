@@ -40,6 +40,7 @@ namespace Tests
         private class Parameter : CMenuElementParameter
         {
             public IDeviceParameterValueEditor EditorFor(enumSDKVariableType type) { return GetEditorByValueSdkType(type); }
+            public void Click(enumDeviceParameterButtonType button) { OnButtonClick(this, button); }
         }
 
         private class PowerSupplyTable : CCustomPowerSupplyTableControl
@@ -298,6 +299,34 @@ namespace Tests
                 GenericUiHost host = Show(form, headline, "variable_id=label_inputs");
                 host.Set("label_inputs", enumSDKStdAttributeObserver.eSDK_TEXT, "Inputs");
                 Assert.Contains("Inputs", headline.Controls.OfType<Label>().Select(l => l.Text));
+            }
+        }
+    
+        [Fact]
+        public void ParameterRowWritesAnEditedValueThroughTheMenuSequence()
+        {
+            using (Form form = new Form())
+            {
+                Parameter row = new Parameter();
+                GenericUiHost host = Show(form, row, string.Empty);
+                host.Set("__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.eSDK_VALUE, 0);
+                host.Set("element", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TYPE, enumSDKVariableType.enumSDKVariableType_UNSIGNED16);
+                host.Set("element", enumSDKStdAttributeObserver.eSDK_HANDLING, 3);
+                host.Set("element", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY, true);
+                host.Set("element", enumSDKStdAttributeObserver.eSDK_VALUE, (ushort)5);
+                Assert.Equal(EnumDeviceParameterMode.Editable, row.Mode);
+
+                // Editing lasts while the row has the focus, as when the user clicks its edit button.
+                form.Activate();
+                row.Focus();
+                row.Click(enumDeviceParameterButtonType.Edit);
+                Assert.Equal(EnumDeviceParameterMode.Edit, row.Mode);
+                row.EditorValue = (ushort)7;
+                row.Click(enumDeviceParameterButtonType.Confirm);
+                Application.DoEvents();
+
+                Assert.Equal(new[] { "StartMenu menu", "EnterMenuObject menu.element", "ExecuteMenuObject menu.element=7", "ExitMenuObject menu.element" }, host.Calls.Take(4).ToArray());
+                Assert.Equal(EnumDeviceParameterMode.Editable, row.Mode);
             }
         }
     }
