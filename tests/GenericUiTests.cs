@@ -307,6 +307,7 @@ namespace Tests
         {
             using (Form form = new Form())
             {
+                FrameworkConfigurationTests.Navigator();
                 Parameter row = new Parameter();
                 GenericUiHost host = Show(form, row, string.Empty);
                 host.Set("__DDC__DATASETLOCKSTATE", enumSDKStdAttributeObserver.eSDK_VALUE, 0);
