@@ -5,8 +5,6 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using CWComDefines;
-using CWGenericAccess;
 using SDKTYPELIBLib;
 using ZenbeFen.GenericUI.Framework;
 using ZenbeFen.GenericUI.Framework.Controls;
@@ -20,8 +18,6 @@ namespace VALVABEX
     {
         #region Wrapper of WINAPI
 
-        [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
-        static extern IntPtr SendMessageLVItem(IntPtr hWnd, int msg, int wParam, ref LVITEM lvi);
 
         #endregion
         
@@ -79,9 +75,8 @@ namespace VALVABEX
         }
 
         /// <summary>
-        /// This layout is passed by reference to the native list view, so the order and types of
-        /// the fields must not change. CharSet.Auto matches the SendMessage import so that pszText
-        /// is marshalled with the same width.
+        /// The list-view item record of LVM_SETITEM; SetItemIndent takes the item index and the
+        /// indent from it.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         private struct LVITEM
@@ -480,7 +475,7 @@ namespace VALVABEX
 
                 this._ObserversCache.Add(base.ViewContainer.ObserverManager.GetObserver(base.ViewContainer.SdkAccessType,
                                                                                         strDDIdentifier,
-                                                                                        enumSDKStdAttributeObserver.enumCONTENT,
+                                                                                        enumSDKStdAttributeObserver.eSDK_VALUE,
                                                                                         OnDeviceStatusValueChanged));
             }
         }
@@ -774,9 +769,7 @@ namespace VALVABEX
         }
         
         /// <summary>
-        /// A ListView has no managed indent property, so the indent is set through LVM_SETITEM.
-        /// Only LVIF_INDENT is in the mask, so all other item fields stay unchanged. Reading Handle
-        /// creates the native control if it does not exist yet.
+        /// Sets the indent of one item (ListViewItem.IndentCount, as LVM_SETITEM with LVIF_INDENT did).
         /// </summary>
         private void SetItemIndent(int iItemIndex)
         {
@@ -787,7 +780,7 @@ namespace VALVABEX
                 lvi.mask    = LVIF_INDENT;
                 lvi.iIndent = 1;
                 lvi.iItem   = iItemIndex;
-                SendMessageLVItem(this._lvErrorStatus.Handle, LVM_SETITEM, 0, ref lvi);
+                this._lvErrorStatus.Items[lvi.iItem].IndentCount = lvi.iIndent;
             }
         }
  

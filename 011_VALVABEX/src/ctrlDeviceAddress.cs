@@ -365,13 +365,13 @@ namespace VALVABEX
         protected override void OnInitialized()
         {
             // Label changed event to be observed
-            AddObserver(CVAR_DTM_BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_DEVICE, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_TAG, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_COL_SHORTADDRESS, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));            
-            AddObserver(CVAR_DTM_COL_MANUFACTURER, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));            
-            AddObserver(CVAR_DTM_PRESS_ENTER_TO_ACCEPT, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
-            AddObserver(CVAR_DTM_PRESS_ESCAPE_TO_CANCEL, enumSDKStdAttributeObserver.AdsoValueMapped, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_BUTTON_DOWNLOAD, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_DEVICE, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_TAG, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_COL_SHORTADDRESS, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));            
+            AddObserver(CVAR_DTM_COL_MANUFACTURER, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));            
+            AddObserver(CVAR_DTM_PRESS_ENTER_TO_ACCEPT, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
+            AddObserver(CVAR_DTM_PRESS_ESCAPE_TO_CANCEL, enumSDKStdAttributeObserver.eSDK_VALUE | enumSDKStdAttributeObserver.enumObserverLocalizedValue | enumSDKStdAttributeObserver.enumObserverIndex, new ObserverValueChangedEventHandler(OnLabelChanged));
             
             // call once to set initial data
             ExecuteObject(CMETHOD_READLIVELIST, null, new EventHandler(OnRefreshLivelist) );
@@ -402,12 +402,12 @@ namespace VALVABEX
                 // The observer on the device list is added only once, and only after the refresh
                 // request is no longer in the sent or sending state, so the list is not read
                 // before data arrives.
-                if ((status.Status != enumSDKAsyncStatus.SDKAS_SENT) &&
-                    (status.Status != enumSDKAsyncStatus.SDKAS_SENDING) &&
+                if ((status.Status != enumSDKAsyncStatus.enumSDKAsyncStatus_PENDING) &&
+                    (status.Status != enumSDKAsyncStatus.enumSDKAsyncStatus_IGNORED) &&
                     (m_DeviceListObserverAdded == false))	// wait with populating device list until reception of data
                 {
                     m_DeviceListObserverAdded = true;
-                    AddObserver(CVAR_DEVICE_READ_DATA, enumSDKAccessType.AccessRead, enumSDKStdAttributeObserver.AdsoValue, new ObserverValueChangedEventHandler(OnDeviceAddressListChanged));
+                    AddObserver(CVAR_DEVICE_READ_DATA, enumSDKAccessType.enumSDKAccessRead, enumSDKStdAttributeObserver.eSDK_VALUE, new ObserverValueChangedEventHandler(OnDeviceAddressListChanged));
                 }
             }
         }
