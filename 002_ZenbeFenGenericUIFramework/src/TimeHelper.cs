@@ -17,6 +17,16 @@ namespace ZenbeFen.GenericUI.Framework
 
         private DateTime _dtValue = DateTime.MinValue;
 
+        public TimeHelper()
+        {
+        }
+
+        /// <summary>The time of the value of the SDK type (see Set).</summary>
+        public TimeHelper(enumSDKVariableType enType, long value)
+        {
+            Set(enType, value);
+        }
+
         /// <summary>
         /// Takes an SDK value: a DateTime, a date/time text, an OLE automation date (double), or for TIME_VALUE and
         /// DURATION a tick count. Returns false, leaving the held value unchanged, if the value can't be read.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 
@@ -27,6 +28,22 @@ namespace CWBaseDefinitions
                     manager.AddNamespace(attribute.LocalName, attribute.Value);
                 }
             }
+        }
+
+        private static readonly Dictionary<BUSCATEGORIES, string> CategoryIds = new Dictionary<BUSCATEGORIES, string>
+        {
+            { BUSCATEGORIES.Host, "036D1498-387B-11D4-86E1-00E0987270B9" },
+            { BUSCATEGORIES.HART, "036D1498-387B-11D4-86E1-00E0987270B9" },
+            { BUSCATEGORIES.WirelessHART, "74D29D22-F752-40EF-A747-ACA72C791155" },
+            { BUSCATEGORIES.CW_HART_IP, "D122D172-F0C7-4B03-965B-512CD4C0871E" },
+        };
+
+        /// <summary>The protocol id (upper case) of the bus category; a category without a known id is named
+        /// by its enum name, which no protocol id equals.</summary>
+        public static string GetCategoryGUID(BUSCATEGORIES category)
+        {
+            string id;
+            return CategoryIds.TryGetValue(category, out id) ? id : category.ToString();
         }
 
         /// <summary>The FDT byteArray text of the bytes: two hex digits per byte.</summary>

@@ -4,6 +4,8 @@ namespace CWBaseDefinitions
     /// object table keyed by the object id; a write through GUI is a user's edit.</summary>
     public enum DATASET
     {
+        OFFLINE,
+        ONLINE,
         CWT_STANDARD,
         GUI,
         LICENCE_SETTINGS,
@@ -16,10 +18,16 @@ namespace CWBaseDefinitions
         DISCONNECTED,
         FDT_ST_CheckComState,
         CONNECTING,
+        /// <summary>The parent answered the connect; validation follows.</summary>
+        CONNECT_SUCCESSFUL,
+        /// <summary>The validation transactions run.</summary>
+        VALIDATION,
         /// <summary>Connected and idle.</summary>
         ONLINE,
         /// <summary>Online and transmitting.</summary>
         ONLINE_ACTIVE,
+        UPLOADING,
+        DOWNLOADING,
         CE_STATE_UNKNOWN_CONTENT,
     }
 
@@ -35,12 +43,26 @@ namespace CWBaseDefinitions
     /// <summary>Error reported to a child DTM in the FDT CommunicationError element.</summary>
     public enum COMMUNICATION_ERROR
     {
+        NO_ERROR = -1,
+        ABORTED,
+        BUSY,
+        COMMUNICATION_REFERENCE_INVALID,
+        DEVICE_NOT_CONNECTED,
+        NO_PARALLEL_SERVICES,
+        NO_PENDING_REQUEST,
+        TIMEOUT,
+        DTM_SPECIFIC,
+        /// <summary>The reply cannot be unwrapped into the child's frame.</summary>
+        INVALID_FIELD_DATA,
+        /// <summary>The device is not open.</summary>
+        TRANSACTION_RESPONSE,
         failed,
     }
 
     public enum DTMACCESS
     {
         DTM_ACCESS_PLUGIN,
+        READWRITE,
     }
 
     /// <summary>Language of a device type: the Windows LCID.</summary>
@@ -54,6 +76,10 @@ namespace CWBaseDefinitions
     public enum COMMTYPE
     {
         COMM_SLAVE,
+        /// <summary>A protocol the DTM offers its children.</summary>
+        MasterDevice,
+        /// <summary>A protocol the DTM can be connected to its parent with.</summary>
+        SelectToHost,
     }
 
     /// <summary>Application id of a standard function.</summary>
@@ -66,6 +92,8 @@ namespace CWBaseDefinitions
     public enum STATUS
     {
         ENABLED,
+        /// <summary>Running (its user interface is open), not executable.</summary>
+        RUNNING,
         FDT_STATUS_DISABLED,
     }
 
@@ -84,5 +112,58 @@ namespace CWBaseDefinitions
         PRINT,
         ONLINE,
         MODULE,
+    }
+
+    /// <summary>Bus categories of the FDT (BaseFunctions.GetCategoryGUID gives their protocol ids).</summary>
+    public enum BUSCATEGORIES
+    {
+        Host,
+        OPCDA30,
+        WirelessHART,
+        HART,
+        CW_HART_IP,
+    }
+
+    /// <summary>Kind of a transaction block of the communication module.</summary>
+    public enum TRANSACTION_TYPE
+    {
+        /// <summary>A single transaction of the DTM or a child.</summary>
+        SINGLE,
+        /// <summary>The validation transactions that follow a connect.</summary>
+        VALIDATION,
+        UPLOAD,
+        DOWNLOAD,
+    }
+
+    /// <summary>Result of a transaction block.</summary>
+    public enum BLOCK_RESULT
+    {
+        BR_OK,
+        /// <summary>The block failed; a validation block that fails ends the connection.</summary>
+        BR_COMMUNICATIONS_ERROR,
+    }
+
+    /// <summary>State of a transaction block.</summary>
+    public enum TBLOCK_STATE
+    {
+        RUNNING,
+        FINISHED,
+    }
+
+    /// <summary>HART commands of the gateway's backplane.</summary>
+    public enum COMMAND_CODE
+    {
+        HART_SCAN_CMD = 74,
+        HART_PROFILE_CMD = 84,
+        /// <summary>Poll a sub-device (HART 75), sent by the module DTMs below a slot.</summary>
+        HART_READ_FROM_RAM_CMD = 75,
+        /// <summary>Pass a command to a sub-device (HART 77), sent by the module DTMs below a slot.</summary>
+        HART_WRITE_TO_RAM_CMD = 77,
+    }
+
+    /// <summary>Response codes of the gateway's backplane commands.</summary>
+    public enum COMM_RESPONSE_CODE
+    {
+        RESPONSE_DEVICE_NOT_CONNECTED = 2,
     }
 }

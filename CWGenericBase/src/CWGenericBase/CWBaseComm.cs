@@ -15,6 +15,14 @@ namespace CWGenericBase
             get { return DTMModule == null ? null : DTMModule.Tracer; }
         }
 
+        /// <summary>Converts the documents exchanged with the parent (SetXMLConverter sets it).</summary>
+        public ZenbeFen.Communication.BaseCommXMLConverter XMLConverter { get; private set; }
+
+        public ZenbeFen.Communication.BaseCommXMLConverter SetXMLConverter
+        {
+            set { XMLConverter = value; }
+        }
+
         /// <summary>Brings the DTM online.</summary>
         public abstract bool ConnectRequest();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Resources;
 using System.Text;
@@ -8,13 +9,15 @@ using System.Xml;
 using CWBaseDefinitions;
 using Jigfdt.Fdt100;
 using Microsoft.Win32;
+using ZenbeFen.Communication.Hart;
+using ZenbeFen.JobManager;
 
 namespace CWGenericBase
 {
     /// <summary>Base of a DTM: takes the FDT calls of the frame and drives the DTM's handlers in the FDT order
     /// (construction: InitializeComponents; Environment2: InitializeChannels, InitializeDataSet,
     /// CalculateParameters, CheckLicense, OnConfigured; ReleaseDtm: ReleaseComponents).</summary>
-    public abstract class CWBaseDTM : IDtm, IDtm2, IDtmInformation, IDtmParameter, IDtmDocumentation, IDtmActiveXInformation, IDtmChannel
+    public abstract class CWBaseDTM : IDtm, IDtm2, IDtmInformation, IDtmInformation2, IDtmParameter, IDtmDocumentation, IDtmActiveXInformation, IDtmChannel
     {
         /// <summary>Ids of the licence variables of the business object.</summary>
         public enum eLicenseData
@@ -48,6 +51,9 @@ namespace CWGenericBase
 
             public string Description { get; set; }
 
+            /// <summary>The bus information of the device (null: none).</summary>
+            public CWHartBusInformation BusInformation { get; set; }
+
             public void Initialize(string name, string vendor, DTMACCESS access, string version, DateTime date)
             {
                 _versionInformation = FdtXml.VersionInformation(name, vendor, access, version, date);
@@ -65,12 +71,17 @@ namespace CWGenericBase
                 _busCategories.Append(FdtXml.BusCategory(id, name, type));
             }
 
+            public void AddBusCategory(BUSCATEGORIES category, COMMTYPE type)
+            {
+                AddBusCategory(BaseFunctions.GetCategoryGUID(category), category.ToString(), type);
+            }
+
             public string GetParameterInfo()
             {
                 return "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\"" + FdtXml.Header + "><fdt:DtmDeviceType>" + _versionInformation
                     + "<fdt:Languages>" + _languages + "</fdt:Languages><fdt:BusCategories>" + _busCategories
                     + "</fdt:BusCategories></fdt:DtmDeviceType><DtmDevice" + FdtXml.Attr("fdt:tag", Tag)
-                    + FdtXml.Attr("description", Description) + "/></FDT>";
+                    + FdtXml.Attr("description", Description) + ">" + (BusInformation == null ? "" : BusInformation.ToXml()) + "</DtmDevice></FDT>";
             }
         }
 
@@ -92,6 +103,7 @@ namespace CWGenericBase
             Configuration = new CWDtmConfiguration();
             Resource = new CWResource();
             Parameter = new ParameterInfo();
+            JobManager = new clsJobManager(true, -1, GetType(), GetType().Name);
             CurrentState = FDT_STATE.DISCONNECTED;
             IsLicensed = true;
         }
@@ -120,6 +132,23 @@ namespace CWGenericBase
         public ParameterInfo Parameter { get; private set; }
 
         public FDT_STATE CurrentState { get; private set; }
+
+        /// <summary>Runs the DTM's jobs one after the other on its own thread.</summary>
+        public clsJobManager JobManager { get; private set; }
+
+        /// <summary>The identity of the device the DTM is for (set by a DTM that knows it).</summary>
+        public CWDeviceType ThisDeviceType { get; protected set; }
+
+        /// <summary>The LCID of the user interface's language.</summary>
+        public int LanguageId
+        {
+            get { return CultureInfo.CurrentUICulture.LCID; }
+        }
+
+        public IEnumerable<CWChannel> ChannelCollection
+        {
+            get { return _channels; }
+        }
 
         /// <summary>The frame's container (also its IFdtTopology, IDtmEvents and IDtmScanEvents).</summary>
         public IFdtContainer FdtContainer { get; private set; }
@@ -184,6 +213,12 @@ namespace CWGenericBase
         #endregion
 
         #region methods
+        /// <summary>Adds the device type to the DTM information.</summary>
+        public void AddDeviceTypeAssemblies(ref InformationInfo info, DeviceTypeInfo deviceType)
+        {
+            info.AddDeviceType(deviceType);
+        }
+
         public void AddChannel(CWChannel channel)
         {
             _channels.Add(channel);
@@ -263,6 +298,17 @@ namespace CWGenericBase
             return true;
         }
 
+        /// <summary>IDtmInformation2: the identification of the devices the DTM supports on the protocol.</summary>
+        public string GetDeviceIdentificationInformation(string request, string protocolId)
+        {
+            return HandleIDtmInformation2_GetDeviceIdentificationInformation(request, protocolId);
+        }
+
+        public string GetInformation()
+        {
+            return ((IDtmInformation)this).GetInformation();
+        }
+
         /// <summary>Loads the DTM's saved data (name → value).</summary>
         public void LoadPersistentData(Hashtable values)
         {
@@ -324,6 +370,10 @@ namespace CWGenericBase
         protected virtual bool ReleaseComponents()
         {
             UncheckLicense();
+            foreach (CWChannel channel in _channels)
+            {
+                channel.Dispose();
+            }
             CommModule.Release();
             BOModule.Release();
             return true;
@@ -338,6 +388,33 @@ namespace CWGenericBase
         protected abstract void HandleIDtmInformation_GetInformation(ref InformationInfo dtmInfo);
 
         protected abstract bool HandleIDtmDocumentation_GetDocumentation(string functionCall, int functionId, ref string documentation);
+
+        /// <summary>The DTM can be opened once the frame gave it its environment.</summary>
+        protected virtual bool HandleIDtm_Config(string userInfo)
+        {
+            return FdtContainer != null;
+        }
+
+        /// <summary>Takes the parent channel's communication.</summary>
+        protected virtual bool HandleIDtm_SetCommunication(IFdtCommunication communication)
+        {
+            ParentCommunication = communication;
+            return true;
+        }
+
+        /// <summary>A function of the list is started: the frame opens its user interface; finished at once.</summary>
+        protected virtual bool HandleIDtm_InvokeFunctionRequest(string invokeId, long functionId, string functionCall)
+        {
+            bool known = GetFunction((int)functionId) != null;
+            Events.OnInvokedFunctionFinished(invokeId, known);
+            return known;
+        }
+
+        /// <summary>No identification unless the DTM gives one.</summary>
+        protected virtual string HandleIDtmInformation2_GetDeviceIdentificationInformation(string request, string protocolId)
+        {
+            return null;
+        }
 
         /// <summary>Without a licence client the DTM is licensed; with one, as far as its server grants.</summary>
         protected virtual bool CheckLicense(string dtmDeviceName)
@@ -447,7 +524,7 @@ namespace CWGenericBase
         /// <summary>The DTM can be opened once the frame gave it its environment.</summary>
         bool IDtm.Config(string userInfo)
         {
-            return FdtContainer != null;
+            return HandleIDtm_Config(userInfo);
         }
 
         string IDtm.GetFunctions(string operationState)
@@ -458,9 +535,7 @@ namespace CWGenericBase
 
         bool IDtm.InvokeFunctionRequest(string invokeId, string functionCall)
         {
-            bool known = GetFunction(FunctionId(functionCall)) != null;
-            Events.OnInvokedFunctionFinished(invokeId, known);
-            return known;
+            return HandleIDtm_InvokeFunctionRequest(invokeId, FunctionId(functionCall), functionCall);
         }
 
         bool IDtm.PrivateDialogEnabled(bool enabled)
@@ -470,8 +545,7 @@ namespace CWGenericBase
 
         bool IDtm.SetCommunication(IFdtCommunication communication)
         {
-            ParentCommunication = communication;
-            return true;
+            return HandleIDtm_SetCommunication(communication);
         }
 
         bool IDtm.ReleaseDtm()
@@ -525,5 +599,22 @@ namespace CWGenericBase
             return _channels.ToArray();
         }
         #endregion
+    }
+
+    /// <summary>The identity of a device type: manufacturer, type and revision.</summary>
+    public class CWDeviceType
+    {
+        public CWDeviceType(uint manufacturerId, uint deviceTypeId, uint deviceTypeRev)
+        {
+            ManufacturerId = manufacturerId;
+            DeviceTypeId = deviceTypeId;
+            DeviceTypeRev = deviceTypeRev;
+        }
+
+        public uint ManufacturerId { get; private set; }
+
+        public uint DeviceTypeId { get; private set; }
+
+        public uint DeviceTypeRev { get; private set; }
     }
 }

@@ -50,6 +50,30 @@ namespace CWGenericBase
             }
         }
 
+        public void OnUploadFinished(string invokeId, bool success)
+        {
+            if (Frame != null)
+            {
+                Frame.OnUploadFinished(_dtm.SystemTag, invokeId, success);
+            }
+        }
+
+        public void OnDownloadFinished(string invokeId, bool success)
+        {
+            if (Frame != null)
+            {
+                Frame.OnDownloadFinished(_dtm.SystemTag, invokeId, success);
+            }
+        }
+
+        public void OnProgress(string title, short percent, bool show)
+        {
+            if (Frame != null)
+            {
+                Frame.OnProgress(_dtm.SystemTag, title, percent, show);
+            }
+        }
+
         internal void OnFunctionChanged()
         {
             if (Frame != null)
@@ -179,6 +203,9 @@ namespace CWGenericBase
     /// <summary>Settings of the DTM: the GUI container the frame opens the function user interfaces in.</summary>
     public class CWDtmConfiguration
     {
+        /// <summary>With true, the DTM's release ends with a garbage collection.</summary>
+        public bool TriggerGCOnShutDown { get; set; }
+
         public string ContainerProgId { get; set; }
 
         public string ContainerGuid { get; set; }
@@ -187,10 +214,35 @@ namespace CWGenericBase
     /// <summary>The DTM's texts by scope and label id.</summary>
     public class CWResource
     {
-        /// <summary>The text of the label: the DTM ships no translated texts, so the label id is the text.</summary>
+        private ICompResource _resourceManager;
+
+        /// <summary>The source of the texts (the DTM's device driver, through the DTM).</summary>
+        public void SetResourceManager(ICompResource resourceManager)
+        {
+            _resourceManager = resourceManager;
+        }
+
+        /// <summary>The text of the label from the resource manager; without one (or a text) the label id.</summary>
         public string GetResourceLabel(string scope, string labelId)
         {
-            return labelId;
+            string text = _resourceManager == null ? null : _resourceManager.GetResourceLabel(scope, labelId);
+            return string.IsNullOrEmpty(text) ? labelId : text;
         }
+    }
+
+    /// <summary>Texts, enum items and menus of a DTM's user interface, by scope and name.</summary>
+    public interface ICompResource
+    {
+        string GetResourceLabel(string scope, string labelId);
+
+        string GetResourceDescription(string scope, string labelId);
+
+        int[] GetEnumItems(string scope);
+
+        string GetResourceEnumItem(string scope, string labelId, uint value);
+
+        string[] GetRootMenus(string scope);
+
+        string[,] GetMenuElements(string scope, string menu);
     }
 }

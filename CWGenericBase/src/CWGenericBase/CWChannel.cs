@@ -1,20 +1,29 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Xml;
+using CWBaseDefinitions;
 using Jigfdt.Fdt100;
+using ZenbeFen.Communication;
 
 namespace CWGenericBase
 {
-    /// <summary>Marks a class that receives transaction results of the communication module.</summary>
+    /// <summary>Receives the results of the transactions it handed to the communication module.</summary>
     public interface ITransactionCallback
     {
+        void OnTransactionResponse(BaseTransactionInfo transaction);
+
+        void OnTransactionBlockStateChange(TransactionBlock block, TBLOCK_STATE state);
     }
 
     /// <summary>A channel of a DTM: child DTMs are filed below it and talk to their devices through it
     /// (FDT IFdtCommunication); the frame adds children and asks for scans through it.</summary>
-    public abstract class CWChannel : IFdtChannel, IFdtCommunication, IFdtChannelSubTopology
+    public abstract class CWChannel : IFdtChannel, IFdtCommunication, IFdtChannelSubTopology, ITransactionCallback, IDisposable
     {
         private readonly string[] _protocols;
         private readonly Dictionary<string, IFdtCommunicationEvents> _commLinks = new Dictionary<string, IFdtCommunicationEvents>();
+        private readonly Dictionary<string, BaseChannelConnectInfo> _commInfos = new Dictionary<string, BaseChannelConnectInfo>();
+        private readonly List<BaseChannelConnectInfo> _pendingConnects = new List<BaseChannelConnectInfo>();
         private readonly List<string> _children = new List<string>();
         private string _scanInvokeId;
 
@@ -25,6 +34,22 @@ namespace CWGenericBase
             CommModule = comm;
             BOModule = bo;
             _protocols = protocols;
+            dtm.Delegates.DelegateStateChanged += OnDtmStateChanged;
+        }
+
+        /// <summary>A channel whose children's frames are converted by its XMLConverter; resetChildren is
+        /// kept for the DTMs that pass it and changes nothing here.</summary>
+        protected CWChannel(string name, CWBaseDTM dtm, CWBaseComm comm, CWBaseBusinessObject bo, bool resetChildren, string[] protocols)
+            : this(name, dtm, comm, bo, protocols)
+        {
+        }
+
+        /// <summary>Converts the children's FDT documents (SetXMLConverter sets it).</summary>
+        public BaseCommXMLConverter XMLConverter { get; private set; }
+
+        public BaseCommXMLConverter SetXMLConverter
+        {
+            set { XMLConverter = value; }
         }
 
         public string ChannelPath { get; private set; }
@@ -62,6 +87,26 @@ namespace CWGenericBase
             }
         }
 
+        /// <summary>Files an open connection of a child with what its connect request said.</summary>
+        public void AddCommLink(string commRef, BaseChannelConnectInfo connectInfo)
+        {
+            lock (_commLinks)
+            {
+                _commLinks[commRef] = connectInfo.Callback;
+                _commInfos[commRef] = connectInfo;
+            }
+        }
+
+        /// <summary>What the child connected under the communication reference asked for, or null.</summary>
+        public BaseChannelConnectInfo GetCommInfo(string commRef)
+        {
+            BaseChannelConnectInfo info;
+            lock (_commLinks)
+            {
+                return commRef != null && _commInfos.TryGetValue(commRef, out info) ? info : null;
+            }
+        }
+
         public void RemoveCommLink(string commRef)
         {
             lock (_commLinks)
@@ -69,8 +114,85 @@ namespace CWGenericBase
                 if (commRef != null)
                 {
                     _commLinks.Remove(commRef);
+                    _commInfos.Remove(commRef);
                 }
             }
+        }
+
+        /// <summary>Answers a child's connect request: accepted, the connection is filed under a new
+        /// communication reference.</summary>
+        protected virtual bool Handle_OnConnectResponse(bool result, BaseChannelConnectInfo connectInfo)
+        {
+            if (result)
+            {
+                connectInfo.CommRef = Guid.NewGuid().ToString();
+                AddCommLink(connectInfo.CommRef, connectInfo);
+            }
+            connectInfo.Callback.OnConnectResponse(connectInfo.InvokeId, XMLConverter.ConvertConnectResponse(connectInfo, result));
+            return result;
+        }
+
+        /// <summary>Answers the child with the transaction's result, under the invoke id it asked with.</summary>
+        public virtual void OnTransactionResponse(BaseTransactionInfo transaction)
+        {
+            BaseContextInfo context = transaction.ContextInfo;
+            IFdtCommunicationEvents callback = GetCommCallback(context != null && context.CommRef != null ? context.CommRef : transaction.CommRef);
+            if (callback != null)
+            {
+                callback.OnTransactionResponse(context != null && context.OriginInvokeId != null ? context.OriginInvokeId : transaction.InvokeID,
+                    XMLConverter.ConvertTransactionResponse(transaction));
+            }
+        }
+
+        public virtual void OnTransactionBlockStateChange(TransactionBlock block, TBLOCK_STATE state)
+        {
+            Tracer.Trace(TRACE_MODULE.TM_MODULE_DTM, TRACE_LEVEL.TRACE_LEVEL_DETAIL, ChannelPath + ": block " + block.Type + " " + state);
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        /// <summary>Refuses the connects still waiting and forgets the children's connections.</summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            DTMModule.Delegates.DelegateStateChanged -= OnDtmStateChanged;
+            AnswerPendingConnects(false);
+            lock (_commLinks)
+            {
+                _commLinks.Clear();
+                _commInfos.Clear();
+            }
+        }
+
+        /// <summary>Children's connects wait for the DTM to get online (or to fail to).</summary>
+        private void OnDtmStateChanged(FDT_STATE oldState, FDT_STATE newState)
+        {
+            if (newState == FDT_STATE.ONLINE || newState == FDT_STATE.DISCONNECTED)
+            {
+                AnswerPendingConnects(newState == FDT_STATE.ONLINE);
+            }
+        }
+
+        private void AnswerPendingConnects(bool result)
+        {
+            BaseChannelConnectInfo[] pending;
+            lock (_pendingConnects)
+            {
+                pending = _pendingConnects.ToArray();
+                _pendingConnects.Clear();
+            }
+            foreach (BaseChannelConnectInfo connectInfo in pending)
+            {
+                Handle_OnConnectResponse(result, connectInfo);
+            }
+        }
+
+        private static string CommRefOf(string fieldbusFrame)
+        {
+            XmlAttribute commRef = new XmlSeeker(fieldbusFrame).SelectSingleNode("//@communicationReference") as XmlAttribute;
+            return commRef == null ? null : commRef.Value;
         }
 
         /// <summary>FDT 1.2.1 scan: answered through IFdtChannelScanOnScanResponse.</summary>
@@ -119,13 +241,58 @@ namespace CWGenericBase
         }
 
         #region handlers of the derived channel
-        protected abstract bool HandleIFdtCommunication_ConnectRequest(IFdtCommunicationEvents callBack, string invokeId, string protocolId, string fieldbusFrame);
+        /// <summary>A child connects: answered at once while the DTM is online, else once the DTM's own
+        /// connect (started here) succeeds or fails.</summary>
+        protected virtual bool HandleIFdtCommunication_ConnectRequest(IFdtCommunicationEvents callBack, string invokeId, string protocolId, string fieldbusFrame)
+        {
+            if (XMLConverter == null || !XMLConverter.SupportsProtocolId(protocolId))
+            {
+                return false;
+            }
+            BaseChannelConnectInfo connectInfo = XMLConverter.ConvertConnectRequest(callBack, invokeId, protocolId, fieldbusFrame);
+            if (connectInfo == null)
+            {
+                return false;
+            }
+            FDT_STATE state = DTMModule.CurrentState;
+            if (state != FDT_STATE.DISCONNECTED && state != FDT_STATE.CONNECTING && state != FDT_STATE.CONNECT_SUCCESSFUL && state != FDT_STATE.VALIDATION)
+            {
+                return Handle_OnConnectResponse(true, connectInfo);
+            }
+            lock (_pendingConnects)
+            {
+                _pendingConnects.Add(connectInfo);
+            }
+            return state != FDT_STATE.DISCONNECTED || CommModule.ConnectRequest();
+        }
 
         protected abstract bool HandleIFdtCommunication_TransactionRequest(string invokeId, string fieldbusFrame);
 
-        protected abstract bool HandleIFdtCommunication_DisconnectRequest(string invokeId, string fieldbusFrame);
+        /// <summary>A child disconnects: its connection is forgotten and the disconnect answered.</summary>
+        protected virtual bool HandleIFdtCommunication_DisconnectRequest(string invokeId, string fieldbusFrame)
+        {
+            string commRef = CommRefOf(fieldbusFrame);
+            IFdtCommunicationEvents callback = GetCommCallback(commRef);
+            if (callback == null)
+            {
+                return false;
+            }
+            RemoveCommLink(commRef);
+            callback.OnDisconnectResponse(invokeId, CWHARTXMLConverter.BuildHARTDisconnectResponseFrame(commRef));
+            return true;
+        }
 
-        protected abstract void HandleIFdtCommunication_Abort(string fieldbusFrame);
+        /// <summary>A child aborts its connection: it is forgotten.</summary>
+        protected virtual void HandleIFdtCommunication_Abort(string fieldbusFrame)
+        {
+            RemoveCommLink(CommRefOf(fieldbusFrame));
+        }
+
+        /// <summary>The channel takes no parameters unless a derived channel does.</summary>
+        protected virtual bool HandleIFdtChannel_SetChannelParameters(string parameterPath, string protocolId, string xmlDocument)
+        {
+            return false;
+        }
 
         protected abstract bool HandleIFdtChannelSubTopology_ScanRequest(string invokeId);
 
@@ -167,7 +334,7 @@ namespace CWGenericBase
 
         bool IFdtChannel.SetChannelParameters(string parameterPath, string protocolId, string xmlDocument)
         {
-            return false;
+            return HandleIFdtChannel_SetChannelParameters(parameterPath, protocolId, xmlDocument);
         }
 
         string IFdtCommunication.GetSupportedProtocols()

@@ -14,12 +14,18 @@ namespace CWGenericBase
         CONRES_WRITE,
         XML_CONVERTER,
         TRACE_MODULE_APP,
+        CW_HART_COMMUNICATION,
+        TRACE_ACOMM,
+        TRACE_DDFRAMEWORK,
+        TRACE_DEFAULT,
+        TGD_COMM,
     }
 
     public enum TRACE_LEVEL
     {
         NORMAL,
         TRACE_LEVEL_DETAIL,
+        TRACE_ERROR,
     }
 
     /// <summary>Trace output of a DTM, written through the logging of BrinoLin.Infrastructure.Logging.</summary>
@@ -47,7 +53,11 @@ namespace CWGenericBase
         public void Trace(TRACE_MODULE module, TRACE_LEVEL level, string message)
         {
             string line = module + ": " + message;
-            if (level == TRACE_LEVEL.TRACE_LEVEL_DETAIL)
+            if (level == TRACE_LEVEL.TRACE_ERROR)
+            {
+                Log.Error(_owner, line);
+            }
+            else if (level == TRACE_LEVEL.TRACE_LEVEL_DETAIL)
             {
                 Log.Trace(_owner, line);
             }
@@ -60,6 +70,20 @@ namespace CWGenericBase
         public void Exception(TRACE_MODULE module, Exception exception)
         {
             Log.Error(_owner, module + ": " + exception.Message, exception);
+        }
+
+        public void Exception(TRACE_MODULE module, string message, Exception exception)
+        {
+            Log.Error(_owner, module + ": " + message + ": " + exception.Message, exception);
+        }
+
+        /// <summary>Logs the message as an error when the condition does not hold.</summary>
+        public void Assert(bool condition, string message)
+        {
+            if (!condition)
+            {
+                Log.Error(_owner, "assertion failed in " + CallerName() + ": " + message);
+            }
         }
 
         private static string CallerName()

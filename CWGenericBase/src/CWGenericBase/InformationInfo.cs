@@ -62,6 +62,11 @@ namespace CWGenericBase
             _busCategories.Append(FdtXml.BusCategory(id, name, type));
         }
 
+        public void AddBusCategory(BUSCATEGORIES category, COMMTYPE type)
+        {
+            AddBusCategory(BaseFunctions.GetCategoryGUID(category), category.ToString(), type);
+        }
+
         public void SetIcon(string path)
         {
             _icon = path;
@@ -149,6 +154,9 @@ namespace CWGenericBase
 
             internal FEATURE Feature { get; set; }
 
+            /// <summary>Path of the function's icon (null: none).</summary>
+            internal string Icon { get; set; }
+
             internal APPLIDS ApplicationId { get; set; }
         }
 
@@ -161,9 +169,9 @@ namespace CWGenericBase
         }
 
         public void AddUserFunction(string label, string name, string help, int id, STATUS status, FEATURE feature, string progId,
-            string init, DATASET dataSet)
+            string init, DATASET dataSet, string icon = null)
         {
-            _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature });
+            _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature, Icon = icon });
         }
 
         /// <summary>The function with the id, or null.</summary>
@@ -185,7 +193,7 @@ namespace CWGenericBase
             {
                 xml.Append("<fdt:Function" + FdtXml.Attr("functionId", f.Id) + FdtXml.Attr("label", f.Label) + FdtXml.Attr("name", f.Name)
                     + FdtXml.Attr("help", f.Help) + FdtXml.Attr("status", f.Status) + FdtXml.Attr("feature", f.Feature)
-                    + FdtXml.Attr("progId", f.ProgId) + "/>");
+                    + FdtXml.Attr("progId", f.ProgId) + (f.Icon == null ? "" : FdtXml.Attr("icon", f.Icon)) + "/>");
             }
             return xml.Append("</Functions></FDT>").ToString();
         }

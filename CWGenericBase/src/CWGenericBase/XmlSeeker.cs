@@ -48,6 +48,30 @@ namespace CWGenericBase
 
         public DeviceTypeEntry DeviceType { get; private set; }
 
+        /// <summary>The variables the DTM exports (the elements inside ExportedVariables).</summary>
+        public XmlNodeList ExportedVariables
+        {
+            get { return SelectNodes("//x:FDT/x:DtmDevice//x:ExportedVariables/*"); }
+        }
+
+        /// <summary>The tag of the device (fdt:tag of DtmDevice; "" when the document has none).</summary>
+        public string FDTTag
+        {
+            get
+            {
+                XmlElement device = SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
+                return device == null ? "" : device.GetAttribute("tag", BaseFunctions.FdtDataTypesNamespace);
+            }
+            set
+            {
+                XmlElement device = SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
+                if (device != null)
+                {
+                    device.SetAttribute("tag", BaseFunctions.FdtDataTypesNamespace, value);
+                }
+            }
+        }
+
         /// <summary>The slaveAddress of the device's bus information ("" when the document has none).</summary>
         public string SlaveAddress
         {

@@ -1,0 +1,145 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Resources;
+using CWBaseDefinitions;
+using DeviceDriverAccess;
+using SDKTYPELIBLib;
+
+namespace CWGenericBase
+{
+    /// <summary>A gateway DTM run by a device driver: the driver (the IDeviceDriver among the assemblies the
+    /// DTM is built with) is created and started on first use with the DTM's "SDKManager" component as its
+    /// host, told when the DTM goes on- and offline, persisted with the DTM and stopped on release.</summary>
+    public abstract class DDGatewayDTM : CWBaseDTM
+    {
+        /// <summary>Name under which the driver's data is saved with the DTM.</summary>
+        public const string DeviceDriverPersistencyName = "DeviceDriver";
+
+        private IDeviceDriver _deviceDriver;
+        private object _persistency;
+
+        protected DDGatewayDTM()
+        {
+            Delegates.DelegateStateChanged += OnGatewayStateChanged;
+        }
+
+        public IDeviceDriver DeviceDriver
+        {
+            get
+            {
+                if (_deviceDriver == null)
+                {
+                    _deviceDriver = StartDeviceDriver();
+                }
+                return _deviceDriver;
+            }
+        }
+
+        private IDeviceDriver StartDeviceDriver()
+        {
+            IDeviceDriver driver = (IDeviceDriver)Activator.CreateInstance(FindDeviceDriverType());
+            ((ISDKModule)driver).Initialize(SystemTag ?? GetType().Name, 0, "", Components.GetComponent("SDKManager") as ISDKManager);
+            driver.StartDeviceDriver();
+            if (_persistency != null)
+            {
+                driver.ReadPersistency(_persistency);
+            }
+            ThisDeviceType = new CWDeviceType(driver.ManufacturerId, driver.DeviceTypeId, driver.DeviceRevisionId);
+            return driver;
+        }
+
+        /// <summary>The device driver class among the DTM's assembly and the assemblies it references.</summary>
+        private Type FindDeviceDriverType()
+        {
+            Assembly own = GetType().Assembly;
+            foreach (AssemblyName name in own.GetReferencedAssemblies())
+            {
+                Type type = Array.Find(Assembly.Load(name).GetExportedTypes(), IsDriver);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            Type local = Array.Find(own.GetTypes(), IsDriver);
+            if (local == null)
+            {
+                throw new InvalidOperationException("no device driver for " + GetType().FullName);
+            }
+            return local;
+        }
+
+        private static bool IsDriver(Type type)
+        {
+            return !type.IsAbstract && typeof(IDeviceDriver).IsAssignableFrom(type) && typeof(ISDKModule).IsAssignableFrom(type)
+                && type.GetConstructor(Type.EmptyTypes) != null;
+        }
+
+        /// <summary>The saved driver data is handed to the driver (at once, or when it starts).</summary>
+        protected override void Handle_LoadPersistentData(Hashtable values)
+        {
+            base.Handle_LoadPersistentData(values);
+            if (values.ContainsKey(DeviceDriverPersistencyName))
+            {
+                _persistency = values[DeviceDriverPersistencyName];
+                if (_deviceDriver != null)
+                {
+                    _deviceDriver.ReadPersistency(_persistency);
+                }
+            }
+        }
+
+        /// <summary>The driver's data to save with the DTM (null while the driver has not started).</summary>
+        internal object DeviceDriverPersistency()
+        {
+            return _deviceDriver == null ? _persistency : _deviceDriver.CreatePersistency();
+        }
+
+        protected override void OnConfigured()
+        {
+            CWBaseDeviceComm comm = CommModule as CWBaseDeviceComm;
+            if (comm != null)
+            {
+                comm.Configured();
+            }
+            base.OnConfigured();
+        }
+
+        protected override bool ReleaseComponents()
+        {
+            bool released = base.ReleaseComponents();
+            if (_deviceDriver != null)
+            {
+                _deviceDriver.StopDeviceDriver();
+                ((ISDKModule)_deviceDriver).Disconnect();
+                _deviceDriver = null;
+            }
+            return released;
+        }
+
+        private void OnGatewayStateChanged(FDT_STATE oldState, FDT_STATE newState)
+        {
+            if (_deviceDriver != null && (newState == FDT_STATE.ONLINE || newState == FDT_STATE.DISCONNECTED))
+            {
+                ((ISDKModule)_deviceDriver).OnConnectionStatusChange(SystemTag, newState == FDT_STATE.ONLINE
+                    ? enumSDKConnectionState.enumSDKConnectionState_ONLINE : enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED);
+            }
+        }
+    }
+
+    /// <summary>Business object of a DTM run by a device driver: the driver's data is saved with the DTM's
+    /// variables.</summary>
+    public class CWDDBusinessObject : CWBaseBusinessObject
+    {
+        public override void SavePersistentData(ResXResourceWriter resWriter)
+        {
+            base.SavePersistentData(resWriter);
+            DDGatewayDTM dtm = DTMModule as DDGatewayDTM;
+            object persistency = dtm == null ? null : dtm.DeviceDriverPersistency();
+            if (persistency != null)
+            {
+                resWriter.AddResource(DDGatewayDTM.DeviceDriverPersistencyName, persistency);
+            }
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CWBaseDefinitions;
+using CWGenericBase;
+using DeviceDriver;
+using SDKTYPELIBLib;
+using ZenbeFen.Communication;
+
+namespace XPComponent.DDSDK1Manager
+{
+    /// <summary>The host of a DTM's device driver (the DTM's "SDKManager" component): the driver's requests to
+    /// go online start the DTM's connect, its HART commands go through the DTM's transaction manager and its
+    /// messages and progress go to the frame.</summary>
+    public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation, IHartTransport, IDTMComponent
+    {
+        /// <summary>How long a HART command may take through the parent (ms).</summary>
+        public const int TransferTimeout = 30000;
+
+        private CWBaseDTM _dtm;
+
+        public void SetDTM(CWBaseDTM dtm)
+        {
+            _dtm = dtm;
+        }
+
+        #region ISDKManager
+        public ISDKDDInformation DDInformation
+        {
+            get { return this; }
+        }
+
+        /// <summary>The DTM runs no DD interpreter of its own.</summary>
+        public ISDKDDProcessing DDProcessing
+        {
+            get { return null; }
+        }
+
+        public ISDKDDObjectID GetObjectID(enumSDKAccessType enAccess, string strDDIdentifier)
+        {
+            throw new NotSupportedException("the driver's objects are reached through the driver");
+        }
+
+        public ISDKObjectObserver GetObjectObserver(ISDKDDObjectID pObjectID)
+        {
+            throw new NotSupportedException("the driver's objects are observed through the driver");
+        }
+
+        /// <summary>The driver lives as long as the DTM: it may not be destroyed on its own.</summary>
+        public enumSDKQueryDisconnectResult DestroyModule(string moduleID)
+        {
+            return enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT;
+        }
+        #endregion
+
+        /// <summary>The driver needs the device: the DTM connects when it is offline.</summary>
+        public void RequestOnlineConnection(string moduleID, bool bRequest, object varArgument)
+        {
+            if (bRequest && _dtm.CurrentState == FDT_STATE.DISCONNECTED)
+            {
+                _dtm.CommModule.ConnectRequest();
+            }
+        }
+
+        #region ISDKUserInteraction
+        public void ErrorMessage(string moduleID, string strMessage)
+        {
+            _dtm.Events.OnErrorMessage(strMessage);
+        }
+
+        /// <summary>The frame takes no questions: the message is shown as an error message and the default
+        /// button answers.</summary>
+        public enumSDKMessageBoxButton MessageBox(string moduleID, string strText, enumSDKMessageBoxTypes enType, enumSDKMessageBoxButtonGroup enButtons,
+            enumSDKMessageBoxButton enDefaultButton)
+        {
+            _dtm.Events.OnErrorMessage(strText);
+            return enDefaultButton;
+        }
+
+        public bool PrivateDialogEnabled()
+        {
+            CWGenericDataType show = _dtm.BOModule.GetObject(DATASET.CWT_STANDARD, (int)CWBaseDTM.eConfigData.SHOW_PRIVATE_DIALOG);
+            return show != null && Convert.ToBoolean(show.Value);
+        }
+
+        public void ProgressBar(string moduleID, string strText, short shPercent, bool bVisible)
+        {
+            _dtm.Events.OnProgress(strText, shPercent, bVisible);
+        }
+        #endregion
+
+        #region ISDKDDInformation
+        public string DataPath
+        {
+            get { return _dtm.DtmDataPath; }
+        }
+
+        public string LanguageIdentifier
+        {
+            get { return new System.Globalization.CultureInfo(_dtm.LanguageId).TwoLetterISOLanguageName; }
+        }
+
+        public string CompilationTime
+        {
+            get { return System.IO.File.GetLastWriteTime(_dtm.GetType().Assembly.Location).ToString("yyyy-MM-dd HH:mm:ss"); }
+        }
+        #endregion
+
+        /// <summary>Sends the HART command through the DTM's communication and waits for the answer: response
+        /// code, device status, data; null when it failed or timed out.</summary>
+        public byte[] Transfer(ushort usCmdNo, byte[] request)
+        {
+            CWBaseDeviceComm comm = _dtm.CommModule as CWBaseDeviceComm;
+            if (comm == null || comm.TransactionManager == null)
+            {
+                return null;
+            }
+            HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
+            Answer answer = new Answer();
+            if (!comm.TransactionManager.TransactionRequest(transaction, answer) || !answer.Done.WaitOne(TransferTimeout)
+                || transaction.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
+            {
+                return null;
+            }
+            List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
+            response.AddRange(transaction.DataResponse ?? new byte[0]);
+            return response.ToArray();
+        }
+
+        /// <summary>Signals the answer of one transaction.</summary>
+        private sealed class Answer : ITransactionCallback
+        {
+            public readonly ManualResetEvent Done = new ManualResetEvent(false);
+
+            public void OnTransactionResponse(BaseTransactionInfo transaction)
+            {
+                Done.Set();
+            }
+
+            public void OnTransactionBlockStateChange(TransactionBlock block, TBLOCK_STATE state)
+            {
+                if (state == TBLOCK_STATE.FINISHED)
+                {
+                    Done.Set();
+                }
+            }
+        }
+    }
+}
