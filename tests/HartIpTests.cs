@@ -192,7 +192,8 @@ namespace Tests
         [Fact]
         public void ConverterBuildsConnectJobFromRequest()
         {
-            CEMuxCommXMLConverter converter = new CEMuxCommXMLConverter(new CEMuxCommMain());
+            CEMuxCommMain dtm = new CEMuxCommMain();
+            CEMuxCommXMLConverter converter = new CEMuxCommXMLConverter(dtm);
             CStdDriverConnectJob job = converter.BuildJobFromXMLConnectRequest(null, null, "1", CEMuxCommMain._HartUdpProtocolId,
                 "<FDT " + HartCommNs + "><ConnectRequest address=\"127.0.0.1\" port=\"5094\"><ShortAddress shortAddress=\"3\"/></ConnectRequest></FDT>");
             CHARTUDPProtocolGenerator generator = (CHARTUDPProtocolGenerator)job.ProtocolGenerator;
@@ -202,6 +203,7 @@ namespace Tests
             Assert.Equal(CEMuxCommMain._HartIpProtocolId, converter.ProtocolId());
             Assert.Null(converter.BuildJobFromXMLConnectRequest(null, null, "1", CEMuxCommMain._HartIpProtocolId,
                 "<FDT " + HartCommNs + "><ConnectRequest ipAddress=\"127.0.0.1\" shortAddress=\"3\"/></FDT>"));
+            ((IDtm)dtm).ReleaseDtm();
         }
 
         [Fact]
@@ -241,6 +243,22 @@ namespace Tests
 
                 Assert.True(channel.DisconnectRequest("3", "<FDT " + HartCommNs + "><DisconnectRequest communicationReference=\"" + commRef + "\"/></FDT>"));
                 Assert.Equal(commRef, child.Next("DisconnectResponse").GetAttribute("communicationReference"));
+                ((IDtm)dtm).ReleaseDtm();
+            }
+        }
+
+        [Fact]
+        public void ConnectToASilentDeviceIsAnsweredWithACommunicationError()
+        {
+            using (FakeHartIpDevice device = new FakeHartIpDevice(request => new byte[0][]))
+            {
+                CEMuxCommMain dtm = StartDtm();
+                IFdtCommunication channel = (IFdtCommunication)((IDtmChannel)dtm).GetChannels()[0];
+                ChildCallback child = new ChildCallback();
+                Assert.True(channel.ConnectRequest(child, "1", CEMuxCommMain._HartIpProtocolId,
+                    "<FDT " + HartCommNs + "><ConnectRequest ipAddress=\"127.0.0.1\" port=\"" + device.Port + "\" shortAddress=\"0\"/></FDT>"));
+                Assert.Equal("failed", child.Next("CommunicationError").GetAttribute("communicationError"));
+                Assert.Empty(child.Responses);
                 ((IDtm)dtm).ReleaseDtm();
             }
         }
