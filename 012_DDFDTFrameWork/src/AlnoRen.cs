@@ -4,10 +4,9 @@ using System.Threading;
 using System.Xml;
 using Jigfdt.Fdt100;
 
-using ZenbeFen.Tracer;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using CWGenericBase;
 
 
@@ -167,7 +166,7 @@ namespace DDFDTFrameWork
 		/// used by SendRequest and OnTransactionResponse
 		/// </summary>
 		/// <param name="TInfo">transaction object</param>
-		public void Remove(ZenbeFen.Communication.BaseTransactionInfo TInfo)
+		public void Remove(BaseTransactionInfo TInfo)
 		{
 			lock (_alTransactions.SyncRoot)
 			{
@@ -205,7 +204,7 @@ namespace DDFDTFrameWork
 				foreach (HARTTransactionInfo iti in ti)
 				{
 					BaseTransactionInfo bti = new BaseTransactionInfo();
-					bti.CommError = ZenbeFen.BaseDefinitions.COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED;
+					bti.CommError = COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED;
 					// Each pending transaction is answered with a noConnection CommunicationError
 					// built by a fresh converter.
 					OnTransactionResponse(iti.InvokeID, (new CWHARTGWChannelXmlConverter(Tracer, null)).ConvertTransactionResponse(bti));
@@ -482,8 +481,8 @@ namespace DDFDTFrameWork
 										m_RetryCount++;
 										NewState(enumState.WaitForRetry);
 										// The dialog is shown only once per busy series. Later
-										// busy answers read the user's choice instead, and
-										// Inactive means the user has not chosen yet, so retrying
+										// busy answers read the user's choice instead; while the
+										// open dialog has no choice yet (NoSelection), retrying
 										// continues.
 										if (m_RetryCount >= m_RetryCountLimit)
 										{
@@ -492,7 +491,7 @@ namespace DDFDTFrameWork
 												// first time open frame retry dialog
 												_TransactionMgr.FrmRetryExecute(enumFrmRetryCommand.Show);
 											}
-											else
+											else if (_TransactionMgr.FrmRetryUserSelection() != enumDRUserSelection.NoSelection)
 											{
 												// take the user selection
 												switch (_TransactionMgr.FrmRetryUserSelection())

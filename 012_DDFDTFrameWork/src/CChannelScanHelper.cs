@@ -4,13 +4,9 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Xml;
 using System.Xml.Schema;
-using ZenbeFen.Tracer;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.GenericDDBase;
+using CWGenericBase;
+using CWBaseDefinitions;
 using DeviceDriverAccess;
-using HCF;
-using ZenbeFen.DriverLib;
-using ZenbeFen.DriverLib.Logix;
 using System.Runtime.CompilerServices;
 
 
@@ -422,7 +418,7 @@ namespace DDFDTFrameWork
 			{
 				_sdkObserves = false;
 				((DDFDTFrameWorkMain)_comm.DTMModule).StopObservingStringValue((DeviceDriver.enumTLO.var_instrument_item_list).ToString(), 
-					new Types.tObserverCallBack(OnScanDataUpdate), Types.eOnOfflineIdx.OnlineIdx);
+					new Types.tObserverCallBack(OnScanDataUpdate), Types.eOnOfflineIdx.online);
 			}
 		}
 
@@ -446,7 +442,7 @@ namespace DDFDTFrameWork
             {
                 // Exceptions are traced and reported as false. The invoke id may already be set,
                 // which blocks the next Start until Stop or a response clears it.
-                Tracer.Exception(TRACE_MODULE.TRC_MODULE_DTM, e);
+                Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, e);
             }
             return (_retSucceeded);
         }
@@ -505,7 +501,7 @@ namespace DDFDTFrameWork
 				// update arrives right away.
 				_sdkObserves = true;
 				((DDFDTFrameWorkMain)_comm.DTMModule).StartObservingStringValue((DeviceDriver.enumTLO.var_instrument_item_list).ToString(), 
-					new Types.tObserverCallBack(OnScanDataUpdate), Types.eOnOfflineIdx.OnlineIdx);
+					new Types.tObserverCallBack(OnScanDataUpdate), Types.eOnOfflineIdx.online);
 			}
 		}
 

@@ -3,9 +3,8 @@ using System.Configuration.Install;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using ZenbeFen.Tracer;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.DriverLib;
+using CWGenericBase;
+using CWBaseDefinitions;
 
 namespace DDFDTFrameWork
 {

@@ -5,15 +5,10 @@ using System.Collections;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
-using ZenbeFen.Tracer;
 using ZenbeFen.Communication;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.Communication.Manager;
-using ZenbeFen.Communication.Interface;
 using CWGenericBase;
-using DeviceDriver.Common.Utility;
-using BackplaneCommon;
 
 using Jigfdt.Fdt100;
 
@@ -155,7 +150,7 @@ namespace DDFDTFrameWork
         private string getSlotId()
         {
             // Everything after the five-character "Slot " prefix is taken as the slot number.
-            string slotNo = ChannelName.Substring("Slot ".Length);
+            string slotNo = ChannelPath.Substring("Slot ".Length);
             return slotNo;
         }
 

@@ -1,5 +1,5 @@
 using System;
-using ZenbeFen.Tracer;
+using CWGenericBase;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
 

@@ -102,7 +102,7 @@ namespace DDFDTFrameWork
                     switch (this.m_DeviceDriver.GetTLOKind(iTLOIndex))
                     {
                         case Types.eTLOKind.eTKVariable:
-                            iLabelObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrRefList.attrListLabel);
+                            iLabelObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrVariable.Label);
                             break;
                         case Types.eTLOKind.eTKMenu:
                             iLabelObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrMenu.attrMenuLabel);
@@ -117,7 +117,7 @@ namespace DDFDTFrameWork
                         Types.tParamFlags en_paramFlags;
                         Types.IAttributeValueBase pValueLabelInterface = this.m_DeviceDriver.TriggerObserve(
                             iLabelObserver,
-                            Types.eOnOfflineIdx.eOfflineIdx,
+                            Types.eOnOfflineIdx.Offline,
                             out en_attributeFlags,
                             out en_paramFlags);
                         if (pValueLabelInterface != null && pValueLabelInterface is Types.IAttrValueSingleValueBase)
@@ -157,7 +157,7 @@ namespace DDFDTFrameWork
                             Types.tParamFlags en_paramFlags;
                             Types.IAttributeValueBase pValueInterface = this.m_DeviceDriver.TriggerObserve(
                                 iValueObserver,
-                                Types.eOnOfflineIdx.eOfflineIdx,
+                                Types.eOnOfflineIdx.Offline,
                                 out en_attributeFlags,
                                 out en_paramFlags);
                             if (pValueInterface != null)
@@ -174,10 +174,10 @@ namespace DDFDTFrameWork
                                     ushort iSize = 0;
                                     for (ushort i=0;i < pValue.GetItemCount(); i++)
                                     {
-                                        Types.tListItemFlags listItemFlags = pValue.GetItem_Flags(i, this.m_DeviceDriver, Types.eOnOfflineIdx.eOfflineIdx);
+                                        Types.tListItemFlags listItemFlags = pValue.GetItem_Flags(i, this.m_DeviceDriver, Types.eOnOfflineIdx.Offline);
                                         Types.eTLOKind tloKind = pValue.GetItemAttribute_Kind(i);
 
-                                        if ((listItemFlags & Types.tListItemFlags.ListItemValid) != 0)
+                                        if ((listItemFlags & Types.tListItemFlags.it_flags_Enabled) != 0)
                                         {
                                             if ((tloKind == Types.eTLOKind.eTKVariable) || (tloKind == Types.eTLOKind.eTKMenu) || (tloKind == Types.eTLOKind.eTKMethod))
                                             {
@@ -196,8 +196,8 @@ namespace DDFDTFrameWork
                                             if (tloKind != Types.eTLOKind.eTKUnknown)
                                             {
 
-                                                Types.tListItemFlags listItemFlags = pValue.GetItem_Flags(i, this.m_DeviceDriver, Types.eOnOfflineIdx.eOfflineIdx);
-                                                if ((listItemFlags & Types.tListItemFlags.ListItemValid) != 0)
+                                                Types.tListItemFlags listItemFlags = pValue.GetItem_Flags(i, this.m_DeviceDriver, Types.eOnOfflineIdx.Offline);
+                                                if ((listItemFlags & Types.tListItemFlags.it_flags_Enabled) != 0)
                                                 {
                                                     switch (tloKind)
                                                     {
@@ -252,7 +252,7 @@ namespace DDFDTFrameWork
                     switch (this.m_DeviceDriver.GetTLOKind(iTLOIndex))
                     {
                         case Types.eTLOKind.eTKVariable:
-                            iValueObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrRefList.attrListHelp);
+                            iValueObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrVariable.Help);
                             break;
                         case Types.eTLOKind.eTKMenu:
                             iValueObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrMenu.attrMenuHelp);
@@ -267,7 +267,7 @@ namespace DDFDTFrameWork
                         Types.tParamFlags en_paramFlags;
                         Types.IAttributeValueBase pValueInterface = this.m_DeviceDriver.TriggerObserve(
                             iValueObserver,
-                            Types.eOnOfflineIdx.eOfflineIdx,
+                            Types.eOnOfflineIdx.Offline,
                             out en_attributeFlags,
                             out en_paramFlags);
                         if ((pValueInterface != null) && (pValueInterface is Types.IParamValueString))
@@ -304,7 +304,7 @@ namespace DDFDTFrameWork
                     switch (this.m_DeviceDriver.GetTLOKind(iTLOIndex))
                     {
                         case Types.eTLOKind.eTKVariable:
-                            iValueObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrVariable.attrDirLabels);
+                            iValueObserver = this.m_DeviceDriver.GetTLOAttributeId(iTLOIndex, (short)Functions.eAttrVariable.Enums);
                             break;
                     }
                     if (iValueObserver != 0)
@@ -313,7 +313,7 @@ namespace DDFDTFrameWork
                         Types.tParamFlags en_paramFlags;
                         Types.IAttributeValueBase pValueInterface = this.m_DeviceDriver.TriggerObserve(
                             iValueObserver,
-                            Types.eOnOfflineIdx.eOfflineIdx,
+                            Types.eOnOfflineIdx.Offline,
                             out en_attributeFlags,
                             out en_paramFlags);
                         if ((pValueInterface != null) && (pValueInterface is Types.IAttrValueEnumList))
@@ -325,7 +325,7 @@ namespace DDFDTFrameWork
                                 {
                                     Types.IAttributeValueBase pEnumItemValueInterface = this.m_DeviceDriver.TriggerObserve(
                                         pValueEnumList.GetItem_Label(iItem),
-                                        Types.eOnOfflineIdx.eOfflineIdx,
+                                        Types.eOnOfflineIdx.Offline,
                                         out en_attributeFlags,
                                         out en_paramFlags);
                                     if ((pEnumItemValueInterface != null) && (pEnumItemValueInterface is Types.IAttrValueStringId))

@@ -4,17 +4,12 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.DataEquipment.StandardXmlCommands;
-using ZenbeFen.DataEquipment.StandardXmlResponses;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.Tracer;
 using Jigfdt.Fdt100;
 
 using CWGenericBase;
-using CWHARTBase;
-using CWLBFBackplaneMessages;
 
 namespace DDFDTFrameWork 
 {
@@ -84,10 +79,10 @@ namespace DDFDTFrameWork
 			return bRet;
 		}
 
-		internal void TransactionFail(BaseTransactionInfo TInfo, ZenbeFen.BaseDefinitions.COMMUNICATION_ERROR commError)
+		internal void TransactionFail(BaseTransactionInfo TInfo, COMMUNICATION_ERROR commError)
 		{
 			CWBaseComm baseComm = CommModule;
-			ZenbeFen.Communication.BaseCommXMLConverter xmlconverter = null;
+			BaseCommXMLConverter xmlconverter = null;
 			if (baseComm != null)
 			{
 				xmlconverter = baseComm.XMLConverter;
@@ -122,7 +117,7 @@ namespace DDFDTFrameWork
 				{
 					// A callback exception is traced here and not passed on, so the failure path
 					// always completes.
-					Tracer.Exception(ZenbeFen.Tracer.TRACE_MODULE.TRACE_DEFAULT,
+					Tracer.Exception(TRACE_MODULE.TRACE_DEFAULT,
 						"Exception while calling callback for transaction in TransactionFail", eCb);
 				}
 			} 
@@ -219,8 +214,8 @@ namespace DDFDTFrameWork
 		private bool TransactionAllowed()
 		{
 			FDT_STATE state = DTMModule.CurrentState; 
-			return ((ZenbeFen.BaseDefinitions.FDT_STATE.FDT_STATE_READY == state) ||
-				 (ZenbeFen.BaseDefinitions.FDT_STATE.FDT_STATE_WORKING == state));
+			return ((FDT_STATE.ONLINE == state) ||
+				 (FDT_STATE.VALIDATION == state));
 		}
 
 		/// <summary>

@@ -1,10 +1,9 @@
 using System;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
 using CWGenericBase;
-using XPDDSDK1Manager;
-using JigFdt;
+using Jigfdt.Fdt100;
 using System.Runtime.InteropServices;
 using System.Threading;
 using DDFDTFrameWork;
@@ -78,7 +77,7 @@ namespace DDFDTFrameWork
 
             // Every channel must be a CDDFDTFrameworkChannel; any other type yields null here and
             // throws.
-            foreach (CWBaseChannel item in DTMModule.ChannelCollection)
+            foreach (CWChannel item in DTMModule.ChannelCollection)
             {
                 (item as CDDFDTFrameworkChannel).SetLabelPool(_labelPool);
             }

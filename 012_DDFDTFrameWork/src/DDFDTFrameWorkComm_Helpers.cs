@@ -2,9 +2,9 @@ using System;
 using System.IO.Ports;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.Tracer;
-using JigFdt;
+using CWBaseDefinitions;
+using CWGenericBase;
+using Jigfdt.Fdt100;
 using System.Runtime.InteropServices;
 
 namespace DDFDTFrameWork

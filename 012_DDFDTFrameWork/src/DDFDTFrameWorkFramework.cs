@@ -1,17 +1,13 @@
 using System;
-using DTM_DDFDTFrameWork;
 using System.Text;
 using System.Collections;
 using System.Threading;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.Tracer;
-using ZenbeFen.Jobs;
+using CWBaseDefinitions;
+using CWGenericBase;
 using SDKTYPELIBLib;
-using DDFDTFrameWork1;
-using Jigfdt.fdt100;
-using Device_Driver_Access;
+using Jigfdt.Fdt100;
 using DeviceDriver;
 
 namespace DDFDTFrameWork
@@ -30,7 +26,7 @@ namespace DDFDTFrameWork
 			this.m_Tracer = tracer;
 			this.m_LabelPool = labelPool;
 
-			if (hinfo.CommError != CWCommErrorType.cwCET_None)
+			if (hinfo.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
 			{
 				this.m_ErrorMsg = this.m_LabelPool.Text(enumTLO.label_fw_communication_error_pre) + hinfo.CommError.ToString() + this.m_LabelPool.Text(enumTLO.label_fw_communication_error_post);
 				this.m_ValidResponse = false;
@@ -832,7 +828,7 @@ namespace DDFDTFrameWork
 
 	#region class CChannelConnectHelper : IDisposable
 	[System.Runtime.InteropServices.ComVisible(false)]
-	public class CChannelConnectHelper : IDisposable, ZenbeFen.Communication.ITransactionCallback
+	public class CChannelConnectHelper : IDisposable, ITransactionCallback
 	{
 		#region nested type definitions
 		private enum enumConnectHelperState
@@ -938,7 +934,7 @@ namespace DDFDTFrameWork
 			}
 			catch(System.Exception excp)
 			{
-				this.Tracer.Exception(TRACE_MODULE.cwTM_DTM, excp);
+				this.Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, excp);
 			}
 		}
 
@@ -970,7 +966,7 @@ namespace DDFDTFrameWork
 			}
 			catch(System.Exception excp)
 			{
-				this.Tracer.Exception(TRACE_MODULE.cwTM_DTM, excp);
+				this.Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, excp);
 			}
 		}
 		private void SetState(enumConnectHelperState state)
@@ -1021,7 +1017,7 @@ namespace DDFDTFrameWork
 			}
 			catch(System.Exception excp)
 			{
-				this.Tracer.Exception(TRACE_MODULE.cwTM_DTM, excp);
+				this.Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, excp);
 			}
 		}
 		#endregion
@@ -1042,7 +1038,7 @@ namespace DDFDTFrameWork
 				HARTTransactionInfo hinfo = TInfo as HARTTransactionInfo;
                 
 				#region transaction status OK ?
-				if(hinfo.CommError != CWCommErrorType.cwCET_None)
+				if(hinfo.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
 				{
 					gotoerror = true;
 				}
@@ -1142,7 +1138,7 @@ namespace DDFDTFrameWork
 			}
 			catch(System.Exception excp)
 			{
-				this.Tracer.Exception(TRACE_MODULE.cwTM_DTM, excp);
+				this.Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, excp);
 			}
 		}
 		#endregion

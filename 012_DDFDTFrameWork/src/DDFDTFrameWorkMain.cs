@@ -16,35 +16,15 @@ using Types;
 
 using DeviceDriver;
 using DeviceDriverAccess;
-using DeviceDriverUI;
 using CWGenericBase;
-using ZenbeFen.Configuration;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.BaseFunctions;
-using ZenbeFen.Component;
-using ZenbeFen.Language;
-using ZenbeFen.Resource;
-using ZenbeFen.Debug;
-using ZenbeFen.Tracer;
-using ZenbeFen.FileLogger;
-using ZenbeFen.Language.LIDManager;
-using ZenbeFen.xmlTools;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
 using ZenbeFen.JobManager;
-using ZenbeFen.xmlTools.FDTXmlTags;
 
 using Jigfdt.Fdt100;
-using CWGenericBase.DeviceType;
-using CWGenericBase.Parameter;
-using CWGenericBase.Function;
-using CWGenericBase.Jobs;
-using CWGenericBase.Schema;
-using CWGenericBase.Bus;
-using CWGenericBase.ErrorHandling;
 
 using XPComponent.DDSDK1Manager;
-using ZenbeFen.Wgw.Pf;
 using ZenbeFen.Wgw.Pf.Serializable;
 #pragma warning disable 0162
 
@@ -53,8 +33,10 @@ namespace DDFDTFrameWork
 	[Guid(DTM_CLASSID)]
 	[ProgId(DTM_PROGID)]
 	[ComVisible(true)]
-	public class DDFDTFrameWorkMain : CWGenericBase.DDGatewayDTM, ZenbeFen.Communication.ITransactionCallback, Jigfdt.Fdt100.IDtm2, Jigfdt.Fdt100.IDtmInformation2
+	public class DDFDTFrameWorkMain : CWGenericBase.DDGatewayDTM, ITransactionCallback, Jigfdt.Fdt100.IDtm2, Jigfdt.Fdt100.IDtmInformation2
 	{
+        /// <summary>Priority of the DTM's jobs in its job manager.</summary>
+        internal const int iDefaultJobPriority = 100;
         public const string _xmlPathToDtmDeviceType                 = "//x:FDT/fdt:DtmDeviceType";
         public const string _xmlPathToDtmDeviceTypeVersionInformation = _xmlPathToDtmDeviceType + "/fdt:VersionInformation";
         #region Documentation
@@ -288,14 +270,14 @@ namespace DDFDTFrameWork
                         addressInfo = xmlDocument.CreateElement(_cstrELEMENT_DEVICE);
                         addressInfo.SetAttribute(_cstrATTR_SYSTEMTAG, strSystemTag);
 
-                        ZenbeFen.BaseDefinitions.XmlParameters xmlParameters = null;
-                        xmlParameters = new ZenbeFen.BaseDefinitions.XmlParameters(xml, Tracer, XMLSchemaPath, DtmDataPath);
+                        XmlParameters xmlParameters = null;
+                        xmlParameters = new XmlParameters(xml, Tracer, XMLSchemaPath, DtmDataPath);
 
                         addressInfo.SetAttribute(_cstrATTR_NAME, xmlParameters.DeviceType.VersionInformation.Name);
                         addressInfo.SetAttribute(_cstrATTR_ADDRESS, xmlParameters.SlaveAddress);
                         addressInfo.SetAttribute(_cstrATTR_TAG, xmlParameters.FDTTag);
 
-                        ZenbeFen.BaseDefinitions.XmlSeeker xmlSeeker = new ZenbeFen.BaseDefinitions.XmlSeeker(xml);
+                        XmlSeeker xmlSeeker = new XmlSeeker(xml);
                         XmlElement hartExtension = xmlSeeker.SelectSingleNode(_FdtHartExtensionPath) as XmlElement;
                         if (hartExtension != null)
                         {
@@ -344,7 +326,8 @@ namespace DDFDTFrameWork
             xmlDocument.AppendChild(devicesElement);
 
             // If listing the children fails, an empty Devices element is still published.
-            if (Topology.GetChildNodes(base.SystemTag, base.Channel(_cstrChannelName).ChannelPath, ref childNodes))
+            foreach (CWChannel slot in ChannelCollection)
+            if (Topology.GetChildNodes(base.SystemTag, slot.ChannelPath, ref childNodes))
             {
                 XmlElement addressInfo = null;
                 foreach (string systemTag in childNodes)
@@ -365,7 +348,7 @@ namespace DDFDTFrameWork
 
         private void StartChildDeviceSetAddress()
         {
-            _strValueDeviceAddressDataUpdate = StartObservingStringValue(enumTLO.var_sub_device_write_address_data.ToString(), new tObserverCallBack(OnDeviceAddressDataUpdate), eOnOfflineIdx.Online);
+            _strValueDeviceAddressDataUpdate = StartObservingStringValue(enumTLO.var_sub_device_write_address_data.ToString(), new tObserverCallBack(OnDeviceAddressDataUpdate), eOnOfflineIdx.online);
         }
 
         private void StopChildDtmSetAddress()
@@ -375,7 +358,7 @@ namespace DDFDTFrameWork
 
         private void StopChildDeviceSetAddress()
         {
-            StopObservingStringValue(enumTLO.var_sub_device_write_address_data.ToString(), new tObserverCallBack(OnDeviceAddressDataUpdate), eOnOfflineIdx.Online);
+            StopObservingStringValue(enumTLO.var_sub_device_write_address_data.ToString(), new tObserverCallBack(OnDeviceAddressDataUpdate), eOnOfflineIdx.online);
         }
 
         /// <summary>
@@ -392,7 +375,7 @@ namespace DDFDTFrameWork
                 // geo id according to:
                 // http://www.microsoft.com/globaldev/reference/windowsgeo.mspx
                 // In this case DE=0x43, JP=0x7A
-                strCountryName = "0X" + GetUserGeoID(GEO_ISO3166).ToString("X2");
+                strCountryName = "0X" + RegionInfo.CurrentRegion.GeoId.ToString("X2");
 
                 // Default: use windows locale setting
                 int LCID = 1033;
@@ -509,7 +492,7 @@ namespace DDFDTFrameWork
             DeviceTypeInfo deviceType = new DeviceTypeInfo(DEVICE_NAME_DDFDTFrameWork, "DORDEVEL+QUADALIO GmbH",
 				"", "", "", DTMACCESS.READWRITE, AssemblyVersion.ToString(4), DTM_DATE);
 			
-			deviceType.AddLanguage(LANGUAGE_ID.ENGLISH);
+			deviceType.AddLanguage(LANGUAGE_ID.ENGLISH_USA);
             deviceType.AddBusCategory(_HartLBFBProtocolId, _HartLBFBProtocolName,
                 COMMTYPE.MasterDevice);
 			
@@ -565,7 +548,7 @@ namespace DDFDTFrameWork
         {
             ParamInfo.Initialize(DEVICE_NAME_DDFDTFrameWork, "DORDEVEL+QUADALIO GmbH", DTMACCESS.READWRITE,
                 AssemblyVersion.ToString(4), DTM_DATE);
-            ParamInfo.AddLanguage(LANGUAGE_ID.ENGLISH);
+            ParamInfo.AddLanguage(LANGUAGE_ID.ENGLISH_USA);
 
             ParamInfo.AddBusCategory(_HartLBFBProtocolId, _HartLBFBProtocolName,
                 COMMTYPE.MasterDevice);
@@ -592,8 +575,8 @@ namespace DDFDTFrameWork
             // The About entry shows as not executable while its window is open. OnActiveXChanged
             // keeps _htOpenFunctions up to date and triggers the recalculation.
             FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_about), _cstrFDTNameAbout, String.Empty,
-					_ciFunctionIdAboutBox, !_htOpenFunctions.Contains(_ciFunctionIdAboutBox) ? STATUS.enumFunctionClosed : STATUS.enumFunctionNotExecutable, 
-					FEATURE.ActiveX, _cstrInnerProgIdAbout, _cstrInitAbout, DATASET.OfflineDataset, _cstrManufacturerIconPath);
+					_ciFunctionIdAboutBox, !_htOpenFunctions.Contains(_ciFunctionIdAboutBox) ? STATUS.ENABLED : STATUS.RUNNING, 
+					FEATURE.FDT_FEATURE_ABOUT, _cstrInnerProgIdAbout, _cstrInitAbout, DATASET.OFFLINE, _cstrManufacturerIconPath);
          
 
             return true;
@@ -610,7 +593,7 @@ namespace DDFDTFrameWork
                     // Get offline documentation
                     ((SDKTYPELIBLib.ISDKModule)DeviceDriver).OnFdtPrint(ref strXMLFDTDocumentation);
                     strXMLFDTDocumentation = CreateDocumentation(DtmDeviceName,
-                        enumTLO.root_menu_offline_parameterization_print.ToString(), DATASET.OfflineDataset);
+                        enumTLO.root_menu_offline_parameterization_print.ToString(), DATASET.OFFLINE);
                     strXMLFDTDocumentation = AddEngineeringMenu(strXMLFDTDocumentation, eOnOfflineIdx.Offline);
                     hasPrint = true;
                     break;
@@ -620,7 +603,7 @@ namespace DDFDTFrameWork
                     // failed connect during the upload cancels it, and the job status -1 then
                     // suppresses the documentation.
                     m_Comm.OnHandleConnectResponse += new DDFDTFrameWorkComm.delOnHandleConnectResponse(OnHandleConnectResponseInGetDocumentation);
-                    hasPrint = JobManager.RunJob(jod, clsInvokeManager.enumSyncWaitMethod.WaitForExecution);
+                    hasPrint = JobManager.RunJob(jod, clsInvokeManager.enumSyncWaitMethod.WAIT_COMPLETE_UNTIL_CANCELED);
                     m_Comm.OnHandleConnectResponse -= new DDFDTFrameWorkComm.delOnHandleConnectResponse(OnHandleConnectResponseInGetDocumentation);
                     if (hasPrint)
                     {
@@ -630,14 +613,14 @@ namespace DDFDTFrameWork
                     if(hasPrint)
                     {
                         strXMLFDTDocumentation = CreateDocumentation(DtmDeviceName,
-                        enumTLO.root_menu_online_parameterization_print.ToString(), DATASET.OnlineDataset);
-                        strXMLFDTDocumentation = AddEngineeringMenu(strXMLFDTDocumentation, eOnOfflineIdx.Online);
+                        enumTLO.root_menu_online_parameterization_print.ToString(), DATASET.ONLINE);
+                        strXMLFDTDocumentation = AddEngineeringMenu(strXMLFDTDocumentation, eOnOfflineIdx.online);
                     }
                     break;
                 case _ciFunctionIdDiagnosis:
                     jod = new JobOnlineDocumentation(_delJobExecuter, this);
                     m_Comm.OnHandleConnectResponse += new DDFDTFrameWorkComm.delOnHandleConnectResponse(OnHandleConnectResponseInGetDocumentation);
-                    hasPrint = JobManager.RunJob(jod, clsInvokeManager.enumSyncWaitMethod.WaitForExecution);
+                    hasPrint = JobManager.RunJob(jod, clsInvokeManager.enumSyncWaitMethod.WAIT_COMPLETE_UNTIL_CANCELED);
                     m_Comm.OnHandleConnectResponse -= new DDFDTFrameWorkComm.delOnHandleConnectResponse(OnHandleConnectResponseInGetDocumentation);
                     if (hasPrint)
                     {
@@ -646,8 +629,8 @@ namespace DDFDTFrameWork
                     if (hasPrint)
                     {
                         strXMLFDTDocumentation = CreateDocumentation(DtmDeviceName,
-                        enumTLO.root_menu_online_diagnosis_print.ToString(), DATASET.OnlineDataset);
-                        strXMLFDTDocumentation = AddDiagnosisWirelessCommunicationDetailsMenu(strXMLFDTDocumentation, eOnOfflineIdx.Online);
+                        enumTLO.root_menu_online_diagnosis_print.ToString(), DATASET.ONLINE);
+                        strXMLFDTDocumentation = AddDiagnosisWirelessCommunicationDetailsMenu(strXMLFDTDocumentation, eOnOfflineIdx.online);
                     }
                     break;
                 default:
@@ -736,7 +719,7 @@ namespace DDFDTFrameWork
             Hashtable htSupportedProtocols = new Hashtable();
             if (communication != null)
             {
-                ZenbeFen.BaseDefinitions.XmlSeeker protocolsSeeker = new ZenbeFen.BaseDefinitions.XmlSeeker(communication.GetSupportedProtocols());
+                XmlSeeker protocolsSeeker = new XmlSeeker(communication.GetSupportedProtocols());
                 System.Xml.XmlNodeList nodeList = protocolsSeeker.SelectNodes(_BuscategoryPath);
                 if (nodeList != null)
                 {
@@ -921,7 +904,7 @@ namespace DDFDTFrameWork
         {
             // The attribute id is 0 when the variable or its value attribute is unknown. In that
             // case nothing is written.
-            int attr = GetAttribute(variableName, (int)enumAttribute.Value);
+            int attr = GetAttribute(variableName, (int)Functions.eAttrVariable.Value);
 
             if (attr != 0)
             {
@@ -971,7 +954,7 @@ namespace DDFDTFrameWork
         {
             IAttributeValueBase pAttrValueTrigger = null;
 
-            int attr = GetAttribute(variableName, (int)enumAttribute.Value);
+            int attr = GetAttribute(variableName, (int)Functions.eAttrVariable.Value);
 
             if (attr != 0)
             {
@@ -1024,7 +1007,7 @@ namespace DDFDTFrameWork
         private int StartObservingLabel(enumTLO en)
         {
             int attrId;
-            IAttributeValueBase value = StartAttributeObserving(en.ToString(), new tObserverCallBack(OnLabelUpdate), eOnOfflineIdx.Offline, (short)enumAttribute.Label, out attrId);
+            IAttributeValueBase value = StartAttributeObserving(en.ToString(), new tObserverCallBack(OnLabelUpdate), eOnOfflineIdx.Offline, (short)Functions.eAttrVariable.Label, out attrId);
             // Only labels that resolve to a string id are stored. GetLabel returns an empty string
             // for the rest.
             if(value != null && value is IAttrValueStringId)
@@ -1051,7 +1034,7 @@ namespace DDFDTFrameWork
 
         private void StopObservingLabel(enumTLO en)
         {
-            int _iAttrId_Read = GetAttribute(en.ToString(), (int)enumAttribute.Label);
+            int _iAttrId_Read = GetAttribute(en.ToString(), (int)Functions.eAttrVariable.Label);
 
             if (_iAttrId_Read != 0)
             {
@@ -1064,7 +1047,7 @@ namespace DDFDTFrameWork
             string strValue = string.Empty;
             int iAttrIdRead;
 
-            IAttributeValueBase pAttrValueTrigger = StartAttributeObserving(strVarName, Callback, onoffline, (short)enumAttribute.Value, out iAttrIdRead); 
+            IAttributeValueBase pAttrValueTrigger = StartAttributeObserving(strVarName, Callback, onoffline, (short)Functions.eAttrVariable.Value, out iAttrIdRead); 
             
             if (pAttrValueTrigger != null && pAttrValueTrigger is IParamValueString)
             {
@@ -1081,7 +1064,7 @@ namespace DDFDTFrameWork
             short sTLOId = DeviceDriver.GetTLOId(strVarName);
             if (sTLOId != 0)
             {
-                int iAttrId = DeviceDriver.GetTLOAttributeId(sTLOId, (short)enumAttribute.Value);
+                int iAttrId = DeviceDriver.GetTLOAttributeId(sTLOId, (short)Functions.eAttrVariable.Value);
                 if (iAttrId != 0)
                 {
                     DeviceDriver.StopObserve(iAttrId, onoffline, Callback);
@@ -1091,7 +1074,7 @@ namespace DDFDTFrameWork
 
         private int StartObservingValue(enumTLO en, out IAttributeValueBase initialValue, out int iAttrId)
         {
-            initialValue = StartAttributeObserving(en.ToString(), new tObserverCallBack(OnValueUpdate), eOnOfflineIdx.Offline, (short)enumAttribute.Value, out iAttrId);
+            initialValue = StartAttributeObserving(en.ToString(), new tObserverCallBack(OnValueUpdate), eOnOfflineIdx.Offline, (short)Functions.eAttrVariable.Value, out iAttrId);
             return iAttrId;
         }
 
@@ -1111,21 +1094,21 @@ namespace DDFDTFrameWork
         {
             bool bRetValue = false;
             int iAttrIdRead;
-            IAttributeIDTable dev = DeviceDriver;
+            IDeviceDriver dev = DeviceDriver;
             if (dev != null)
             {
                 short sTLOId = dev.GetTLOId(methodname);
                 iAttrIdRead = 0;
                 if (sTLOId != 0)
                 {
-                    iAttrIdRead = dev.GetTLOAttributeId(sTLOId, (short)enumAttribute.Method);
+                    iAttrIdRead = dev.GetTLOAttributeId(sTLOId, (short)Functions.eAttrMethod.attrtype_method_execution);
                 }
 
                 if (iAttrIdRead != 0)
                 {
                     // The method always runs against the online dataset. True only means it was
                     // started.
-                    DeviceDriver.MethodMenuItemExecute(iAttrIdRead, eOnOfflineIdx.Online, callback);
+                    DeviceDriver.MethodMenuItemExecute(iAttrIdRead, eOnOfflineIdx.online, callback);
                     bRetValue = true;
                 }
             }

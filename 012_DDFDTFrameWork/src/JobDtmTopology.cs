@@ -1,5 +1,6 @@
 using System;
 using Jigfdt.Fdt100;
+using CWGenericBase;
 using System.Xml;
 using ZenbeFen.Wgw.Pf.Serializable;
 using System.Xml.Serialization;
@@ -130,7 +131,7 @@ namespace DDFDTFrameWork
                 string fdtParams = dtmParameter.GetParameters("FDT");
                 if (fdtParams != null && fdtParams != String.Empty)
                 {
-                    ZenbeFen.BaseDefinitions.XmlParameters fdtXmlParams = new ZenbeFen.BaseDefinitions.XmlParameters(fdtParams, this.DTMModule.Tracer, this.DTMModule.XMLSchemaPath, this.DTMModule.DtmDataPath);
+                    XmlParameters fdtXmlParams = new XmlParameters(fdtParams, this.DTMModule.Tracer, this.DTMModule.XMLSchemaPath, this.DTMModule.DtmDataPath);
 
                     Item.ProjectTag = fdtXmlParams.FDTTag;
 

@@ -120,7 +120,7 @@ namespace DDFDTFrameWork
                 }
                 else
                 {
-                    success = (DTMModule as CWGenericBase.DDDeviceDTM).DeviceDriver.PerformUploadFromDevice(false);
+                    success = (DTMModule as CWGenericBase.DDGatewayDTM).DeviceDriver.PerformUploadFromDevice(false);
                 }
 
                 (container.m_o as JobOnlineDocumentation).SignalCreateClientJobIsDone(success);

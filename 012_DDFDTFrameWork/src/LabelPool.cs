@@ -56,7 +56,7 @@ namespace DDFDTFrameWork
                 {
                     if (id != (int)DDUIObjectIdx.INVALID)
                     {
-                        oldD.StopObserve(id, Types.eOnOfflineIdx.eOnlineIdx, OnLabelUpdate);
+                        oldD.StopObserve(id, Types.eOnOfflineIdx.online, OnLabelUpdate);
                     }
                 }
                 oldD = null;
@@ -76,7 +76,7 @@ namespace DDFDTFrameWork
             int iExistingAttrID = (int)DDUIObjectIdx.INVALID;
             // Observes the menu-label attribute online. Nothing is cached when the id is invalid
             // or the value is not a string id.
-            Types.IAttributeValueBase label = StartAttributeObserving(en.ToString(), OnLabelUpdate, Types.eOnOfflineIdx.eOnlineIdx, (short)Functions.eAttrMenu.attrMenuLabel, out iExistingAttrID);
+            Types.IAttributeValueBase label = StartAttributeObserving(en.ToString(), OnLabelUpdate, Types.eOnOfflineIdx.online, (short)Functions.eAttrMenu.attrMenuLabel, out iExistingAttrID);
             if (label != null && label is Types.IAttrValueStringId)
             {
                 Types.IAttrValueStringId stringIdLabel = (Types.IAttrValueStringId)label;

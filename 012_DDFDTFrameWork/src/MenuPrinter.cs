@@ -1,8 +1,8 @@
 using System;
 using System.Xml;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.Plantweb.XPDDSDK1Manager;
+using CWBaseDefinitions;
 using ZenbeFen.Wgw.Pf.Serializable;
+using ZenbeFen.GenericUI.Framework;
 using DeviceDriverAccess;
 using Types;
 
@@ -103,7 +103,7 @@ namespace DDFDTFrameWork
         {
             // Offline data with engineering mode switched off only prints the mode state and no
             // parameter menus.
-            if (this._onOffline == Types.eOnOfflineIdx.OFFLINE
+            if (this._onOffline == Types.eOnOfflineIdx.Offline
                 && !this.IsEngineeringModeEnabled())
             {
                 this.AppendVariable(menu, 
@@ -121,7 +121,7 @@ namespace DDFDTFrameWork
 
             // The whitelist is only printed online, because offline data holds no current
             // whitelist state.
-            if (this._onOffline == eOnOfflineIdx.ONLINE)
+            if (this._onOffline == eOnOfflineIdx.online)
             {
                 this.PrintSecurity(menu, list);
             }
@@ -837,13 +837,13 @@ namespace DDFDTFrameWork
             {
               switch (substitutionValue.SubstitutionValueCode)
               {
-                case SubstitutionValueCode.KeepLastValue:
+                case SubstitutionValueCode.Latest:
                   ret = this.GetPrintLabel(enumTLO.enum_substitutionValueType_KeepLastValue);
                   break;
-                case SubstitutionValueCode.NAN1:
+                case SubstitutionValueCode.NaN1:
                   ret = this.GetPrintLabel(enumTLO.enum_substitutionValueType_NaN1);
                   break;
-                case SubstitutionValueCode.NAN2:
+                case SubstitutionValueCode.NaN2:
                   ret = this.GetPrintLabel(enumTLO.enum_substitutionValueType_NaN2);
                   break;
                 case SubstitutionValueCode.UserDefined:
@@ -930,7 +930,7 @@ namespace DDFDTFrameWork
                 // same unit PrintFormatTime divides by; 1 second becomes 32000.
                 time *= 32000;
 
-                timeHelper = new TimeHelper(SDKTYPELIBLib.enumSDKVariableType.enumSDKVarTypeTime, time);
+                timeHelper = new TimeHelper(SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME_VALUE, time);
             }
 
             return timeHelper;
@@ -941,7 +941,7 @@ namespace DDFDTFrameWork
         {
             TimeHelper timeHelper = JoinDateTimeToTimeHelper(joinTime);
 
-            string text = timeHelper.ToString(SDKTYPELIBLib.enumSDKVariableType.enumSDKVarTypeTime,
+            string text = timeHelper.ToString(SDKTYPELIBLib.enumSDKVariableType.enumSDKVariableType_TIME_VALUE,
                 System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern,
                 System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern,
                 System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator,
@@ -1018,7 +1018,7 @@ namespace DDFDTFrameWork
 
             int iAttributeId = 0;
 
-            Types.IAttributeValueBase attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)Types.enumAttributes.Value, out iAttributeId);
+            Types.IAttributeValueBase attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)DeviceDriverAccess.Functions.eAttrVariable.Value, out iAttributeId);
 
             if (attrValue != null && attrValue is Types.IAttrValueEnum1)
             {
@@ -1028,7 +1028,7 @@ namespace DDFDTFrameWork
 
                 byte value = enumValue.GetValue();
 
-                attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)Types.enumAttributes.EnumListIdx, out iAttributeId);
+                attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)DeviceDriverAccess.Functions.eAttrVariable.Enums, out iAttributeId);
 
                 if (attrValue != null && attrValue is Types.IAttrValueEnumList)
                 {
@@ -1074,7 +1074,7 @@ namespace DDFDTFrameWork
 
             int iAttributeId = 0;
 
-            Types.IAttributeValueBase attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)Types.enumAttributes.Value, out iAttributeId);
+            Types.IAttributeValueBase attrValue = this.StartAttributeObserving(tlo.ToString(), null, this._onOffline, (short)DeviceDriverAccess.Functions.eAttrVariable.Value, out iAttributeId);
 
             if (attrValue != null && attrValue is Types.IAttrValueReal4)
             {
@@ -1229,7 +1229,7 @@ namespace DDFDTFrameWork
             int iAttributeId = 0;
 
             // Observation is only stopped when a string label came back.
-            Types.IAttributeValueBase value = this.StartAttributeObserving(tlo.ToString(), null, Types.eOnOfflineIdx.OFFLINE, (short)Types.enumAttributes.Label, out iAttributeId);
+            Types.IAttributeValueBase value = this.StartAttributeObserving(tlo.ToString(), null, Types.eOnOfflineIdx.Offline, (short)DeviceDriverAccess.Functions.eAttrVariable.Label, out iAttributeId);
 
             string result = null;
 
@@ -1237,7 +1237,7 @@ namespace DDFDTFrameWork
             {
                 result = ((Types.IAttrValueStringId)value).GetValueString();
 
-                this._deviceDriver.StopObserve(iAttributeId, Types.eOnOfflineIdx.OFFLINE, null);
+                this._deviceDriver.StopObserve(iAttributeId, Types.eOnOfflineIdx.Offline, null);
             }
 
             if (result == null)
@@ -1257,11 +1257,11 @@ namespace DDFDTFrameWork
 
             int iAttributeId = 0;
 
-            Types.IAttributeValueBase value = this.StartAttributeObserving(enumTLO.var_engineering_mode.ToString(), null, Types.eOnOfflineIdx.OFFLINE, (short)Types.enumAttributes.Value, out iAttributeId);
+            Types.IAttributeValueBase value = this.StartAttributeObserving(enumTLO.var_engineering_mode.ToString(), null, Types.eOnOfflineIdx.Offline, (short)DeviceDriverAccess.Functions.eAttrVariable.Value, out iAttributeId);
 
             if (value != null && value is Types.IAttrValueEnum1)
             {
-                this._deviceDriver.StopObserve(iAttributeId, Types.eOnOfflineIdx.OFFLINE, null);
+                this._deviceDriver.StopObserve(iAttributeId, Types.eOnOfflineIdx.Offline, null);
 
                 Types.IAttrValueEnum1 engVar = (Types.IAttrValueEnum1)value;
 

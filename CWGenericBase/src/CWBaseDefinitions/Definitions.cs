@@ -54,7 +54,8 @@ namespace CWBaseDefinitions
         DTM_SPECIFIC,
         /// <summary>The reply cannot be unwrapped into the child's frame.</summary>
         INVALID_FIELD_DATA,
-        /// <summary>The device is not open.</summary>
+        /// <summary>The parent's answer (a DataExchangeResponse) arrived: the transaction holds the device's
+        /// reply.</summary>
         TRANSACTION_RESPONSE,
         failed,
     }

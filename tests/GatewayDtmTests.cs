@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Threading;
+using CWBaseDefinitions;
+using CWGenericBase;
+using DDFDTFrameWork;
+using Jigfdt.Fdt100;
+using Xunit;
+using ZenbeFen.Communication;
+
+namespace Tests
+{
+    /// <summary>The parent channel of the backplane DTM: offers its protocols and answers each HART command
+    /// with the next scripted response code (else 0) after a few ms, from another thread.</summary>
+    class GatewayParent : IFdtCommunication
+    {
+        const string Hart = "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
+
+        readonly string[] _protocols;
+        IFdtCommunicationEvents _dtm;
+        public readonly Dictionary<int, Queue<int>> Codes = new Dictionary<int, Queue<int>>();
+        public readonly List<KeyValuePair<int, long>> Sent = new List<KeyValuePair<int, long>>();
+        public readonly Stopwatch Clock = Stopwatch.StartNew();
+        public byte Manufacturer = 93;
+
+        public GatewayParent(params string[] protocols)
+        {
+            _protocols = protocols;
+        }
+
+        public string GetSupportedProtocols()
+        {
+            string xml = "<FDT xmlns=\"x-schema:FDTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><fdt:BusCategories>";
+            foreach (string protocol in _protocols)
+            {
+                xml += "<fdt:BusCategory busCategory=\"" + protocol + "\"/>";
+            }
+            return xml + "</fdt:BusCategories></FDT>";
+        }
+
+        public bool ConnectRequest(IFdtCommunicationEvents callback, string invokeId, string protocolId, string fieldbusFrame)
+        {
+            _dtm = callback;
+            Later(() => _dtm.OnConnectResponse(invokeId, Hart + "<ConnectResponse communicationReference=\"ref-1\"/></FDT>"));
+            return true;
+        }
+
+        public bool TransactionRequest(string invokeId, string fieldbusFrame)
+        {
+            int command = int.Parse(Regex.Match(fieldbusFrame, "commandNumber=\"(\\d+)\"").Groups[1].Value);
+            int code = 0;
+            lock (Sent)
+            {
+                Sent.Add(new KeyValuePair<int, long>(command, Clock.ElapsedMilliseconds));
+                if (Codes.ContainsKey(command) && Codes[command].Count > 0)
+                {
+                    code = Codes[command].Dequeue();
+                }
+            }
+            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000" : "";
+            Later(() => _dtm.OnTransactionResponse(invokeId, Hart + "<DataExchangeResponse commandNumber=\"" + command
+                + "\" communicationReference=\"ref-1\"><fdt:CommunicationData byteArray=\"" + data + "\"/><Status deviceStatus=\"0\"><CommandResponse value=\""
+                + code + "\"/></Status></DataExchangeResponse></FDT>"));
+            return true;
+        }
+
+        public bool DisconnectRequest(string invokeId, string fieldbusFrame)
+        {
+            Later(() => _dtm.OnDisconnectResponse(invokeId, Hart + "<DisconnectResponse communicationReference=\"ref-1\"/></FDT>"));
+            return true;
+        }
+
+        public void AbortRequest(string fieldbusFrame)
+        {
+            _dtm = null;
+        }
+
+        public int[] Commands()
+        {
+            lock (Sent)
+            {
+                return Sent.ConvertAll(s => s.Key).ToArray();
+            }
+        }
+
+        static void Later(Action answer)
+        {
+            ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(5); answer(); });
+        }
+    }
+
+    class TransactionAnswers : ITransactionCallback
+    {
+        public readonly List<BaseTransactionInfo> Answers = new List<BaseTransactionInfo>();
+        public readonly ManualResetEvent Answered = new ManualResetEvent(false);
+
+        public void OnTransactionResponse(BaseTransactionInfo transaction)
+        {
+            lock (Answers)
+            {
+                Answers.Add(transaction);
+            }
+            Answered.Set();
+        }
+
+        public void OnTransactionBlockStateChange(TransactionBlock block, TBLOCK_STATE state)
+        {
+        }
+    }
+
+    public class GatewayDtmTests : IDisposable
+    {
+        const string Lbfb = "4818487A-0886-41DC-9055-3ADDA2773280";
+        const string HartUdp = "E21FF11F-B68C-4C91-9E77-E5EED29735C6";
+        const string HartBasic = "036D1498-387B-11D4-86E1-00E0987270B9";
+
+        readonly DDFDTFrameWorkMain _dtm = new DDFDTFrameWorkMain();
+
+        public GatewayDtmTests()
+        {
+            Assert.True(_dtm.Environment2("Gateway", null, "Gateway"));
+        }
+
+        public void Dispose()
+        {
+            ((IDtm)_dtm).ReleaseDtm();
+        }
+
+        DDFDTFrameWorkComm Connect(GatewayParent parent)
+        {
+            Assert.True(((IDtm)_dtm).SetCommunication(parent));
+            Assert.True(_dtm.CommModule.ConnectRequest());
+            for (int i = 0; i < 200 && _dtm.CurrentState != FDT_STATE.ONLINE && _dtm.CurrentState != FDT_STATE.DISCONNECTED; i++)
+            {
+                Thread.Sleep(25);
+            }
+            return (DDFDTFrameWorkComm)_dtm.CommModule;
+        }
+
+        [Fact]
+        public void InformationNamesTheBackplaneAndItsProtocols()
+        {
+            string info = ((IDtmInformation)_dtm).GetInformation();
+
+            Assert.Contains("name=\"LBFBBackplanePFFdtFW\" vendor=\"Dordevel+Quadalio\"", info);
+            Assert.Matches("busCategory=\"" + Lbfb + "\"[^>]*communicationType=\"MasterDevice\"", info);
+            Assert.Matches("busCategory=\"" + HartUdp + "\"[^>]*communicationType=\"SelectToHost\"", info);
+        }
+
+        [Fact]
+        public void IdentificationNamesTheProtocolAsked()
+        {
+            string udp = _dtm.GetDeviceIdentificationInformation("", HartUdp.ToLower());
+            string other = _dtm.GetDeviceIdentificationInformation("", Lbfb);
+
+            Assert.Contains("busProtocol=\"HART UDP\"", udp);
+            Assert.Contains("manufacturerIdentificationCode=\"93\"", udp);
+            Assert.Contains("busCategory=\"" + HartBasic + "\"", other);
+            Assert.Contains("FDTHARTDeviceTypeIdentSchema", other);
+        }
+
+        [Fact]
+        public void FunctionListHoldsAboutNotExecutableWhileOpen()
+        {
+            string functions = ((IDtm)_dtm).GetFunctions("");
+            Assert.Single(Regex.Matches(functions, "<fdt:Function "));
+            Assert.Matches("functionId=\"20002\"[^>]*status=\"ENABLED\"", functions);
+
+            _dtm.ActiveX.OnActiveXChanged(true, 20002, "gui");
+            Assert.Matches("functionId=\"20002\"[^>]*status=\"RUNNING\"", ((IDtm)_dtm).GetFunctions(""));
+        }
+
+        [Fact]
+        public void BindsToAParentOfferingOneOfItsProtocolsOnly()
+        {
+            Assert.True(((IDtm)_dtm).SetCommunication(new GatewayParent(HartUdp)));
+            Assert.False(((IDtm)_dtm).SetCommunication(new GatewayParent(Lbfb)));
+        }
+
+        [Fact]
+        public void ConnectValidatesTheDevice()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            Connect(parent);
+
+            Assert.Equal(FDT_STATE.ONLINE, _dtm.CurrentState);
+            Assert.Equal(new[] { 0, 106 }, parent.Commands());
+        }
+
+        [Fact]
+        public void ConnectRefusesAnotherManufacturer()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp) { Manufacturer = 17 };
+            Connect(parent);
+
+            Assert.Equal(FDT_STATE.DISCONNECTED, _dtm.CurrentState);
+        }
+
+        [Fact]
+        public void BusyDeviceIsAskedAgainAfterHalfASecond()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            DDFDTFrameWorkComm comm = Connect(parent);
+            parent.Codes[48] = new Queue<int>(new[] { 33, 32, 0 });
+            TransactionAnswers answers = new TransactionAnswers();
+
+            Assert.True(comm.HARTAddTransaction(48, new byte[0], answers));
+            Assert.True(answers.Answered.WaitOne(5000));
+
+            List<long> sends = parent.Sent.FindAll(s => s.Key == 48).ConvertAll(s => s.Value);
+            Assert.Equal(3, sends.Count);
+            Assert.InRange(sends[1] - sends[0], 480, 2000);
+            Assert.InRange(sends[2] - sends[1], 480, 2000);
+            Assert.Single(answers.Answers);
+            Assert.Equal(COMMUNICATION_ERROR.TRANSACTION_RESPONSE, answers.Answers[0].CommError);
+            Assert.Equal(0, ((HARTTransactionInfo)answers.Answers[0]).CommandResponse);
+        }
+
+        [Fact]
+        public void DeadDeviceFailsWithoutRetry()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            DDFDTFrameWorkComm comm = Connect(parent);
+            parent.Codes[48] = new Queue<int>(new[] { 35 });
+            TransactionAnswers answers = new TransactionAnswers();
+
+            Assert.True(comm.HARTAddTransaction(48, new byte[0], answers));
+            Assert.True(answers.Answered.WaitOne(5000));
+
+            Assert.Single(parent.Sent.FindAll(s => s.Key == 48));
+            Assert.Equal(COMMUNICATION_ERROR.TIMEOUT, answers.Answers[0].CommError);
+        }
+    }
+}
