@@ -91,6 +91,28 @@ namespace Tests
         }
     }
 
+    /// <summary>The frame of the DTM: records what the DTM reports.</summary>
+    class GatewayFrame : IFdtContainer, IDtmEvents
+    {
+        public readonly List<string> Finished = new List<string>();
+        public readonly ManualResetEvent UploadFinished = new ManualResetEvent(false);
+
+        public void OnUploadFinished(string systemTag, string invokeId, bool success)
+        {
+            Finished.Add(invokeId + ":" + success);
+            UploadFinished.Set();
+        }
+
+        public void OnErrorMessage(string systemTag, string errorMessage) { }
+        public void OnProgress(string systemTag, string title, short percent, bool show) { }
+        public void OnInvokedFunctionFinished(string systemTag, string invokeId, bool success) { }
+        public void OnDownloadFinished(string systemTag, string invokeId, bool success) { }
+        public void OnFunctionChanged(string systemTag) { }
+        public void OnParameterChanged(string systemTag) { }
+        public void OnPrint(string systemTag, string documentReference) { }
+        public void OnScanResponse(string systemTag, string invokeId, string response) { }
+    }
+
     class TransactionAnswers : ITransactionCallback
     {
         public readonly List<BaseTransactionInfo> Answers = new List<BaseTransactionInfo>();
@@ -117,10 +139,11 @@ namespace Tests
         const string HartBasic = "036D1498-387B-11D4-86E1-00E0987270B9";
 
         readonly DDFDTFrameWorkMain _dtm = new DDFDTFrameWorkMain();
+        readonly GatewayFrame _frame = new GatewayFrame();
 
         public GatewayDtmTests()
         {
-            Assert.True(_dtm.Environment2("Gateway", null, "Gateway"));
+            Assert.True(_dtm.Environment2("Gateway", _frame, "Gateway"));
         }
 
         public void Dispose()
@@ -196,6 +219,17 @@ namespace Tests
             Connect(parent);
 
             Assert.Equal(FDT_STATE.DISCONNECTED, _dtm.CurrentState);
+        }
+
+        [Fact]
+        public void UploadRunsTheDriversUploadAndReportsItsEnd()
+        {
+            Connect(new GatewayParent(HartUdp));
+
+            Assert.True(((IDtmOnlineParameter)_dtm).UploadRequest("up-1"));
+            Assert.True(_frame.UploadFinished.WaitOne(10000));
+
+            Assert.Equal(new[] { "up-1:True" }, _frame.Finished);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace CWGenericBase
     /// <summary>Base of a DTM: takes the FDT calls of the frame and drives the DTM's handlers in the FDT order
     /// (construction: InitializeComponents; Environment2: InitializeChannels, InitializeDataSet,
     /// CalculateParameters, CheckLicense, OnConfigured; ReleaseDtm: ReleaseComponents).</summary>
-    public abstract class CWBaseDTM : IDtm, IDtm2, IDtmInformation, IDtmInformation2, IDtmParameter, IDtmDocumentation, IDtmActiveXInformation, IDtmChannel
+    public abstract class CWBaseDTM : IDtm, IDtm2, IDtmInformation, IDtmInformation2, IDtmParameter, IDtmOnlineParameter, IDtmDocumentation, IDtmActiveXInformation, IDtmChannel
     {
         /// <summary>Ids of the licence variables of the business object.</summary>
         public enum eLicenseData
@@ -569,6 +569,49 @@ namespace CWGenericBase
         bool IDtmParameter.SetParameters(string parameterPath, string xmlDocument)
         {
             return HandleIDtmParameter_SetParameters(parameterPath, xmlDocument);
+        }
+
+        bool IDtmOnlineParameter.UploadRequest(string invokeId)
+        {
+            return UpDownloadRequest(invokeId, true);
+        }
+
+        bool IDtmOnlineParameter.DownloadRequest(string invokeId)
+        {
+            return UpDownloadRequest(invokeId, false);
+        }
+
+        bool IDtmOnlineParameter.CancelAction(string invokeId)
+        {
+            CWBaseDeviceComm comm = CommModule as CWBaseDeviceComm;
+            return comm != null && comm.CancelAction(invokeId);
+        }
+
+        /// <summary>The communication module starts the up- or download; the transactions it queues are sent
+        /// to the callback it names (it reports the end to the frame).</summary>
+        private bool UpDownloadRequest(string invokeId, bool upload)
+        {
+            CWBaseDeviceComm comm = CommModule as CWBaseDeviceComm;
+            if (comm == null)
+            {
+                return false;
+            }
+            ZenbeFen.Communication.TransactionQueue queue = new ZenbeFen.Communication.TransactionQueue();
+            ITransactionCallback callback = comm;
+            if (upload)
+            {
+                comm.GetUploadTransactions(invokeId, ref queue, ref callback);
+            }
+            else
+            {
+                comm.GetDownloadTransactions(invokeId, ref queue, ref callback);
+            }
+            bool sent = true;
+            while (queue.Count > 0)
+            {
+                sent &= comm.TransactionManager.TransactionRequest(queue.Dequeue(), callback);
+            }
+            return sent;
         }
 
         string IDtmDocumentation.GetDocumentation(string functionCall)
