@@ -59,7 +59,9 @@ namespace Tests
                     code = Codes[command].Dequeue();
                 }
             }
-            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000" : "";
+            // cmd 0 gives the identity, every other command echoes its request data.
+            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000"
+                : Regex.Match(fieldbusFrame, "byteArray=\"([0-9A-F]*)\"").Groups[1].Value;
             Later(() => _dtm.OnTransactionResponse(invokeId, Hart + "<DataExchangeResponse commandNumber=\"" + command
                 + "\" communicationReference=\"ref-1\"><fdt:CommunicationData byteArray=\"" + data + "\"/><Status deviceStatus=\"0\"><CommandResponse value=\""
                 + code + "\"/></Status></DataExchangeResponse></FDT>"));
@@ -111,6 +113,27 @@ namespace Tests
         public void OnParameterChanged(string systemTag) { }
         public void OnPrint(string systemTag, string documentReference) { }
         public void OnScanResponse(string systemTag, string invokeId, string response) { }
+    }
+
+    /// <summary>A module DTM below a slot: records the channel's answers.</summary>
+    class SlotChild : IFdtCommunicationEvents
+    {
+        public readonly List<string> Answers = new List<string>();
+        public readonly AutoResetEvent Answered = new AutoResetEvent(false);
+
+        public void OnConnectResponse(string invokeId, string response) { Answer(invokeId, response); }
+        public void OnTransactionResponse(string invokeId, string response) { Answer(invokeId, response); }
+        public void OnDisconnectResponse(string invokeId, string response) { Answer(invokeId, response); }
+        public void OnAbort(string communicationReference) { Answer("abort", communicationReference); }
+
+        void Answer(string invokeId, string response)
+        {
+            lock (Answers)
+            {
+                Answers.Add(invokeId + " " + response);
+            }
+            Answered.Set();
+        }
     }
 
     class TransactionAnswers : ITransactionCallback
@@ -219,6 +242,31 @@ namespace Tests
             Connect(parent);
 
             Assert.Equal(FDT_STATE.DISCONNECTED, _dtm.CurrentState);
+        }
+
+        [Fact]
+        public void SlotPassesAChildsCommandToItsCardAndBack()
+        {
+            const string hart = "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
+            GatewayParent parent = new GatewayParent(HartUdp);
+            Connect(parent);
+            IFdtCommunication slot = (IFdtCommunication)((IDtmChannel)_dtm).GetChannels()[0];
+            SlotChild child = new SlotChild();
+
+            Assert.True(slot.ConnectRequest(child, "c-1", Lbfb, hart + "<ConnectRequest fdt:tag=\"MODULE-1\"/></FDT>"));
+            Assert.True(child.Answered.WaitOne(5000));
+            string commRef = Regex.Match(child.Answers[0], "communicationReference=\"([^\"]+)\"").Groups[1].Value;
+            Assert.StartsWith("c-1 ", child.Answers[0]);
+            Assert.NotEqual("", commRef);
+
+            Assert.True(slot.TransactionRequest("t-1", hart + "<DataExchangeRequest commandNumber=\"77\" communicationReference=\"" + commRef
+                + "\"><fdt:CommunicationData byteArray=\"0302AABB\"/></DataExchangeRequest></FDT>"));
+            Assert.True(child.Answered.WaitOne(5000));
+
+            Assert.Equal(77, parent.Commands()[2]);
+            Assert.StartsWith("t-1 ", child.Answers[1]);
+            Assert.Contains("byteArray=\"0302AABB\"", child.Answers[1]);
+            Assert.Contains("<CommandResponse value=\"0\"/>", child.Answers[1]);
         }
 
         [Fact]
