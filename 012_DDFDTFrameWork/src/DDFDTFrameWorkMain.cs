@@ -504,9 +504,9 @@ namespace DDFDTFrameWork
             deviceType.AddBusCategory(_HartRs485ProtocolId, _HartRs485ProtocolName,
                 COMMTYPE.SelectToHost);
 
-            if (File.Exists(DtmDataPath + @"\Device.ico"))
+            if (File.Exists(Path.Combine(DtmDataPath, "Device.ico")))
             {
-			    deviceType.SetIcon(@DtmDataPath + @"\Device.ico");
+			    deviceType.SetIcon(Path.Combine(DtmDataPath, "Device.ico"));
             }
 			AddDeviceTypeAssemblies(ref DtmInfo, deviceType);
 		}//HandleIDtmInformation_GetInformation
