@@ -208,6 +208,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ParametersCarryTheDriversDeviceType()
+        {
+            string parameters = ((IDtmParameter)_dtm).GetParameters("");
+
+            Assert.Matches("<fdt:DtmDeviceType[^>]*deviceTypeId=\"212\"", parameters);
+            Assert.Matches("<fdt:DtmDeviceType[^>]*manufacturerId=\"93\"", parameters);
+            Assert.Matches("<fdt:VersionInformation name=\"LBFB Gateway\"", parameters);
+        }
+
+        [Fact]
         public void FunctionListHoldsAboutNotExecutableWhileOpen()
         {
             string functions = ((IDtm)_dtm).GetFunctions("");
