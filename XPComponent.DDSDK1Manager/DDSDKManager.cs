@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Windows.Forms;
 using CWBaseDefinitions;
 using CWGenericBase;
 using DeviceDriver;
@@ -68,13 +69,23 @@ namespace XPComponent.DDSDK1Manager
             _dtm.Events.OnErrorMessage(strMessage);
         }
 
-        /// <summary>The frame takes no questions: the message is shown as an error message and the default
-        /// button answers.</summary>
+        /// <summary>Asks the user while the frame lets the DTM open its own dialogs (No answers as Cancel);
+        /// else the text goes to the frame as a message and the default button answers.</summary>
         public enumSDKMessageBoxButton MessageBox(string moduleID, string strText, enumSDKMessageBoxTypes enType, enumSDKMessageBoxButtonGroup enButtons,
             enumSDKMessageBoxButton enDefaultButton)
         {
-            _dtm.Events.OnErrorMessage(strText);
-            return enDefaultButton;
+            if (!PrivateDialogEnabled())
+            {
+                _dtm.Events.OnErrorMessage(strText);
+                return enDefaultButton;
+            }
+            MessageBoxButtons buttons = enButtons == enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_OkCancel ? MessageBoxButtons.OKCancel
+                : enButtons == enumSDKMessageBoxButtonGroup.enumSDKMsgButtons_YesNo ? MessageBoxButtons.YesNo : MessageBoxButtons.OK;
+            MessageBoxIcon icon = enType == enumSDKMessageBoxTypes.enumSDKMsgBox_Exclamation ? MessageBoxIcon.Exclamation
+                : enType == enumSDKMessageBoxTypes.enumSDKMsgBox_Question ? MessageBoxIcon.Question : MessageBoxIcon.None;
+            DialogResult answer = System.Windows.Forms.MessageBox.Show(strText, _dtm.DtmDeviceName, buttons, icon);
+            return answer == DialogResult.Yes ? enumSDKMessageBoxButton.enumSDKMsgBtn_Yes
+                : answer == DialogResult.OK ? enumSDKMessageBoxButton.enumSDKMsgBtn_Ok : enumSDKMessageBoxButton.enumSDKMsgBtn_Cancel;
         }
 
         public bool PrivateDialogEnabled()
