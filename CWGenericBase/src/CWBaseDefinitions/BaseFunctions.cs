@@ -33,9 +33,7 @@ namespace CWBaseDefinitions
         private static readonly Dictionary<BUSCATEGORIES, string> CategoryIds = new Dictionary<BUSCATEGORIES, string>
         {
             { BUSCATEGORIES.Host, "036D1498-387B-11D4-86E1-00E0987270B9" },
-            { BUSCATEGORIES.HART, "036D1498-387B-11D4-86E1-00E0987270B9" },
             { BUSCATEGORIES.WirelessHART, "74D29D22-F752-40EF-A747-ACA72C791155" },
-            { BUSCATEGORIES.CW_HART_IP, "D122D172-F0C7-4B03-965B-512CD4C0871E" },
         };
 
         /// <summary>The protocol id (upper case) of the bus category; a category without a known id is named

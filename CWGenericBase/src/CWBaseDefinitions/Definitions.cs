@@ -121,8 +121,6 @@ namespace CWBaseDefinitions
         Host,
         OPCDA30,
         WirelessHART,
-        HART,
-        CW_HART_IP,
     }
 
     /// <summary>Kind of a transaction block of the communication module.</summary>
@@ -132,8 +130,6 @@ namespace CWBaseDefinitions
         SINGLE,
         /// <summary>The validation transactions that follow a connect.</summary>
         VALIDATION,
-        UPLOAD,
-        DOWNLOAD,
     }
 
     /// <summary>Result of a transaction block.</summary>

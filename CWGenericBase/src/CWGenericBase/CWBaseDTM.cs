@@ -304,11 +304,6 @@ namespace CWGenericBase
             return HandleIDtmInformation2_GetDeviceIdentificationInformation(request, protocolId);
         }
 
-        public string GetInformation()
-        {
-            return ((IDtmInformation)this).GetInformation();
-        }
-
         /// <summary>Loads the DTM's saved data (name → value).</summary>
         public void LoadPersistentData(Hashtable values)
         {

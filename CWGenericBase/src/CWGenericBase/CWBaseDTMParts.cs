@@ -230,19 +230,9 @@ namespace CWGenericBase
         }
     }
 
-    /// <summary>Texts, enum items and menus of a DTM's user interface, by scope and name.</summary>
+    /// <summary>The texts of a DTM's user interface, by scope and name.</summary>
     public interface ICompResource
     {
         string GetResourceLabel(string scope, string labelId);
-
-        string GetResourceDescription(string scope, string labelId);
-
-        int[] GetEnumItems(string scope);
-
-        string GetResourceEnumItem(string scope, string labelId, uint value);
-
-        string[] GetRootMenus(string scope);
-
-        string[,] GetMenuElements(string scope, string menu);
     }
 }
