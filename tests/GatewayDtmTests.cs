@@ -255,11 +255,11 @@ namespace Tests
         }
 
         [Fact]
-        public void SlotPassesAChildsCommandToItsCardAndBack()
+        public void SlotConnectsTheGatewayThenPassesAChildsCommandToItsCardAndBack()
         {
             const string hart = "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
             GatewayParent parent = new GatewayParent(HartUdp);
-            Connect(parent);
+            Assert.True(((IDtm)_dtm).SetCommunication(parent));
             IFdtCommunication slot = (IFdtCommunication)((IDtmChannel)_dtm).GetChannels()[0];
             SlotChild child = new SlotChild();
 
@@ -268,6 +268,7 @@ namespace Tests
             string commRef = Regex.Match(child.Answers[0], "communicationReference=\"([^\"]+)\"").Groups[1].Value;
             Assert.StartsWith("c-1 ", child.Answers[0]);
             Assert.NotEqual("", commRef);
+            Assert.Equal(FDT_STATE.ONLINE, _dtm.CurrentState);
 
             Assert.True(slot.TransactionRequest("t-1", hart + "<DataExchangeRequest commandNumber=\"77\" communicationReference=\"" + commRef
                 + "\"><fdt:CommunicationData byteArray=\"0302AABB\"/></DataExchangeRequest></FDT>"));

@@ -37,9 +37,9 @@ namespace CWGenericBase
             dtm.Delegates.DelegateStateChanged += OnDtmStateChanged;
         }
 
-        /// <summary>A channel whose children's frames are converted by its XMLConverter; resetChildren is
-        /// kept for the DTMs that pass it and changes nothing here.</summary>
-        protected CWChannel(string name, CWBaseDTM dtm, CWBaseComm comm, CWBaseBusinessObject bo, bool resetChildren, string[] protocols)
+        /// <summary>The form the gateway DTMs call (012 passes false, 014 true); the flag is not read by this
+        /// base.</summary>
+        protected CWChannel(string name, CWBaseDTM dtm, CWBaseComm comm, CWBaseBusinessObject bo, bool flag, string[] protocols)
             : this(name, dtm, comm, bo, protocols)
         {
         }
@@ -263,7 +263,15 @@ namespace CWGenericBase
             {
                 _pendingConnects.Add(connectInfo);
             }
-            return state != FDT_STATE.DISCONNECTED || CommModule.ConnectRequest();
+            if (state == FDT_STATE.DISCONNECTED && !CommModule.ConnectRequest())
+            {
+                lock (_pendingConnects)
+                {
+                    _pendingConnects.Remove(connectInfo);
+                }
+                return false;
+            }
+            return true;
         }
 
         protected abstract bool HandleIFdtCommunication_TransactionRequest(string invokeId, string fieldbusFrame);
