@@ -93,9 +93,29 @@ namespace Tests
         }
     }
 
-    /// <summary>The frame of the DTM: records what the DTM reports.</summary>
-    class GatewayFrame : IFdtContainer, IDtmEvents
+    /// <summary>The frame of the DTM: records what the DTM reports and holds the project tree (DTMs by system
+    /// tag, children by channel path).</summary>
+    class GatewayFrame : IFdtContainer, IDtmEvents, IFdtTopology
     {
+        public readonly Dictionary<string, IDtm> Dtms = new Dictionary<string, IDtm>();
+        public readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+
+        public string[] GetChildNodes(string systemTag, string channelPath)
+        {
+            string[] children;
+            return Children.TryGetValue(channelPath, out children) ? children : new string[0];
+        }
+
+        public string[] GetParentNodes(string systemTag) { return new string[0]; }
+
+        public IDtm GetDtmForSystemTag(string systemTag)
+        {
+            IDtm dtm;
+            return Dtms.TryGetValue(systemTag, out dtm) ? dtm : null;
+        }
+
+        public bool ReleaseDtmForSystemTag(string systemTag) { return Dtms.ContainsKey(systemTag); }
+
         public readonly List<string> Finished = new List<string>();
         public readonly ManualResetEvent UploadFinished = new ManualResetEvent(false);
 
@@ -113,6 +133,31 @@ namespace Tests
         public void OnParameterChanged(string systemTag) { }
         public void OnPrint(string systemTag, string documentReference) { }
         public void OnScanResponse(string systemTag, string invokeId, string response) { }
+    }
+
+    /// <summary>A module DTM in a slot as the frame hands it out: its parameters and information.</summary>
+    class SlotModule : IDtm, IDtmParameter, IDtmInformation
+    {
+        public string GetParameters(string parameterPath)
+        {
+            return "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDevice fdt:tag=\"MODULE-1\">"
+                + "<BusInformation><SlaveAddress slaveAddress=\"3\"/></BusInformation><ExportedVariables><fdt:DtmVariables name=\"DDC\">"
+                + "<fdt:DtmVariable name=\"__DDC__TAG\"><fdt:StringData string=\"TAG-1\"/></fdt:DtmVariable></fdt:DtmVariables></ExportedVariables></DtmDevice></FDT>";
+        }
+
+        public string GetInformation()
+        {
+            return "<FDT xmlns=\"x-schema:DTMInformationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmInfo><DtmDeviceTypes>"
+                + "<fdt:DtmDeviceType manufacturerId=\"93\" deviceTypeId=\"0\"/></DtmDeviceTypes></DtmInfo></FDT>";
+        }
+
+        public bool SetParameters(string parameterPath, string xmlDocument) { return false; }
+        public bool Config(string userInfo) { return false; }
+        public string GetFunctions(string operationState) { return null; }
+        public bool InvokeFunctionRequest(string invokeId, string functionCall) { return false; }
+        public bool PrivateDialogEnabled(bool enabled) { return false; }
+        public bool SetCommunication(IFdtCommunication communication) { return false; }
+        public bool ReleaseDtm() { return false; }
     }
 
     /// <summary>A module DTM below a slot: records the channel's answers.</summary>
@@ -278,6 +323,30 @@ namespace Tests
             Assert.StartsWith("t-1 ", child.Answers[1]);
             Assert.Contains("byteArray=\"0302AABB\"", child.Answers[1]);
             Assert.Contains("<CommandResponse value=\"0\"/>", child.Answers[1]);
+        }
+
+        [Fact]
+        public void TriggerExportsTheTopologyBelowTheGateway()
+        {
+            _frame.Dtms["Gateway"] = _dtm;
+            _frame.Dtms["Module-1"] = new SlotModule();
+            _frame.Children["Gateway/Slot 3"] = new[] { "Module-1" };
+            Assert.True(((IDtm)_dtm).Config(""));
+            Types.tAttributeFlags attrFlags;
+            Types.tParamFlags paramFlags;
+            DeviceDriverAccess.IDeviceDriver driver = _dtm.DeviceDriver;
+            int list = driver.GetTLOAttributeId(driver.GetTLOId("var_dtm_item_list"), 7);
+
+            driver.ValueMenuItemSetValue(driver.GetTLOAttributeId(driver.GetTLOId("var_trigger_dtm_item_list_read"), 7), Types.eOnOfflineIdx.Offline, 1, null);
+            string xml = "";
+            for (int i = 0; i < 200 && xml == ""; i++)
+            {
+                Thread.Sleep(25);
+                xml = ((Types.IAttrValueSingleValueBase)driver.TriggerObserve(list, Types.eOnOfflineIdx.Offline, out attrFlags, out paramFlags)).GetValueString();
+            }
+
+            Assert.Matches("Index=\"0\" ParentIndex=\"-1\"", xml);
+            Assert.Matches("Index=\"1\" ParentIndex=\"0\"[^>]*ProjectTag=\"MODULE-1\" Tag=\"TAG-1\" ManufacturerId=\"93\"[^>]*PollingAddress=\"3\"", xml);
         }
 
         [Fact]

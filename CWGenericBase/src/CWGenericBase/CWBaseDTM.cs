@@ -46,6 +46,7 @@ namespace CWGenericBase
             private string _versionInformation = "";
             private readonly StringBuilder _languages = new StringBuilder();
             private readonly StringBuilder _busCategories = new StringBuilder();
+            private readonly StringBuilder _channelReferences = new StringBuilder();
 
             public string Tag { get; set; }
 
@@ -76,12 +77,20 @@ namespace CWGenericBase
                 AddBusCategory(BaseFunctions.GetCategoryGUID(category), category.ToString(), type);
             }
 
+            /// <summary>Lists a channel of the device (its path) among the device's channel references.</summary>
+            internal void AddChannelReference(string channelPath)
+            {
+                _channelReferences.Append("<fdt:ChannelReference" + FdtXml.Attr("idref", channelPath) + "/>");
+            }
+
             public string GetParameterInfo()
             {
                 return "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\"" + FdtXml.Header + "><fdt:DtmDeviceType>" + _versionInformation
                     + "<fdt:Languages>" + _languages + "</fdt:Languages><fdt:BusCategories>" + _busCategories
                     + "</fdt:BusCategories></fdt:DtmDeviceType><DtmDevice" + FdtXml.Attr("fdt:tag", Tag)
-                    + FdtXml.Attr("description", Description) + ">" + (BusInformation == null ? "" : BusInformation.ToXml()) + "</DtmDevice></FDT>";
+                    + FdtXml.Attr("description", Description) + ">" + (BusInformation == null ? "" : BusInformation.ToXml())
+                    + (_channelReferences.Length == 0 ? "" : "<fdt:ChannelReferences>" + _channelReferences + "</fdt:ChannelReferences>")
+                    + "</DtmDevice></FDT>";
             }
         }
 
@@ -222,6 +231,7 @@ namespace CWGenericBase
         public void AddChannel(CWChannel channel)
         {
             _channels.Add(channel);
+            Parameter.AddChannelReference(channel.ChannelPath);
         }
 
         /// <summary>The channel with the path, or null.</summary>

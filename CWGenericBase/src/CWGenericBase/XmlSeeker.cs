@@ -48,10 +48,11 @@ namespace CWGenericBase
 
         public DeviceTypeEntry DeviceType { get; private set; }
 
-        /// <summary>The variables the DTM exports (the elements inside ExportedVariables).</summary>
+        /// <summary>The variables the DTM exports: the fdt:DtmVariable elements inside ExportedVariables, at any
+        /// depth of their fdt:DtmVariables groups.</summary>
         public XmlNodeList ExportedVariables
         {
-            get { return SelectNodes("//x:FDT/x:DtmDevice//x:ExportedVariables/*"); }
+            get { return SelectNodes("//x:FDT/x:DtmDevice/x:ExportedVariables//fdt:DtmVariable"); }
         }
 
         /// <summary>The tag of the device (fdt:tag of DtmDevice; "" when the document has none).</summary>
