@@ -21,6 +21,7 @@ namespace Tests
         readonly string[] _protocols;
         IFdtCommunicationEvents _dtm;
         public readonly Dictionary<int, Queue<int>> Codes = new Dictionary<int, Queue<int>>();
+        public readonly Dictionary<int, Queue<string>> Data = new Dictionary<int, Queue<string>>();
         public readonly List<KeyValuePair<int, long>> Sent = new List<KeyValuePair<int, long>>();
         public readonly Stopwatch Clock = Stopwatch.StartNew();
         public byte Manufacturer = 93;
@@ -51,6 +52,9 @@ namespace Tests
         {
             int command = int.Parse(Regex.Match(fieldbusFrame, "commandNumber=\"(\\d+)\"").Groups[1].Value);
             int code = 0;
+            // cmd 0 gives the identity, a command with scripted data the next of it, any other its request data.
+            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000"
+                : Regex.Match(fieldbusFrame, "byteArray=\"([0-9A-F]*)\"").Groups[1].Value;
             lock (Sent)
             {
                 Sent.Add(new KeyValuePair<int, long>(command, Clock.ElapsedMilliseconds));
@@ -58,10 +62,11 @@ namespace Tests
                 {
                     code = Codes[command].Dequeue();
                 }
+                if (Data.ContainsKey(command) && Data[command].Count > 0)
+                {
+                    data = Data[command].Dequeue();
+                }
             }
-            // cmd 0 gives the identity, every other command echoes its request data.
-            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000"
-                : Regex.Match(fieldbusFrame, "byteArray=\"([0-9A-F]*)\"").Groups[1].Value;
             Later(() => _dtm.OnTransactionResponse(invokeId, Hart + "<DataExchangeResponse commandNumber=\"" + command
                 + "\" communicationReference=\"ref-1\"><fdt:CommunicationData byteArray=\"" + data + "\"/><Status deviceStatus=\"0\"><CommandResponse value=\""
                 + code + "\"/></Status></DataExchangeResponse></FDT>"));
@@ -95,8 +100,17 @@ namespace Tests
 
     /// <summary>The frame of the DTM: records what the DTM reports and holds the project tree (DTMs by system
     /// tag, children by channel path).</summary>
-    class GatewayFrame : IFdtContainer, IDtmEvents, IFdtTopology
+    class GatewayFrame : IFdtContainer, IDtmEvents, IFdtTopology, IDtmScanEvents
     {
+        public readonly List<string> Scans = new List<string>();
+        public readonly ManualResetEvent Scanned = new ManualResetEvent(false);
+
+        public void OnScanResponse(string systemTag, string invokeId, string response)
+        {
+            Scans.Add(invokeId + " " + response);
+            Scanned.Set();
+        }
+
         public readonly Dictionary<string, IDtm> Dtms = new Dictionary<string, IDtm>();
         public readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
 
@@ -132,7 +146,6 @@ namespace Tests
         public void OnFunctionChanged(string systemTag) { }
         public void OnParameterChanged(string systemTag) { }
         public void OnPrint(string systemTag, string documentReference) { }
-        public void OnScanResponse(string systemTag, string invokeId, string response) { }
     }
 
     /// <summary>A module DTM in a slot as the frame hands it out: its parameters and information.</summary>
@@ -347,6 +360,23 @@ namespace Tests
 
             Assert.Matches("Index=\"0\" ParentIndex=\"-1\"", xml);
             Assert.Matches("Index=\"1\" ParentIndex=\"0\"[^>]*ProjectTag=\"MODULE-1\" Tag=\"TAG-1\" ManufacturerId=\"93\"[^>]*PollingAddress=\"3\"", xml);
+        }
+
+        [Fact]
+        public void SlotScanFindsTheModuleOfItsCard()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            Connect(parent);
+            parent.Data[74] = new Queue<string>(new[] { "0000000003" });
+            parent.Data[84] = new Queue<string>(new[] { "00010500005D000000000007" + "4D00", "00020100005D000000000007" + "4D00" });
+            IFdtChannelScan slot = (IFdtChannelScan)((IDtmChannel)_dtm).GetChannels()[0];
+
+            Assert.True(slot.ScanRequest("s-1", ""));
+            Assert.True(_frame.Scanned.WaitOne(5000));
+
+            Assert.Equal(new[] { 0, 106, 74, 84, 84 }, parent.Commands());
+            Assert.StartsWith("s-1 ", _frame.Scans[0]);
+            Assert.Contains("ident:longTag=\"LBFB IO Module\"", _frame.Scans[0]);
         }
 
         [Fact]
