@@ -9,6 +9,8 @@ namespace CWBaseDefinitions
         CWT_STANDARD,
         GUI,
         LICENCE_SETTINGS,
+        /// <summary>The application and diagnosis view (014's FDT parameter import writes through it).</summary>
+        dataApplDiag,
     }
 
     /// <summary>State of a DTM and its communication (CWBaseDTM.CurrentState).</summary>
@@ -29,6 +31,8 @@ namespace CWBaseDefinitions
         UPLOADING,
         DOWNLOADING,
         CE_STATE_UNKNOWN_CONTENT,
+        /// <summary>The DTM is released.</summary>
+        STATE_DEINITIALIZED,
     }
 
     /// <summary>Who may change a business-object variable.</summary>
@@ -64,6 +68,7 @@ namespace CWBaseDefinitions
     {
         DTM_ACCESS_PLUGIN,
         READWRITE,
+        BLACKBOX,
     }
 
     /// <summary>Language of a device type: the Windows LCID.</summary>
@@ -71,6 +76,9 @@ namespace CWBaseDefinitions
     {
         GERMAN_GERMANY = 1031,
         ENGLISH_USA = 1033,
+        FRENCH_FRANCE = 1036,
+        ITALIAN_ITALY = 1040,
+        SPANISH_SPAIN = 3082,
     }
 
     /// <summary>Role of a bus category of a device type.</summary>
@@ -81,6 +89,10 @@ namespace CWBaseDefinitions
         MasterDevice,
         /// <summary>A protocol the DTM can be connected to its parent with.</summary>
         SelectToHost,
+        /// <summary>A protocol whose frames are FDT XML documents.</summary>
+        W3C_XML,
+        /// <summary>A protocol whose frames are binary (HART).</summary>
+        BINARY,
     }
 
     /// <summary>Application id of a standard function.</summary>
@@ -115,12 +127,38 @@ namespace CWBaseDefinitions
         MODULE,
     }
 
+    /// <summary>What the DTM's FDT parameter document exports of its variables (CWBaseBusinessObject.ExportVariables).</summary>
+    public enum EXPORT
+    {
+        /// <summary>The persistent variables.</summary>
+        STANDARD,
+        /// <summary>Every variable of the business object.</summary>
+        GENERIC,
+    }
+
     /// <summary>Bus categories of the FDT (BaseFunctions.GetCategoryGUID gives their protocol ids).</summary>
     public enum BUSCATEGORIES
     {
         Host,
         OPCDA30,
         WirelessHART,
+        /// <summary>HART (the FDT 1.2 basic HART protocol; also HART and BUS_HART).</summary>
+        CW_HART_SMALL,
+        /// <summary>HART long frames: the FDT 1.2.1 HART FSK protocol (also CW_HART_FSK and HARTWIRED).</summary>
+        CW_HART_LONG,
+        CW_HART_FSK,
+        CW_HART_WIRELESS,
+        CW_HART_IP,
+        CW_INTELLIGENT,
+        HART,
+        HARTWIRED,
+        BUS_HART,
+        BUS_CP,
+        DD_HART,
+        FFRACEBUS,
+        MODBUS,
+        ISP,
+        PROFIBUS,
     }
 
     /// <summary>Kind of a transaction block of the communication module.</summary>

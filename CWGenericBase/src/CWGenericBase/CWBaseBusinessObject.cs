@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Resources;
+using System.Xml;
 using CWBaseDefinitions;
 
 namespace CWGenericBase
@@ -145,6 +146,78 @@ namespace CWGenericBase
             }
         }
 
+        /// <summary>Whether the FDT parameter document carries the variable in the export mode.</summary>
+        private static bool Exported(CWGenericDataType dataType, EXPORT exportMode)
+        {
+            return exportMode == EXPORT.GENERIC || dataType.Persistent == PERSISTENT.FULL;
+        }
+
+        /// <summary>Writes the variables of the export mode into the FDT parameter document: one fdt:DtmVariable
+        /// (its value as fdt:StringData) each, in the group "BaseExportData" of the ExportedVariables below
+        /// rootNode.</summary>
+        public virtual bool ExportVariables(XmlDocument xmlDocument, XmlNode rootNode, EXPORT exportMode)
+        {
+            XmlElement exported = xmlDocument.CreateElement("ExportedVariables", rootNode.NamespaceURI);
+            XmlElement group = xmlDocument.CreateElement("fdt", "DtmVariables", BaseFunctions.FdtDataTypesNamespace);
+            group.SetAttribute("name", "BaseExportData");
+            foreach (CWGenericDataType dataType in _objects.Values)
+            {
+                if (Exported(dataType, exportMode))
+                {
+                    XmlElement variable = xmlDocument.CreateElement("fdt", "DtmVariable", BaseFunctions.FdtDataTypesNamespace);
+                    variable.SetAttribute("name", dataType.Name);
+                    XmlElement data = xmlDocument.CreateElement("fdt", "StringData", BaseFunctions.FdtDataTypesNamespace);
+                    data.SetAttribute("string", dataType.String);
+                    variable.AppendChild(data);
+                    group.AppendChild(variable);
+                }
+            }
+            exported.AppendChild(group);
+            rootNode.AppendChild(exported);
+            return true;
+        }
+
+        /// <summary>Sets the variables of the export mode from the fdt:DtmVariable elements (fdt:StringData) of
+        /// the FDT parameter document, by name; false when a value does not convert to its variable.</summary>
+        public virtual bool ImportVariables(XmlParameters xmlParameters, EXPORT exportMode)
+        {
+            bool imported = true;
+            foreach (XmlElement element in xmlParameters.SelectNodes("//x:FDT/x:DtmDevice/x:ExportedVariables//fdt:DtmVariable"))
+            {
+                CWGenericDataType dataType = GetObject(element.GetAttribute("name"));
+                XmlElement data = element["StringData", BaseFunctions.FdtDataTypesNamespace];
+                if (dataType == null || data == null || !Exported(dataType, exportMode))
+                {
+                    continue;
+                }
+                try
+                {
+                    dataType.Value = dataType.ConvertValue(data.GetAttribute("string"));
+                }
+                catch (System.Exception e)
+                {
+                    DTMModule.Tracer.Exception(TRACE_MODULE.TM_MODULE_DTM, e);
+                    imported = false;
+                }
+            }
+            return imported;
+        }
+
+        /// <summary>Walks the variables of the business object as the one menu rootMenu, telling each to
+        /// the events (values of the data set).</summary>
+        public virtual void BrowseModule(string rootMenu, DATASET dataSet, IBrowseModuleEvents events)
+        {
+            events.BeginBrowsing();
+            events.FoundRootMenus(new string[] { rootMenu });
+            events.EnterMenu(rootMenu, rootMenu, 0);
+            foreach (KeyValuePair<int, CWGenericDataType> entry in _objects)
+            {
+                events.FoundVariable(entry.Key.ToString(), entry.Value.Name, "", entry.Value.String, entry.Value.Unit);
+            }
+            events.ExitMenu(rootMenu, rootMenu, 0);
+            events.EndBrowsing();
+        }
+
         protected virtual void OnInitialized()
         {
             DTMModule.Tracer.Trace(TRACE_MODULE.TM_MODULE_DTM, TRACE_LEVEL.NORMAL, GetType().Name + " initialized");
@@ -185,6 +258,25 @@ namespace CWGenericBase
                 }
             }
         }
+    }
+
+    /// <summary>Receives what CWBaseBusinessObject.BrowseModule walks: root menus, menus (entered and left, by
+    /// level), variables and methods.</summary>
+    public interface IBrowseModuleEvents
+    {
+        void BeginBrowsing();
+
+        void FoundRootMenus(string[] rootMenus);
+
+        void FoundVariable(string varId, string varLabel, string varDescription, string value, string unit);
+
+        void EnterMenu(string menuId, string menuName, int level);
+
+        void ExitMenu(string menuId, string menuName, int level);
+
+        void FoundMethod(string methodId, string methodLabel, string methodDescription);
+
+        void EndBrowsing();
     }
 
     /// <summary>The variables of the business object as seen through one data set.</summary>

@@ -282,10 +282,8 @@ namespace CWGenericBase
             {
                 Parameter.Tag = BOModule.GetObject(DATASET.CWT_STANDARD, (int)eConfigData.LONGTAG).String;
             }
-            IsLicensed = CheckLicense(DtmDeviceName);
-            if (!IsLicensed)
+            if (!Licensed(LICENSE_OPERATION.INSTANTIATION))
             {
-                OperationNotLicensed(LICENSE_OPERATION.INSTANTIATION);
                 return false;
             }
             OnConfigured();
@@ -310,12 +308,11 @@ namespace CWGenericBase
             Handle_LoadPersistentData(values);
         }
 
-        /// <summary>Saves the DTM's data; refused (false) while the DTM is unlicensed.</summary>
+        /// <summary>Saves the DTM's data; refused (false) when the licence check says no.</summary>
         public bool SavePersistentData(ResXResourceWriter writer)
         {
-            if (!IsLicensed)
+            if (!Licensed(LICENSE_OPERATION.SAVE))
             {
-                RefuseUnlicensed(LICENSE_OPERATION.SAVE);
                 return false;
             }
             BOModule.SavePersistentData(writer);
@@ -340,9 +337,16 @@ namespace CWGenericBase
             Delegates.RaiseStateChanged(old, state);
         }
 
-        internal void RefuseUnlicensed(LICENSE_OPERATION operation)
+        /// <summary>Checks the licence before the operation (CheckLicense); when it says no, the operation is
+        /// refused through OperationNotLicensed.</summary>
+        internal bool Licensed(LICENSE_OPERATION operation)
         {
-            OperationNotLicensed(operation);
+            IsLicensed = CheckLicense(DtmDeviceName);
+            if (!IsLicensed)
+            {
+                OperationNotLicensed(operation);
+            }
+            return IsLicensed;
         }
         #endregion
 
@@ -467,12 +471,18 @@ namespace CWGenericBase
                 return false;
             }
             Parameter.Tag = device.GetAttribute("tag", BaseFunctions.FdtDataTypesNamespace);
-            return true;
+            return BOModule.ImportVariables(new XmlParameters(xml, Tracer, XMLSchemaPath, DtmDataPath), Configuration.ExportMode);
         }
 
+        /// <summary>The parameter document with the business object's variables of the export mode.</summary>
         protected virtual bool HandleIDtmParameter_GetParameters(string parameterPath, ref string parameters)
         {
-            parameters = Parameter.GetParameterInfo();
+            XmlSeeker document = new XmlSeeker(Parameter.GetParameterInfo());
+            if (!BOModule.ExportVariables(document.XmlDocument, document.SelectSingleNode("//x:FDT/x:DtmDevice"), Configuration.ExportMode))
+            {
+                return false;
+            }
+            parameters = document.XmlDocument.OuterXml;
             return true;
         }
 
@@ -530,7 +540,7 @@ namespace CWGenericBase
 
         bool IDtm.InvokeFunctionRequest(string invokeId, string functionCall)
         {
-            return HandleIDtm_InvokeFunctionRequest(invokeId, FunctionId(functionCall), functionCall);
+            return Licensed(LICENSE_OPERATION.MODULE) && HandleIDtm_InvokeFunctionRequest(invokeId, FunctionId(functionCall), functionCall);
         }
 
         bool IDtm.PrivateDialogEnabled(bool enabled)
@@ -611,9 +621,8 @@ namespace CWGenericBase
 
         string IDtmDocumentation.GetDocumentation(string functionCall)
         {
-            if (!IsLicensed)
+            if (!Licensed(LICENSE_OPERATION.PRINT))
             {
-                RefuseUnlicensed(LICENSE_OPERATION.PRINT);
                 return null;
             }
             string documentation = null;

@@ -74,6 +74,16 @@ namespace CWGenericBase
             }
         }
 
+        /// <summary>Asks the frame to print the documentation of the function (its id is the document
+        /// reference).</summary>
+        public void OnPrint(int functionId)
+        {
+            if (Frame != null)
+            {
+                Frame.OnPrint(_dtm.SystemTag, functionId.ToString());
+            }
+        }
+
         internal void OnFunctionChanged()
         {
             if (Frame != null)
@@ -129,6 +139,33 @@ namespace CWGenericBase
         {
             return Frame != null && Frame.ReleaseDtmForSystemTag(systemTag);
         }
+
+        /// <summary>Whether the channel the DTM hangs on offers the protocol; with transitive, also any channel
+        /// above it (the frame's parent DTMs, up to the top).</summary>
+        public bool DTMParentSupportsProtocol(string protocolId, bool transitive)
+        {
+            CWBaseDTM dtm = _dtm;
+            while (dtm != null)
+            {
+                if (dtm.ParentCommunication != null
+                    && new XmlSeeker(dtm.ParentCommunication.GetSupportedProtocols()).SelectSingleNode("//fdt:BusCategory[translate(@busCategory,'abcdef','ABCDEF')='"
+                        + protocolId.ToUpperInvariant() + "']") != null)
+                {
+                    return true;
+                }
+                if (!transitive || Frame == null)
+                {
+                    return false;
+                }
+                string[] parents = Frame.GetParentNodes(dtm.SystemTag);
+                dtm = parents == null || parents.Length == 0 ? null : Frame.GetDtmForSystemTag(parents[0]) as CWBaseDTM;
+                if (dtm != null)
+                {
+                    Frame.ReleaseDtmForSystemTag(dtm.SystemTag);
+                }
+            }
+            return false;
+        }
     }
 
     /// <summary>Named components of the DTM (e.g. the "SDKManager" its user interfaces bind to).</summary>
@@ -150,6 +187,12 @@ namespace CWGenericBase
             {
                 dtmComponent.SetDTM(_dtm);
             }
+        }
+
+        /// <summary>The bytes of an FDT byteArray text (two hex digits per byte).</summary>
+        public byte[] ConvertStringToByteArray(string text)
+        {
+            return BaseFunctions.ConvertStringToByteArray(text);
         }
 
         /// <summary>The component of that name, or null.</summary>
@@ -205,6 +248,9 @@ namespace CWGenericBase
     {
         /// <summary>With true, the DTM's release ends with a garbage collection.</summary>
         public bool TriggerGCOnShutDown { get; set; }
+
+        /// <summary>What the FDT parameter document exports of the business object's variables.</summary>
+        public EXPORT ExportMode { get; set; }
 
         public string ContainerProgId { get; set; }
 

@@ -50,7 +50,7 @@ namespace CWGenericBase
         /// choose its converter.</summary>
         public override bool ConnectRequest()
         {
-            if (FdtCommunication == null || DTMModule.CurrentState != FDT_STATE.DISCONNECTED)
+            if (FdtCommunication == null || DTMModule.CurrentState != FDT_STATE.DISCONNECTED || !DTMModule.Licensed(LICENSE_OPERATION.ONLINE))
             {
                 return false;
             }

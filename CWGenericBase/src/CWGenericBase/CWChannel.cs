@@ -119,13 +119,29 @@ namespace CWGenericBase
             }
         }
 
-        /// <summary>Answers a child's connect request: accepted, the connection is filed under a new
+        /// <summary>Tells every connected child that its connection ended (OnAbort) and forgets the
+        /// connections.</summary>
+        public void AbortAllCommLinks()
+        {
+            KeyValuePair<string, IFdtCommunicationEvents>[] links;
+            lock (_commLinks)
+            {
+                links = new List<KeyValuePair<string, IFdtCommunicationEvents>>(_commLinks).ToArray();
+                _commLinks.Clear();
+                _commInfos.Clear();
+            }
+            foreach (KeyValuePair<string, IFdtCommunicationEvents> link in links)
+            {
+                link.Value.OnAbort(link.Key);
+            }
+        }
+
+        /// <summary>Answers a child's connect request: accepted, the connection is filed under its
         /// communication reference.</summary>
         protected virtual bool Handle_OnConnectResponse(bool result, BaseChannelConnectInfo connectInfo)
         {
             if (result)
             {
-                connectInfo.CommRef = Guid.NewGuid().ToString();
                 AddCommLink(connectInfo.CommRef, connectInfo);
             }
             connectInfo.Callback.OnConnectResponse(connectInfo.InvokeId, XMLConverter.ConvertConnectResponse(connectInfo, result));
@@ -349,9 +365,8 @@ namespace CWGenericBase
 
         bool IFdtCommunication.ConnectRequest(IFdtCommunicationEvents callback, string invokeId, string protocolId, string fieldbusFrame)
         {
-            if (!DTMModule.IsLicensed)
+            if (!DTMModule.Licensed(CWBaseDefinitions.LICENSE_OPERATION.ONLINE))
             {
-                DTMModule.RefuseUnlicensed(CWBaseDefinitions.LICENSE_OPERATION.ONLINE);
                 return false;
             }
             return HandleIFdtCommunication_ConnectRequest(callback, invokeId, protocolId, fieldbusFrame);

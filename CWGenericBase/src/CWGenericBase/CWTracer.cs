@@ -19,6 +19,7 @@ namespace CWGenericBase
         TRACE_DDFRAMEWORK,
         TRACE_DEFAULT,
         TGD_COMM,
+        TM_CommDev,
     }
 
     public enum TRACE_LEVEL
@@ -65,6 +66,18 @@ namespace CWGenericBase
             {
                 Log.Debug(_owner, line);
             }
+        }
+
+        /// <summary>Whether trace output is written at all (the logging is configured).</summary>
+        public bool IsEnabled
+        {
+            get { return log4net.LogManager.GetRepository().Configured; }
+        }
+
+        /// <summary>Traces an error of the module.</summary>
+        public void Error(TRACE_MODULE module, TRACE_LEVEL level, string message)
+        {
+            Log.Error(_owner, module + " (" + level + "): " + message);
         }
 
         public void Exception(TRACE_MODULE module, Exception exception)

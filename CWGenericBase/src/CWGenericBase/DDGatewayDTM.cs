@@ -8,8 +8,8 @@ using SDKTYPELIBLib;
 
 namespace CWGenericBase
 {
-    /// <summary>A gateway DTM run by a device driver: the driver (the IDeviceDriver among the assemblies the
-    /// DTM is built with) is created and started on first use with the DTM's "SDKManager" component as its
+    /// <summary>A gateway DTM run by a device driver: the driver (the IDeviceDriver of the assembly the DTM's
+    /// build names, or among the assemblies the DTM is built with) is created and started on first use with the DTM's "SDKManager" component as its
     /// host, told when the DTM goes on- and offline, persisted with the DTM and stopped on release.</summary>
     public abstract class DDGatewayDTM : CWBaseDTM
     {
@@ -49,10 +49,19 @@ namespace CWGenericBase
             return driver;
         }
 
-        /// <summary>The device driver class among the DTM's assembly and the assemblies it references.</summary>
+        /// <summary>The device driver class: in the assembly the DTM's build names (assembly metadata
+        /// "DeviceDriver"), else among the DTM's assembly and the assemblies it references.</summary>
         private Type FindDeviceDriverType()
         {
             Assembly own = GetType().Assembly;
+            foreach (AssemblyMetadataAttribute metadata in own.GetCustomAttributes(typeof(AssemblyMetadataAttribute), false))
+            {
+                Type named = metadata.Key == "DeviceDriver" ? Array.Find(Assembly.Load(metadata.Value).GetExportedTypes(), IsDriver) : null;
+                if (named != null)
+                {
+                    return named;
+                }
+            }
             foreach (AssemblyName name in own.GetReferencedAssemblies())
             {
                 Type type = Array.Find(Assembly.Load(name).GetExportedTypes(), IsDriver);

@@ -174,6 +174,12 @@ namespace CWGenericBase
             _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature, Icon = icon });
         }
 
+        /// <summary>Empties the list.</summary>
+        public void ClearAll()
+        {
+            _functions.Clear();
+        }
+
         /// <summary>The function with the id, or null.</summary>
         public Function GetFunction(int id)
         {

@@ -62,6 +62,14 @@ namespace CWGenericBase
                 XmlElement device = SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
                 return device == null ? "" : device.GetAttribute("tag", BaseFunctions.FdtDataTypesNamespace);
             }
+            set
+            {
+                XmlElement device = SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
+                if (device != null)
+                {
+                    device.SetAttribute("tag", BaseFunctions.FdtDataTypesNamespace, value);
+                }
+            }
         }
 
         /// <summary>The slaveAddress of the device's bus information ("" when the document has none).</summary>

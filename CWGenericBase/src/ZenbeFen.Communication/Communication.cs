@@ -90,13 +90,14 @@ namespace ZenbeFen.Communication
     }
 
     /// <summary>A child's connection through a channel: who asked, under which invoke id, and the
-    /// reference it got.</summary>
+    /// reference it gets (a new one for each connect request).</summary>
     public class BaseChannelConnectInfo
     {
         public BaseChannelConnectInfo(IFdtCommunicationEvents callback, string invokeId)
         {
             Callback = callback;
             InvokeId = invokeId;
+            CommRef = Guid.NewGuid().ToString();
         }
 
         public IFdtCommunicationEvents Callback { get; private set; }

@@ -33,10 +33,14 @@ namespace ZenbeFen.Communication.Hart
             get { return HartProtocolId; }
         }
 
+        /// <summary>The device's tag the connect request names (fdt:tag; none while empty).</summary>
+        public string HARTTag { get; set; }
+
         /// <summary>ConnectRequest to the device with the short address.</summary>
         public override string ConvertConnectRequest(object address)
         {
-            return Root + "<ConnectRequest><ShortAddress shortAddress=\"" + SecurityElement.Escape(Convert.ToString(address))
+            return Root + "<ConnectRequest" + (string.IsNullOrEmpty(HARTTag) ? "" : " fdt:tag=\"" + SecurityElement.Escape(HARTTag) + "\"")
+                + "><ShortAddress shortAddress=\"" + SecurityElement.Escape(Convert.ToString(address))
                 + "\"/></ConnectRequest></FDT>";
         }
 
@@ -144,6 +148,29 @@ namespace ZenbeFen.Communication.Hart
         public string ProtocolId { get; private set; }
 
         public string FieldbusFrameRequest { get; private set; }
+
+        /// <summary>Whether the connect response names the device's long address (LongAddressUsedSet).</summary>
+        public bool LongAddressUsed { get; private set; }
+
+        /// <summary>The device's long address: manufacturer, device type, device id (3 bytes).</summary>
+        public byte[] LongAddress
+        {
+            get { return new[] { _manufacturerId, _deviceTypeId, _address1, _address2, _address3 }; }
+        }
+
+        private byte _manufacturerId, _deviceTypeId, _address1, _address2, _address3;
+
+        protected byte ManufacturerIdSet { set { _manufacturerId = value; } }
+
+        protected byte DeviceTypeIdSet { set { _deviceTypeId = value; } }
+
+        protected byte LongAddress1Set { set { _address1 = value; } }
+
+        protected byte LongAddress2Set { set { _address2 = value; } }
+
+        protected byte LongAddress3Set { set { _address3 = value; } }
+
+        protected bool LongAddressUsedSet { set { LongAddressUsed = value; } }
     }
 
     /// <summary>The child's side of the FDT HART communication: connect requests in, connect responses
@@ -163,8 +190,35 @@ namespace ZenbeFen.Communication.Hart
                 return CWHartCommXmlConverter.Root + "<fdt:CommunicationError communicationError=\"noConnection\" tag=\"\"/></FDT>";
             }
             CWHartChannelConnectInfo hart = connectInfo as CWHartChannelConnectInfo;
+            string longAddress = "";
+            if (hart != null && hart.LongAddress != null && hart.LongAddressUsed)
+            {
+                byte[] a = hart.LongAddress;
+                longAddress = "<LongAddress manufacturerId=\"" + a[0] + "\" deviceTypeId=\"" + a[1] + "\" address1=\"" + a[2]
+                    + "\" address2=\"" + a[3] + "\" address3=\"" + a[4] + "\"/>";
+            }
             return CWHartCommXmlConverter.Root + "<ConnectResponse fdt:tag=\"" + SecurityElement.Escape(hart == null ? "" : hart.Tag)
-                + "\" communicationReference=\"" + SecurityElement.Escape(connectInfo.CommRef) + "\"/></FDT>";
+                + "\" communicationReference=\"" + SecurityElement.Escape(connectInfo.CommRef) + "\">" + longAddress + "</ConnectResponse></FDT>";
+        }
+
+        /// <summary>The commandNumber attribute of a HART response (with a trailing blank).</summary>
+        protected static string BuildHARTCommandNumberAttributeFrame(string commandNumber)
+        {
+            return "commandNumber=\"" + SecurityElement.Escape(commandNumber) + "\" ";
+        }
+
+        /// <summary>The communicationReference attribute of a HART response (with a trailing blank).</summary>
+        protected static string BuildHARTCommunicationReferenceAttributeFrame(string commRef)
+        {
+            return "communicationReference=\"" + SecurityElement.Escape(commRef ?? "") + "\" ";
+        }
+
+        /// <summary>The Status element of a HART response: the device status and the command's response code,
+        /// as CWHartCommXmlConverter reads them.</summary>
+        protected static string BuildStatusElementFrame(string deviceStatus, string commandResponse)
+        {
+            return "<Status deviceStatus=\"" + SecurityElement.Escape(deviceStatus) + "\"><CommandResponse value=\""
+                + SecurityElement.Escape(commandResponse) + "\"/></Status>";
         }
     }
 
