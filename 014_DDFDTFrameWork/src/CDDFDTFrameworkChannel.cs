@@ -4,17 +4,11 @@ using System.Text;
 using System.Collections;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using ZenbeFen;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.Communication.Fieldbus;
-using ZenbeFen.Communication.Standard;
-using ZenbeFen.Tracer;
-using ZenbeFen.Utils;
 using CWGenericBase;
 using Jigfdt.Fdt100;
-using Jigfdt.Fdt100.eTranExtension;
 using Types;
 using DeviceDriverAccess;
 using SDKTYPELIBLib;
@@ -217,11 +211,11 @@ namespace DDFDTFrameWork
             if ( ! allowSubdevs )
             {
                 // Allow a sub device, when the required protocol is HART (generic) or there is a relative (transitive) who supports HART (generic)
-                allowSubdevs = DTMModule.Topology.DTMParentSupportsProtocol(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.HART), true)
-                    && ! DTMModule.Topology.DTMParentSupportsProtocol(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.MODBUS), true)
-                    && ! DTMModule.Topology.DTMParentSupportsProtocol(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.ISP), true)
-                    && ! DTMModule.Topology.DTMParentSupportsProtocol(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.PROFIBUS), true)
-                    && ! DTMModule.Topology.DTMParentSupportsProtocol(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.HARTWIRED), true);
+                allowSubdevs = DTMModule.Topology.DTMParentSupportsProtocol(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HART), true)
+                    && ! DTMModule.Topology.DTMParentSupportsProtocol(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.MODBUS), true)
+                    && ! DTMModule.Topology.DTMParentSupportsProtocol(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.ISP), true)
+                    && ! DTMModule.Topology.DTMParentSupportsProtocol(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.PROFIBUS), true)
+                    && ! DTMModule.Topology.DTMParentSupportsProtocol(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HARTWIRED), true);
             }
             return allowSubdevs;
         }
@@ -241,7 +235,7 @@ namespace DDFDTFrameWork
             bool ok = false;
             byte[] reqData = new byte[_CMD75RequestLength];
 
-            int shortAddress = Convert.ToInt32(CommModule.BusAddress);
+            int shortAddress = Convert.ToInt32(((CWBaseDeviceComm)CommModule).BusAddress);
             reqData[0] = (byte)shortAddress;
             // Ch nr 1..x or 0 = Discovery
             reqData[1] = (byte)_channelNumber;
@@ -288,7 +282,7 @@ namespace DDFDTFrameWork
                     // Send cmd 75 to get active connections
                     byte[] reqData = new byte[_CMD75RequestLength];
 
-                    int shortAddress = Convert.ToInt32(CommModule.BusAddress);
+                    int shortAddress = Convert.ToInt32(((CWBaseDeviceComm)CommModule).BusAddress);
                     reqData[0] = (byte)shortAddress;
                     // Ch nr 1..x or 0 = Discovery
                     reqData[1] = (byte)_channelNumber;
@@ -345,13 +339,13 @@ namespace DDFDTFrameWork
 				protocolId = protocolId.ToUpper();
                 if (XMLConverter == null || XMLConverter.ProtocolId.ToUpper() != protocolId)
 				{
-					if((protocolId == ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.HARTWIRED)))
+					if((protocolId == BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HARTWIRED)))
 					{
-						SetXMLConverter = new CWHartGWChannelXmlConverter(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.HARTWIRED));
+						SetXMLConverter = new CWHartGWChannelXmlConverter(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HARTWIRED));
 					}
 					else
 					{
-						SetXMLConverter = new CWHartGWChannelXmlConverter(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.HART));
+						SetXMLConverter = new CWHartGWChannelXmlConverter(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HART));
 					}
 				}
 				// Child parameters are set before the base connect so the child already uses HART
@@ -475,8 +469,8 @@ namespace DDFDTFrameWork
                         }
                     }
 				}
-				if(devicebuscategories.ContainsKey(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HART)) || 
-					devicebuscategories.ContainsKey(ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HARTWIRED)))
+				if(devicebuscategories.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HART)) || 
+					devicebuscategories.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.HARTWIRED)))
 				{
 					exists = true;
 				}
@@ -550,6 +544,12 @@ namespace DDFDTFrameWork
                 }
                 _alPendingConnectRequests.Clear();
             }
+        }
+
+        /// <summary>The connection type the communication module found in its validation.</summary>
+        private ushort ReadConnectionType()
+        {
+            return ((DDFDTFrameWorkComm)CommModule).ConnectionType;
         }
 
         private bool IsWirelessConnected()
@@ -831,7 +831,7 @@ namespace DDFDTFrameWork
                     {
                         // Column 0 is the short-address helper, 2 the device type and 3 the device
                         // ID, matching the _ciTypeIdx constants.
-                        if ( _aSubDevData[i, 0].ShortAddress == connectRequest.ShortAddress)
+                        if ( _aSubDevData[i, 0].ShortAddress.ToString() == connectRequest.ShortAddress)
                         {
                             replyConnectInfo = new CWHartGWChannelConnectInfo(connectRequest.Callback, connectRequest.InvokeId, connectRequest.ProtocolId, connectRequest.FieldbusFrameRequest);
 
@@ -900,13 +900,13 @@ namespace DDFDTFrameWork
                     DDFDTFrameWorkMain mainClass = DTMModule as DDFDTFrameWorkMain;
 					if (mainClass != null)
 					{
-						IAttributeIDTable idTable = mainClass.DeviceDriver;
+						IDeviceDriver idTable = mainClass.DeviceDriver;
 						if (idTable != null)
 						{
 							short mlsoId = idTable.GetTLOId(_csMethodStartScan);
 							if (mlsoId != 0)
 							{
-								iMethodId = idTable.GetTLOAttributeId(mlsoId, (short)Types.ETLOParams.TLOP_ATTR_ID);
+								iMethodId = idTable.GetTLOAttributeId(mlsoId, (short)Functions.eAttrMethod.attrtype_method_execution);
 							}
 						}
 					}
@@ -916,7 +916,7 @@ namespace DDFDTFrameWork
                     bool WroteTime = false;
 					if (iMethodId != 0)
 					{
-                        mainClass.DeviceDriver.MethodMenuItemExecute(iMethodId, eOnOfflineIdx.IDX_ONLINE, OnMethodScanCompleted);
+                        mainClass.DeviceDriver.MethodMenuItemExecute(iMethodId, eOnOfflineIdx.online, OnMethodScanCompleted);
                         WroteTime = true;
                     }
                     if(!WroteTime)
@@ -1142,7 +1142,7 @@ namespace DDFDTFrameWork
                 if (_writeCmd0Values.Count > 1)
                 {
                     string variableId = _writeCmd0Values.Dequeue().ToString();
-                    if ( mainClass.WriteValueToVariable(variableId, eOnOfflineIdx.IDX_ONLINE, _writeCmd0Values.Dequeue(), WriteValueCallBack) )
+                    if ( mainClass.WriteValueToVariable(variableId, eOnOfflineIdx.online, _writeCmd0Values.Dequeue(), WriteValueCallBack) )
                     {
                         done = false;
                     }
@@ -1172,7 +1172,7 @@ namespace DDFDTFrameWork
                 ++_subDeviceIndex;
                 StartSubDeviceCmd0Read();
             }
-            else if ((flags & (tParamFlags.FLAG_ACTION_ERR | tParamFlags.FLAG_COMM_ERR)) != 0)
+            else if ((flags & (tParamFlags.FLAG_ACTION_ERR | tParamFlags.ComError)) != 0)
             {
                 return ;
             }
@@ -1190,13 +1190,13 @@ namespace DDFDTFrameWork
             DDFDTFrameWorkMain mainClass = DTMModule as DDFDTFrameWorkMain;
             if (mainClass != null)
             {
-                IAttributeIDTable idTable = mainClass.DeviceDriver;
+                IDeviceDriver idTable = mainClass.DeviceDriver;
                 if (idTable != null)
                 {
                     short tloId = idTable.GetTLOId(sId);
                     if (tloId != 0)
                     {
-                        id = idTable.GetTLOAttributeId(tloId, (short)ETLOParams.TLOP_VALUE);
+                        id = idTable.GetTLOAttributeId(tloId, (short)Functions.eAttrVariable.Value);
                     }
                 }
             }
@@ -1217,7 +1217,7 @@ namespace DDFDTFrameWork
                     {
                         tAttributeFlags flags;
                         tParamFlags paramflags;
-                        observe.StartObserve(iAttributId, eOnOfflineIdx.IDX_ONLINE, OnDeviceDriverUpdate, out flags, out paramflags);
+                        observe.StartObserve(iAttributId, eOnOfflineIdx.online, OnDeviceDriverUpdate, out flags, out paramflags);
                         ok = true;
                     }
                 }
@@ -1249,7 +1249,7 @@ namespace DDFDTFrameWork
                     ISimpleObserve observe = mainClass.DeviceDriver;
                     if (observe != null)
                     {
-                        observe.StopObserve(iAttributId, eOnOfflineIdx.IDX_ONLINE, OnDeviceDriverUpdate);
+                        observe.StopObserve(iAttributId, eOnOfflineIdx.online, OnDeviceDriverUpdate);
                         iAttributId = 0;
                     }
                 }
@@ -1267,7 +1267,7 @@ namespace DDFDTFrameWork
                 SubDeviceListError();
                 return;
             }
-            if ((enFlags & (tParamFlags.FLAG_ACTION_ERR | tParamFlags.FLAG_COMM_ERR)) != 0)
+            if ((enFlags & (tParamFlags.FLAG_ACTION_ERR | tParamFlags.ComError)) != 0)
             {
                 return;
             }
@@ -1295,11 +1295,11 @@ namespace DDFDTFrameWork
             HandleSubDeviceListRead(null, 0);
         }
 
-        protected override bool HandleNewIFdtCommunication_TransactionRequest(string invokeId, string fieldbusFrame)
+        protected bool HandleNewIFdtCommunication_TransactionRequest(string invokeId, string fieldbusFrame)
         {
             CWHartGWChannelXmlConverter xmlConverter = XMLConverter as CWHartGWChannelXmlConverter;
             HARTTransactionInfo commRequest = xmlConverter.ConvertTransactionRequest(fieldbusFrame) as HARTTransactionInfo;
-            commRequest.ContextInfo = new ZenbeFen.Communication.BaseContextInfo(invokeId, commRequest.CommRef);
+            commRequest.ContextInfo = new BaseContextInfo(invokeId, commRequest.CommRef);
             return TransactionConvertToGw(ref commRequest);
         }
 
@@ -1308,10 +1308,10 @@ namespace DDFDTFrameWork
             bool ok = false;
             CWHartGWChannelXmlConverter xmlConverter = XMLConverter as CWHartGWChannelXmlConverter;
             HARTTransactionInfo commRequest = xmlConverter.ConvertTransactionRequest(fieldbusFrame) as HARTTransactionInfo;
-            commRequest.ContextInfo = new ZenbeFen.Communication.BaseContextInfo(invokeId, commRequest.CommRef);
+            commRequest.ContextInfo = new BaseContextInfo(invokeId, commRequest.CommRef);
             if ( TransactionConvertToGw(ref commRequest) )
             {
-                ok = DTMModule.CommModule.TransactionManager.TransactionRequest(commRequest, this);
+                ok = ((CWBaseDeviceComm)DTMModule.CommModule).TransactionManager.TransactionRequest(commRequest, this);
             }
             return ok;
         }
@@ -1347,11 +1347,11 @@ namespace DDFDTFrameWork
             HARTTransactionInfo hi = tInfo as HARTTransactionInfo;
             // A nonzero gateway response code with no comm error is still reported as a format
             // error, because the reply cannot be unwrapped into a child frame.
-            if (((hi.CommandResponse != 0) || (hi.CommError != COMMUNICATION_ERROR.NO_ERROR)))
+            if (((hi.CommandResponse != 0) || (hi.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)))
             {
-                if ((hi.CommError == COMMUNICATION_ERROR.NO_ERROR))
+                if ((hi.CommError == COMMUNICATION_ERROR.TRANSACTION_RESPONSE))
                 {
-                    hi.CommError = COMMUNICATION_ERROR.INVALID_FIELDBUS_FORMAT;
+                    hi.CommError = COMMUNICATION_ERROR.INVALID_FIELD_DATA;
                 }
             }
             else if (hi.DataResponse == null
@@ -1359,7 +1359,7 @@ namespace DDFDTFrameWork
                 || hi.DataResponse[_ciOffsetSubDeviceResponseCmd + 1] < 2
                 || hi.DataResponse.Length < _ciOffsetSubDeviceResponseCmd + 2 + hi.DataResponse[_ciOffsetSubDeviceResponseCmd + 1])
             {
-                hi.CommError = COMMUNICATION_ERROR.INVALID_FIELDBUS_FORMAT;
+                hi.CommError = COMMUNICATION_ERROR.INVALID_FIELD_DATA;
             }
             else
             {
@@ -1383,10 +1383,14 @@ namespace DDFDTFrameWork
                     ++i;
                 }
                 hi.DataResponse = payload;
+                // The child's answer is built from the unwrapped reply, without error.
+                hi.CommError = COMMUNICATION_ERROR.NO_ERROR;
             }
 
-            // The response is delivered only if a communication callback is still registered for
-            // the CommRef; otherwise it is dropped.
+            // The child's CommRef is the one kept in the context (sending put the parent's into the
+            // transaction). The response is delivered only if a communication callback is still
+            // registered for it; otherwise it is dropped.
+            tInfo.CommRef = tInfo.ContextInfo.CommRef;
             IFdtCommunicationEvents callBack = GetCommCallback(tInfo.CommRef);
             if (callBack != null)
             {
@@ -1430,7 +1434,7 @@ namespace DDFDTFrameWork
                 byte[] childCommand = new byte[childFrameLen];
                 int iChildCmd = 0;
 
-                int shortAddress = Convert.ToInt32(CommModule.BusAddress);
+                int shortAddress = Convert.ToInt32(((CWBaseDeviceComm)CommModule).BusAddress);
                 childCommand[iChildCmd++] = (byte)shortAddress;
                 // Ch nr 0..x
                 childCommand[iChildCmd++] = (byte)_channelNumber;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CWGenericBase;
-using ZenbeFen.Tracer;
 using DeviceDriverAccess;
 using Types;
 
@@ -192,16 +191,16 @@ namespace DDFDTFrameWork
                     //switch for the TLO kind
                     switch (_DeviceDriver.GetTLOKind(iTLOId))
                     {
-                        case eTLOKind.PARAMETER : //the TLO represents a Parameter or Parameter-List
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cVariable.VariableAttribute.Label); //get the Attribute id of the Label of the Parameter
+                        case eTLOKind.eTKVariable : //the TLO represents a Parameter or Parameter-List
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrVariable.Label); //get the Attribute id of the Label of the Parameter
                             break;
 
-                        case eTLOKind.METHOD : //the TLO represents a Method
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cMethod.MethodAttribute.Label); //get the Attribute id of the Label of the Method
+                        case eTLOKind.eTKMethod : //the TLO represents a Method
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrMethod.attrMethodLabel); //get the Attribute id of the Label of the Method
                             break;
 
-                        case eTLOKind.MENU : //the TLO represents a Menu
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cMenu.MenuAttribute.Label); //get the Attribute id of the Label of the Menu
+                        case eTLOKind.eTKMenu : //the TLO represents a Menu
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrMenu.attrMenuLabel); //get the Attribute id of the Label of the Menu
                             break;
                     }
 
@@ -215,7 +214,7 @@ namespace DDFDTFrameWork
                         tParamFlags iParamFlags = 0;
                         // Labels are always read from the online value index; the returned flags
                         // are ignored.
-                        vRetVal = _DeviceDriver.TriggerObserve(iId, eOnOfflineIdx.VALUE_IDX_ONLINE, out iAttrFlags, out iParamFlags);
+                        vRetVal = _DeviceDriver.TriggerObserve(iId, eOnOfflineIdx.online, out iAttrFlags, out iParamFlags);
                         if (vRetVal != null) //observe was Ok
                         {
                             // Only single value attributes yield a label here; any other value
@@ -266,9 +265,9 @@ namespace DDFDTFrameWork
                     int IAttrId = 0;
                     // Only menu TLOs are expanded; a name that resolves to a parameter or method
                     // yields the empty array.
-                    if (_DeviceDriver.GetTLOKind(iTLOId) == eTLOKind.MENU)
+                    if (_DeviceDriver.GetTLOKind(iTLOId) == eTLOKind.eTKMenu)
                     {
-                        IAttrId = _DeviceDriver.GetTLOAttributeId(iTLOId, cMenu.MenuAttribute.MenuItems); //try to get Attribute id for the Menu items
+                        IAttrId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrMenu.attrMenuItems); //try to get Attribute id for the Menu items
 
                         if (IAttrId != 0) //attribute was found
                         {
@@ -276,7 +275,7 @@ namespace DDFDTFrameWork
                             IAttributeValueBase vRetVal;
                             tAttributeFlags iAttrFlags = 0;
                             tParamFlags iParamFlags = 0;
-                            vRetVal = _DeviceDriver.TriggerObserve(IAttrId, eOnOfflineIdx.VALUE_IDX_ONLINE, out iAttrFlags, out iParamFlags);
+                            vRetVal = _DeviceDriver.TriggerObserve(IAttrId, eOnOfflineIdx.online, out iAttrFlags, out iParamFlags);
                             if (vRetVal != null) //observe was Ok
                             {
                                 // The direct cast throws InvalidCastException if the observed
@@ -293,14 +292,14 @@ namespace DDFDTFrameWork
 
                                         for (ushort i = 0; i < IMenuList.GetItemCount(); i++)
                                         {
-                                            tListItemFlags iListItemFlags = IMenuList.GetItem_Flags(i, _DeviceDriver, eOnOfflineIdx.VALUE_IDX_ONLINE);
+                                            tListItemFlags iListItemFlags = IMenuList.GetItem_Flags(i, _DeviceDriver, eOnOfflineIdx.online);
                                             eTLOKind iElementType = IMenuList.GetItemAttribute_Kind(i);
 
                                             // Visibility is evaluated per item against the driver,
                                             // so it can change between calls.
-                                            if ((iListItemFlags & tListItemFlags.VISIBLE) > 0) //visible item
+                                            if ((iListItemFlags & tListItemFlags.it_flags_Enabled) > 0) //visible item
                                             {
-                                                if (iElementType == eTLOKind.PARAMETER || iElementType == eTLOKind.MENU || iElementType == eTLOKind.METHOD)
+                                                if (iElementType == eTLOKind.eTKVariable || iElementType == eTLOKind.eTKMenu || iElementType == eTLOKind.eTKMethod)
                                                 {
                                                     iCount++;
                                                 }
@@ -323,28 +322,28 @@ namespace DDFDTFrameWork
                                                 // index would run past the array size. The flags are
                                                 // read again here, so visibility has to stay stable
                                                 // between the two passes.
-                                                if (iElementType != eTLOKind.NONE)
+                                                if (iElementType != eTLOKind.eTKUnknown)
                                                 {
-                                                    tListItemFlags iListItemFlags = IMenuList.GetItem_Flags(i, _DeviceDriver, eOnOfflineIdx.VALUE_IDX_ONLINE);
-                                                    if ((iListItemFlags & tListItemFlags.VISIBLE) > 0) //visible item
+                                                    tListItemFlags iListItemFlags = IMenuList.GetItem_Flags(i, _DeviceDriver, eOnOfflineIdx.online);
+                                                    if ((iListItemFlags & tListItemFlags.it_flags_Enabled) > 0) //visible item
                                                     {
                                                         switch (iElementType)
                                                         {
-                                                            case eTLOKind.PARAMETER:
+                                                            case eTLOKind.eTKVariable:
                                                                 strMenuElements[iCount, 0] = IMenuList.GetItemAttribute_Name(i);
                                                                 strMenuElements[iCount, 1] = "VAR";
                                                                 strMenuElements[iCount, 2] = IMenuList.GetItemAttribute_Name(i);
                                                                 iCount = (short)(iCount + 1);
                                                                 break;
 
-                                                            case eTLOKind.MENU:
+                                                            case eTLOKind.eTKMenu:
                                                                 strMenuElements[iCount, 0] = IMenuList.GetItemAttribute_Name(i);
                                                                 strMenuElements[iCount, 1] = "MENU";
                                                                 strMenuElements[iCount, 2] = IMenuList.GetItemAttribute_Name(i);
                                                                 iCount = (short)(iCount + 1);
                                                                 break;
 
-                                                            case eTLOKind.METHOD:
+                                                            case eTLOKind.eTKMethod:
                                                                 strMenuElements[iCount, 0] = IMenuList.GetItemAttribute_Name(i);
                                                                 strMenuElements[iCount, 1] = "MET";
                                                                 strMenuElements[iCount, 2] = IMenuList.GetItemAttribute_Name(i);
@@ -392,16 +391,16 @@ namespace DDFDTFrameWork
                     //switch for the TLO kind
                     switch (_DeviceDriver.GetTLOKind(iTLOId))
                     {
-                        case eTLOKind.PARAMETER : //the TLO represents a Parameter or Parameter-List
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cVariable.VariableAttribute.Description); //get the Attribute id of the Description of the Parameter
+                        case eTLOKind.eTKVariable : //the TLO represents a Parameter or Parameter-List
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrVariable.Help); //get the Attribute id of the Description of the Parameter
                             break;
 
-                        case eTLOKind.METHOD : //the TLO represents a Method
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cMethod.MethodAttribute.Description); //get the Attribute id of the Description of the Method
+                        case eTLOKind.eTKMethod : //the TLO represents a Method
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrMethod.attrMethodHelp); //get the Attribute id of the Description of the Method
                             break;
 
-                        case eTLOKind.MENU : //the TLO represents a Menu
-                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, cMenu.MenuAttribute.Description); //get the Attribute id of the Description of the Menu
+                        case eTLOKind.eTKMenu : //the TLO represents a Menu
+                            iId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrMenu.attrMenuHelp); //get the Attribute id of the Description of the Menu
                             break;
                     }
 
@@ -411,7 +410,7 @@ namespace DDFDTFrameWork
                         IAttributeValueBase vRetVal;
                         tAttributeFlags iAttrFlags = 0;
                         tParamFlags iParamFlags = 0;
-                        vRetVal = _DeviceDriver.TriggerObserve(iId, eOnOfflineIdx.VALUE_IDX_ONLINE, out iAttrFlags, out iParamFlags);
+                        vRetVal = _DeviceDriver.TriggerObserve(iId, eOnOfflineIdx.online, out iAttrFlags, out iParamFlags);
                         if (vRetVal != null) //observe was Ok
                         {
                             //check the attribute type - must be a Parameter Type
@@ -461,17 +460,17 @@ namespace DDFDTFrameWork
                 if (iTLOId != (short)0x00)
                 {
                     eTLOKind GotKind = _DeviceDriver.GetTLOKind(iTLOId);
-                    if (GotKind == eTLOKind.PARAMETER) //its a parameter
+                    if (GotKind == eTLOKind.eTKVariable) //its a parameter
                     {
                         int gotAttrId = 0; //declare attribute id
-                        gotAttrId = _DeviceDriver.GetTLOAttributeId(iTLOId, cVariable.VariableAttribute.EnumValues); //get the Attribute id of EnumValues parameter
+                        gotAttrId = _DeviceDriver.GetTLOAttributeId(iTLOId, (short)Functions.eAttrVariable.Enums); //get the Attribute id of EnumValues parameter
                         if (gotAttrId != 0) //attribute was found
                         {
                             //TriggerObserve the value of the EnumValue attribute
                             IAttributeValueBase vRetVal;
                             tAttributeFlags iAttrFlags = 0;
                             tParamFlags iParamFlags = 0;
-                            vRetVal = _DeviceDriver.TriggerObserve(gotAttrId, eOnOfflineIdx.VALUE_IDX_ONLINE, out iAttrFlags, out iParamFlags);
+                            vRetVal = _DeviceDriver.TriggerObserve(gotAttrId, eOnOfflineIdx.online, out iAttrFlags, out iParamFlags);
                             // The enum list is searched by item value, not by position, so iIndex
                             // is the enumeration value the device uses.
                             if (vRetVal != null && vRetVal is IAttrValueEnumList) //observe was Ok
@@ -485,7 +484,7 @@ namespace DDFDTFrameWork
                                         iParamFlags = 0;
                                         // The enum item label is held as a separate attribute id,
                                         // so a second observe is needed to resolve its text.
-                                        vRetVal = _DeviceDriver.TriggerObserve(IEnumList.GetItem_Label(i), eOnOfflineIdx.VALUE_IDX_ONLINE, out iAttrFlags, out iParamFlags);
+                                        vRetVal = _DeviceDriver.TriggerObserve(IEnumList.GetItem_Label(i), eOnOfflineIdx.online, out iAttrFlags, out iParamFlags);
                                         if (vRetVal != null) //observe was Ok
                                         {
                                             //check the attribute type - must be a string id

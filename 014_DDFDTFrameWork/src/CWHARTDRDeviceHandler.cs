@@ -3,11 +3,9 @@ using System.Xml;
 using System.Threading;
 using System.Collections;
 using System.Runtime.InteropServices;
-
-using ZenbeFen.Tracer;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using CWGenericBase;
 
 namespace DDFDTFrameWork

@@ -3,13 +3,10 @@ using System.Collections;
 using System.Runtime.InteropServices;
 
 using Jigfdt.Fdt100;
-
-using ZenbeFen.Tracer;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
 using CWGenericBase;
-using DDSupport;
 using Types;
 
 namespace DDFDTFrameWork
@@ -81,7 +78,7 @@ namespace DDFDTFrameWork
 				else
 				{
 					if (Tracer.IsEnabled)
-						Tracer.Error( TRACE_MODULE.TM_CommDev, TRACE_LEVEL.TL_ERROR, "Got transaction twice" );
+						Tracer.Error( TRACE_MODULE.TM_CommDev, TRACE_LEVEL.TRACE_ERROR, "Got transaction twice" );
 					TInfo = null;
 				}
 				

@@ -3,10 +3,10 @@ using System.Xml;
 using System.Text;
 using System.Runtime.InteropServices;
 using Jigfdt.Fdt100;
-using ZenbeFen.Tracer;
+using CWGenericBase;
 using ZenbeFen.Communication;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 
 namespace DDFDTFrameWork
 {
@@ -170,28 +170,28 @@ namespace DDFDTFrameWork
 				oBuilder.Append ("<fdt:CommunicationError communicationError=\"");
 				switch(transactionInfo.CommError)
 				{
-					case COMMUNICATION_ERROR.CommunicationErrorAbort:
+					case COMMUNICATION_ERROR.ABORTED:
 						oBuilder.Append ("abort");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorBusy:
+					case COMMUNICATION_ERROR.BUSY:
 						oBuilder.Append ("busy");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorInvalidCommunicationReference:
+					case COMMUNICATION_ERROR.COMMUNICATION_REFERENCE_INVALID:
 						oBuilder.Append ("invalidCommunicationReference");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorNoConnection:
+					case COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED:
 						oBuilder.Append ("noConnection");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorNoParallelServices:
+					case COMMUNICATION_ERROR.NO_PARALLEL_SERVICES:
 						oBuilder.Append ("noParallelServices");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorNoPendingRequest:
+					case COMMUNICATION_ERROR.NO_PENDING_REQUEST:
 						oBuilder.Append ("noPendingRequest");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorTimeout:
+					case COMMUNICATION_ERROR.TIMEOUT:
 						oBuilder.Append ("timeout");
 						break;
-					case COMMUNICATION_ERROR.CommunicationErrorDtmSpecific:
+					case COMMUNICATION_ERROR.DTM_SPECIFIC:
 						oBuilder.Append ("dtmSpecific");
 						break;
 					// Any error value not listed above maps to dtmSpecific.

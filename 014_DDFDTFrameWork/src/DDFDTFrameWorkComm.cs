@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using ZenbeFen.Communication;
 
 using ZenbeFen.Communication.Hart;
@@ -64,7 +64,7 @@ namespace DDFDTFrameWork
         {
             // Every channel's links are aborted on abort, because a disconnect call does not
             // follow it.
-            foreach (CWChannel chan in DTMModule.GetChannels())
+            foreach (CWChannel chan in DTMModule.ChannelCollection)
             {
                 //
                 // Prevent a deadlock in DR and with communication
@@ -123,7 +123,7 @@ namespace DDFDTFrameWork
 
             switch (type)
             {
-                case TRANSACTION_TYPE.VALIDATE: 
+                case TRANSACTION_TYPE.VALIDATION: 
                     break;
             }  
 
@@ -139,7 +139,7 @@ namespace DDFDTFrameWork
             // returns from the driver then finds it set and skips its finished event.
             _bUpDownloadCancelSuccess = true;
 
-            // Any module that is not a DDGatewayDTM is cast to DDDeviceDTM, so other module types
+            // Any module that is not a DDGatewayDTM is cast to DDGatewayDTM, so other module types
             // throw InvalidCastException here.
             if(DTMModule is DDGatewayDTM)
             {
@@ -147,7 +147,7 @@ namespace DDFDTFrameWork
             }
             else
             {
-                ((DDDeviceDTM)DTMModule).DeviceDriver.CancelUpDownload();
+                ((DDGatewayDTM)DTMModule).DeviceDriver.CancelUpDownload();
             }
         
             return ret;
@@ -176,7 +176,7 @@ namespace DDFDTFrameWork
             // disconnect they stay open.
             if (bSuccess == true)
             {
-                foreach (CWChannel chan in DTMModule.GetChannels())
+                foreach (CWChannel chan in DTMModule.ChannelCollection)
                 {
                     chan.AbortAllCommLinks();
                 }
@@ -187,11 +187,11 @@ namespace DDFDTFrameWork
         {
             // A new converter is created on each entry into the online state, so a tag set earlier
             // is not carried over.
-            if (newState == FDT_STATE.STATE_NOTOPERATED_ONLINE)
+            if (newState == FDT_STATE.CONNECTING)
             {
                 SetXMLConverter = new CWHartCommXmlConverter();
             }
-            else if (newState == FDT_STATE.STATE_OPEN)
+            else if (newState == FDT_STATE.CONNECT_SUCCESSFUL)
             {
                 // read the HART Tag and set it to the converter object
                 CWHartCommXmlConverter converter = this.XMLConverter as CWHartCommXmlConverter;
@@ -228,10 +228,10 @@ namespace DDFDTFrameWork
             }
             else
             {
-                bValue = ((((CallUpDownloadContainer)(o)).m_o as DDDeviceDTM).DeviceDriver).PerformUploadFromDevice();
+                bValue = ((((CallUpDownloadContainer)(o)).m_o as DDGatewayDTM).DeviceDriver).PerformUploadFromDevice();
 
                 if(_bUpDownloadCancelSuccess == false)
-                    (((CallUpDownloadContainer)(o)).m_o as DDDeviceDTM).Events.OnUploadFinished(invokeID, bValue);
+                    (((CallUpDownloadContainer)(o)).m_o as DDGatewayDTM).Events.OnUploadFinished(invokeID, bValue);
             }
 
             // Cleared again so the next run starts uncancelled.
@@ -255,10 +255,10 @@ namespace DDFDTFrameWork
             }
             else
             {
-                bValue = (((((CallUpDownloadContainer)o)).m_o as DDDeviceDTM).DeviceDriver).PerformDownloadToDevice();
+                bValue = (((((CallUpDownloadContainer)o)).m_o as DDGatewayDTM).DeviceDriver).PerformDownloadToDevice();
 
                 if (_bUpDownloadCancelSuccess == false)
-                    (((CallUpDownloadContainer)o).m_o as DDDeviceDTM).Events.OnDownloadFinished(invokeID, bValue);
+                    (((CallUpDownloadContainer)o).m_o as DDGatewayDTM).Events.OnDownloadFinished(invokeID, bValue);
             }
 
             // Cleared again so the next run starts uncancelled.
@@ -288,7 +288,7 @@ namespace DDFDTFrameWork
                 goto Cleanup;
             }
 
-            if (info.CommError != COMM_ERROR.COMM_ERR_NO_ERROR)
+            if (info.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
             {
                 strError = "Communication error (" + info.CommError + ")";
                 goto Cleanup;
@@ -374,7 +374,7 @@ namespace DDFDTFrameWork
             DDFDTFrameWorkMain mainDTM = DTMModule as DDFDTFrameWorkMain;
             if (mainDTM != null)
             {
-                mainDTM.WriteValueToVariable(_cstrVarIdConnectionType, Types.eOnOfflineIdx.IDX_ONLINE, _ushConType, WriteValueCallBack);
+                mainDTM.WriteValueToVariable(_cstrVarIdConnectionType, Types.eOnOfflineIdx.online, _ushConType, WriteValueCallBack);
                 // Blocks until WriteValueCallBack signals. If the write never calls back, this
                 // thread waits forever.
                 _connectTypeWritten.WaitOne();
@@ -384,7 +384,7 @@ namespace DDFDTFrameWork
         Cleanup:
             if(strError != "")
             {
-                TInfo.TBlock.BlockResult = BLOCK_RESULT.BLOCKRESULT_ERROR;
+                TInfo.TBlock.BlockResult = BLOCK_RESULT.BR_COMMUNICATIONS_ERROR;
                 DTMModule.Events.OnErrorMessage("Connection to device couldn't be established\n\nReason: " + strError);
             }
         }
@@ -392,7 +392,7 @@ namespace DDFDTFrameWork
         // object for thread synchronization
         private System.Threading.AutoResetEvent _connectTypeWritten = new System.Threading.AutoResetEvent(false);
         // callback for thread synchronization
-        private void WriteValueCallBack(DeviceDriverAccess.Types.IAttributeValueBase value, DeviceDriverAccess.Types.tParamFlags flags, int iAttributeId, DeviceDriverAccess.Types.eOnOfflineIdx onOffline)
+        private void WriteValueCallBack(Types.IAttributeValueBase value, Types.tParamFlags flags, int iAttributeId, Types.eOnOfflineIdx onOffline)
         {
             // An AutoResetEvent releases exactly one waiter and then resets, so each write
             // releases one wait.
@@ -450,9 +450,9 @@ namespace DDFDTFrameWork
                     object o;
                     o = ((DDFDTFrameWorkMain)DTMModule).ReadVariableValue(DDFDTFrameWorkComm._cstrVarIdDrDreadRetries);
 
-                    if(o != null && o is DeviceDriverAccess.Types.IAttrValueUnsignedInteger4)
+                    if(o != null && o is Types.IAttrValueUnsignedInteger4)
                     {
-                        result = ((DeviceDriverAccess.Types.IAttrValueUnsignedInteger4)o).GetValue();
+                        result = ((Types.IAttrValueUnsignedInteger4)o).GetValue();
                     }
 
                 }

@@ -8,11 +8,11 @@ using System.Xml;
 
 using Jigfdt.Fdt100;										// Descriptor level: Schemes and Enums
 
-using ZenbeFen.BaseDefinitions;							// Core level 1: Defintions, Base Classes
+using CWBaseDefinitions;							// Core level 1: Defintions, Base Classes
 
 using CWGenericBase;										// Core level 2: Base Classes
 
-using ZenbeFen.Tracer;									// Core level 3: FDT Enviroment
+using ZenbeFen.Communication;
 
 using Types;												// DDS
 
@@ -24,7 +24,7 @@ namespace DDFDTFrameWork
 	[Guid("FA9D6D92-4DC1-4E4E-979A-95F34D339B2D")]
     [ComVisible(true)]
 	[ProgId("DDFDTFrameWork.LBFBModuleStdCode")]
-    public class DDFDTFrameWorkMain : DDGatewayDTM, ZenbeFen.Communication.ITransactionCallback, Jigfdt.Fdt100.IDtm2, Jigfdt.Fdt100.IDtmInformation2
+    public class DDFDTFrameWorkMain : DDGatewayDTM, ITransactionCallback, Jigfdt.Fdt100.IDtm2, Jigfdt.Fdt100.IDtmInformation2
     {
         #region private member variables
         //Protocol ID for HART LBFB
@@ -367,10 +367,10 @@ namespace DDFDTFrameWork
                 Int16 varId = DeviceDriver.GetTLOId(_cstrLocaleVarName);
                 if (varId != 0)
                 {
-                    int attrId = DeviceDriver.GetTLOAttributeId(varId, (short)Types.tAttrKind.VALUE);
+                    int attrId = DeviceDriver.GetTLOAttributeId(varId, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
                     if (attrId != 0)
                     {
-                        DeviceDriver.ValueMenuItemSetValue(attrId, Types.eOnOfflineIdx.ONLINE, HostLocale , null);
+                        DeviceDriver.ValueMenuItemSetValue(attrId, Types.eOnOfflineIdx.online, HostLocale , null);
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace DDFDTFrameWork
 				(
 				"__DDC__CONNECTION_TYPE", 
 				new Types.tObserverCallBack(OnConnectionTypeUpdate), 
-				Types.eOnOfflineIdx.ONLINE
+				Types.eOnOfflineIdx.online
 				);
 
 		}
@@ -456,12 +456,12 @@ namespace DDFDTFrameWork
             // frames get both short and long.
             if (IsFieldCareFrame())
             {
-                cols = new string[] { ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_SMALL) };
+                cols = new string[] { BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_SMALL) };
             }
             else
             {
-                cols = new string[] { ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_SMALL),
-                                          ZenbeFen.BaseDefinitions.BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_LONG)};
+                cols = new string[] { BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_SMALL),
+                                          BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_LONG)};
             }
 
             // This must list as many names as _numberOfChannels, because the loop indexes this
@@ -511,7 +511,7 @@ namespace DDFDTFrameWork
 		/// <summary>
 		/// Creates all needed informations of all parameters
 		/// </summary>
-		protected override bool CalculateParameters(ref CWGenericBase.ParameterInfo paramInfo)
+		protected override bool CalculateParameters(ref ParameterInfo paramInfo)
 		{
 			paramInfo.Initialize(DtmDeviceName, VENDORNAME, DTMACCESS.BLACKBOX, base.AssemblyVersion.ToString(4), DTM_DATE);
 
@@ -544,7 +544,7 @@ namespace DDFDTFrameWork
             return ret;
         }
 
-		protected override bool CalculateFunctions(ref ZenbeFen.BaseDefinitions.FunctionInfo FuncInfo)
+		protected override bool CalculateFunctions(ref FunctionInfo FuncInfo)
 		{
 			bool retVal = false;
 
@@ -601,7 +601,7 @@ namespace DDFDTFrameWork
         /// <summary>
         /// Calculation of functions
         /// </summary>
-        private bool SetFunctions(ref ZenbeFen.BaseDefinitions.FunctionInfo FuncInfo)
+        private bool SetFunctions(ref FunctionInfo FuncInfo)
         {
             // Set thread current culture info
             CultureInfo cinf = new CultureInfo(LanguageId, false);
@@ -615,7 +615,7 @@ namespace DDFDTFrameWork
 										String.Empty, 
 										_ciFunctionIdAboutBox, 
 										_htOpenFunctions.Contains(_ciFunctionIdAboutBox) ? STATUS.RUNNING : STATUS.ENABLED, 
-										FEATURE.DIRECTSTART, 
+										FEATURE.FDT_FEATURE_ABOUT, 
 										"ZenbeFen.AboutBox.LBFBModuleAboutBox", 
 										_cstrInitAbout, 
 										DATASET.OFFLINE, 
@@ -649,7 +649,7 @@ namespace DDFDTFrameWork
                 if (activeProtocol == _HartLBFBProtocolId)
                 {
                     m_Comm.UpdateXmlConverter(new ZenbeFen.Communication.Hart.CWHartCommXmlConverter());
-                    b = true;
+                    b = base.HandleIDtm_SetCommunication(communication);
                 }
                 else
                 {
@@ -666,7 +666,7 @@ namespace DDFDTFrameWork
 
             if (communication != null)
             {
-                ZenbeFen.BaseDefinitions.XmlSeeker supportedProtocols = new ZenbeFen.BaseDefinitions.XmlSeeker(communication.GetSupportedProtocols());
+                XmlSeeker supportedProtocols = new XmlSeeker(communication.GetSupportedProtocols());
 
                 XmlNodeList busCategories = supportedProtocols.SelectNodes(_BuscategoryPath);
 
@@ -742,11 +742,11 @@ namespace DDFDTFrameWork
         private bool HasFDT_1_2_1_Support(Hashtable protocols)
         {
             return (protocols != null &&
-                (protocols.ContainsKey(BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_LONG)) ||
-                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_FSK)) ||
-                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_WIRELESS)) ||
-                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_IP)) ||
-                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_INTELLIGENT ))));
+                (protocols.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_LONG)) ||
+                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_FSK)) ||
+                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_WIRELESS)) ||
+                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_IP)) ||
+                 protocols.ContainsKey(BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_INTELLIGENT ))));
         }
 
         private string ProtocolIndexToId(byte protocolEnumIndex)
@@ -755,13 +755,13 @@ namespace DDFDTFrameWork
             switch (protocolEnumIndex)
             {
                 case _HartBasicProtocolEnumIndex:
-                    protocolId = BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_SMALL);
+                    protocolId = BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_SMALL);
                     break;
                 case _HartWirelessProtocolEnumIndex:
-                    protocolId = BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_WIRELESS);
+                    protocolId = BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_WIRELESS);
                     break;
                 case _HartFskProtocolEnumIndex:
-                    protocolId = BaseFunctions.GetCategoryGUID(ZenbeFen.BaseDefinitions.BUSCATEGORIES.CW_HART_LONG);
+                    protocolId = BaseFunctions.GetCategoryGUID(BUSCATEGORIES.CW_HART_LONG);
                     break;
 
                 // Enum index 243 selects LBFB. Indexes not listed give null, which ParentProtocol
@@ -798,23 +798,23 @@ namespace DDFDTFrameWork
 		/// operation is disabled for special DTM.
 		/// </summary>
 		/// <param name="licenseOperation">Which operation is done</param>
-		protected override void OperationNotLicensed(ZenbeFen.BaseDefinitions.LICENSE_OPERATION licenseOperation)
+		protected override void OperationNotLicensed(LICENSE_OPERATION licenseOperation)
 		{
 			switch (licenseOperation)
 			{
-				case ZenbeFen.BaseDefinitions.LICENSE_OPERATION.INSTANTIATION:
+				case LICENSE_OPERATION.INSTANTIATION:
 					base.Events.OnErrorMessage(Resource.GetResourceLabel("__LICENSE", "LabelNotLicensedInstantiation"));
 					break;
-				case ZenbeFen.BaseDefinitions.LICENSE_OPERATION.SAVE:
+				case LICENSE_OPERATION.SAVE:
 					base.Events.OnErrorMessage(Resource.GetResourceLabel("__LICENSE", "LabelNotLicensedSaveOperation"));
 					break;
-				case ZenbeFen.BaseDefinitions.LICENSE_OPERATION.PRINT:
+				case LICENSE_OPERATION.PRINT:
 					base.Events.OnErrorMessage(Resource.GetResourceLabel("__LICENSE", "LabelNotLicensedPrintOperation"));
 					break;
-				case ZenbeFen.BaseDefinitions.LICENSE_OPERATION.ONLINE:
+				case LICENSE_OPERATION.ONLINE:
 					base.Events.OnErrorMessage(Resource.GetResourceLabel("__LICENSE", "LabelNotLicensedOnlineOperation"));
 					break;
-				case ZenbeFen.BaseDefinitions.LICENSE_OPERATION.MODULE:
+				case LICENSE_OPERATION.MODULE:
 					base.Events.OnErrorMessage(Resource.GetResourceLabel("__LICENSE", "LabelNotLicensedModule")); 
 					break;
 			}
@@ -1136,7 +1136,7 @@ namespace DDFDTFrameWork
 			WriteValueToVariable(_cstrVarNameDeviceAddressData, strVarValue);
 
 			// Create child device list
-			_strValueDeviceAddressDataUpdate = StartObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate), Types.eOnOfflineIdx.ONLINE);
+			_strValueDeviceAddressDataUpdate = StartObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate), Types.eOnOfflineIdx.online);
 		}
 
 		private void StopCreatingChildDTMAndDeviceList()
@@ -1164,22 +1164,25 @@ namespace DDFDTFrameWork
 
 			addressDocument.AppendChild(rootNode);
 
-			// Getting all direct children for current dtm node
-			Topology.GetChildNodes(SystemTag, Channel(_cstrChannelName).ChannelPath, ref childrenNodes);
-
-			// GetChildNodes fills childrenNodes through ref. If it leaves the array null, this
-			// foreach throws.
-			foreach (string childSystemTag in childrenNodes)
+			// Getting all direct children for current dtm node, below each of its channels
+			foreach (CWChannel channel in ChannelCollection)
 			{
-				XmlElement DtmInformation = GetDTMInfo(addressDocument, childSystemTag);
+				Topology.GetChildNodes(SystemTag, channel.ChannelPath, ref childrenNodes);
 
-				rootNode.AppendChild(DtmInformation);
+				// GetChildNodes fills childrenNodes through ref. If it leaves the array null, this
+				// foreach throws.
+				foreach (string childSystemTag in childrenNodes)
+				{
+					XmlElement DtmInformation = GetDTMInfo(addressDocument, childSystemTag);
+
+					rootNode.AppendChild(DtmInformation);
+				}
 			}
 
 			WriteValueToVariable(_cstrVarNameAddressData, addressDocument.OuterXml);
 
 			// Observe possible address update
-			_strValueAddressDataUpdate = StartObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate), Types.eOnOfflineIdx.ONLINE);
+			_strValueAddressDataUpdate = StartObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate), Types.eOnOfflineIdx.online);
 		}
 
 		private void StopCreatingChildDTMList()
@@ -1257,10 +1260,8 @@ namespace DDFDTFrameWork
 					DtmInformation.SetAttribute(_cstrATTR_ADDRESS, xmlParameters.SlaveAddress);
 					DtmInformation.SetAttribute(_cstrATTR_TAG, xmlParameters.FDTTag);
 
-					// The seeker parses the address document being built, not the child's FDT
-					// parameters. The extension path is therefore looked up in the <Devices>
-					// document.
-					XmlSeeker seeker = new XmlSeeker(xmlDocument.OuterXml);
+					// The extension path is looked up in the child's FDT parameters.
+					XmlSeeker seeker = xmlParameters;
 					XmlElement FdtExtensionElem = seeker.SelectSingleNode(_FdtHartExtensionPath) as XmlElement;
 
 
@@ -1310,7 +1311,7 @@ namespace DDFDTFrameWork
 		#region stuff for read and write variables
 		internal void WriteValueToVariable(string varId, object valueToWrite)
 		{
-			WriteValueToVariable(varId, Types.eOnOfflineIdx.ONLINE, valueToWrite, null);
+			WriteValueToVariable(varId, Types.eOnOfflineIdx.online, valueToWrite, null);
 		}	
 
 		internal bool WriteValueToVariable(string varId, Types.eOnOfflineIdx onOffline, object valueToWrite, Types.tSetValueCallBack callBack)
@@ -1321,7 +1322,7 @@ namespace DDFDTFrameWork
 
 			if (varId2 != 0)
 			{
-				int attrId = DeviceDriver.GetTLOAttributeId(varId2, (short)enumAttributeKind.VALUE);
+				int attrId = DeviceDriver.GetTLOAttributeId(varId2, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
 				if (attrId != 0)
 				{
@@ -1381,7 +1382,7 @@ namespace DDFDTFrameWork
 		{
 			int retVal =0;
 
-			Types.IAttributeValueBase observedLabel = StartAttributeObserving(labelId, new Types.tObserverCallBack(OnLabelUpdate), Types.eOnOfflineIdx.ONLINE, (short)0, out retVal);
+			Types.IAttributeValueBase observedLabel = StartAttributeObserving(labelId, new Types.tObserverCallBack(OnLabelUpdate), Types.eOnOfflineIdx.online, (short)0, out retVal);
 
 			if (observedLabel != null && observedLabel is Types.IAttrValueStringId)
 			{
@@ -1401,7 +1402,7 @@ namespace DDFDTFrameWork
 
 			if (attrId != 0)
 			{
-				DeviceDriver.StopObserve(attrId, Types.eOnOfflineIdx.ONLINE, new Types.tObserverCallBack(OnLabelUpdate));
+				DeviceDriver.StopObserve(attrId, Types.eOnOfflineIdx.online, new Types.tObserverCallBack(OnLabelUpdate));
 			}
 		}
 
@@ -1442,7 +1443,7 @@ namespace DDFDTFrameWork
 
 		private void StopObservingStringValue(string varName, Types.tObserverCallBack Callback)
 		{
-			int attrId = GetAttribute(varName, (short)enumAttributeKind.VALUE);
+			int attrId = GetAttribute(varName, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
 			if (attrId != 0)
 			{
@@ -1450,7 +1451,7 @@ namespace DDFDTFrameWork
 
 				if (DeviceDriver != null)
 				{
-					DeviceDriver.StopObserve(attrId, Types.eOnOfflineIdx.ONLINE, Callback);
+					DeviceDriver.StopObserve(attrId, Types.eOnOfflineIdx.online, Callback);
 				}
 			}
 		}
@@ -1484,7 +1485,7 @@ namespace DDFDTFrameWork
 		{
 			Types.IAttributeValueBase varValue = null;
 
-			int iAttrId = GetAttribute(variableName, (short)enumAttributeKind.VALUE);
+			int iAttrId = GetAttribute(variableName, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
 			if (iAttrId != 0)
 			{
@@ -1494,7 +1495,7 @@ namespace DDFDTFrameWork
 				Types.tParamFlags paramflagsTemp = new Types.tParamFlags();
 
 				// TriggerObserve returns the current value once without registering a callback.
-				varValue = DeviceDriver.TriggerObserve(iAttrId, Types.eOnOfflineIdx.ONLINE, out attrflagsTemp, out paramflagsTemp);
+				varValue = DeviceDriver.TriggerObserve(iAttrId, Types.eOnOfflineIdx.online, out attrflagsTemp, out paramflagsTemp);
 			}
 
 			return varValue;
@@ -1610,7 +1611,7 @@ namespace DDFDTFrameWork
 		#region Connection data handling
 		public void OnConnectionTypeUpdate(Types.IAttributeValueBase pValue, Types.tAttributeFlags enAttrflags, Types.tParamFlags enParamflags, int Attr, Types.eOnOfflineIdx enStatus) 
 		{
-			if (enStatus == Types.eOnOfflineIdx.ONLINE)
+			if (enStatus == Types.eOnOfflineIdx.online)
 			{
 				this.RecalculateFunctions(true);
 			}
@@ -1864,20 +1865,20 @@ namespace DDFDTFrameWork
 		#endregion
 
 
-        public void OnTransactionBlockStateChange(ZenbeFen.Communication.TransactionBlock TBlock, ZenbeFen.BaseDefinitions.TBLOCK_STATE blockState) { }
+        public void OnTransactionBlockStateChange(ZenbeFen.Communication.TransactionBlock TBlock, TBLOCK_STATE blockState) { }
 
         /// <summary>
         /// Handles the sub device command responses and sends the polling address request
         /// </summary>
-        public void OnTransactionResponse(ZenbeFen.Communication.BaseTransactionInfo TInfo)
+        public void OnTransactionResponse(BaseTransactionInfo TInfo)
         {
-            ZenbeFen.Communication.Hart.HARTTransactionInfo transaction = TInfo as ZenbeFen.Communication.Hart.HARTTransactionInfo;
+            HARTTransactionInfo transaction = TInfo as HARTTransactionInfo;
             // All five conditions must hold. The reply must be HART, have no communication error,
             // have command status 0 and be at least 12 bytes long, and a command 7 request must be
             // pending. Replies to the command 6 request itself fail the last test and are ignored.
             if (
                (transaction != null) &&
-               (TInfo.CommError == Types.COMM_RESULT.COMM_RESULT_COMM_OK) &&
+               (TInfo.CommError == COMMUNICATION_ERROR.TRANSACTION_RESPONSE) &&
                (transaction.CommandResponse == 0) && 
                (transaction.DataResponse.Length >= _ciCmd77MinRspLen) &&
                _bCommand7Response

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Xml;
 using System.Xml.XPath;
 using System.Runtime.InteropServices;
-using ZenbeFen.BaseDefinitions;
+using CWBaseDefinitions;
 using CWGenericBase;
 
 namespace DDFDTFrameWork
@@ -833,6 +833,19 @@ namespace DDFDTFrameWork
                     break;
             }
         }
+        //---------------------------------------------------------------------
+        /// <summary>The value text of the driver variable the extension variable is mapped to (null when it
+        /// has none or the driver holds no value).</summary>
+        private string GetValueText(HARTExtensionVariable hartvar)
+        {
+            if (!m_ExtensionVarHash.ContainsKey(hartvar))
+            {
+                return null;
+            }
+            Types.IAttrValueSingleValueBase value = ((DDFDTFrameWorkMain)DTMModule).ReadVariableValue(m_ExtensionVarHash[hartvar].ToString()) as Types.IAttrValueSingleValueBase;
+            return value == null ? null : value.GetValueString();
+        }
+
         //---------------------------------------------------------------------
         public enum HARTExtensionVariable
         {

@@ -1,6 +1,6 @@
 using System;
 using ZenbeFen.Communication.Hart;
-using ZenbeFen.Tracer;
+using CWGenericBase;
 using ZenbeFen.Communication;
 
 namespace DDFDTFrameWork

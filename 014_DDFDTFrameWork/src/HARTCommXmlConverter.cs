@@ -2,8 +2,8 @@ using System;
 using ZenbeFen.Communication.Hart;
 using System.Runtime.InteropServices;
 using ZenbeFen.Communication;
-using ZenbeFen.BaseDefinitions;
-using ZenbeFen.Tracer;
+using CWBaseDefinitions;
+using CWGenericBase;
 
 namespace DDFDTFrameWork
 {

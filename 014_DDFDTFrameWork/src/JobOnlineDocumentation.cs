@@ -78,7 +78,7 @@ namespace DDFDTFrameWork
         /// This is queued at low priority with a priority value of 100, and its job name comes from
         /// the framework's job enumeration.
         /// </summary>
-        internal JobOnlineDocumentation(delAsyncJobExecute delExecutor, CWBaseDTM DTMModule) : base(enumPriority.PriorityLow,
+        internal JobOnlineDocumentation(delAsyncJobExecute delExecutor, CWBaseDTM DTMModule) : base(enumPriority.Medium,
                                                                                                             100,
                                                                                                             DDFDTFrameWorkMain.enumJob.JobOnlineDocumentation.ToString(),
                                                                                                             delExecutor)
@@ -128,7 +128,7 @@ namespace DDFDTFrameWork
                         bRet = ThreadPool.QueueUserWorkItem(execUpDownload, conInvokeContainer);
                         if (bRet) //upload was queued
                         {
-                            bRet = ChangeStatus(enumStatus.EStateExecute); //wait for upload to finish
+                            bRet = ChangeStatus(enumStatus.WaitingForJobManager); //wait for upload to finish
                         }
                         break;
                     // Reaching this step means the upload succeeded, and this step does nothing
@@ -170,7 +170,7 @@ namespace DDFDTFrameWork
                 }
                 else
                 {
-                    bOK = (dtm as DDDeviceDTM).DeviceDriver.PerformUploadFromDevice(false);
+                    bOK = (dtm as DDGatewayDTM).DeviceDriver.PerformUploadFromDevice(false);
                 }
 
                 (conInvokeContainer.m_o as JobOnlineDocumentation).SignalCreateClientJobIsDone(bOK);

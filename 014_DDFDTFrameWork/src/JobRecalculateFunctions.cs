@@ -13,7 +13,7 @@ namespace DDFDTFrameWork
         /// This job passes only its executor delegate, so its work is defined by the delegate.
         /// </summary>
         internal JobRecalculateFunctions(delAsyncJobExecute delExecutor) 
-            : base(enumPriority.PriorityLow, 100, DDFDTFrameWorkMain.enumJob.JobRecalculateFunctions.ToString(), delExecutor)
+            : base(enumPriority.Medium, 100, DDFDTFrameWorkMain.enumJob.JobRecalculateFunctions.ToString(), delExecutor)
         {
         }
     }

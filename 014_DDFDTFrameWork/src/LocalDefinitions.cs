@@ -85,10 +85,10 @@ namespace DDFDTFrameWork
         public const string _HardwareRevisionIdRegExp = "0";
 
         /// <summary>
-        /// The date is parsed with the current culture; the day.month.year text can parse
-        /// differently, or throw, under other cultures.
+        /// The date is parsed in the day.month.year form it is written in, whatever the current
+        /// culture.
         /// </summary>
-        internal static readonly System.DateTime CCOMPILEDATE = System.DateTime.Parse("22.08.2006 07:00:00", null);
+        internal static readonly System.DateTime CCOMPILEDATE = System.DateTime.ParseExact("22.08.2006 07:00:00", "dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         private LocalDefinitions()
         {

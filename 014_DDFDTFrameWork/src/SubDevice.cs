@@ -1,5 +1,4 @@
 using DDFDTFrameWork;
-using CWComDeviceBase.CWFieldbusAccess;
 
 namespace DDFDTFrameWork
 {
