@@ -21,6 +21,7 @@ namespace Tests
         readonly string[] _protocols;
         IFdtCommunicationEvents _dtm;
         public readonly Dictionary<int, Queue<int>> Codes = new Dictionary<int, Queue<int>>();
+        public readonly Dictionary<int, Queue<string>> Data = new Dictionary<int, Queue<string>>();
         public readonly List<KeyValuePair<int, long>> Sent = new List<KeyValuePair<int, long>>();
         public readonly Stopwatch Clock = Stopwatch.StartNew();
         public byte Manufacturer = 93;
@@ -51,6 +52,9 @@ namespace Tests
         {
             int command = int.Parse(Regex.Match(fieldbusFrame, "commandNumber=\"(\\d+)\"").Groups[1].Value);
             int code = 0;
+            // cmd 0 gives the identity, a command with scripted data the next of it, any other its request data.
+            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000"
+                : Regex.Match(fieldbusFrame, "byteArray=\"([0-9A-F]*)\"").Groups[1].Value;
             lock (Sent)
             {
                 Sent.Add(new KeyValuePair<int, long>(command, Clock.ElapsedMilliseconds));
@@ -58,10 +62,11 @@ namespace Tests
                 {
                     code = Codes[command].Dequeue();
                 }
+                if (Data.ContainsKey(command) && Data[command].Count > 0)
+                {
+                    data = Data[command].Dequeue();
+                }
             }
-            // cmd 0 gives the identity, every other command echoes its request data.
-            string data = command == 0 ? "FE" + Manufacturer.ToString("X2") + "D40507010000000000"
-                : Regex.Match(fieldbusFrame, "byteArray=\"([0-9A-F]*)\"").Groups[1].Value;
             Later(() => _dtm.OnTransactionResponse(invokeId, Hart + "<DataExchangeResponse commandNumber=\"" + command
                 + "\" communicationReference=\"ref-1\"><fdt:CommunicationData byteArray=\"" + data + "\"/><Status deviceStatus=\"0\"><CommandResponse value=\""
                 + code + "\"/></Status></DataExchangeResponse></FDT>"));
@@ -93,9 +98,38 @@ namespace Tests
         }
     }
 
-    /// <summary>The frame of the DTM: records what the DTM reports.</summary>
-    class GatewayFrame : IFdtContainer, IDtmEvents
+    /// <summary>The frame of the DTM: records what the DTM reports and holds the project tree (DTMs by system
+    /// tag, children by channel path).</summary>
+    class GatewayFrame : IFdtContainer, IDtmEvents, IFdtTopology, IDtmScanEvents
     {
+        public readonly List<string> Scans = new List<string>();
+        public readonly ManualResetEvent Scanned = new ManualResetEvent(false);
+
+        public void OnScanResponse(string systemTag, string invokeId, string response)
+        {
+            Scans.Add(invokeId + " " + response);
+            Scanned.Set();
+        }
+
+        public readonly Dictionary<string, IDtm> Dtms = new Dictionary<string, IDtm>();
+        public readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+
+        public string[] GetChildNodes(string systemTag, string channelPath)
+        {
+            string[] children;
+            return Children.TryGetValue(channelPath, out children) ? children : new string[0];
+        }
+
+        public string[] GetParentNodes(string systemTag) { return new string[0]; }
+
+        public IDtm GetDtmForSystemTag(string systemTag)
+        {
+            IDtm dtm;
+            return Dtms.TryGetValue(systemTag, out dtm) ? dtm : null;
+        }
+
+        public bool ReleaseDtmForSystemTag(string systemTag) { return Dtms.ContainsKey(systemTag); }
+
         public readonly List<string> Finished = new List<string>();
         public readonly ManualResetEvent UploadFinished = new ManualResetEvent(false);
 
@@ -112,7 +146,31 @@ namespace Tests
         public void OnFunctionChanged(string systemTag) { }
         public void OnParameterChanged(string systemTag) { }
         public void OnPrint(string systemTag, string documentReference) { }
-        public void OnScanResponse(string systemTag, string invokeId, string response) { }
+    }
+
+    /// <summary>A module DTM in a slot as the frame hands it out: its parameters and information.</summary>
+    class SlotModule : IDtm, IDtmParameter, IDtmInformation
+    {
+        public string GetParameters(string parameterPath)
+        {
+            return "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDevice fdt:tag=\"MODULE-1\">"
+                + "<BusInformation><SlaveAddress slaveAddress=\"3\"/></BusInformation><ExportedVariables><fdt:DtmVariables name=\"DDC\">"
+                + "<fdt:DtmVariable name=\"__DDC__TAG\"><fdt:StringData string=\"TAG-1\"/></fdt:DtmVariable></fdt:DtmVariables></ExportedVariables></DtmDevice></FDT>";
+        }
+
+        public string GetInformation()
+        {
+            return "<FDT xmlns=\"x-schema:DTMInformationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmInfo><DtmDeviceTypes>"
+                + "<fdt:DtmDeviceType manufacturerId=\"93\" deviceTypeId=\"0\"/></DtmDeviceTypes></DtmInfo></FDT>";
+        }
+
+        public bool SetParameters(string parameterPath, string xmlDocument) { return false; }
+        public bool Config(string userInfo) { return false; }
+        public string GetFunctions(string operationState) { return null; }
+        public bool InvokeFunctionRequest(string invokeId, string functionCall) { return false; }
+        public bool PrivateDialogEnabled(bool enabled) { return false; }
+        public bool SetCommunication(IFdtCommunication communication) { return false; }
+        public bool ReleaseDtm() { return false; }
     }
 
     /// <summary>A module DTM below a slot: records the channel's answers.</summary>
@@ -255,11 +313,11 @@ namespace Tests
         }
 
         [Fact]
-        public void SlotPassesAChildsCommandToItsCardAndBack()
+        public void SlotConnectsTheGatewayThenPassesAChildsCommandToItsCardAndBack()
         {
             const string hart = "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
             GatewayParent parent = new GatewayParent(HartUdp);
-            Connect(parent);
+            Assert.True(((IDtm)_dtm).SetCommunication(parent));
             IFdtCommunication slot = (IFdtCommunication)((IDtmChannel)_dtm).GetChannels()[0];
             SlotChild child = new SlotChild();
 
@@ -268,6 +326,7 @@ namespace Tests
             string commRef = Regex.Match(child.Answers[0], "communicationReference=\"([^\"]+)\"").Groups[1].Value;
             Assert.StartsWith("c-1 ", child.Answers[0]);
             Assert.NotEqual("", commRef);
+            Assert.Equal(FDT_STATE.ONLINE, _dtm.CurrentState);
 
             Assert.True(slot.TransactionRequest("t-1", hart + "<DataExchangeRequest commandNumber=\"77\" communicationReference=\"" + commRef
                 + "\"><fdt:CommunicationData byteArray=\"0302AABB\"/></DataExchangeRequest></FDT>"));
@@ -277,6 +336,47 @@ namespace Tests
             Assert.StartsWith("t-1 ", child.Answers[1]);
             Assert.Contains("byteArray=\"0302AABB\"", child.Answers[1]);
             Assert.Contains("<CommandResponse value=\"0\"/>", child.Answers[1]);
+        }
+
+        [Fact]
+        public void TriggerExportsTheTopologyBelowTheGateway()
+        {
+            _frame.Dtms["Gateway"] = _dtm;
+            _frame.Dtms["Module-1"] = new SlotModule();
+            _frame.Children["Gateway/Slot 3"] = new[] { "Module-1" };
+            Assert.True(((IDtm)_dtm).Config(""));
+            Types.tAttributeFlags attrFlags;
+            Types.tParamFlags paramFlags;
+            DeviceDriverAccess.IDeviceDriver driver = _dtm.DeviceDriver;
+            int list = driver.GetTLOAttributeId(driver.GetTLOId("var_dtm_item_list"), 7);
+
+            driver.ValueMenuItemSetValue(driver.GetTLOAttributeId(driver.GetTLOId("var_trigger_dtm_item_list_read"), 7), Types.eOnOfflineIdx.Offline, 1, null);
+            string xml = "";
+            for (int i = 0; i < 200 && xml == ""; i++)
+            {
+                Thread.Sleep(25);
+                xml = ((Types.IAttrValueSingleValueBase)driver.TriggerObserve(list, Types.eOnOfflineIdx.Offline, out attrFlags, out paramFlags)).GetValueString();
+            }
+
+            Assert.Matches("Index=\"0\" ParentIndex=\"-1\"", xml);
+            Assert.Matches("Index=\"1\" ParentIndex=\"0\"[^>]*ProjectTag=\"MODULE-1\" Tag=\"TAG-1\" ManufacturerId=\"93\"[^>]*PollingAddress=\"3\"", xml);
+        }
+
+        [Fact]
+        public void SlotScanFindsTheModuleOfItsCard()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            Connect(parent);
+            parent.Data[74] = new Queue<string>(new[] { "0000000003" });
+            parent.Data[84] = new Queue<string>(new[] { "00010500005D000000000007" + "4D00", "00020100005D000000000007" + "4D00" });
+            IFdtChannelScan slot = (IFdtChannelScan)((IDtmChannel)_dtm).GetChannels()[0];
+
+            Assert.True(slot.ScanRequest("s-1", ""));
+            Assert.True(_frame.Scanned.WaitOne(5000));
+
+            Assert.Equal(new[] { 0, 106, 74, 84, 84 }, parent.Commands());
+            Assert.StartsWith("s-1 ", _frame.Scans[0]);
+            Assert.Contains("ident:longTag=\"LBFB IO Module\"", _frame.Scans[0]);
         }
 
         [Fact]
