@@ -182,7 +182,7 @@ namespace CWGenericBase
         public virtual bool ImportVariables(XmlParameters xmlParameters, EXPORT exportMode)
         {
             bool imported = true;
-            foreach (XmlElement element in xmlParameters.SelectNodes("//x:FDT/x:DtmDevice/x:ExportedVariables//fdt:DtmVariable"))
+            foreach (XmlElement element in xmlParameters.ExportedVariables)
             {
                 CWGenericDataType dataType = GetObject(element.GetAttribute("name"));
                 XmlElement data = element["StringData", BaseFunctions.FdtDataTypesNamespace];
