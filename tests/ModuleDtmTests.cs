@@ -128,6 +128,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ParametersExportTheHartExtension()
+        {
+            string parameters = ((IDtmParameter)_dtm).GetParameters("");
+
+            Assert.Matches("<ExportedVariables><fdt:DtmVariables name=\"BaseExportData\">.*<fdt:DtmVariables name=\"FdtHartExtension\">", parameters);
+            Assert.Matches("name=\"HartDeviceAddress\">.*name=\"longTag\"", parameters);
+        }
+
+        [Fact]
         public void BindsToAnLbfbParentOnly()
         {
             Assert.False(((IDtm)_dtm).SetCommunication(new ModuleSlot(HartIp)));
