@@ -1,0 +1,315 @@
+// Stand-in for the FDT frame application (see Program.cs): the frame's project tree and the container object it
+// hands each DTM (IFdtContainer with IFdtTopology, IDtmEvents, IDtmScanEvents). A DTM is created from its assembly
+// and class name (no COM) and run through the FDT start sequence; children (the frame's own HART device or another
+// DTM) are filed below a channel of their parent; scans wait for the scan events; a function's user interface
+// (ActiveX control, found by its ProgId among the loaded assemblies) opens in a Form.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using Jigfdt.Fdt100;
+
+namespace FdtFrame
+{
+    public sealed class Frame : IFdtContainer, IFdtTopology, IDtmEvents, IDtmScanEvents
+    {
+        private sealed class Node
+        {
+            public IDtm Dtm;
+            public string Parent;
+            public string ChannelPath;
+        }
+
+        private readonly Dictionary<string, Node> _nodes = new Dictionary<string, Node>();
+        private readonly Answers _scanResponses = new Answers();
+        private readonly Action<string> _log;
+        private int _invokeCount;
+
+        public Frame(Action<string> log)
+        {
+            _log = log;
+        }
+
+        /// <summary>Creates the DTM class of the assembly and runs Environment2, then Load (from a .resx file of saved
+        /// data) or InitNew (none), then Config; null when the DTM refuses Environment2.</summary>
+        public IDtm Open(string assemblyPath, string typeName, string systemTag, string loadFile)
+        {
+            Type type = Assembly.LoadFrom(Path.GetFullPath(assemblyPath)).GetType(typeName, true);
+            var dtm = (IDtm)Activator.CreateInstance(type);
+            _nodes[systemTag] = new Node { Dtm = dtm };
+            bool environment = ((IDtm2)dtm).Environment2(systemTag, this, systemTag);
+            _log("Environment2 " + systemTag + ": " + environment);
+            if (!environment)
+            {
+                _nodes.Remove(systemTag);
+                return null;
+            }
+            if (loadFile != null)
+            {
+                var values = new Hashtable();
+                using (var reader = new ResXResourceReader(loadFile))
+                {
+                    foreach (DictionaryEntry entry in reader)
+                    {
+                        values[entry.Key] = entry.Value;
+                    }
+                }
+                // The DTM's persistence (IPersist* under COM) is its LoadPersistentData(Hashtable).
+                type.GetMethod("LoadPersistentData", new[] { typeof(Hashtable) }).Invoke(dtm, new object[] { values });
+                _log("Load " + loadFile + ": " + values.Count + " values");
+            }
+            else
+            {
+                _log("InitNew");
+            }
+            _log("Config: " + dtm.Config("<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><UserInformation userLevel=\"planningEngineer\"/></FDT>"));
+            return dtm;
+        }
+
+        /// <summary>Saves the DTM's data into a .resx file (its SavePersistentData(ResXResourceWriter)).</summary>
+        public bool Save(IDtm dtm, string file)
+        {
+            using (var writer = new ResXResourceWriter(file))
+            {
+                return (bool)dtm.GetType().GetMethod("SavePersistentData", new[] { typeof(ResXResourceWriter) }).Invoke(dtm, new object[] { writer });
+            }
+        }
+
+        /// <summary>The channel of the DTM with the path, or its first channel where path is null.</summary>
+        public IFdtChannel Channel(IDtm dtm, string path)
+        {
+            IFdtChannel[] channels = ((IDtmChannel)dtm).GetChannels();
+            return channels.FirstOrDefault(channel => path == null || channel.GetChannelPath() == path);
+        }
+
+        /// <summary>Files the child below the channel of the parent: ValidateAddChild, then (when valid)
+        /// SetCommunication and OnAddChild; false when the channel refuses it.</summary>
+        public bool AddChild(IDtm parent, IFdtChannel channel, string childTag, IDtm child)
+        {
+            string parentTag = TagOf(parent);
+            _nodes[childTag] = new Node { Dtm = child, Parent = parentTag, ChannelPath = channel.GetChannelPath() };
+            var topology = (IFdtChannelSubTopology)channel;
+            bool valid = topology.ValidateAddChild(childTag);
+            _log("ValidateAddChild " + childTag + ": " + valid);
+            if (!valid)
+            {
+                _nodes.Remove(childTag);
+                return false;
+            }
+            child.SetCommunication((IFdtCommunication)channel);
+            _log("OnAddChild " + childTag + ": " + topology.OnAddChild(childTag));
+            return true;
+        }
+
+        /// <summary>The FDT 1.2.1 scan of the channel for the bus category; the ScanIdentifications document, or null
+        /// when the channel refuses the scan or does not answer within timeoutMs.</summary>
+        public string Scan(IFdtChannel channel, string busCategory, int timeoutMs)
+        {
+            string request = "<FDT xmlns=\"x-schema:FDTHART_ExtendedScanRequestSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">"
+                             + "<ScanMode fdt:busCategory=\"" + busCategory + "\"/></FDT>";
+            return WaitForScan(invokeId => ((IFdtChannelScan)channel).ScanRequest(invokeId, request), timeoutMs);
+        }
+
+        /// <summary>The FDT 1.2 topology scan of the channel (IFdtChannelSubTopology.ScanRequest).</summary>
+        public string TopologyScan(IFdtChannel channel, int timeoutMs)
+        {
+            return WaitForScan(invokeId => ((IFdtChannelSubTopology)channel).ScanRequest(invokeId), timeoutMs);
+        }
+
+        private string WaitForScan(Func<string, bool> start, int timeoutMs)
+        {
+            string invokeId = "scan-" + Interlocked.Increment(ref _invokeCount);
+            bool started = start(invokeId);
+            _log("ScanRequest " + invokeId + ": " + started);
+            string response = started ? _scanResponses.Take(invokeId, timeoutMs) : null;
+            if (started && response == null)
+            {
+                _log("ScanRequest " + invokeId + ": no answer within " + timeoutMs + " ms");
+            }
+            return response;
+        }
+
+        /// <summary>Opens the user interface of the DTM's function in a Form: the ProgId from
+        /// IDtmActiveXInformation, the control class found by its [ProgId] among the loaded assemblies, initialised
+        /// through IFdtActiveX; the Form closes after closeAfterMs (0: when the user closes it). Returns the texts the
+        /// controls showed.</summary>
+        public List<string> OpenScreen(IDtm dtm, int functionId, int closeAfterMs)
+        {
+            string functionCall = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
+            string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
+            _log("GetActiveXProgId " + functionId + ": " + progId);
+            Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+                .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+            if (type == null)
+            {
+                throw new InvalidOperationException("no loaded class has the ProgId " + progId);
+            }
+            var control = (Control)Activator.CreateInstance(type);
+            var texts = new List<string>();
+            using (var form = new Form { Text = TagOf(dtm) + " - " + progId, Width = 800, Height = 600 })
+            {
+                control.Dock = DockStyle.Fill;
+                form.Controls.Add(control);
+                var activeX = control as IFdtActiveX;
+                if (activeX != null)
+                {
+                    _log("IFdtActiveX.Init: " + activeX.Init(dtm, functionCall));
+                }
+                var timer = new System.Windows.Forms.Timer { Interval = Math.Max(closeAfterMs, 1) };
+                timer.Tick += (sender, e) =>
+                {
+                    timer.Stop();
+                    Collect(form, texts);
+                    form.Close();
+                };
+                form.Shown += (sender, e) => { if (closeAfterMs > 0) timer.Start(); };
+                form.FormClosing += (sender, e) => { if (texts.Count == 0) Collect(form, texts); };
+                Application.Run(form);
+                timer.Dispose();
+                if (activeX != null)
+                {
+                    _log("IFdtActiveX.Release: " + activeX.Release());
+                }
+            }
+            return texts;
+        }
+
+        private static IEnumerable<Type> Types(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
+        /// <summary>The visible text of the control and its children, one entry per control that shows one.</summary>
+        private static void Collect(Control control, List<string> texts)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child.Visible && !string.IsNullOrEmpty(child.Text))
+                {
+                    texts.Add(child.GetType().Name + " " + child.Name + ": " + child.Text);
+                }
+                Collect(child, texts);
+            }
+        }
+
+        private string TagOf(IDtm dtm)
+        {
+            return _nodes.First(node => node.Value.Dtm == dtm).Key;
+        }
+
+        public void Release(IDtm dtm)
+        {
+            _log("ReleaseDtm " + TagOf(dtm) + ": " + dtm.ReleaseDtm());
+        }
+
+        #region IFdtTopology
+        string[] IFdtTopology.GetChildNodes(string systemTag, string channelPath)
+        {
+            if (!_nodes.ContainsKey(systemTag))
+            {
+                return null;
+            }
+            return _nodes.Where(node => node.Value.Parent == systemTag && (channelPath == null || node.Value.ChannelPath == channelPath))
+                .Select(node => node.Key).ToArray();
+        }
+
+        string[] IFdtTopology.GetParentNodes(string systemTag)
+        {
+            Node node;
+            if (!_nodes.TryGetValue(systemTag, out node))
+            {
+                return null;
+            }
+            var parents = new List<string>();
+            while (node.Parent != null)
+            {
+                parents.Add(node.Parent);
+                node = _nodes[node.Parent];
+            }
+            return parents.ToArray();
+        }
+
+        IDtm IFdtTopology.GetDtmForSystemTag(string systemTag)
+        {
+            Node node;
+            return _nodes.TryGetValue(systemTag, out node) ? node.Dtm : null;
+        }
+
+        bool IFdtTopology.ReleaseDtmForSystemTag(string systemTag)
+        {
+            return _nodes.ContainsKey(systemTag);
+        }
+        #endregion
+
+        #region IDtmEvents, IDtmScanEvents
+        void IDtmEvents.OnErrorMessage(string systemTag, string errorMessage)
+        {
+            _log("OnErrorMessage " + systemTag + ": " + errorMessage);
+        }
+
+        void IDtmEvents.OnProgress(string systemTag, string title, short percent, bool show)
+        {
+            _log("OnProgress " + systemTag + ": " + title + " " + percent + "%");
+        }
+
+        void IDtmEvents.OnInvokedFunctionFinished(string systemTag, string invokeId, bool success)
+        {
+            _log("OnInvokedFunctionFinished " + systemTag + " " + invokeId + ": " + success);
+        }
+
+        void IDtmEvents.OnUploadFinished(string systemTag, string invokeId, bool success)
+        {
+            _log("OnUploadFinished " + systemTag + " " + invokeId + ": " + success);
+        }
+
+        void IDtmEvents.OnDownloadFinished(string systemTag, string invokeId, bool success)
+        {
+            _log("OnDownloadFinished " + systemTag + " " + invokeId + ": " + success);
+        }
+
+        void IDtmEvents.OnFunctionChanged(string systemTag)
+        {
+            _log("OnFunctionChanged " + systemTag);
+        }
+
+        void IDtmEvents.OnParameterChanged(string systemTag)
+        {
+            _log("OnParameterChanged " + systemTag);
+        }
+
+        void IDtmEvents.OnPrint(string systemTag, string documentReference)
+        {
+            _log("OnPrint " + systemTag + ": " + documentReference);
+        }
+
+        void IDtmEvents.OnScanResponse(string systemTag, string invokeId, string response)
+        {
+            ScanResponse("OnScanResponse", systemTag, invokeId, response);
+        }
+
+        void IDtmScanEvents.OnScanResponse(string systemTag, string invokeId, string response)
+        {
+            ScanResponse("IDtmScanEvents.OnScanResponse", systemTag, invokeId, response);
+        }
+
+        private void ScanResponse(string name, string systemTag, string invokeId, string response)
+        {
+            _log(name + " " + systemTag + " " + invokeId + ": " + response);
+            _scanResponses.Put(invokeId, response);
+        }
+        #endregion
+    }
+}

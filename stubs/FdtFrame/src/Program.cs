@@ -1,0 +1,134 @@
+// Stand-in for the FDT frame application (the host program of the DTMs, which this machine lacks). It does the
+// frame's part and no more: creates a DTM class from its assembly (no COM), hands it its IFdtContainer, runs the FDT
+// sequence (Environment2, InitNew or Load, Config) and then the steps of its command line, in order, printing what
+// comes back:
+//   FdtFrame.exe --dtm ASSEMBLY --type CLASS [--tag SYSTEMTAG] [--load FILE.resx] STEP...
+//     functions | information | parameters | channels    IDtm.GetFunctions, IDtmInformation, IDtmParameter, channels
+//     child TAG [FILE]       the frame's HART device DTM (parameters FILE, default child-device.xml) below the
+//                            first channel: ValidateAddChild, SetCommunication, OnAddChild
+//     connect IP PORT POLL   the last child's ConnectRequest (HART-IP) on the channel
+//     command N [HEX]        a HART command (FDT byteArray data) on the child's connection
+//     disconnect             the child's DisconnectRequest
+//     scan | topology-scan   FDT 1.2.1 channel scan (HART-IP bus category) | FDT 1.2 topology scan
+//     screen FUNCTION [MS]   the function's user interface (ActiveX control) in a Form, closed after MS ms
+//                            (default 0: by the user)
+//     save FILE.resx | release
+// A child DTM of another part runs below a channel through the same Frame.Open and Frame.AddChild.
+using System;
+using System.IO;
+using Jigfdt.Fdt100;
+
+namespace FdtFrame
+{
+    internal static class Program
+    {
+        private const int ScanTimeoutMs = 300000;
+
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            string dtmPath = null, typeName = null, tag = "DTM1", load = null;
+            int i = 0;
+            for (; i + 1 < args.Length && args[i].StartsWith("--"); i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--dtm": dtmPath = args[i + 1]; break;
+                    case "--type": typeName = args[i + 1]; break;
+                    case "--tag": tag = args[i + 1]; break;
+                    case "--load": load = args[i + 1]; break;
+                    default: dtmPath = null; break;
+                }
+            }
+            if (dtmPath == null || typeName == null)
+            {
+                Console.WriteLine("Usage: FdtFrame.exe --dtm ASSEMBLY --type CLASS [--tag SYSTEMTAG] [--load FILE.resx] STEP...");
+                return 1;
+            }
+            var frame = new Frame(Console.WriteLine);
+            IDtm dtm = frame.Open(dtmPath, typeName, tag, load);
+            if (dtm == null)
+            {
+                return 2;
+            }
+            ChildDevice child = null;
+            while (i < args.Length)
+            {
+                string step = args[i++];
+                if (child == null && (step == "connect" || step == "command" || step == "disconnect"))
+                {
+                    Console.WriteLine(step + " needs a child step before it");
+                    return 1;
+                }
+                Func<string> next = () => args[i++];
+                Func<bool> more = () => i < args.Length && Array.IndexOf(Steps, args[i]) < 0;
+                switch (step)
+                {
+                    case "functions":
+                        Console.WriteLine("GetFunctions: " + dtm.GetFunctions("<FDT/>"));
+                        break;
+                    case "information":
+                        Console.WriteLine("GetInformation: " + ((IDtmInformation)dtm).GetInformation());
+                        break;
+                    case "parameters":
+                        Console.WriteLine("GetParameters: " + ((IDtmParameter)dtm).GetParameters("FDT"));
+                        break;
+                    case "channels":
+                        foreach (IFdtChannel channel in ((IDtmChannel)dtm).GetChannels())
+                        {
+                            Console.WriteLine("channel " + channel.GetChannelPath() + ": " + ((IFdtCommunication)channel).GetSupportedProtocols());
+                        }
+                        break;
+                    case "child":
+                        string childTag = next();
+                        string file = more() ? next() : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "child-device.xml");
+                        child = new ChildDevice(File.ReadAllText(file), Console.WriteLine);
+                        frame.AddChild(dtm, frame.Channel(dtm, null), childTag, child);
+                        break;
+                    case "connect":
+                        child.Connect(next(), int.Parse(next()), int.Parse(next()));
+                        break;
+                    case "command":
+                        int command = int.Parse(next());
+                        child.Transaction(command, more() ? next() : "");
+                        break;
+                    case "disconnect":
+                        child.Disconnect();
+                        break;
+                    case "scan":
+                        frame.Scan(frame.Channel(dtm, null), ChildDevice.HartIpProtocolId, ScanTimeoutMs);
+                        break;
+                    case "topology-scan":
+                        frame.TopologyScan(frame.Channel(dtm, null), ScanTimeoutMs);
+                        break;
+                    case "screen":
+                        int function = int.Parse(next());
+                        foreach (string text in frame.OpenScreen(dtm, function, more() ? int.Parse(next()) : 0))
+                        {
+                            Console.WriteLine("  " + text);
+                        }
+                        break;
+                    case "save":
+                        string saveFile = next();
+                        Console.WriteLine("Save " + saveFile + ": " + frame.Save(dtm, saveFile));
+                        break;
+                    case "release":
+                        frame.Release(dtm);
+                        break;
+                    default:
+                        Console.WriteLine("unknown step " + step);
+                        return 1;
+                }
+            }
+            // The frame closes: the DTM's own threads end with the process.
+            Environment.Exit(0);
+            return 0;
+        }
+
+        private static readonly string[] Steps =
+        {
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
+            "save", "release",
+        };
+    }
+}
