@@ -493,16 +493,20 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             {
                 Tracer.TraceIn();
 
-                // Only one scan runs at a time; a new request while a scan object exists returns
-                // false. The field is cleared only through ScanResponseDone.
+                // Only one scan runs at a time; a new request while a scan runs returns false.
+                // The field is cleared through ScanResponseDone or when the scan does not start.
                 if (_channelScan == null)
                 {
 					_channelScan = new HARTIPCommDTMChannelScan(this, request);
-                    // A scan object is kept even when the bus category is not IP, so later scan
-                    // requests return false until ScanResponseDone is called.
                     if (_channelScan.IsIPScanRequestBusCategory())
                     {
                         success = _channelScan.Start(invokeId);
+                    }
+                    // A scan that did not start (not HART-IP, tool not started) never answers,
+                    // so it does not hold off the next request.
+                    if (!success)
+                    {
+                        _channelScan = null;
                     }
                 }
 
@@ -527,6 +531,10 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                 {
 					_channelScan = new HARTIPCommDTMChannelScan(this);
                     success = _channelScan.Start(invokeId);
+                    if (!success)
+                    {
+                        _channelScan = null;
+                    }
                 }
                 Tracer.TraceOut();
             }

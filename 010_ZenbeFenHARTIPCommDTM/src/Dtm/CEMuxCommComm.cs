@@ -297,10 +297,14 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                                 CEMuxCommInternalTransJob IntTransJob = (CEMuxCommInternalTransJob)Job;
                                 ((CHARTUDPProtocolGenerator)_HARTConnectJob.ProtocolGenerator).LongAddress = ((CHARTUDPProtocolGenerator)IntTransJob.ProtocolGenerator).LongAddress;
                                 // The connect job takes the internal transaction's final state, so
-                                // a failed address lookup reports the connect as failed.
+                                // a failed address lookup reports the connect as failed; that state
+                                // change queues the failed connect's answer itself (connect branch).
                                 _HARTConnectJob.JobState = Job.JobState;
-                                clsConnectJob OpenChannelJob = new clsConnectJob(_HARTConnectJob, new ZenbeFen.JobManager.delAsyncJobExecute(StartJob));
-                                AddJob(OpenChannelJob);
+                                if (Job.JobState == enumJobState.FINISHED)
+                                {
+                                    clsConnectJob OpenChannelJob = new clsConnectJob(_HARTConnectJob, new ZenbeFen.JobManager.delAsyncJobExecute(StartJob));
+                                    AddJob(OpenChannelJob);
+                                }
                                 _HARTConnectJob = null;
                             }
                             else

@@ -689,8 +689,8 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 				while (match.Success && (match.Groups.Count == 5))
 				{
 					// Group 3 is the tag column and group 4 the type column; the MAC column in
-					// group 2 is not kept.
-					result.Add(new ScanDeviceInformation(match.Groups[1].Value, match.Groups[3].Value, match.Groups[4].Value));
+					// group 2 is not kept; the tag loses the column padding.
+					result.Add(new ScanDeviceInformation(match.Groups[1].Value, match.Groups[3].Value.Trim(), match.Groups[4].Value));
 					// Matching resumes right after the previous match, one device per output line.
 					match = regex.Match(text, match.Index + match.Length);
 				}

@@ -147,10 +147,11 @@ namespace CWGenericBase
             }
         }
 
-        /// <summary>The folder of the DTM's data files: the folder of its assembly.</summary>
+        /// <summary>The folder of the DTM's data files: the folder its assembly was loaded from (not a shadow
+        /// copy's).</summary>
         public string DtmDataPath
         {
-            get { return Path.GetDirectoryName(GetType().Assembly.Location); }
+            get { return Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath); }
         }
 
         public string XMLSchemaPath

@@ -9,13 +9,14 @@ namespace FdtFrame
     internal sealed class Answers
     {
         private readonly Dictionary<string, string> _answers = new Dictionary<string, string>();
+        private readonly HashSet<string> _answered = new HashSet<string>();
 
-        /// <summary>Files the answer; false where one was filed under the invoke id already (and not taken).</summary>
+        /// <summary>Files the answer; false where one came under the invoke id already.</summary>
         public bool Put(string invokeId, string answer)
         {
             lock (_answers)
             {
-                bool first = !_answers.ContainsKey(invokeId);
+                bool first = _answered.Add(invokeId);
                 _answers[invokeId] = answer;
                 Monitor.PulseAll(_answers);
                 return first;
