@@ -107,6 +107,16 @@ namespace Tests
         }
 
         [Fact]
+        public void CommandToADeviceThatWentAwayEndsInCommunicationError()
+        {
+            Process device = Start("HartIpDevice.exe", "--ip 127.0.0.31 --manufacturer 93 --device-type 0xE0D4 --device-id 0x123456 --tag PT-31");
+            Assert.Contains("<ConnectResponse", this.child.Connect("127.0.0.31", 5094, 0));
+            Stop(device);
+            Assert.Contains("<CommunicationError", this.child.Transaction(1, ""));
+            Assert.Contains("<DisconnectResponse", this.child.Disconnect());
+        }
+
+        [Fact]
         public void ScanAfterARefusedScanFindsTheDeviceThatPfdcpLists()
         {
             Process pfdcp = Start("PfdcpDevice.exe", "--ip 127.0.0.33 --mac 02:00:00:00:00:33 --serial SN33 --tag PT-33 --type Transmitter");

@@ -304,8 +304,18 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                     _keepAliveTimer.Change(CDEFKEEPALIVETIMEOUT, CDEFKEEPALIVETIMEOUT);
                 }										
 			
-                //try to send data
-                if (_socket.Send(socketSendMsg) == socketSendMsg.Length)
+                //try to send data; a device that went away refuses it (ICMP), which ends like no reply
+                int sent = 0;
+                try
+                {
+                    sent = _socket.Send(socketSendMsg);
+                }
+                catch (SocketException e)
+                {
+                    errortxt = "Send error: " + e.Message;
+                }
+
+                if (sent == socketSendMsg.Length)
                 {
                     CPerformanceTime receiveTimer = new CPerformanceTime();
 
