@@ -117,6 +117,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TransactionJobTheCommModuleRejectsEndsInError()
+        {
+            var comm = (ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommComm)((CWGenericBase.CWBaseDTM)this.dtm).CommModule;
+            var job = new CWStdComDTM.CStdDriverTransactionJob((CWGenericBase.CWChannel)this.frame.Channel(this.dtm, null), new byte[0],
+                new CWGenericBase.BaseContextInfo("rejected", "no-connection"));
+            comm.ManageJob(job);
+            Assert.Equal(CWStdComDTM.enumJobState.ERROR, job.JobState);
+        }
+
+        [Fact]
         public void ScanAfterARefusedScanFindsTheDeviceThatPfdcpLists()
         {
             Process pfdcp = Start("PfdcpDevice.exe", "--ip 127.0.0.33 --mac 02:00:00:00:00:33 --serial SN33 --tag PT-33 --type Transmitter");

@@ -187,10 +187,11 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             if (Job != null)
             {
                 // A false result, whether from a rejected job or a controller that did not start,
-                // is logged with the job's error code.
+                // is logged with the job's error code and ends the job, so its answer reaches the child.
                 if (!HandleNewJob(Job))
                 {
                     LogFailedJob(Job, "ManageJob");
+                    Job.JobState = enumJobState.ERROR;
                 }
             }
 
