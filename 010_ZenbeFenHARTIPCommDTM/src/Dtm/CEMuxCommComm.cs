@@ -187,10 +187,11 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
             if (Job != null)
             {
                 // A false result, whether from a rejected job or a controller that did not start,
-                // is logged with the job's error code.
+                // is logged with the job's error code and ends the job, so its answer reaches the child.
                 if (!HandleNewJob(Job))
                 {
                     LogFailedJob(Job, "ManageJob");
+                    Job.JobState = enumJobState.ERROR;
                 }
             }
 
@@ -297,10 +298,14 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
                                 CEMuxCommInternalTransJob IntTransJob = (CEMuxCommInternalTransJob)Job;
                                 ((CHARTUDPProtocolGenerator)_HARTConnectJob.ProtocolGenerator).LongAddress = ((CHARTUDPProtocolGenerator)IntTransJob.ProtocolGenerator).LongAddress;
                                 // The connect job takes the internal transaction's final state, so
-                                // a failed address lookup reports the connect as failed.
+                                // a failed address lookup reports the connect as failed; that state
+                                // change queues the failed connect's answer itself (connect branch).
                                 _HARTConnectJob.JobState = Job.JobState;
-                                clsConnectJob OpenChannelJob = new clsConnectJob(_HARTConnectJob, new ZenbeFen.JobManager.delAsyncJobExecute(StartJob));
-                                AddJob(OpenChannelJob);
+                                if (Job.JobState == enumJobState.FINISHED)
+                                {
+                                    clsConnectJob OpenChannelJob = new clsConnectJob(_HARTConnectJob, new ZenbeFen.JobManager.delAsyncJobExecute(StartJob));
+                                    AddJob(OpenChannelJob);
+                                }
                                 _HARTConnectJob = null;
                             }
                             else
