@@ -13,7 +13,7 @@ namespace XPComponent.DDSDK1Manager
     /// <summary>The host of a DTM's device driver (the DTM's "SDKManager" component): the driver's requests to
     /// go online start the DTM's connect, its HART commands go through the DTM's transaction manager and its
     /// messages and progress go to the frame.</summary>
-    public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation, IHartTransport, IDTMComponent
+    public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation3, IHartTransport, IDTMComponent
     {
         /// <summary>How long a HART command may take through the parent (ms).</summary>
         public const int TransferTimeout = 30000;
@@ -114,6 +114,11 @@ namespace XPComponent.DDSDK1Manager
         public string CompilationTime
         {
             get { return System.IO.File.GetLastWriteTime(_dtm.GetType().Assembly.Location).ToString("yyyy-MM-dd HH:mm:ss"); }
+        }
+
+        public string DtmVersion
+        {
+            get { return _dtm.AssemblyVersion.ToString(); }
         }
         #endregion
 

@@ -39,7 +39,7 @@ namespace Tests
             Assert.Equal(TypeCode.Boolean, nav._Common.EddMenuStyleAttributeSupported.Value.TypeCode);
             Assert.Equal(true, nav._Common.EddMenuStyleAttributeSupported.Value.Value);
             Assert.IsType<CControlItem>(nav._Footer.Control.Value);
-            Assert.False(nav._View.Control.IsDefined);
+            Assert.IsType<CControlItem>(nav._View.Control.Value);
 
             // The configuration styles the parameter rows: edit mode type and border from the file.
             CDeviceParameterConfiguration rows = CDeviceParameterConfiguration.GetMenuElementParameterConfiguration();

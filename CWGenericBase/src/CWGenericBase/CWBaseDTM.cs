@@ -519,7 +519,7 @@ namespace CWGenericBase
         }
 
         /// <summary>The functionId of an FDT function-call document (-1 when it names none).</summary>
-        private static int FunctionId(string functionCall)
+        public static int FunctionId(string functionCall)
         {
             XmlAttribute id = new XmlSeeker(functionCall).SelectSingleNode("//@functionId") as XmlAttribute;
             return id == null ? -1 : Convert.ToInt32(id.Value);

@@ -152,6 +152,9 @@ namespace CWGenericBase
 
             public bool Standard { get; private set; }
 
+            /// <summary>Init string the user interface's SDK module is initialised with.</summary>
+            public string Init { get; internal set; }
+
             internal FEATURE Feature { get; set; }
 
             /// <summary>Path of the function's icon (null: none).</summary>
@@ -165,13 +168,13 @@ namespace CWGenericBase
         public void AddStandardFunction(APPLIDS applicationId, string label, string help, int id, STATUS status, string progId,
             string init, DATASET dataSet)
         {
-            _functions.Add(new Function(id, label, label, help, status, progId, true) { ApplicationId = applicationId });
+            _functions.Add(new Function(id, label, label, help, status, progId, true) { ApplicationId = applicationId, Init = init });
         }
 
         public void AddUserFunction(string label, string name, string help, int id, STATUS status, FEATURE feature, string progId,
             string init, DATASET dataSet, string icon = null)
         {
-            _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature, Icon = icon });
+            _functions.Add(new Function(id, name, label, help, status, progId, false) { Feature = feature, Icon = icon, Init = init });
         }
 
         /// <summary>The function with the id, or null.</summary>

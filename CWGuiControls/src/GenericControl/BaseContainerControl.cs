@@ -69,10 +69,7 @@ namespace CWGuiControls.GenericControl
             {
                 display.Initialise(_components);
             }
-            System.Xml.XmlDocument call = new System.Xml.XmlDocument();
-            call.LoadXml(functionCall);
-            System.Xml.XmlAttribute id = call.SelectSingleNode("//@functionId") as System.Xml.XmlAttribute;
-            _functionId = id == null ? -1 : Convert.ToInt32(id.Value);
+            _functionId = CWBaseDTM.FunctionId(functionCall);
             _dtm.ActiveX.OnActiveXChanged(true, _functionId, GetHashCode().ToString());
             return true;
         }

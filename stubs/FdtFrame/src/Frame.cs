@@ -31,28 +31,15 @@ namespace FdtFrame
         private readonly Action<string> _log;
         private int _invokeCount;
 
-        private readonly List<string> _dtmFolders = new List<string>();
-
         public Frame(Action<string> log)
         {
             _log = log;
-            AppDomain.CurrentDomain.AssemblyResolve += ResolveFromDtmFolders;
-        }
-
-        /// <summary>An assembly that the runtime does not find beside the frame is looked for beside the DTMs (any
-        /// version: the one the DTM ships).</summary>
-        private Assembly ResolveFromDtmFolders(object sender, ResolveEventArgs args)
-        {
-            string name = new AssemblyName(args.Name).Name;
-            string file = _dtmFolders.Select(folder => Path.Combine(folder, name + ".dll")).FirstOrDefault(File.Exists);
-            return file == null ? null : Assembly.LoadFrom(file);
         }
 
         /// <summary>Creates the DTM class of the assembly and runs Environment2, then Load (from a .resx file of saved
         /// data) or InitNew (none), then Config; null when the DTM refuses Environment2.</summary>
         public IDtm Open(string assemblyPath, string typeName, string systemTag, string loadFile)
         {
-            _dtmFolders.Add(Path.GetDirectoryName(Path.GetFullPath(assemblyPath)));
             Type type = Assembly.LoadFrom(Path.GetFullPath(assemblyPath)).GetType(typeName, true);
             var dtm = (IDtm)Activator.CreateInstance(type);
             _nodes[systemTag] = new Node { Dtm = dtm };
@@ -149,8 +136,7 @@ namespace FdtFrame
         }
 
         /// <summary>Opens the user interface of the DTM's function in a Form: the ProgId from
-        /// IDtmActiveXInformation, the control class found by its [ProgId] among the loaded assemblies (the DTM's and
-        /// those it references), initialised
+        /// IDtmActiveXInformation, the control class found by its [ProgId] among the loaded assemblies, initialised
         /// through IFdtActiveX; the Form closes after closeAfterMs (0: when the user closes it). Returns the texts the
         /// controls showed.</summary>
         public List<string> OpenScreen(IDtm dtm, int functionId, int closeAfterMs)
@@ -158,9 +144,11 @@ namespace FdtFrame
             string functionCall = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
             string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
             _log("GetActiveXProgId " + functionId + ": " + progId);
-            LoadReferences(dtm.GetType().Assembly);
-            Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+            // The classes registered for COM: those loaded, then those installed beside the DTM.
+            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
                 .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+            Type type = find(AppDomain.CurrentDomain.GetAssemblies())
+                        ?? find(Directory.GetFiles(Path.GetDirectoryName(dtm.GetType().Assembly.Location), "*.dll").Select(Assembly.LoadFrom));
             if (type == null)
             {
                 throw new InvalidOperationException("no loaded class has the ProgId " + progId);
@@ -193,20 +181,6 @@ namespace FdtFrame
                 }
             }
             return texts;
-        }
-
-        /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may
-        /// live there), so that a ProgId lookup sees them.</summary>
-        private static void LoadReferences(Assembly assembly)
-        {
-            foreach (AssemblyName name in assembly.GetReferencedAssemblies())
-            {
-                string file = Path.Combine(Path.GetDirectoryName(assembly.Location), name.Name + ".dll");
-                if (File.Exists(file))
-                {
-                    Assembly.LoadFrom(file);
-                }
-            }
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)

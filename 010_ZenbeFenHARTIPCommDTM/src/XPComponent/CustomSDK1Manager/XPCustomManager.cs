@@ -48,7 +48,7 @@ namespace XPComponent.CustomSDK1Manager
             return enumSDKQueryDisconnectResult.SDK_QUERYCANCDISCONNECT;
         }
 
-        private class Information : ISDKDDInformation
+        private class Information : ISDKDDInformation3
         {
             private readonly CWBaseDTM _dtm;
 
@@ -70,6 +70,11 @@ namespace XPComponent.CustomSDK1Manager
             public string CompilationTime
             {
                 get { return File.GetLastWriteTime(_dtm.GetType().Assembly.Location).ToString(CultureInfo.InvariantCulture); }
+            }
+
+            public string DtmVersion
+            {
+                get { return _dtm.AssemblyVersion.ToString(); }
             }
         }
 
