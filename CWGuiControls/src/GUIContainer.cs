@@ -115,7 +115,7 @@ namespace CWGuiControls
             Type type = FindClass(progId, AppDomain.CurrentDomain.GetAssemblies());
             if (type == null && !string.IsNullOrEmpty(progId))
             {
-                string folder = Path.GetDirectoryName(dtmAssembly.Location);
+                string folder = Path.GetDirectoryName(new Uri(dtmAssembly.CodeBase).LocalPath);
                 HashSet<string> loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                     .Select(a => a.GetName().Name), StringComparer.OrdinalIgnoreCase);
                 List<Assembly> installed = new List<Assembly>();
