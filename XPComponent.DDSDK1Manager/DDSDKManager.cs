@@ -121,6 +121,7 @@ namespace XPComponent.DDSDK1Manager
         /// code, device status, data; null when it failed or timed out.</summary>
         public byte[] Transfer(ushort usCmdNo, byte[] request)
         {
+            WaitWhileConnecting();
             CWBaseDeviceComm comm = _dtm.CommModule as CWBaseDeviceComm;
             if (comm == null || comm.TransactionManager == null)
             {
@@ -136,6 +137,27 @@ namespace XPComponent.DDSDK1Manager
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
             response.AddRange(transaction.DataResponse ?? new byte[0]);
             return response.ToArray();
+        }
+
+        /// <summary>A command the driver sends while the connect it asked for runs goes out once the DTM is online
+        /// (or fails once the connect failed).</summary>
+        private void WaitWhileConnecting()
+        {
+            ManualResetEvent settled = new ManualResetEvent(false);
+            DelegateStateChanged changed = (oldState, newState) =>
+            {
+                if (newState == FDT_STATE.ONLINE || newState == FDT_STATE.DISCONNECTED)
+                {
+                    settled.Set();
+                }
+            };
+            _dtm.Delegates.DelegateStateChanged += changed;
+            FDT_STATE state = _dtm.CurrentState;
+            if (state == FDT_STATE.CONNECTING || state == FDT_STATE.CONNECT_SUCCESSFUL || state == FDT_STATE.VALIDATION)
+            {
+                settled.WaitOne(TransferTimeout);
+            }
+            _dtm.Delegates.DelegateStateChanged -= changed;
         }
 
         /// <summary>Signals the answer of one transaction.</summary>

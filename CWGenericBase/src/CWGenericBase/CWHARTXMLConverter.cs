@@ -31,13 +31,14 @@ namespace CWGenericBase
         }
 
         /// <summary>DataExchangeResponse of a HART command: the reply data (FDT byteArray text), the device status
-        /// and the command response code.</summary>
+        /// and the command response code (a CommandResponse element in the Status, where a gateway DTM reads
+        /// it).</summary>
         public static string BuildHARTDataExchangeResponseFrame(string commandNumber, string commRef, string data, string deviceStatus,
             string commandResponse)
         {
             return Root + "<DataExchangeResponse" + FdtXml.Attr("commandNumber", commandNumber) + FdtXml.Attr("communicationReference", commRef)
                 + "><fdt:CommunicationData" + FdtXml.Attr("byteArray", data) + "/><Status" + FdtXml.Attr("deviceStatus", deviceStatus)
-                + FdtXml.Attr("commandResponse", commandResponse) + "/></DataExchangeResponse></FDT>";
+                + "><CommandResponse" + FdtXml.Attr("value", commandResponse) + "/></Status></DataExchangeResponse></FDT>";
         }
 
         /// <summary>CommunicationError with the error and, where given, the device status and command

@@ -10,7 +10,7 @@ using Jigfdt.Fdt100;
 
 namespace FdtFrame
 {
-    public sealed class ChildDevice : IDtm, IDtmParameter, IFdtCommunicationEvents
+    public sealed partial class ChildDevice : IDtm, IDtmParameter, IFdtCommunicationEvents
     {
         /// <summary>Namespaces of the FDT HART communication documents.</summary>
         private const string CommunicationRoot = "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
@@ -41,7 +41,12 @@ namespace FdtFrame
         public string Connect(string ip, int port, int pollAddress)
         {
             string request = CommunicationRoot + "<ConnectRequest ipAddress=\"" + ip + "\" port=\"" + port + "\" shortAddress=\"" + pollAddress + "\"/></FDT>";
-            string answer = Call("ConnectRequest", request, invokeId => _parent.ConnectRequest(this, invokeId, HartIpProtocolId, request));
+            return Connected(Call("ConnectRequest", request, invokeId => _parent.ConnectRequest(this, invokeId, HartIpProtocolId, request)));
+        }
+
+        /// <summary>Keeps the communication reference of the connect answer.</summary>
+        private string Connected(string answer)
+        {
             Match commRef = answer == null ? Match.Empty : Regex.Match(answer, "<ConnectResponse[^>]*communicationReference=\"([^\"]*)\"");
             CommunicationReference = commRef.Success ? commRef.Groups[1].Value : null;
             return answer;

@@ -13,6 +13,12 @@
 //     screen FUNCTION [MS]   the function's user interface (ActiveX control) in a Form, closed after MS ms
 //                            (default 0: by the user)
 //     save FILE.resx | release
+//     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
+//                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
+//                            after it run on that DTM
+//     slot CHANNEL           the channel (path) the next child, scan or dtm-child step uses (default: the first)
+//     connect-module TAG     the last child's ConnectRequest by tag (protocol LBFB, a module on a backplane slot)
+//     and the steps of DtmSteps.cs
 // A child DTM of another part runs below a channel through the same Frame.Open and Frame.AddChild.
 using System;
 using System.IO;
@@ -45,17 +51,19 @@ namespace FdtFrame
                 Console.WriteLine("Usage: FdtFrame.exe --dtm ASSEMBLY --type CLASS [--tag SYSTEMTAG] [--load FILE.resx] STEP...");
                 return 1;
             }
-            var frame = new Frame(Console.WriteLine);
+            var steps = new DtmSteps(Console.WriteLine);
+            var frame = new Frame(steps.Log);
             IDtm dtm = frame.Open(dtmPath, typeName, tag, load);
             if (dtm == null)
             {
                 return 2;
             }
             ChildDevice child = null;
+            string dtmTag = tag, channelPath = null;
             while (i < args.Length)
             {
                 string step = args[i++];
-                if (child == null && (step == "connect" || step == "command" || step == "disconnect"))
+                if (child == null && (step == "connect" || step == "connect-module" || step == "command" || step == "disconnect"))
                 {
                     Console.WriteLine(step + " needs a child step before it");
                     return 1;
@@ -83,10 +91,27 @@ namespace FdtFrame
                         string childTag = next();
                         string file = more() ? next() : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "child-device.xml");
                         child = new ChildDevice(File.ReadAllText(file), Console.WriteLine);
-                        frame.AddChild(dtm, frame.Channel(dtm, null), childTag, child);
+                        frame.AddChild(dtm, frame.Channel(dtm, channelPath), childTag, child);
                         break;
                     case "connect":
                         child.Connect(next(), int.Parse(next()), int.Parse(next()));
+                        break;
+                    case "connect-module":
+                        child.ConnectTag(ChildDevice.LbfbProtocolId, next());
+                        break;
+                    case "dtm-child":
+                        IDtm parent = dtm;
+                        string childAssembly = next(), childType = next();
+                        dtmTag = next();
+                        dtm = frame.Open(childAssembly, childType, dtmTag, more() ? next() : null);
+                        if (dtm == null || !frame.AddChild(parent, frame.Channel(parent, channelPath), dtmTag, dtm))
+                        {
+                            return 2;
+                        }
+                        channelPath = null;
+                        break;
+                    case "slot":
+                        channelPath = next();
                         break;
                     case "command":
                         int command = int.Parse(next());
@@ -96,10 +121,10 @@ namespace FdtFrame
                         child.Disconnect();
                         break;
                     case "scan":
-                        frame.Scan(frame.Channel(dtm, null), ChildDevice.HartIpProtocolId, ScanTimeoutMs);
+                        frame.Scan(frame.Channel(dtm, channelPath), ChildDevice.HartIpProtocolId, ScanTimeoutMs);
                         break;
                     case "topology-scan":
-                        frame.TopologyScan(frame.Channel(dtm, null), ScanTimeoutMs);
+                        frame.TopologyScan(frame.Channel(dtm, channelPath), ScanTimeoutMs);
                         break;
                     case "screen":
                         int function = int.Parse(next());
@@ -116,8 +141,12 @@ namespace FdtFrame
                         frame.Release(dtm);
                         break;
                     default:
-                        Console.WriteLine("unknown step " + step);
-                        return 1;
+                        if (!steps.Run(dtm, dtmTag, step, next, more))
+                        {
+                            Console.WriteLine("unknown step " + step);
+                            return 1;
+                        }
+                        break;
                 }
             }
             // The frame closes: the DTM's own threads end with the process.
@@ -128,7 +157,7 @@ namespace FdtFrame
         private static readonly string[] Steps =
         {
             "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
-            "save", "release",
+            "save", "release", "dtm-child", "slot", "connect-module", "upload", "download", "document", "read", "set", "method", "wait",
         };
     }
 }

@@ -29,6 +29,9 @@ namespace HartIpDevice
         public float LowerRange;
         public float UpperRange = 100;
 
+        /// <summary>The backplane gateway this device is (null: a plain HART device).</summary>
+        public Gateway Gateway;
+
         /// <summary>The 5-byte long address: the expanded device type (top two bits clear) and the device id.</summary>
         public byte[] LongAddress
         {
@@ -45,6 +48,11 @@ namespace HartIpDevice
             if (!mine)
             {
                 return null;
+            }
+            byte[] gatewayAnswer = Gateway == null ? null : Gateway.Answer(request);
+            if (gatewayAnswer != null)
+            {
+                return gatewayAnswer;
             }
             byte[] data = Data(request.Command);
             return data == null ? request.BuildResponse(NotImplemented, 0, new byte[0]) : request.BuildResponse(0, 0, data);
@@ -134,7 +142,7 @@ namespace HartIpDevice
 
         /// <summary>HART packed ASCII: the text upper-cased and padded with spaces to length characters, 6 bits each,
         /// four characters in three bytes.</summary>
-        private static byte[] PackedAscii(string text, int length)
+        internal static byte[] PackedAscii(string text, int length)
         {
             string padded = text.ToUpperInvariant().PadRight(length).Substring(0, length);
             var bytes = new byte[length * 3 / 4];

@@ -4,9 +4,9 @@
 // identity given on the command line:
 //   HartIpDevice.exe --manufacturer M --device-type T --device-id D --tag TAG [--ip 127.0.0.x] [--port 5094]
 //                    [--poll 0..63] [--long-tag T] [--descriptor T] [--message T] [--pv value] [--unit code]
-//                    [--range lower:upper]
-// Numbers are decimal or 0x hex. It prints one line per request and runs until it is killed. More devices (a
-// gateway and the modules behind it) are more HartDevice objects added to the server.
+//                    [--range lower:upper] [--sub-devices CARD:CHANNEL:M:T:D:LONGTAG[:X:Y:Z],...] [--busy CMD:COUNT:CODE,...]
+// Numbers are decimal or 0x hex. It prints one line per request and runs until it is killed. With --sub-devices or
+// --busy the device is a backplane gateway (Gateway.cs) with the sub-devices behind it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,7 +28,8 @@ namespace HartIpDevice
                 || !options.ContainsKey("--manufacturer") || !options.ContainsKey("--device-type") || !options.ContainsKey("--device-id") || !options.ContainsKey("--tag"))
             {
                 Console.WriteLine("Usage: HartIpDevice.exe --manufacturer M --device-type T --device-id D --tag TAG [--ip 127.0.0.x] [--port 5094] [--poll 0..63]"
-                                  + " [--long-tag T] [--descriptor T] [--message T] [--pv value] [--unit code] [--range lower:upper]");
+                                  + " [--long-tag T] [--descriptor T] [--message T] [--pv value] [--unit code] [--range lower:upper]"
+                                  + " [--sub-devices CARD:CHANNEL:M:T:D:LONGTAG[:X:Y:Z],...] [--busy CMD:COUNT:CODE,...]");
                 return 1;
             }
             string[] range = Option(options, "--range", "0:100").Split(':');
@@ -47,6 +48,7 @@ namespace HartIpDevice
                 LowerRange = float.Parse(range[0], CultureInfo.InvariantCulture),
                 UpperRange = float.Parse(range[1], CultureInfo.InvariantCulture),
             };
+            device.Gateway = Gateway.FromOptions(device, options);
             var server = new HartIpServer(ip, (int)Number(Option(options, "--port", "5094")));
             server.Add(device);
             Console.WriteLine("HART-IP device stand-in " + device.Tag + " listening on " + server.EndPoint + ", poll address " + device.PollAddress
@@ -61,7 +63,7 @@ namespace HartIpDevice
             return options.TryGetValue(name, out value) ? value : defaultValue;
         }
 
-        private static uint Number(string text)
+        internal static uint Number(string text)
         {
             return text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToUInt32(text.Substring(2), 16) : uint.Parse(text, CultureInfo.InvariantCulture);
         }
