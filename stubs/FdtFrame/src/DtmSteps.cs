@@ -2,10 +2,14 @@
 // DTM's own screens take, and the frame's log that the steps wait on:
 //     upload | download       IDtmOnlineParameter Upload/DownloadRequest, waiting for OnUpload/DownloadFinished
 //     document FUNCTION       IDtmDocumentation.GetDocumentation of the function (4, 2, 9...)
-//     read NAME               a device-driver DTM's variable NAME read online (what its screen shows)
-//     set NAME VALUE          a device-driver DTM's variable NAME set offline
+//     read NAME [offline]     a device-driver DTM's variable NAME read online (what its screen shows), or its
+//                            offline value
+//     set NAME VALUE [online] a device-driver DTM's variable NAME set (offline, or online), VALUE taken as the
+//                            variable's type
 //     method NAME             a device-driver DTM's method NAME run online, waiting for its end
 //     wait TEXT [MS]          waits until the log holds a line with TEXT (default 60000 ms)
+//     sleep MS                waits MS ms (for a job the DTM runs on its own)
+//     dialogs on|off          IDtm.PrivateDialogEnabled: off, the DTM reports its questions to the frame instead
 // The screens of a device-driver DTM reach its driver through the DTM's DeviceDriver; the steps do the same.
 using System;
 using System.Collections.Generic;
@@ -82,15 +86,28 @@ namespace FdtFrame
                     Log("GetDocumentation: " + ((IDtmDocumentation)dtm).GetDocumentation(call));
                     return true;
                 case "read":
-                    Read(dtm, next());
+                    string variable = next();
+                    if (more() && next() == "offline")
+                    {
+                        ReadOffline(dtm, variable);
+                    }
+                    else
+                    {
+                        Read(dtm, variable);
+                    }
                     return true;
                 case "set":
-                    string name = next();
-                    Driver(dtm).ValueMenuItemSetValue(Attribute(dtm, name, ValueKind), eOnOfflineIdx.Offline, next(),
-                        (value, flags, id, index) => Log("set " + name + ": " + flags));
+                    string name = next(), newValue = next();
+                    Set(dtm, name, newValue, more() && next() == "online" ? eOnOfflineIdx.online : eOnOfflineIdx.Offline);
                     return true;
                 case "method":
                     Method(dtm, next());
+                    return true;
+                case "sleep":
+                    Thread.Sleep(int.Parse(next()));
+                    return true;
+                case "dialogs":
+                    Log("PrivateDialogEnabled: " + dtm.PrivateDialogEnabled(next() == "on"));
                     return true;
                 case "wait":
                     string text = next();
@@ -138,6 +155,33 @@ namespace FdtFrame
             bool answered = read.WaitOne(DefaultWaitMs);
             driver.StopObserve(attribute, eOnOfflineIdx.online, observer);
             Log("read " + name + ": " + (answered ? text : "no value within " + DefaultWaitMs + " ms"));
+        }
+
+        private void ReadOffline(IDtm dtm, string name)
+        {
+            tAttributeFlags flags;
+            tParamFlags parameterFlags;
+            var value = Driver(dtm).TriggerObserve(Attribute(dtm, name, ValueKind), eOnOfflineIdx.Offline, out flags, out parameterFlags) as IAttrValueSingleValueBase;
+            Log("read " + name + " offline: " + (value == null ? "" : value.GetValueString()));
+        }
+
+        /// <summary>Sets the variable to the text converted to the type of its value, as a screen hands it over.</summary>
+        private void Set(IDtm dtm, string name, string text, eOnOfflineIdx index)
+        {
+            IDeviceDriver driver = Driver(dtm);
+            int attribute = Attribute(dtm, name, ValueKind);
+            tAttributeFlags flags;
+            tParamFlags parameterFlags;
+            IAttributeValueBase current = driver.TriggerObserve(attribute, index, out flags, out parameterFlags);
+            var getValue = current == null ? null : current.GetType().GetMethod("GetValue", Type.EmptyTypes);
+            object value = getValue == null ? text : Convert.ChangeType(text, getValue.ReturnType, System.Globalization.CultureInfo.InvariantCulture);
+            var written = new ManualResetEvent(false);
+            driver.ValueMenuItemSetValue(attribute, index, value, (result, resultFlags, id, onOffline) =>
+            {
+                Log("set " + name + ": " + resultFlags);
+                written.Set();
+            });
+            written.WaitOne(DefaultWaitMs);
         }
 
         private void Method(IDtm dtm, string name)

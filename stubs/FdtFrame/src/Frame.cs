@@ -222,7 +222,9 @@ namespace FdtFrame
             {
                 return null;
             }
-            return _nodes.Where(node => node.Value.Parent == systemTag && (channelPath == null || node.Value.ChannelPath == channelPath))
+            // A channel is named by its path or by the frame path "<parent's system tag>/<channel path>".
+            return _nodes.Where(node => node.Value.Parent == systemTag
+                                        && (channelPath == null || node.Value.ChannelPath == channelPath || systemTag + "/" + node.Value.ChannelPath == channelPath))
                 .Select(node => node.Key).ToArray();
         }
 

@@ -157,7 +157,7 @@ namespace FdtFrame
         private static readonly string[] Steps =
         {
             "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
-            "save", "release", "dtm-child", "slot", "connect-module", "upload", "download", "document", "read", "set", "method", "wait",
+            "save", "release", "dtm-child", "slot", "connect-module", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }
 }
