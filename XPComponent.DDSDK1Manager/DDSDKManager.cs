@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using CWBaseDefinitions;
 using CWGenericBase;
 using DeviceDriver;
+using DeviceDriverAccess;
+using Types;
 using SDKTYPELIBLib;
 using ZenbeFen.Communication;
 
@@ -31,20 +33,30 @@ namespace XPComponent.DDSDK1Manager
             get { return this; }
         }
 
-        /// <summary>The DTM runs no DD interpreter of its own.</summary>
+        /// <summary>The user interface's writes and methods, run by the DTM's device driver.</summary>
         public ISDKDDProcessing DDProcessing
         {
-            get { return null; }
+            get { return new DriverProcessing(Driver); }
         }
 
+        /// <summary>The driver's object of that name (its TLO) in the offline or the online data set; null when the
+        /// driver has none.</summary>
         public ISDKDDObjectID GetObjectID(enumSDKAccessType enAccess, string strDDIdentifier)
         {
-            throw new NotSupportedException("the driver's objects are reached through the driver");
+            IDeviceDriver driver = Driver;
+            short tlo = driver.GetTLOId(strDDIdentifier);
+            return tlo == 0 ? null : new DriverObjectId(strDDIdentifier, tlo, driver.GetTLOKind(tlo),
+                enAccess == enumSDKAccessType.enumSdkAccessOffline ? eOnOfflineIdx.Offline : eOnOfflineIdx.online);
         }
 
         public ISDKObjectObserver GetObjectObserver(ISDKDDObjectID pObjectID)
         {
-            throw new NotSupportedException("the driver's objects are observed through the driver");
+            return new DriverObjectObserver(Driver, (DriverObjectId)pObjectID);
+        }
+
+        private IDeviceDriver Driver
+        {
+            get { return ((DDGatewayDTM)_dtm).DeviceDriver; }
         }
 
         /// <summary>The driver lives as long as the DTM: it may not be destroyed on its own.</summary>

@@ -12,6 +12,7 @@ using Xunit;
 using ZenbeFen.GenericUI;
 using ZenbeFen.GenericUI.Areas;
 using ZenbeFen.GenericUI.Framework;
+using ZenbeFen.GenericUI.Framework.Controls;
 using ZenbeFen.GenericUI.Framework.Interface;
 using ZenbeFen.GenericUI.MenuElementParameter;
 using ZenbeFen.HARTIPCommDTM.Dtm;
@@ -109,7 +110,7 @@ namespace Tests
                 form.Show();
                 host.Set("root", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT,
                     Items("menu_identification", 0, (int)enumMenuElementType.Menu, "menu_settings", 0, (int)enumMenuElementType.Menu,
-                        "menu_group", 4, (int)enumMenuElementType.Menu));
+                        "menu_hidden", 4, (int)enumMenuElementType.Menu));
                 host.Set("menu_settings", enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MENU_ITEMS_EXT,
                     Items("var_tag", 0, (int)enumMenuElementType.Variable, "method_reset", 0, (int)enumMenuElementType.Method));
                 host.Set("method_reset", enumSDKStdAttributeObserver.eSDK_TEXT, "Reset");
@@ -144,6 +145,43 @@ namespace Tests
                 Assert.False(tree.Visible);
                 ((IReleasable)page).Release();
             }
+        }
+
+        [Fact]
+        public void GenericPageOnTheGatewaysSdkManagerShowsAndWritesTheDriversOfflineValues()
+        {
+            var dtm = (DDFDTFrameWorkMain)Frame(new List<string>()).Open(typeof(DDFDTFrameWorkMain).Assembly.Location, typeof(DDFDTFrameWorkMain).FullName, "GW1", null);
+            using (var form = new Form { Width = 1000, Height = 700 })
+            {
+                var page = new CGenericUserControl { Dock = DockStyle.Fill };
+                form.Controls.Add(page);
+                form.Show();
+                ((ISDKModule)page).Initialize("page", 4, "OnlineDataSet=False|RootMenu=menu_operational_mode", (ISDKManager)dtm.Components.GetComponent("SDKManager"));
+                Application.DoEvents();
+
+                IView view = ((IViewContainer)page).View;
+                Assert.Equal("menu_operational_mode", view.SelectedMenuName);
+                List<CMenuElementParameter> rows = All((Control)view.Display).OfType<CMenuElementParameter>().ToList();
+                Assert.Equal(6, rows.Count);
+                Until(() => "LBFB Gateway".Equals(rows.Single(r => r.Name.StartsWith("var_message")).EditorValue));
+
+                // The user edits the descriptor: its edit button, the new text, the button (now Confirm) again.
+                CMenuElementParameter descriptor = rows.Single(r => r.Name.StartsWith("var_descriptor"));
+                form.Activate();
+                descriptor.Focus();
+                System.Reflection.MethodInfo click = typeof(CMenuElementParameter).GetMethod("OnButtonClick",
+                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(object), typeof(enumDeviceParameterButtonType) }, null);
+                click.Invoke(descriptor, new object[] { descriptor, enumDeviceParameterButtonType.Edit });
+                Assert.Equal(EnumDeviceParameterMode.Edit, descriptor.Mode);
+                descriptor.EditorValue = "GW-DESC";
+                click.Invoke(descriptor, new object[] { descriptor, enumDeviceParameterButtonType.Confirm });
+                Types.tAttributeFlags flags;
+                Types.tParamFlags parameterFlags;
+                var driver = dtm.DeviceDriver;
+                int valueId = driver.GetTLOAttributeId(driver.GetTLOId("var_descriptor"), (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
+                Until(() => ((Types.IAttrValueSingleValueBase)driver.TriggerObserve(valueId, Types.eOnOfflineIdx.Offline, out flags, out parameterFlags)).GetValueString().Trim() == "GW-DESC");
+            }
+            ((IDtm)dtm).ReleaseDtm();
         }
     }
 }

@@ -36,6 +36,25 @@ namespace CWGenericBase
             }
         }
 
+        /// <summary>The FDT user levels in the order of the driver's __DDC__FDTUserLevel values.</summary>
+        private static readonly string[] FdtUserLevels = { "observer", "operator", "maintenance", "planningEngineer", "administrator" };
+
+        /// <summary>The frame's user level (FDT UserInformation) goes to the driver's __DDC__FDTUserLevel, from which
+        /// the screens take what the user may edit.</summary>
+        protected override bool HandleIDtm_Config(string userInfo)
+        {
+            System.Xml.XmlAttribute level = string.IsNullOrEmpty(userInfo) ? null
+                : new XmlSeeker(userInfo).SelectSingleNode("//@userLevel") as System.Xml.XmlAttribute;
+            int index = level == null ? -1 : Array.IndexOf(FdtUserLevels, level.Value);
+            short tlo = index < 0 ? (short)0 : DeviceDriver.GetTLOId("__DDC__FDTUserLevel");
+            if (tlo != 0)
+            {
+                DeviceDriver.ValueMenuItemSetValue(DeviceDriver.GetTLOAttributeId(tlo, (short)Functions.eAttrVariable.Value), Types.eOnOfflineIdx.Offline,
+                    index, (value, flags, attrId, dataSet) => { });
+            }
+            return base.HandleIDtm_Config(userInfo);
+        }
+
         private IDeviceDriver StartDeviceDriver()
         {
             IDeviceDriver driver = (IDeviceDriver)Activator.CreateInstance(FindDeviceDriverType());

@@ -16,14 +16,14 @@ namespace ZenbeFen.GenericUI.Areas
     /// <summary>
     /// The view area: the menu tree (View.MenuTree.Control) beside the display (View.Display.Control). The tree
     /// is built from the root menu through the observers: each menu's items (name, flags, type) come from its
-    /// MENU_ITEMS_EXT attribute; sub-menus without flag 4 become tree nodes, all items are the menu's sub-nodes
-    /// the display shows. Selecting a node raises SelectedMenuItemChanged; the startup menu path
+    /// MENU_ITEMS_EXT attribute (flag 4: hidden); sub-menus that are not hidden become tree nodes, all items
+    /// are the menu's sub-nodes the display shows. Selecting a node raises SelectedMenuItemChanged; the startup menu path
     /// ("menu;menu;...") is selected as its menus arrive.
     /// </summary>
     #endregion
     public class CView : CModuleControl, IView
     {
-        private const int _ciDisplayedInlineFlag = 4;
+        private const int _ciHiddenFlag = 4;
 
         private readonly SplitContainer _splitContainer;
         private TreeView _tvMenuTree;
@@ -246,7 +246,7 @@ namespace ZenbeFen.GenericUI.Areas
                     item.ParentMenuName = menuItemContext.Name;
                     item.ParentMenuItemContext = menuItemContext;
                     menuItemContext.SubNodes.Add(item);
-                    if (item.Type == enumMenuElementType.Menu && (item.Flags & _ciDisplayedInlineFlag) == 0)
+                    if (item.Type == enumMenuElementType.Menu && (item.Flags & _ciHiddenFlag) == 0)
                     {
                         TreeNode node = new TreeNode();
                         node.Tag = item;
