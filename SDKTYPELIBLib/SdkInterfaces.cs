@@ -76,7 +76,7 @@ namespace SDKTYPELIBLib
         /// <summary>Attaches a callback for the attribute (an <see cref="enumSDKStdAttributeObserver"/> as int); returns its handle.</summary>
         int Attach(int iAttribute, ISDKObserverCallback pCallback);
 
-        /// <summary>Starts the updates of an attached callback; the current value is delivered at once.</summary>
+        /// <summary>Starts the updates of an attached callback; the current value follows once Enable returned.</summary>
         void Enable(int iHandle);
 
         void Disable(int iHandle);

@@ -41,7 +41,6 @@ namespace ZenbeFen.GenericUI.Areas
             _splitContainer = new SplitContainer();
             _splitContainer.Dock = DockStyle.Fill;
             _splitContainer.FixedPanel = FixedPanel.Panel1;
-            _splitContainer.SplitterDistance = 250;
             Controls.Add(_splitContainer);
 
             _tvMenuTree = CControlFactory.CreateViewMenuTree() as TreeView;
@@ -101,6 +100,13 @@ namespace ZenbeFen.GenericUI.Areas
         public void Initialize(IViewContainer viewContainer, string nameOfTopLevelMenu, string startupMenuPath)
         {
             base.Initialize(viewContainer);
+            // The tree panel takes a quarter of the view (at most 250 pixels) once the view has its size.
+            int iTreeWidth = Math.Min(250, Width / 4);
+            if (iTreeWidth > _splitContainer.Panel1MinSize + _splitContainer.Panel2MinSize)
+            {
+                _splitContainer.SplitterDistance = _splitContainer.FixedPanel == FixedPanel.Panel1 ? iTreeWidth
+                    : Width - iTreeWidth - _splitContainer.SplitterWidth;
+            }
 
             IDisplay display = _ctrlDisplay as IDisplay;
             if (display != null)
