@@ -160,9 +160,9 @@ namespace Tests
                 Application.DoEvents();
 
                 IView view = ((IViewContainer)page).View;
+                Until(() => All((Control)view.Display).OfType<CMenuElementParameter>().Count() == 6);
                 Assert.Equal("menu_operational_mode", view.SelectedMenuName);
                 List<CMenuElementParameter> rows = All((Control)view.Display).OfType<CMenuElementParameter>().ToList();
-                Assert.Equal(6, rows.Count);
                 Until(() => "LBFB Gateway".Equals(rows.Single(r => r.Name.StartsWith("var_message")).EditorValue));
 
                 // The user edits the descriptor: its edit button, the new text, the button (now Confirm) again.
