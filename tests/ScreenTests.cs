@@ -1,3 +1,4 @@
+extern alias module;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +47,9 @@ namespace Tests
             IDtm gateway = frame.Open(typeof(DDFDTFrameWorkMain).Assembly.Location, typeof(DDFDTFrameWorkMain).FullName, "GW1", null);
             texts = frame.OpenScreen(gateway, 20002, 300);
             Assert.Contains(texts, t => t.StartsWith("Label : This DTM was developed by"));
+            IDtm ioModule = frame.Open(typeof(module::DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "IO1", null);
+            Assert.Contains(frame.OpenScreen(ioModule, 20002, 300), t => t.StartsWith("Label : Compilation time: "));
+            ioModule.ReleaseDtm();
             Assert.Contains("IFdtActiveX.Release: True", log);
             hartIp.ReleaseDtm();
             gateway.ReleaseDtm();
