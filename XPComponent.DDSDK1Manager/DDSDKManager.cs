@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using CWBaseDefinitions;
 using CWGenericBase;
 using DeviceDriver;
+using DeviceDriverAccess;
+using Types;
 using SDKTYPELIBLib;
 using ZenbeFen.Communication;
 
@@ -13,7 +15,7 @@ namespace XPComponent.DDSDK1Manager
     /// <summary>The host of a DTM's device driver (the DTM's "SDKManager" component): the driver's requests to
     /// go online start the DTM's connect, its HART commands go through the DTM's transaction manager and its
     /// messages and progress go to the frame.</summary>
-    public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation, IHartTransport, IDTMComponent
+    public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation3, IHartTransport, IDTMComponent
     {
         /// <summary>How long a HART command may take through the parent (ms).</summary>
         public const int TransferTimeout = 30000;
@@ -31,20 +33,30 @@ namespace XPComponent.DDSDK1Manager
             get { return this; }
         }
 
-        /// <summary>The DTM runs no DD interpreter of its own.</summary>
+        /// <summary>The user interface's writes and methods, run by the DTM's device driver.</summary>
         public ISDKDDProcessing DDProcessing
         {
-            get { return null; }
+            get { return new DriverProcessing(Driver); }
         }
 
+        /// <summary>The driver's object of that name (its TLO) in the offline or the online data set; null when the
+        /// driver has none.</summary>
         public ISDKDDObjectID GetObjectID(enumSDKAccessType enAccess, string strDDIdentifier)
         {
-            throw new NotSupportedException("the driver's objects are reached through the driver");
+            IDeviceDriver driver = Driver;
+            short tlo = driver.GetTLOId(strDDIdentifier);
+            return tlo == 0 ? null : new DriverObjectId(strDDIdentifier, tlo, driver.GetTLOKind(tlo),
+                enAccess == enumSDKAccessType.enumSdkAccessOffline ? eOnOfflineIdx.Offline : eOnOfflineIdx.online);
         }
 
         public ISDKObjectObserver GetObjectObserver(ISDKDDObjectID pObjectID)
         {
-            throw new NotSupportedException("the driver's objects are observed through the driver");
+            return new DriverObjectObserver(Driver, (DriverObjectId)pObjectID);
+        }
+
+        private IDeviceDriver Driver
+        {
+            get { return ((DDGatewayDTM)_dtm).DeviceDriver; }
         }
 
         /// <summary>The driver lives as long as the DTM: it may not be destroyed on its own.</summary>
@@ -115,12 +127,18 @@ namespace XPComponent.DDSDK1Manager
         {
             get { return System.IO.File.GetLastWriteTime(_dtm.GetType().Assembly.Location).ToString("yyyy-MM-dd HH:mm:ss"); }
         }
+
+        public string DtmVersion
+        {
+            get { return _dtm.AssemblyVersion.ToString(); }
+        }
         #endregion
 
         /// <summary>Sends the HART command through the DTM's communication and waits for the answer: response
         /// code, device status, data; null when it failed or timed out.</summary>
         public byte[] Transfer(ushort usCmdNo, byte[] request)
         {
+            WaitWhileConnecting();
             CWBaseDeviceComm comm = _dtm.CommModule as CWBaseDeviceComm;
             if (comm == null || comm.TransactionManager == null)
             {
@@ -136,6 +154,27 @@ namespace XPComponent.DDSDK1Manager
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
             response.AddRange(transaction.DataResponse ?? new byte[0]);
             return response.ToArray();
+        }
+
+        /// <summary>A command the driver sends while the connect it asked for runs goes out once the DTM is online
+        /// (or fails once the connect failed).</summary>
+        private void WaitWhileConnecting()
+        {
+            ManualResetEvent settled = new ManualResetEvent(false);
+            DelegateStateChanged changed = (oldState, newState) =>
+            {
+                if (newState == FDT_STATE.ONLINE || newState == FDT_STATE.DISCONNECTED)
+                {
+                    settled.Set();
+                }
+            };
+            _dtm.Delegates.DelegateStateChanged += changed;
+            FDT_STATE state = _dtm.CurrentState;
+            if (state == FDT_STATE.CONNECTING || state == FDT_STATE.CONNECT_SUCCESSFUL || state == FDT_STATE.VALIDATION)
+            {
+                settled.WaitOne(TransferTimeout);
+            }
+            _dtm.Delegates.DelegateStateChanged -= changed;
         }
 
         /// <summary>Signals the answer of one transaction.</summary>

@@ -158,9 +158,14 @@ namespace FdtFrame
             string functionCall = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
             string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
             _log("GetActiveXProgId " + functionId + ": " + progId);
+            // The classes registered for COM: those loaded (with the DTM's references), then those installed beside the DTM.
             LoadReferences(dtm.GetType().Assembly);
-            Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
                 .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+            Type type = find(AppDomain.CurrentDomain.GetAssemblies())
+                        ?? find(Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
+                            .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
+                            .Select(Assembly.LoadFrom));
             if (type == null)
             {
                 throw new InvalidOperationException("no loaded class has the ProgId " + progId);
@@ -251,7 +256,9 @@ namespace FdtFrame
             {
                 return null;
             }
-            return _nodes.Where(node => node.Value.Parent == systemTag && (channelPath == null || node.Value.ChannelPath == channelPath))
+            // A channel is named by its path or by the frame path "<parent's system tag>/<channel path>".
+            return _nodes.Where(node => node.Value.Parent == systemTag
+                                        && (channelPath == null || node.Value.ChannelPath == channelPath || systemTag + "/" + node.Value.ChannelPath == channelPath))
                 .Select(node => node.Key).ToArray();
         }
 
