@@ -75,7 +75,7 @@ namespace Tests
                 string tag = this.child.Transaction(13, "");
                 Assert.Contains("commandNumber=\"13\"", tag);
                 Assert.Contains("byteArray=\"41", tag);
-                Assert.Contains("commandResponse=\"0\"", tag);
+                Assert.Contains("<CommandResponse value=\"0\"/>", tag);
                 Assert.Contains("<DisconnectResponse", this.child.Disconnect());
             }
             finally

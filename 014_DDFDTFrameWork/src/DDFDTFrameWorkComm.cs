@@ -185,11 +185,11 @@ namespace DDFDTFrameWork
 
         private void OnStateChange(FDT_STATE oldState, FDT_STATE newState)
         {
-            // A new converter is created on each entry into the online state, so a tag set earlier
-            // is not carried over.
+            // A new converter is created on each entry into the online state, for the parent's LBFB slot and
+            // with the module's configured long tag, which the slot needs for the connect.
             if (newState == FDT_STATE.CONNECTING)
             {
-                SetXMLConverter = new CWHartCommXmlConverter();
+                SetXMLConverter = new CWHartCommXmlConverter(DDFDTFrameWorkMain._HartLBFBProtocolId) { HARTTag = ((DDFDTFrameWorkMain)DTMModule).ReadVariableStringValue(_cstrTagId, Types.eOnOfflineIdx.Offline) };
             }
             else if (newState == FDT_STATE.CONNECT_SUCCESSFUL)
             {

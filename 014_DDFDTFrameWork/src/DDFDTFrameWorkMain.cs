@@ -1339,11 +1339,11 @@ namespace DDFDTFrameWork
         /// <summary>
         /// Reads the variable from DDS
         /// </summary>
-        internal string ReadVariableStringValue(string strVarName)
+        internal string ReadVariableStringValue(string strVarName, Types.eOnOfflineIdx dataSet = Types.eOnOfflineIdx.online)
 		{
 			string strRetVal = String.Empty;
 
-			object varValue = ReadVariableValue(strVarName);
+			object varValue = ReadVariableValue(strVarName, dataSet);
 
 			if (varValue != null && varValue is Types.IParamValueString)
 			{
@@ -1481,7 +1481,7 @@ namespace DDFDTFrameWork
         /// <summary>
         /// Reads the current value of a DtmVariable attribute on the DDS
         /// </summary>
-        internal Types.IAttributeValueBase ReadVariableValue(string variableName)
+        internal Types.IAttributeValueBase ReadVariableValue(string variableName, Types.eOnOfflineIdx dataSet = Types.eOnOfflineIdx.online)
 		{
 			Types.IAttributeValueBase varValue = null;
 
@@ -1495,7 +1495,7 @@ namespace DDFDTFrameWork
 				Types.tParamFlags paramflagsTemp = new Types.tParamFlags();
 
 				// TriggerObserve returns the current value once without registering a callback.
-				varValue = DeviceDriver.TriggerObserve(iAttrId, Types.eOnOfflineIdx.online, out attrflagsTemp, out paramflagsTemp);
+				varValue = DeviceDriver.TriggerObserve(iAttrId, dataSet, out attrflagsTemp, out paramflagsTemp);
 			}
 
 			return varValue;

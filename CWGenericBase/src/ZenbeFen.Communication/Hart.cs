@@ -28,9 +28,17 @@ namespace ZenbeFen.Communication.Hart
             "timeout", "dtmSpecific",
         };
 
+        private readonly string _protocolId;
+
+        /// <summary>A converter for the parent's protocol (FDT bus category id; default basic HART).</summary>
+        public CWHartCommXmlConverter(string protocolId = HartProtocolId)
+        {
+            _protocolId = protocolId;
+        }
+
         public override string ProtocolId
         {
-            get { return HartProtocolId; }
+            get { return _protocolId; }
         }
 
         /// <summary>The device's tag the connect request names (fdt:tag; none while empty).</summary>
