@@ -473,16 +473,23 @@ namespace CWGenericBase
             return BOModule.WriteValue(DATASET.CWT_STANDARD, (int)eConfigData.SHOW_PRIVATE_DIALOG, enabled);
         }
 
-        /// <summary>Takes the tag of the parameter document.</summary>
+        /// <summary>Takes the tag of the parameter document, and (for a DTM with bus information) its slave address
+        /// as the bus address the communication module addresses the device with.</summary>
         protected virtual bool HandleIDtmParameter_SetParameters(string parameterPath, string xml)
         {
-            XmlElement device = new XmlSeeker(xml).SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
+            XmlParameters parameters = new XmlParameters(xml, Tracer, XMLSchemaPath, DtmDataPath);
+            XmlElement device = parameters.SelectSingleNode("//x:FDT/x:DtmDevice") as XmlElement;
             if (device == null)
             {
                 return false;
             }
             Parameter.Tag = device.GetAttribute("tag", BaseFunctions.FdtDataTypesNamespace);
-            return BOModule.ImportVariables(new XmlParameters(xml, Tracer, XMLSchemaPath, DtmDataPath), Configuration.ExportMode);
+            CWBaseDeviceComm deviceComm = CommModule as CWBaseDeviceComm;
+            if (deviceComm != null && Parameter.BusInformation != null && !string.IsNullOrEmpty(parameters.SlaveAddress))
+            {
+                deviceComm.BusAddress = Parameter.BusInformation.SlaveAddress = parameters.SlaveAddress;
+            }
+            return BOModule.ImportVariables(parameters, Configuration.ExportMode);
         }
 
         /// <summary>The parameter document with the business object's variables of the export mode.</summary>

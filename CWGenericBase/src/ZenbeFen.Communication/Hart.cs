@@ -230,12 +230,15 @@ namespace ZenbeFen.Communication.Hart
         }
     }
 
-    /// <summary>The HART bus information of a DTM's parameter document.</summary>
+    /// <summary>The HART bus information of a DTM's parameter document: the device's slave address, which a parent
+    /// channel rewrites (BusInformation/SlaveAddress, where the parents and the base read it).</summary>
     public class CWHartBusInformation
     {
+        public string SlaveAddress { get; set; } = "0";
+
         internal string ToXml()
         {
-            return "<fdt:BusInformation busCategory=\"" + CWHartCommXmlConverter.HartProtocolId + "\"/>";
+            return "<BusInformation><SlaveAddress slaveAddress=\"" + SecurityElement.Escape(SlaveAddress) + "\"/></BusInformation>";
         }
     }
 }

@@ -18,6 +18,7 @@
 //                            after it run on that DTM
 //     slot CHANNEL           the channel (path) the next child, scan or dtm-child step uses (default: the first)
 //     connect-module TAG     the last child's ConnectRequest by tag (protocol LBFB, a module on a backplane slot)
+//     connect-hart TAG       the last child's ConnectRequest by tag (basic HART, a device on a module's channel)
 //     and the steps of DtmSteps.cs
 // A child DTM of another part runs below a channel through the same Frame.Open and Frame.AddChild.
 using System;
@@ -63,7 +64,7 @@ namespace FdtFrame
             while (i < args.Length)
             {
                 string step = args[i++];
-                if (child == null && (step == "connect" || step == "connect-module" || step == "command" || step == "disconnect"))
+                if (child == null && (step == "connect" || step == "connect-module" || step == "connect-hart" || step == "command" || step == "disconnect"))
                 {
                     Console.WriteLine(step + " needs a child step before it");
                     return 1;
@@ -98,6 +99,9 @@ namespace FdtFrame
                         break;
                     case "connect-module":
                         child.ConnectTag(ChildDevice.LbfbProtocolId, next());
+                        break;
+                    case "connect-hart":
+                        child.ConnectHart(next());
                         break;
                     case "dtm-child":
                         IDtm parent = dtm;
@@ -157,7 +161,7 @@ namespace FdtFrame
         private static readonly string[] Steps =
         {
             "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
-            "save", "release", "dtm-child", "slot", "connect-module", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
+            "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }
 }

@@ -15,7 +15,7 @@ using System.Text;
 
 namespace HartIpDevice
 {
-    internal sealed class Gateway
+    internal sealed partial class Gateway
     {
         private const byte EndOfList = 2;
         private const byte InvalidSelection = 2;
@@ -150,6 +150,8 @@ namespace HartIpDevice
                         data.Add(0);                                      // extended device status
                     }
                     break;
+                case 75:
+                    return PollSubDevice(request, ref code);
                 case 77:
                     return PassThrough(request, ref code);
                 case 135:
