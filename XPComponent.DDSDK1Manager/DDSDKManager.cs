@@ -15,8 +15,11 @@ namespace XPComponent.DDSDK1Manager
     /// messages and progress go to the frame.</summary>
     public class DDSDKManager : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKDDInformation, IHartTransport, IDTMComponent
     {
-        /// <summary>How long a HART command may take through the parent (ms).</summary>
+        /// <summary>How long a command waits for a connect the driver asked for (ms).</summary>
         public const int TransferTimeout = 30000;
+
+        /// <summary>How often a command waiting for its answer checks that the DTM is still connected (ms).</summary>
+        private const int StateCheckInterval = 1000;
 
         private CWBaseDTM _dtm;
 
@@ -118,7 +121,7 @@ namespace XPComponent.DDSDK1Manager
         #endregion
 
         /// <summary>Sends the HART command through the DTM's communication and waits for the answer: response
-        /// code, device status, data; null when it failed or timed out.</summary>
+        /// code, device status, data; null when it failed or the DTM went offline.</summary>
         public byte[] Transfer(ushort usCmdNo, byte[] request)
         {
             WaitWhileConnecting();
@@ -129,7 +132,7 @@ namespace XPComponent.DDSDK1Manager
             }
             HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
             Answer answer = new Answer();
-            if (!comm.TransactionManager.TransactionRequest(transaction, answer) || !answer.Done.WaitOne(TransferTimeout)
+            if (!comm.TransactionManager.TransactionRequest(transaction, answer) || !Answered(answer)
                 || transaction.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
             {
                 return null;
@@ -137,6 +140,20 @@ namespace XPComponent.DDSDK1Manager
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
             response.AddRange(transaction.DataResponse ?? new byte[0]);
             return response.ToArray();
+        }
+
+        /// <summary>Waits for the transaction manager's answer as long as it takes (busy retries and the user's
+        /// choice in the retry dialog included) while the DTM stays connected.</summary>
+        private bool Answered(Answer answer)
+        {
+            while (!answer.Done.WaitOne(StateCheckInterval))
+            {
+                if (_dtm.CurrentState == FDT_STATE.DISCONNECTED)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>A command the driver sends while the connect it asked for runs goes out once the DTM is online

@@ -27,6 +27,10 @@ namespace FdtFrame
         private const short ExecutionKind = (short)Functions.eAttrMethod.attrtype_method_execution;
         private const int DefaultWaitMs = 60000;
 
+        /// <summary>How long a read may take: the DTM ends it itself (answer, error, or the end of its busy
+        /// retries with their dialog).</summary>
+        private const int ReadWaitMs = 300000;
+
         private readonly List<string> _lines = new List<string>();
         private readonly Action<string> _print;
         private int _invokeCount;
@@ -152,9 +156,9 @@ namespace FdtFrame
             tAttributeFlags flags;
             tParamFlags parameterFlags;
             driver.StartObserve(attribute, eOnOfflineIdx.online, observer, out flags, out parameterFlags);
-            bool answered = read.WaitOne(DefaultWaitMs);
+            bool answered = read.WaitOne(ReadWaitMs);
             driver.StopObserve(attribute, eOnOfflineIdx.online, observer);
-            Log("read " + name + ": " + (answered ? text : "no value within " + DefaultWaitMs + " ms"));
+            Log("read " + name + ": " + (answered ? text : "no value within " + ReadWaitMs + " ms"));
         }
 
         private void ReadOffline(IDtm dtm, string name)

@@ -102,7 +102,7 @@ namespace FdtFrame
                 _nodes.Remove(childTag);
                 return false;
             }
-            child.SetCommunication((IFdtCommunication)channel);
+            _log("SetCommunication " + childTag + ": " + child.SetCommunication((IFdtCommunication)channel));
             _log("OnAddChild " + childTag + ": " + topology.OnAddChild(childTag));
             return true;
         }
