@@ -141,6 +141,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TheOfflinePrintDocumentsTheModule()
+        {
+            string call = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"4\"/></FDT>";
+            Assert.Contains("module=\"standardModuleOfflinePrint\"", ((IDtmDocumentation)this.module).GetDocumentation(call));
+        }
+
+        [Fact]
         public void TheHartIpDtmIsRefusedAsParent()
         {
             Assert.False(this.module.SetCommunication((IFdtCommunication)this.frame.Channel(this.hartIp, null)));

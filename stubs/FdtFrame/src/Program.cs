@@ -110,7 +110,7 @@ namespace FdtFrame
                         dtm = frame.Open(childAssembly, childType, dtmTag, more() ? next() : null);
                         if (dtm == null || !frame.AddChild(parent, frame.Channel(parent, channelPath), dtmTag, dtm))
                         {
-                            return 2;
+                            Environment.Exit(2); // the DTMs' own threads end with the process
                         }
                         channelPath = null;
                         break;
