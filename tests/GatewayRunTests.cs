@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using FdtFrame;
+using Jigfdt.Fdt100;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The backplane DTM (012, driver 008) under the frame stand-in as the child of the HART-IP DTM (010) on its
+    /// channel, against the HART-IP device stand-in as a gateway with two I/O modules, on 127.0.0.37.
+    /// </summary>
+    public class GatewayRunTests : IDisposable
+    {
+        private const string Gateway = "--ip 127.0.0.37 --manufacturer 93 --device-id 0x37 --tag GW-37 --message BACKPLANE"
+                                       + " --sub-devices 3:0:93:0:0x101:MOD-3:1:2:3,4:1:93:0:0x102:MOD-4";
+        private const string Module = "0300058200000001010000";
+
+        private readonly StringBuilder log = new StringBuilder();
+        private readonly List<string> deviceLines = new List<string>();
+        private readonly DtmSteps steps;
+        private readonly FdtFrame.Frame frame;
+        private readonly IDtm hartIp;
+        private IDtm gateway;
+        private Process device;
+
+        public GatewayRunTests()
+        {
+            this.steps = new DtmSteps(line => { lock (this.log) this.log.AppendLine(line); });
+            this.frame = new FdtFrame.Frame(this.steps.Log);
+            this.hartIp = this.frame.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
+        }
+
+        public void Dispose()
+        {
+            if (this.gateway != null)
+            {
+                this.frame.Release(this.gateway);
+            }
+            this.frame.Release(this.hartIp);
+            if (this.device != null)
+            {
+                this.device.Kill();
+                this.device.WaitForExit();
+            }
+        }
+
+        /// <summary>Starts the gateway stand-in (device type as given), opens 012 with its address and files it
+        /// below 010's channel.</summary>
+        private void Start(string deviceType = "0x5DD4", string options = "")
+        {
+            this.device = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HartIpDevice.exe"),
+                Gateway + " --device-type " + deviceType + " " + options) { UseShellExecute = false, RedirectStandardOutput = true });
+            this.device.OutputDataReceived += (sender, e) => { lock (this.deviceLines) if (e.Data != null) this.deviceLines.Add(e.Data); };
+            this.device.BeginOutputReadLine();
+            for (int i = 0; i < 100 && this.DeviceOutput().Length == 0; i++)
+            {
+                Thread.Sleep(50);
+            }
+            this.gateway = this.frame.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DDFDTFrameWork.Gateway.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", "GW", null);
+            this.Step("set", "var_tcpudp_address", "127.0.0.37");
+            Assert.True(this.frame.AddChild(this.hartIp, this.frame.Channel(this.hartIp, null), "GW", this.gateway));
+        }
+
+        /// <summary>Runs one frame step on the gateway DTM; the last line it logged of its result.</summary>
+        private string Step(params string[] words)
+        {
+            int i = 1, before = this.Log().Split('\n').Length - 1;
+            Assert.True(this.steps.Run(this.gateway, "GW", words[0], () => words[i++], () => i < words.Length));
+            string result = words[0] == "document" ? "GetDocumentation" : words[0] + " " + (words.Length > 1 ? words[1] : "");
+            string[] lines = this.Log().Split('\n').Skip(before).ToArray();
+            return (lines.LastOrDefault(line => line.StartsWith(result)) ?? "").TrimEnd();
+        }
+
+        private string[] DeviceOutput()
+        {
+            lock (this.deviceLines)
+            {
+                return this.deviceLines.ToArray();
+            }
+        }
+
+        /// <summary>The HART commands the device answered, in order.</summary>
+        private int[] Commands()
+        {
+            return this.DeviceOutput().Where(l => l.StartsWith("command ")).Select(l => int.Parse(l.Split(' ')[1])).ToArray();
+        }
+
+        private string Log()
+        {
+            lock (this.log)
+            {
+                return this.log.ToString();
+            }
+        }
+
+        [Fact]
+        public void FollowsTheFdtSequenceBelowTheHartIpChannel()
+        {
+            this.Start();
+
+            Assert.Contains("SetCommunication GW: True", this.Log());
+            Assert.Contains("name=\"LBFBBackplanePFFdtFW\"", ((IDtmInformation)this.gateway).GetInformation());
+            Assert.Contains("deviceTypeId=\"212\"", ((IDtmParameter)this.gateway).GetParameters("FDT"));
+            Assert.Contains("progId=\"ZenbeFen.AboutBox.LBFBModuleAboutBox\"", this.gateway.GetFunctions(""));
+        }
+
+        [Fact]
+        public void ConnectValidatesTheGatewayAndUpAndDownloadFinish()
+        {
+            this.Start();
+
+            this.Step("upload");
+            this.Step("download");
+
+            Assert.Contains("OnUploadFinished GW upload-1: True", this.Log());
+            Assert.Contains("OnDownloadFinished GW download-2: True", this.Log());
+            Assert.Equal(new[] { 0, 0, 106 }, this.Commands().Take(3));
+        }
+
+        [Fact]
+        public void AGatewayOfAnotherManufacturerIsRefused()
+        {
+            this.Start("0x11D4");
+
+            Assert.EndsWith("(ComError)", this.Step("read", "var_message").TrimEnd());
+
+            Assert.Contains("Invalid Manufacturer Id: DTM expects=93, read=17", this.steps.Wait("Invalid Manufacturer Id", 5000));
+            Assert.DoesNotContain(106, this.Commands());
+        }
+
+        [Fact]
+        public void ReadsTheGatewaysVariables()
+        {
+            this.Start();
+
+            Assert.StartsWith("read var_message: BACKPLANE ", this.Step("read", "var_message"));
+            Assert.StartsWith("read var_long_tag: GW-37 ", this.Step("read", "var_long_tag"));
+        }
+
+        [Fact]
+        public void InstrumentListNamesTheSubDevicesFromTheIniFile()
+        {
+            this.Start();
+
+            Assert.Equal("method method_read_instrument_list: OK", this.Step("method", "method_read_instrument_list"));
+            string list = this.Step("read", "var_instrument_item_list");
+
+            Assert.Contains("IOCard=\"3\" Channel=\"0\" CommunicationStatus=\"0\" ManufacturerId=\"93\" ManufacturerName=\"Dordevel+Quadalio\" DeviceTypeName=\"LBFB IO Module\"", list);
+            Assert.Contains("LongTag=\"MOD-4\"", list);
+            Assert.Equal(new[] { 145, 145, 145, 145, 77 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void TopologyAndKpiListReadEachSubDevice()
+        {
+            this.Start();
+            this.Step("method", "method_read_instrument_list");
+
+            Assert.Equal("method method_read_topology_upload: OK", this.Step("method", "method_read_topology_upload"));
+            Assert.Equal("method method_read_kpi_list: OK", this.Step("method", "method_read_kpi_list"));
+            string kpi = this.Step("read", "var_device_kpi_list_print");
+
+            Assert.Contains("LongTag=\"MOD-3\"", kpi);
+            Assert.Contains("Xcoordinate=\"1\" Ycoordinate=\"2\" Zcoordinate=\"3\"", kpi);
+            Assert.Contains("Reliability=\"100\"", kpi);
+            Assert.Equal(3, this.Commands().Count(c => c == 176));
+        }
+
+        [Fact]
+        public void JoinKeyIsWrittenAndTheGatewayReset()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            this.Step("set", "var_join_key_1", "7", "online");
+
+            Assert.Equal("method method_join_network: OK", this.Step("method", "method_join_network"));
+            Assert.Equal("method method_reset: OK", this.Step("method", "method_reset"));
+
+            Assert.Contains("The new Join Key has been written successfully.", this.Log());
+            Assert.Equal(new[] { 164, 135, 164, 192, 42 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void DocumentationOfTheFunctionsNamesTheirMenus()
+        {
+            this.Start();
+
+            Assert.Contains("module=\"root_menu_offline_parameterization_print\"", this.Step("document", "4"));
+            Assert.Contains("module=\"root_menu_online_parameterization_print\"", this.Step("document", "2"));
+            Assert.Contains("module=\"root_menu_online_diagnosis_print\"", this.Step("document", "9"));
+        }
+
+        [Fact]
+        public void ModuleOnASlotGetsItsAddressAndTheTopologyExportListsIt()
+        {
+            this.Start();
+            var module = new ChildDevice(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module-device.xml")), this.steps.Log);
+
+            Assert.True(this.frame.AddChild(this.gateway, this.frame.Channel(this.gateway, "Slot 3"), "MOD-3", module));
+            this.Step("set", "var_trigger_dtm_item_list_read", "1");
+            string list = "";
+            for (int i = 0; i < 100 && !list.Contains("MOD-3"); i++)
+            {
+                Thread.Sleep(50);
+                list = this.Step("read", "var_dtm_item_list", "offline");
+            }
+
+            Assert.Contains("<SlaveAddress slaveAddress=\"3\" />", ((IDtmParameter)module).GetParameters("FDT"));
+            Assert.Contains("<fdt:EnumeratorEntry index=\"243\" name=\"4818487A-0886-41DC-9055-3ADDA2773280\" />", ((IDtmParameter)module).GetParameters("FDT"));
+            Assert.Contains("Index=\"1\" ParentIndex=\"0\" Wireless=\"true\" ProjectTag=\"MOD-3\" ManufacturerId=\"93\" DeviceTypeId=\"0\" PollingAddress=\"3\"", list);
+        }
+
+        [Fact]
+        public void SlotCarriesAModulesCommandAndItsScanFindsTheModule()
+        {
+            this.Start();
+            var module = new ChildDevice(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module-device.xml")), this.steps.Log);
+            this.frame.AddChild(this.gateway, this.frame.Channel(this.gateway, "Slot 3"), "MOD-3", module);
+
+            Assert.Contains("<ConnectResponse", module.ConnectTag(ChildDevice.LbfbProtocolId, "MOD-3"));
+            string answer = module.Transaction(77, Module);
+            string scan = this.frame.Scan(this.frame.Channel(this.gateway, "Slot 4"), ChildDevice.LbfbProtocolId, 30000);
+
+            Assert.Contains("byteArray=\"030086000000010100180000FE", answer);
+            Assert.Contains("<CommandResponse value=\"0\"/>", answer);
+            Assert.Contains("ident:longTag=\"LBFB IO Module\"", scan);
+            Assert.Equal(new[] { 77, 74, 84, 84 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void BusyGatewayIsAskedAgainEveryHalfSecond()
+        {
+            this.Start(options: "--busy 12:3:33");
+
+            Assert.StartsWith("read var_message: BACKPLANE ", this.Step("read", "var_message"));
+
+            Assert.Equal(new[] { 12, 12, 12, 12 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void RetryDialogAfterTheBusyLimitAbortsWithAFlush()
+        {
+            this.Start(options: "--busy 12:1000:33");
+            Task<string> read = Task.Run(() => this.Step("read", "var_message"));
+            Form dialog = null;
+            for (int i = 0; i < 900 && dialog == null; i++)
+            {
+                Thread.Sleep(100);
+                dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is DDFDTFrameWork.frmRetry);
+            }
+            Assert.NotNull(dialog);
+
+            dialog.Invoke((Action)(() => ((Button)dialog.Controls.Find("btAbort", true)[0]).PerformClick()));
+
+            Assert.True(read.Wait(10000));
+            Assert.EndsWith("(ComError)", read.Result.TrimEnd());
+            Assert.InRange(this.Commands().Count(c => c == 12), 120, 130);
+            Assert.Equal(106, this.Commands().Last());
+        }
+    }
+}
