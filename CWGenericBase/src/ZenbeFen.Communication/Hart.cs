@@ -28,9 +28,17 @@ namespace ZenbeFen.Communication.Hart
             "timeout", "dtmSpecific",
         };
 
+        private readonly string _protocolId;
+
+        /// <summary>A converter for the parent's protocol (FDT bus category id; default basic HART).</summary>
+        public CWHartCommXmlConverter(string protocolId = HartProtocolId)
+        {
+            _protocolId = protocolId;
+        }
+
         public override string ProtocolId
         {
-            get { return HartProtocolId; }
+            get { return _protocolId; }
         }
 
         /// <summary>The device's tag the connect request names (fdt:tag; none while empty).</summary>
@@ -222,12 +230,15 @@ namespace ZenbeFen.Communication.Hart
         }
     }
 
-    /// <summary>The HART bus information of a DTM's parameter document.</summary>
+    /// <summary>The HART bus information of a DTM's parameter document: the device's slave address, which a parent
+    /// channel rewrites (BusInformation/SlaveAddress, where the parents and the base read it).</summary>
     public class CWHartBusInformation
     {
+        public string SlaveAddress { get; set; } = "0";
+
         internal string ToXml()
         {
-            return "<fdt:BusInformation busCategory=\"" + CWHartCommXmlConverter.HartProtocolId + "\"/>";
+            return "<BusInformation><SlaveAddress slaveAddress=\"" + SecurityElement.Escape(SlaveAddress) + "\"/></BusInformation>";
         }
     }
 }
