@@ -90,7 +90,7 @@ namespace FdtFrame
                     case "child":
                         string childTag = next();
                         string file = more() ? next() : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "child-device.xml");
-                        child = new ChildDevice(File.ReadAllText(file), Console.WriteLine);
+                        child = new ChildDevice(File.ReadAllText(file), steps.Log);
                         frame.AddChild(dtm, frame.Channel(dtm, channelPath), childTag, child);
                         break;
                     case "connect":
