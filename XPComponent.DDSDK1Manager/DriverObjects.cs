@@ -77,7 +77,7 @@ namespace XPComponent.DDSDK1Manager
             if (attrId <= 0 && _attribute == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY)
             {
                 // An object without a validity condition is always valid.
-                (SynchronizationContext.Current ?? new SynchronizationContext()).Post(state => callback.Update((int)_attribute, true), null);
+                CallerContext.Get().Post(state => callback.Update((int)_attribute, true), null);
             }
             if (attrId <= 0 || _enabled.ContainsKey(iHandle))
             {
@@ -85,7 +85,7 @@ namespace XPComponent.DDSDK1Manager
             }
             // The current value reaches the callback after Enable returned (the caller attaches its handlers
             // after enabling): posted to the caller's thread; later changes come as the driver reports them.
-            SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
+            SynchronizationContext context = CallerContext.Get();
             bool starting = true;
             bool delivered = false;
             tObserverCallBack observer = (value, attrFlags, paramFlags, id, onOffline) =>
@@ -319,6 +319,39 @@ namespace XPComponent.DDSDK1Manager
             {
                 status.Status = result;
             }
+        }
+    }
+
+    /// <summary>Posts to the calling thread. Mono's WindowsFormsSynchronizationContext posts to the first UI thread of the
+    /// process, so a UI thread posts through a hidden control of its own.</summary>
+    internal sealed class CallerContext : SynchronizationContext
+    {
+        [ThreadStatic]
+        private static System.Windows.Forms.Control _threadControl;
+        private readonly System.Windows.Forms.Control _control;
+
+        private CallerContext(System.Windows.Forms.Control control)
+        {
+            _control = control;
+        }
+
+        public static SynchronizationContext Get()
+        {
+            if (!(Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
+            {
+                return Current ?? new SynchronizationContext();
+            }
+            if (_threadControl == null)
+            {
+                _threadControl = new System.Windows.Forms.Control();
+                IntPtr handle = _threadControl.Handle;
+            }
+            return new CallerContext(_threadControl);
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            _control.BeginInvoke(d, state);
         }
     }
 }
