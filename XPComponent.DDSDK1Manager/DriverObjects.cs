@@ -191,13 +191,17 @@ namespace XPComponent.DDSDK1Manager
             }
         }
 
-        /// <summary>The value as the driver's value class gives it (its GetValue), else its text.</summary>
+        /// <summary>The value as the driver's value class gives it (its GetValue; a bit enumeration's byte), else its text.</summary>
         internal static object PlainValue(IAttributeValueBase value)
         {
             System.Reflection.MethodInfo getValue = value == null ? null : value.GetType().GetMethod("GetValue", Type.EmptyTypes);
             if (getValue != null)
             {
                 return getValue.Invoke(value, null);
+            }
+            if (value is IAttrValueBitEnum1)
+            {
+                return ((IAttrValueUnsignedInteger1)value).GetValue();
             }
             IAttrValueSingleValueBase single = value as IAttrValueSingleValueBase;
             return single == null ? null : single.GetValueString();

@@ -128,10 +128,10 @@ namespace Tests
 
         private static void Device(GenericUiHost host, int index, uint manufacturer, uint type, string tag)
         {
-            host.Set("manufacturer_id_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, manufacturer);
-            host.Set("expanded_device_type_code_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, type);
-            host.Set("device_id_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, (uint)0x123456);
-            host.Set("long_tag_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, tag);
+            host.Set("var_manufacturer_identification_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, manufacturer);
+            host.Set("var_device_type_code_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, type);
+            host.Set("var_device_identification_number_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, (uint)0x123456);
+            host.Set("var_tag_" + index, enumSDKStdAttributeObserver.eSDK_VALUE, tag);
         }
 
         [Fact]
@@ -262,7 +262,7 @@ namespace Tests
                 const string style = "MenuStyleCustomNAMURErrorStatusControl";
                 Control control = CControlFactory.CreateCustomControl(style);
                 GenericUiHost host = Show(form, control, CControlFactory.BuildInitStringForCustomControl(style));
-                host.Set("DeviceStatus_6", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x02);
+                host.Set("var_extended_device_status", enumSDKStdAttributeObserver.eSDK_VALUE, (byte)0x04);
 
                 ListView list = control.Controls.OfType<ListView>().Single();
                 Assert.Equal(new[] { "Failure", "Battery end of life", "Maintenance", "Out Of Specification", "Function Check" },

@@ -77,7 +77,7 @@ namespace Tests
             ((IDtm)dtm).ReleaseDtm();
         }
 
-        private static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             var watch = System.Diagnostics.Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < 5000)
@@ -88,7 +88,7 @@ namespace Tests
             Assert.True(condition());
         }
 
-        private static IEnumerable<Control> All(Control control)
+        internal static IEnumerable<Control> All(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }

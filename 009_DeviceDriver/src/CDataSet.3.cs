@@ -409,6 +409,11 @@ namespace DeviceDriver
 					AddIndexedVariable(enumTLO.var_tag, idx, R_Storage, new CAttrVarValueAsciiString(string.Empty, 32))
 				}, _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc32Busy));
 				Local(AddIndexedVariable(enumTLO.var_adrc_short_address, idx, RW1_Storage, new CAttrVarValueUInt1((byte)(n - 1))), false);
+				// The supply values of sub-device n, the columns of the power-supply table (011) beside its INI file values.
+				foreach (enumTLO supply in new enumTLO[] { enumTLO.startup_voltage, enumTLO.startup_time, enumTLO.startup_current, enumTLO.operating_voltage, enumTLO.operating_time })
+				{
+					Local(AddIndexedVariable(supply, idx, R_Storage, new CAttrVarValueReal4()), true);
+				}
 				CTLOvariable response = AddIndexedVariable(enumTLO.var_sub_device_cmd_0_hart_4_response_data, idx, R_Storage, new CAttrVarValueOctetString(new byte[0], 0));
 				List<CTLOvariable> request = new List<CTLOvariable>(passThrough);
 				AddCmd(77, request.ToArray(), new CTLOvariable[] { passThrough[0], passThrough[1], passThrough[3], passThrough[4], passThrough[5], passThrough[6], passThrough[7], response },
@@ -571,9 +576,31 @@ namespace DeviceDriver
 			AddMenu(enumTLO.menu_diag_identification, new enumTLO[] { enumTLO.var_device_revision_level, enumTLO.var_software_revision_level, enumTLO.var_hart_protocol_major_revision, enumTLO.var_firmware_version });
 			AddMenu(enumTLO.menu_diag_health_status, new enumTLO[] { enumTLO.var_device_specific_status_0, enumTLO.var_device_specific_status_1, enumTLO.var_extended_device_status, enumTLO.var_timestamp_of_status });
 			AddMenu(enumTLO.menu_device_dtm_info, new enumTLO[] { enumTLO.var_long_tag, enumTLO.var_device_revision_level, enumTLO.var_firmware_version });
-			AddMenu(enumTLO.root_menu_offline_parameterization, new enumTLO[] { enumTLO.menu_param_identification, enumTLO.menu_param_wireless_communication, enumTLO.menu_param_wired_communication });
-			AddMenu(enumTLO.root_menu_online_parameterization, new enumTLO[] { enumTLO.menu_param_identification, enumTLO.menu_param_wireless_communication, enumTLO.menu_param_wired_communication });
-			AddMenu(enumTLO.root_menu_online_diagnosis, new enumTLO[] { enumTLO.menu_diag_identification, enumTLO.menu_diag_health_status });
+			// The menus 011's custom controls show: the style names the control in UIConfiguration.xml, an
+			// indexed style ("style_i") the burst or event message it edits.
+			AddIndexedMenu(enumTLO.menu_process_monitoring, null, StyledMenus(enumTLO.menu_process_monitoring_control_instantiation, enumTLO.MenuStyleCustomBurstModeControl, _ciNumBurstMessages));
+			AddIndexedMenu(enumTLO.menu_event_notification, null, StyledMenus(enumTLO.menu_event_notification_control_instantiation, enumTLO.MenuStyleCustomEventControl, _ciNumEventMessages));
+			foreach (enumTLO[] styled in new enumTLO[][]
+			{
+				new enumTLO[] { enumTLO.menu_field_device_table_control_instantiation, enumTLO.MenuStyleCustomFieldDeviceTableControl },
+				new enumTLO[] { enumTLO.menu_power_supply_table_control_instantiation, enumTLO.MenuStyleCustomPowerSupplyTableControl },
+				new enumTLO[] { enumTLO.menu_namur, enumTLO.MenuStyleCustomNAMURErrorStatusControl },
+				new enumTLO[] { enumTLO.menu_asm, enumTLO.MenuStyleCustomASMErrorStatusControl },
+				new enumTLO[] { enumTLO.menu_wired_communication_status_control_instantiation, enumTLO.MenuStyleCustomWiredCommunicationStatusControl },
+				new enumTLO[] { enumTLO.menu_wireless_health_status_control_instantiation, enumTLO.MenuStyleCustomWirelessHealthStatusControl }
+			})
+			{
+				AddMenu(styled[0], new CAttrMenuStyle(TloName(styled[1])));
+			}
+			AddMenu(enumTLO.menu_param_power_supply, new enumTLO[] { enumTLO.menu_field_device_table_control_instantiation, enumTLO.menu_power_supply_table_control_instantiation });
+			AddMenu(enumTLO.menu_diag_wired_communication, new enumTLO[] { enumTLO.var_number_of_devices_detected, enumTLO.menu_wired_communication_status_control_instantiation });
+			AddMenu(enumTLO.menu_diag_wireless_communication, new enumTLO[] { enumTLO.var_join_status, enumTLO.menu_wireless_health_status_control_instantiation });
+			enumTLO[] parameterization = new enumTLO[] { enumTLO.menu_param_identification, enumTLO.menu_param_wireless_communication, enumTLO.menu_param_wired_communication,
+				enumTLO.menu_param_power_supply, enumTLO.menu_process_monitoring, enumTLO.menu_event_notification };
+			AddMenu(enumTLO.root_menu_offline_parameterization, parameterization);
+			AddMenu(enumTLO.root_menu_online_parameterization, parameterization);
+			AddMenu(enumTLO.root_menu_online_diagnosis, new enumTLO[] { enumTLO.menu_diag_identification, enumTLO.menu_diag_health_status, enumTLO.menu_namur, enumTLO.menu_asm,
+				enumTLO.menu_diag_wired_communication, enumTLO.menu_diag_wireless_communication });
 			AddMenu(enumTLO.root_menu_online_lock, new enumTLO[] { enumTLO.var_lock_code, enumTLO.var_lock_status });
 			AddMenu(enumTLO.root_menu_online_reset, new enumTLO[] { enumTLO.method_reset });
 			AddMenu(enumTLO.root_menu_online_self_test, new enumTLO[] { enumTLO.method_perform_self_test });
@@ -679,6 +706,17 @@ namespace DeviceDriver
 				}
 			}
 			return items.ToArray();
+		}
+
+		/// <summary>The menus "menu_i" (i below iCount), each shown by the custom control of the style "style_i".</summary>
+		private string[] StyledMenus(enumTLO menu, enumTLO style, int iCount)
+		{
+			string[] names = new string[iCount];
+			for (int i = 0; i < iCount; i++)
+			{
+				names[i] = AddIndexedMenu(menu, new int[] { i }, new CAttrMenuStyle(CDataBase.IndexedName(TloName(style), i))).Name;
+			}
+			return names;
 		}
 
 		/// <summary>Each variable read by 172 and written by 173 under an index of its own.</summary>

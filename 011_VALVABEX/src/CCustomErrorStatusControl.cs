@@ -140,7 +140,10 @@ namespace VALVABEX
         private const int LVIF_INDENT			= 0x0010;
 
         private const int _ciDeviceStatusByteCount = 9;
-        private const string _cstrDeviceStatusVar = "DeviceStatus_";
+        /// <summary>The status bytes of command 48 in response order, as the driver names them.</summary>
+        private static readonly string[] _astrDeviceStatusVars = { "var_device_specific_status_0", "var_device_specific_status_1",
+            "var_device_specific_status_2", "var_device_specific_status_3", "var_device_specific_status_4", "var_device_specific_status_5",
+            "var_extended_device_status", "var_device_operating_mode", "var_standardized_status_0" };
 
         private const string _cstrInitStringParameterNameCategory	= "Category";
 
@@ -163,7 +166,7 @@ namespace VALVABEX
         private System.Windows.Forms.ColumnHeader _clmnReason;
         
         /// <summary>
-        /// Each entry pairs a status byte index and a bit mask with the text shown for the fault.
+        /// Each entry pairs a status byte index and a bit number with the text shown for the fault.
         /// In the Reason text, alternative causes are separated by '|'. The table order is the
         /// display order.
         /// </summary>
@@ -470,7 +473,7 @@ namespace VALVABEX
             
             for (int i = 0; i < _ciDeviceStatusByteCount; i++)
             {
-                string strDDIdentifier = _cstrDeviceStatusVar + i.ToString();
+                string strDDIdentifier = _astrDeviceStatusVars[i];
                 _htObserverContext.Add(strDDIdentifier, i);
 
                 this._ObserversCache.Add(base.ViewContainer.ObserverManager.GetObserver(base.ViewContainer.SdkAccessType,
@@ -719,9 +722,9 @@ namespace VALVABEX
                     {
                         structConfiguration st = this._astructConfigurations[i];
 
-                        // An entry is listed when any bit of its mask is set in its status byte.
+                        // An entry is listed when its bit (BitMask holds the bit number) is set in its status byte.
                         // Each ByteIndex in the table must stay below 9.
-                        if ((this._abyDeviceStatus[st.ByteIndex] & st.BitMask) != 0x00)
+                        if ((this._abyDeviceStatus[st.ByteIndex] & (1 << st.BitMask)) != 0x00)
                         {
                             ListViewItem itemDeviceStatus = new ListViewItem(new string[] { st.Description, st.Reason }, (int)enumImages.Fail);
                             this._lvErrorStatus.Items.Add(itemDeviceStatus);

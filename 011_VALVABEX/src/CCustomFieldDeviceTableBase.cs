@@ -109,7 +109,7 @@ namespace VALVABEX {
 		private const string				_cstrUnitLabelId_mA	= "en_unit_code_mA";
 		private const string				_cstrUnitLabelId_V	= "en_unit_code_V";
 
-		protected const string				_cstrManufacturerId						= "manufacturer_id_";
+		protected const string				_cstrManufacturerId						= "var_manufacturer_identification_";
 		/// <summary>
 		/// Placeholder text for the first cell of each row, such as "&lt;Manufacturer0&gt;", until
 		/// real data arrives.

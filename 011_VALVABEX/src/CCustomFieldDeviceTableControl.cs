@@ -21,11 +21,11 @@ namespace VALVABEX {
 		private const int					_ciControlWidth = 650;
 		
 		private const string			    _cstrDataTableName = "FieldDeviceTable";
-		private const string			    _cstrExpandedDeviceTypeCode	= "expanded_device_type_code_";
-		private const string			    _cstrDeviceId			= "device_id_";
-		private const string			    _cstrUniversalCommandRevisionLevel		= "universal_command_revision_level_";
-		private const string			    _cstrLongTag			= "long_tag_";
-		private const string			    _cstrShortAddr 			    = "var_sub_device_short_addr_";
+		private const string			    _cstrExpandedDeviceTypeCode	= "var_device_type_code_";
+		private const string			    _cstrDeviceId			= "var_device_identification_number_";
+		private const string			    _cstrUniversalCommandRevisionLevel		= "var_universal_command_rev_level_supported_";
+		private const string			    _cstrLongTag			= "var_tag_";
+		private const string			    _cstrShortAddr 			    = "var_adrc_short_address_";
 		#endregion Declarations
 
 		protected override void InitDataGrid() {

@@ -576,8 +576,10 @@ namespace DeviceDriver
 	/// <summary>HART time value: units of 1/32 ms since midnight, four bytes.</summary>
 	public class CAttrVarValueTimeValue4 : CAttrVarValueInteger
 	{
-		/// <summary>.NET ticks (100 ns) per HART time unit (1/32 ms).</summary>
-		private const long _clTicksPerUnit = TimeSpan.TicksPerMillisecond / 32;
+		/// <summary>HART time units (1/32 ms) per millisecond.</summary>
+		private const long _clUnitsPerMillisecond = 32;
+		/// <summary>The text form of the value.</summary>
+		private const string _csFormat = @"hh\:mm\:ss\.fff";
 
 		public CAttrVarValueTimeValue4() : base(0u, 4, false) { }
 		public CAttrVarValueTimeValue4(CAttrVarValueTimeValue4 src) : base(src) { }
@@ -585,13 +587,13 @@ namespace DeviceDriver
 
 		public static uint TicksToTimeValue(long ticks)
 		{
-			return (uint)((ticks % TimeSpan.TicksPerDay) / _clTicksPerUnit);
+			return (uint)((ticks % TimeSpan.TicksPerDay) * _clUnitsPerMillisecond / TimeSpan.TicksPerMillisecond);
 		}
 
 		/// <summary>The time of day as .NET ticks.</summary>
 		public void GetValueParts(out long ticks)
 		{
-			ticks = Convert.ToUInt32(_value) * _clTicksPerUnit;
+			ticks = Convert.ToUInt32(_value) * TimeSpan.TicksPerMillisecond / _clUnitsPerMillisecond;
 		}
 
 		public void SetValueParts(long ticks)
@@ -601,17 +603,28 @@ namespace DeviceDriver
 			FireUpdate();
 		}
 
-		/// <summary>A long is a time in .NET ticks, as GetValueParts hands it out; other numbers are HART units.</summary>
+		/// <summary>A long is a time in .NET ticks, as GetValueParts hands it out; a text is a time of day in the form
+		/// GetValueString gives; other numbers are HART units.</summary>
 		protected override object ConvertValue(object value)
 		{
+			if (value is string)
+			{
+				value = TimeSpan.ParseExact((string)value, _csFormat, CultureInfo.InvariantCulture).Ticks;
+			}
 			return (value is long) ? TicksToTimeValue((long)value) : base.ConvertValue(value);
+		}
+
+		protected override bool CheckValueType(object value)
+		{
+			TimeSpan time;
+			return (value is string) ? TimeSpan.TryParseExact((string)value, _csFormat, CultureInfo.InvariantCulture, out time) : base.CheckValueType(value);
 		}
 
 		public override string GetValueString()
 		{
 			long ticks;
 			GetValueParts(out ticks);
-			return new TimeSpan(ticks).ToString(@"hh\:mm\:ss\.fff", CultureInfo.InvariantCulture);
+			return new TimeSpan(ticks).ToString(_csFormat, CultureInfo.InvariantCulture);
 		}
 	}
 

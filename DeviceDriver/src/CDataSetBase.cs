@@ -316,6 +316,12 @@ namespace DeviceDriver
 			return AddMenu(tlo, null, validity, items, false);
 		}
 
+		/// <summary>The menu "name_i" of an indexed family, shown by the custom control its style names.</summary>
+		public CTLOmenu AddIndexedMenu(Enum tlo, int[] index, CAttrMenuStyle style)
+		{
+			return AddMenu(tlo, CDataBase.IndexedName(TloName(tlo), index), style, null, new string[0], false);
+		}
+
 		/// <summary>A menu whose items are shown but not edited.</summary>
 		public CTLOmenu AddMenuRO(Enum tlo, Array items)
 		{

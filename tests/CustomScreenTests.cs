@@ -1,0 +1,142 @@
+extern alias module;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Jigfdt.Fdt100;
+using SDKTYPELIBLib;
+using VALVABEX;
+using Xunit;
+using ZenbeFen.GenericUI;
+using ZenbeFen.GenericUI.Framework.Controls;
+using ZenbeFen.GenericUI.Framework.Interface;
+using ZenbeFen.GenericUI.MenuElementParameter;
+using static Tests.ScreenTests;
+
+namespace Tests
+{
+    /// <summary>014's custom screens (011) on the I/O module driver's data: the generic page on 014's SDK manager
+    /// shows a menu whose styled items the custom controls display.</summary>
+    [Collection("WinForms")]
+    public class CustomScreenTests
+    {
+        /// <summary>Shows the page on 014's SDK manager with the menu as root (offline data set) in a form, runs the
+        /// test on its display, then releases page and DTM.</summary>
+        private static void OnPage(string menu, Action<module::DDFDTFrameWork.DDFDTFrameWorkMain, Control> test)
+        {
+            var dtm = (module::DDFDTFrameWork.DDFDTFrameWorkMain)new FdtFrame.Frame(new List<string>().Add)
+                .Open(typeof(module::DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "IO1", null);
+            using (var form = new Form { Width = 1200, Height = 900 })
+            {
+                var page = new CGenericUserControl { Dock = DockStyle.Fill };
+                form.Controls.Add(page);
+                form.Show();
+                ((ISDKModule)page).Initialize("page", 2, "OnlineDataSet=False|RootMenu=" + menu, (ISDKManager)dtm.Components.GetComponent("SDKManager"));
+                Application.DoEvents();
+                test(dtm, (Control)((IViewContainer)page).View.Display);
+                ((IReleasable)page).Release();
+            }
+            ((IDtm)dtm).ReleaseDtm();
+        }
+
+        private static string Offline(module::DDFDTFrameWork.DDFDTFrameWorkMain dtm, string name)
+        {
+            Types.tAttributeFlags flags;
+            Types.tParamFlags parameterFlags;
+            var driver = dtm.DeviceDriver;
+            int valueId = driver.GetTLOAttributeId(driver.GetTLOId(name), (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
+            return ((Types.IAttrValueSingleValueBase)driver.TriggerObserve(valueId, Types.eOnOfflineIdx.Offline, out flags, out parameterFlags)).GetValueString();
+        }
+
+        private static readonly System.Reflection.MethodInfo _click = typeof(CMenuElementParameter).GetMethod("OnButtonClick",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(object), typeof(enumDeviceParameterButtonType) }, null);
+
+        /// <summary>Writes a value of the offline data set as the DTM's screens do (a device read would).</summary>
+        private static void Write(module::DDFDTFrameWork.DDFDTFrameWorkMain dtm, string name, object value)
+        {
+            var manager = (ISDKManager)dtm.Components.GetComponent("SDKManager");
+            manager.DDProcessing.ExecuteMenuObject(manager.GetObjectID(enumSDKAccessType.enumSdkAccessOffline, "root_menu_online_diagnosis"),
+                manager.GetObjectID(enumSDKAccessType.enumSdkAccessOffline, name), value, null);
+        }
+
+        /// <summary>The event notification page: five event controls, each on its message's values; Apply writes
+        /// the edited retry time into the driver's value.</summary>
+        [Fact]
+        public void EventControlShowsTheEventsValuesAndApplyWritesTheEditedOnes()
+        {
+            OnPage("menu_event_notification", (dtm, display) =>
+            {
+                Until(() => All(display).OfType<CCustomEventControl>().Count() == 5);
+                CCustomEventControl control = All(display).OfType<CCustomEventControl>().Single(c => c.Name.StartsWith("menu_event_notification_control_instantiation_1"));
+                CMenuElementParameter retry = All(control).OfType<CMenuElementParameter>().Single(r => r.Name == "var_event_notification_retry_time_edit_1");
+                string before = Offline(dtm, "var_event_notification_retry_time_1");
+                Until(() => before == (string)retry.EditorValue);
+
+                // The user edits the retry time: the row writes the edit copy, Apply the value.
+                retry.FindForm().Activate();
+                retry.Focus();
+                _click.Invoke(retry, new object[] { retry, enumDeviceParameterButtonType.Edit });
+                retry.EditorValue = "00:00:05.000";
+                _click.Invoke(retry, new object[] { retry, enumDeviceParameterButtonType.Confirm });
+                Until(() => Offline(dtm, "var_event_notification_retry_time_edit_1") != before);
+                All(control).OfType<Button>().Single(b => b.Name == "_buttonApply").PerformClick();
+                Until(() => Offline(dtm, "var_event_notification_retry_time_1") == "00:00:05.000");
+            });
+        }
+
+        /// <summary>The burst message page: ten burst controls; Apply writes the edited control code.</summary>
+        [Fact]
+        public void BurstModeControlApplyWritesTheEditedControlCode()
+        {
+            OnPage("menu_process_monitoring", (dtm, display) =>
+            {
+                Until(() => All(display).OfType<CCustomBurstModeControl>().Count() == 10);
+                CCustomBurstModeControl control = All(display).OfType<CCustomBurstModeControl>().Single(c => c.Name.StartsWith("menu_process_monitoring_control_instantiation_2"));
+                CMenuElementParameter period = All(control).OfType<CMenuElementParameter>().Single(r => r.Name == "var_burst_period_edit_2");
+                Until(() => Offline(dtm, "var_burst_period_2").Equals(period.EditorValue));
+
+                Write(dtm, "var_burst_mode_control_code_edit_2", (byte)4);
+                All(control).OfType<Button>().Single(b => b.Name == "_buttonApply").PerformClick();
+                Until(() => Offline(dtm, "var_burst_mode_control_code_2") == "4");
+            });
+        }
+
+        /// <summary>The diagnosis page: the NAMUR error status lists the fault of a set status bit of command 48;
+        /// the diagnostics view (ASM style, diagnostic.xml) shows it in its category.</summary>
+        [Fact]
+        public void DiagnosisShowsTheErrorStatusAndTheDiagnosticsViewOfTheStatusBits()
+        {
+            OnPage("root_menu_online_diagnosis", (dtm, display) =>
+            {
+                Until(() => All(display).OfType<CCustomDiagnosticControl>().Any() && All(display).OfType<CCustomErrorStatusControl>().Any());
+                ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
+                Control diagnostics = All(display).OfType<CDiagDisplayControl>().Single();
+                Until(() => All(diagnostics).Any(c => c.Visible && c.Text == "No fault"));
+
+                Write(dtm, "var_device_specific_status_1", (byte)0x02);
+                Until(() => list.Items.Cast<ListViewItem>().Any(i => i.Text == "Short circuit on Field Device connector" && i.IndentCount == 1));
+                Until(() => All(diagnostics).Any(c => c.Visible && c.Text == "Short circuit on Field Device connector"));
+                Assert.Contains(All(diagnostics), c => c.Visible && c.Text == "Installation faults, fault during start-up");
+            });
+        }
+
+        /// <summary>The power supply page: the field-device and power-supply tables show the detected sub-devices.</summary>
+        [Fact]
+        public void TablesShowTheDetectedSubDevices()
+        {
+            OnPage("menu_param_power_supply", (dtm, display) =>
+            {
+                Until(() => All(display).OfType<CCustomFieldDeviceTableControl>().Any() && All(display).OfType<CCustomPowerSupplyTableControl>().Any());
+                DataGrid field = All(All(display).OfType<CCustomFieldDeviceTableControl>().Single()).OfType<DataGrid>().Single();
+                Write(dtm, "var_manufacturer_identification_1", (ushort)0x26);
+                Write(dtm, "var_device_type_code_1", (ushort)0x2601);
+                Write(dtm, "var_tag_1", "PT-42");
+                Write(dtm, "var_number_of_devices_detected", (ushort)1);
+                DataTable rows = (DataTable)((DataView)field.DataSource).Table;
+                Until(() => "PT-42".Equals(rows.Rows[0][4]) && "0".Equals(rows.Rows[0][5]));
+                Assert.Equal(string.Empty, rows.Rows[1][4]);
+            });
+        }
+    }
+}
