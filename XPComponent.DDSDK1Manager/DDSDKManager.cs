@@ -12,6 +12,20 @@ using ZenbeFen.Communication;
 
 namespace XPComponent.DDSDK1Manager
 {
+    /// <summary>The communication module of a DTM whose device sits on a channel of its parent's gateway (014's
+    /// module on 012's slot): the driver's commands go to the gateway wrapped for that channel and come back
+    /// unwrapped.</summary>
+    public interface IGatewayTransfer
+    {
+        /// <summary>Wraps the driver's command for the gateway; send sends a command as it is and waits for the
+        /// answer (for what the wrapping must ask the gateway first). False where it cannot.</summary>
+        bool ConvertToGw(HARTTransactionInfo transaction, Func<HARTTransactionInfo, bool> send);
+
+        /// <summary>Unwraps the gateway's answer into the device's (response code, device status, data); false
+        /// where it holds none.</summary>
+        bool ConvertFromGw(HARTTransactionInfo transaction);
+    }
+
     /// <summary>The host of a DTM's device driver (the DTM's "SDKManager" component): the driver's requests to
     /// go online start the DTM's connect, its HART commands go through the DTM's transaction manager and its
     /// messages and progress go to the frame.</summary>
@@ -137,8 +151,9 @@ namespace XPComponent.DDSDK1Manager
         }
         #endregion
 
-        /// <summary>Sends the HART command through the DTM's communication and waits for the answer: response
-        /// code, device status, data; null when it failed or the DTM went offline.</summary>
+        /// <summary>Sends the HART command through the DTM's communication (wrapped where the communication module
+        /// is an IGatewayTransfer) and waits for the answer: response code, device status, data; null when it failed
+        /// or the DTM went offline.</summary>
         public byte[] Transfer(ushort usCmdNo, byte[] request)
         {
             WaitWhileConnecting();
@@ -148,15 +163,23 @@ namespace XPComponent.DDSDK1Manager
                 return null;
             }
             HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
-            Answer answer = new Answer();
-            if (!comm.TransactionManager.TransactionRequest(transaction, answer) || !Answered(answer)
-                || transaction.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)
+            IGatewayTransfer gateway = comm as IGatewayTransfer;
+            if ((gateway != null && !gateway.ConvertToGw(transaction, t => Send(comm, t))) || !Send(comm, transaction)
+                || (gateway != null && !gateway.ConvertFromGw(transaction)))
             {
                 return null;
             }
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
             response.AddRange(transaction.DataResponse ?? new byte[0]);
             return response.ToArray();
+        }
+
+        /// <summary>Sends the transaction as it is and waits for the parent's answer; false when none came.</summary>
+        private bool Send(CWBaseDeviceComm comm, HARTTransactionInfo transaction)
+        {
+            Answer answer = new Answer();
+            return comm.TransactionManager.TransactionRequest(transaction, answer) && Answered(answer)
+                && transaction.CommError == COMMUNICATION_ERROR.TRANSACTION_RESPONSE;
         }
 
         /// <summary>Waits for the transaction manager's answer as long as it takes (busy retries and the user's

@@ -1344,7 +1344,27 @@ namespace DDFDTFrameWork
         public void ReportTransactionResponse(BaseTransactionInfo tInfo)
         {
             CWHartGWChannelXmlConverter xmlConverter = XMLConverter as CWHartGWChannelXmlConverter;
-            HARTTransactionInfo hi = tInfo as HARTTransactionInfo;
+            ConvertFromGw(tInfo as HARTTransactionInfo);
+
+            // The child's CommRef is the one kept in the context (sending put the parent's into the
+            // transaction). The response is delivered only if a communication callback is still
+            // registered for it; otherwise it is dropped.
+            tInfo.CommRef = tInfo.ContextInfo.CommRef;
+            IFdtCommunicationEvents callBack = GetCommCallback(tInfo.CommRef);
+            if (callBack != null)
+            {
+                string fieldbusFrame = xmlConverter.ConvertTransactionResponse(tInfo);
+                callBack.OnTransactionResponse(tInfo.ContextInfo.OriginInvokeId, fieldbusFrame);
+            }
+
+        }
+
+        /// <summary>
+        /// Unwraps a command 77 reply into the sub-device's own command, response code, device status
+        /// and payload (CommError NO_ERROR), else marks it INVALID_FIELD_DATA.
+        /// </summary>
+        internal static void ConvertFromGw(HARTTransactionInfo hi)
+        {
             // A nonzero gateway response code with no comm error is still reported as a format
             // error, because the reply cannot be unwrapped into a child frame.
             if (((hi.CommandResponse != 0) || (hi.CommError != COMMUNICATION_ERROR.TRANSACTION_RESPONSE)))
@@ -1386,18 +1406,6 @@ namespace DDFDTFrameWork
                 // The child's answer is built from the unwrapped reply, without error.
                 hi.CommError = COMMUNICATION_ERROR.NO_ERROR;
             }
-
-            // The child's CommRef is the one kept in the context (sending put the parent's into the
-            // transaction). The response is delivered only if a communication callback is still
-            // registered for it; otherwise it is dropped.
-            tInfo.CommRef = tInfo.ContextInfo.CommRef;
-            IFdtCommunicationEvents callBack = GetCommCallback(tInfo.CommRef);
-            if (callBack != null)
-            {
-                string fieldbusFrame = xmlConverter.ConvertTransactionResponse(tInfo);
-                callBack.OnTransactionResponse(tInfo.ContextInfo.OriginInvokeId, fieldbusFrame);
-            }
-
         }
 
         /// <summary>
@@ -1414,68 +1422,77 @@ namespace DDFDTFrameWork
             bool isChildDevice = connectInfo != null && childDevice != null;
             if (isChildDevice)
             {
-                // copy data request
-                int dataLen = 0;
-                if(hti.DataRequest != null)
-                {
-                    dataLen = hti.DataRequest.Length;
-                }
-                // Frame length is the child data plus 11 fixed bytes: gateway short address,
-                // channel, preamble count, delimiter, five long-address bytes, command and byte
-                // count. Example: a 3-byte request to command 1 gives 14 bytes.
-                int childFrameLen = dataLen;
-                childFrameLen += _ciCmd77Overhead;
-                // extended commands need 2 more bytes
-                if (hti.Command > Byte.MaxValue)
-                {
-                    childFrameLen += _ciCmd16BitOverhead;
-                }
-                // Construct the HART multiplexer request
-                byte[] childCommand = new byte[childFrameLen];
-                int iChildCmd = 0;
-
-                int shortAddress = Convert.ToInt32(((CWBaseDeviceComm)CommModule).BusAddress);
-                childCommand[iChildCmd++] = (byte)shortAddress;
-                // Ch nr 0..x
-                childCommand[iChildCmd++] = (byte)_channelNumber;
-
-                childCommand[iChildCmd++] = _cbyHartPreambleCount;
-                childCommand[iChildCmd++] = _cbyHartDelimiter;
-
-                // Long address - downstream address
-                childCommand[iChildCmd++] = childDevice.MLongAdress[0];
-                childCommand[iChildCmd++] = childDevice.MLongAdress[1];
-                childCommand[iChildCmd++] = childDevice.MLongAdress[2];
-                childCommand[iChildCmd++] = childDevice.MLongAdress[3];
-                childCommand[iChildCmd++] = childDevice.MLongAdress[4];
-
-                if (hti.Command > Byte.MaxValue)
-                {
-                    childCommand[iChildCmd++] = _cbyCmd16Bit;   // Expanded command number
-                    // The byte count covers the two command-number bytes as well as the child
-                    // data, so it is dataLen + 2.
-                    childCommand[iChildCmd++] = (byte)(dataLen + _ciCmd16BitOverhead);  // data length
-                    childCommand[iChildCmd++] = (byte)((hti.Command >> 8) & 0xff);
-                    childCommand[iChildCmd++] = (byte)((hti.Command) & 0xff);
-                }
-                else
-                {
-                    childCommand[iChildCmd++] = (byte)(hti.Command & 0xff); // Classical command number
-                    childCommand[iChildCmd++] = (byte)dataLen;              // Data
-                }
-                // A null DataRequest counts as zero length, so nothing is copied and the frame
-                // ends at the byte count.
-                if (dataLen > 0)
-                {
-                    hti.DataRequest.CopyTo(childCommand, iChildCmd);
-                }
-                // The request is rewritten in place through ref: after this the frame seen
-                // downstream is command 77 to the gateway, not the child's own command.
-                hti.DataRequest = childCommand;
-
-                hti.Command = _cbyCmdSubDev;   // Pass through Request:  Command 77 (0x4d) Send Command to Sub-Device
+                ConvertToGw(hti, ((CWBaseDeviceComm)CommModule).BusAddress, _channelNumber, childDevice);
             }
             return isChildDevice;
+        }
+
+        /// <summary>
+        /// Wraps a HART request to the sub-device on the I/O card's channel into the gateway pass-through
+        /// command 77.
+        /// </summary>
+        internal static void ConvertToGw(HARTTransactionInfo hti, object busAddress, int channelNumber, SubDevice childDevice)
+        {
+            // copy data request
+            int dataLen = 0;
+            if(hti.DataRequest != null)
+            {
+                dataLen = hti.DataRequest.Length;
+            }
+            // Frame length is the child data plus 11 fixed bytes: gateway short address,
+            // channel, preamble count, delimiter, five long-address bytes, command and byte
+            // count. Example: a 3-byte request to command 1 gives 14 bytes.
+            int childFrameLen = dataLen;
+            childFrameLen += _ciCmd77Overhead;
+            // extended commands need 2 more bytes
+            if (hti.Command > Byte.MaxValue)
+            {
+                childFrameLen += _ciCmd16BitOverhead;
+            }
+            // Construct the HART multiplexer request
+            byte[] childCommand = new byte[childFrameLen];
+            int iChildCmd = 0;
+
+            int shortAddress = Convert.ToInt32(busAddress);
+            childCommand[iChildCmd++] = (byte)shortAddress;
+            // Ch nr 0..x
+            childCommand[iChildCmd++] = (byte)channelNumber;
+
+            childCommand[iChildCmd++] = _cbyHartPreambleCount;
+            childCommand[iChildCmd++] = _cbyHartDelimiter;
+
+            // Long address - downstream address
+            childCommand[iChildCmd++] = childDevice.MLongAdress[0];
+            childCommand[iChildCmd++] = childDevice.MLongAdress[1];
+            childCommand[iChildCmd++] = childDevice.MLongAdress[2];
+            childCommand[iChildCmd++] = childDevice.MLongAdress[3];
+            childCommand[iChildCmd++] = childDevice.MLongAdress[4];
+
+            if (hti.Command > Byte.MaxValue)
+            {
+                childCommand[iChildCmd++] = _cbyCmd16Bit;   // Expanded command number
+                // The byte count covers the two command-number bytes as well as the child
+                // data, so it is dataLen + 2.
+                childCommand[iChildCmd++] = (byte)(dataLen + _ciCmd16BitOverhead);  // data length
+                childCommand[iChildCmd++] = (byte)((hti.Command >> 8) & 0xff);
+                childCommand[iChildCmd++] = (byte)((hti.Command) & 0xff);
+            }
+            else
+            {
+                childCommand[iChildCmd++] = (byte)(hti.Command & 0xff); // Classical command number
+                childCommand[iChildCmd++] = (byte)dataLen;              // Data
+            }
+            // A null DataRequest counts as zero length, so nothing is copied and the frame
+            // ends at the byte count.
+            if (dataLen > 0)
+            {
+                hti.DataRequest.CopyTo(childCommand, iChildCmd);
+            }
+            // The request is rewritten in place: after this the frame seen
+            // downstream is command 77 to the gateway, not the child's own command.
+            hti.DataRequest = childCommand;
+
+            hti.Command = _cbyCmdSubDev;   // Pass through Request:  Command 77 (0x4d) Send Command to Sub-Device
         }
 
         /// <summary>

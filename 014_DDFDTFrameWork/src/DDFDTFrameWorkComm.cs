@@ -18,7 +18,7 @@ namespace DDFDTFrameWork
     /// device type this module expects.
     /// </summary>
     [ComVisible(false)]
-    public class DDFDTFrameWorkComm : CWBaseDeviceComm
+    public class DDFDTFrameWorkComm : CWBaseDeviceComm, XPComponent.DDSDK1Manager.IGatewayTransfer
     {
         // Id for Manufacture id as used from the DD (from DDS)
         private const int _ciManufactureIdEH = 17;
@@ -36,6 +36,10 @@ namespace DDFDTFrameWork
         internal const ushort _ConnectionTypeWireless   = 2;
         internal const string _cstrVarIdConnectionType  = "__DDC__CONNECTION_TYPE";
         internal const string _cstrVarIdDrDreadRetries = "__DDC__DR_DEAD_RETRIES";
+        /// <summary>The channel of its I/O card on which the gateway reaches the module itself.</summary>
+        private const byte _cbyModuleChannel = 0;
+        /// <summary>HART expanded command.</summary>
+        private const byte _cbyCmd16Bit = 31;
 
         public delegate void delOnHandleConnectResponse(bool bSuccess);
         public event DDFDTFrameWorkComm.delOnHandleConnectResponse OnHandleConnectResponse;
@@ -54,6 +58,11 @@ namespace DDFDTFrameWork
         /// not raise the finished event for the current upload or download.
         /// </summary>
         private bool _bUpDownloadCancelSuccess = false;
+
+        /// <summary>
+        /// The module itself behind the slot: its long address, learnt by command 75 once online (null until then).
+        /// </summary>
+        private SubDevice _module = null;
 
         public DDFDTFrameWorkComm()
             : base()
@@ -204,6 +213,10 @@ namespace DDFDTFrameWork
                     // The converter takes the device's long tag once the module is open.
                     converter.HARTTag = mainDTM.ReadVariableStringValue(_cstrTagId);
                 }
+            }
+            else if (newState == FDT_STATE.DISCONNECTED)
+            {
+                _module = null;
             }
             else if (newState == FDT_STATE.STATE_DEINITIALIZED)
             {
@@ -427,6 +440,40 @@ namespace DDFDTFrameWork
             Tracer.TraceOut();
 
             return ret;
+        }
+
+        /// <summary>
+        /// The driver's command to the module, wrapped in command 77 for the module on its I/O card as the
+        /// slot takes it; the module's long address is asked for by command 75 first.
+        /// </summary>
+        public bool ConvertToGw(HARTTransactionInfo hti, Func<HARTTransactionInfo, bool> send)
+        {
+            if (_module == null)
+            {
+                HARTTransactionInfo identity = HARTMakeTransaction(75, new byte[] { Convert.ToByte(BusAddress), _cbyModuleChannel, 0 });
+                HARTCmd75 cmd75 = send(identity) ? new HARTCmd75(Tracer, identity) : null;
+                if (cmd75 == null || !cmd75.ValidResponse)
+                {
+                    return false;
+                }
+                _module = new SubDevice { InfoCmd = cmd75 };
+            }
+            CDDFDTFrameworkChannel.ConvertToGw(hti, BusAddress, _cbyModuleChannel, _module);
+            return true;
+        }
+
+        /// <summary>
+        /// The module's answer out of the command 77 reply; the data of an expanded command's answer (31) starts
+        /// with its 16-bit number, which the driver's data does not hold.
+        /// </summary>
+        public bool ConvertFromGw(HARTTransactionInfo hti)
+        {
+            CDDFDTFrameworkChannel.ConvertFromGw(hti);
+            if (hti.Command == _cbyCmd16Bit && hti.DataResponse != null && hti.DataResponse.Length >= 2)
+            {
+                hti.DataResponse = hti.DataResponse.Skip(2).ToArray();
+            }
+            return hti.CommError == COMMUNICATION_ERROR.NO_ERROR;
         }
 
         public ushort ConnectionType

@@ -286,7 +286,7 @@ namespace DeviceDriver
 
 		protected virtual bool CheckValueRange(object value, CAttrVarValue lowerRange, CAttrVarValue upperRange)
 		{
-			if (value is string || value is byte[])
+			if (value is string || value is byte[] || value is DateTime)
 			{
 				return true;
 			}

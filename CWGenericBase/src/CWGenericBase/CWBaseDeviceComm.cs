@@ -261,11 +261,13 @@ namespace CWGenericBase
     {
         private readonly IFdtCommunication _fdtCommunication;
         private readonly Dictionary<string, BaseTransactionInfo> _pending = new Dictionary<string, BaseTransactionInfo>();
+        private readonly List<BaseTransactionInfo> _whileConnecting = new List<BaseTransactionInfo>();
 
         public CWTransactionManagerFDT(IFdtCommunication fdtCommunication, CWBaseDTM dtm)
         {
             _fdtCommunication = fdtCommunication;
             DTMModule = dtm;
+            dtm.Delegates.DelegateStateChanged += OnStateChanged;
         }
 
         public CWBaseDTM DTMModule { get; private set; }
@@ -290,7 +292,43 @@ namespace CWGenericBase
         public bool TransactionRequest(BaseTransactionInfo transaction, ITransactionCallback callback)
         {
             transaction.TBlock.Callback = callback;
+            lock (_whileConnecting)
+            {
+                FDT_STATE state = DTMModule.CurrentState;
+                if (transaction.TBlock.Type != TRANSACTION_TYPE.VALIDATION
+                    && (state == FDT_STATE.CONNECTING || state == FDT_STATE.CONNECT_SUCCESSFUL || state == FDT_STATE.VALIDATION))
+                {
+                    _whileConnecting.Add(transaction);
+                    return true;
+                }
+            }
             return OnSendTransaction(transaction);
+        }
+
+        /// <summary>A request made while the DTM connects goes out once it is online; it fails with the
+        /// connect.</summary>
+        private void OnStateChanged(FDT_STATE oldState, FDT_STATE newState)
+        {
+            List<BaseTransactionInfo> held;
+            lock (_whileConnecting)
+            {
+                if (newState != FDT_STATE.ONLINE && newState != FDT_STATE.DISCONNECTED)
+                {
+                    return;
+                }
+                held = new List<BaseTransactionInfo>(_whileConnecting);
+                _whileConnecting.Clear();
+            }
+            foreach (BaseTransactionInfo transaction in held)
+            {
+                if (newState == FDT_STATE.ONLINE)
+                {
+                    OnSendTransaction(transaction);
+                    continue;
+                }
+                transaction.CommError = COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED;
+                transaction.TBlock.Callback.OnTransactionResponse(transaction);
+            }
         }
 
         /// <summary>Builds the request document and sends it; false when the parent refuses it.</summary>

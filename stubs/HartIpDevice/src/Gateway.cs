@@ -27,6 +27,7 @@ namespace HartIpDevice
             public byte Card;
             public byte Channel;
             public HartDevice Device;
+            public IoModule Module;
             public float X, Y, Z;
         }
 
@@ -238,7 +239,7 @@ namespace HartIpDevice
             byte[] frame = request.Skip(3).Concat(new byte[1]).ToArray();
             frame[frame.Length - 1] = (byte)frame.Take(frame.Length - 1).Aggregate(0, (x, b) => x ^ b);
             HartFrame inner = HartFrame.ParseRequest(frame);
-            byte[] answer = inner == null ? null : sub.Device.Answer(inner);
+            byte[] answer = inner == null ? null : SubDeviceAnswer(sub, inner);
             if (answer == null)
             {
                 code = InvalidSelection;
