@@ -2,6 +2,8 @@ extern alias module;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Jigfdt.Fdt100;
@@ -137,6 +139,67 @@ namespace Tests
                 Until(() => "PT-42".Equals(rows.Rows[0][4]) && "0".Equals(rows.Rows[0][5]));
                 Assert.Equal(string.Empty, rows.Rows[1][4]);
             });
+        }
+
+        /// <summary>Online, against the module on the HART-IP device stand-in (the chain 010, 012 slot 3, 014): the
+        /// diagnosis page reads command 48 of the module, whose "not joined" bit the error status and the diagnostics
+        /// view show.</summary>
+        [Fact]
+        public void OnlineDiagnosisShowsTheModulesStatusFromTheDeviceStandIn()
+        {
+            Process device = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HartIpDevice.exe"),
+                "--ip 127.0.0.90 --manufacturer 93 --device-type 0x5DD4 --device-id 0x41 --tag GW-90 --sub-devices 3:0:93:0:0x333:MOD-3") { UseShellExecute = false });
+            var steps = new FdtFrame.DtmSteps(line => { });
+            var frame = new FdtFrame.Frame(steps.Log);
+            IDtm hartIp = frame.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
+            IDtm gateway = frame.Open(typeof(DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "GW", null);
+            var module = (module::DDFDTFrameWork.DDFDTFrameWorkMain)frame.Open(typeof(module::DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "MOD", null);
+            try
+            {
+                bool Step(IDtm dtm, string tag, params string[] words)
+                {
+                    int i = 1;
+                    return steps.Run(dtm, tag, words[0], () => words[i++], () => i < words.Length);
+                }
+                Assert.True(Step(gateway, "GW", "set", "var_tcpudp_address", "127.0.0.90"));
+                Assert.True(frame.AddChild(hartIp, frame.Channel(hartIp, null), "GW", gateway));
+                Assert.True(Step(module, "MOD", "set", "var_long_tag", "MOD-3"));
+                Assert.True(Step(module, "MOD", "dialogs", "off"));
+                Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD", module));
+                using (var form = new Form { Width = 1200, Height = 900 })
+                {
+                    var page = new CGenericUserControl { Dock = DockStyle.Fill };
+                    form.Controls.Add(page);
+                    form.Show();
+                    ((ISDKModule)page).Initialize("page", 9, "OnlineDataSet=True|RootMenu=root_menu_online_diagnosis", (ISDKManager)module.Components.GetComponent("SDKManager"));
+                    Control display = (Control)((IViewContainer)page).View.Display;
+                    UntilOnline(() => All(display).OfType<CDiagDisplayControl>().Any(d => All(d).Any(c => c.Visible && c.Text == "Not Joined (was Joining)")));
+                    ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
+                    Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.Text == "Not Joined (was Joining)");
+                    ((IReleasable)page).Release();
+                }
+            }
+            finally
+            {
+                frame.Release(module);
+                frame.Release(gateway);
+                frame.Release(hartIp);
+                device.Kill();
+                device.WaitForExit();
+                device.Dispose();
+            }
+        }
+
+        /// <summary>Waits up to 30 s (the chain connects first).</summary>
+        private static void UntilOnline(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 30000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.True(condition());
         }
     }
 }

@@ -599,7 +599,7 @@ namespace DeviceDriver
 				enumTLO.menu_param_power_supply, enumTLO.menu_process_monitoring, enumTLO.menu_event_notification };
 			AddMenu(enumTLO.root_menu_offline_parameterization, parameterization);
 			AddMenu(enumTLO.root_menu_online_parameterization, parameterization);
-			AddMenu(enumTLO.root_menu_online_diagnosis, new enumTLO[] { enumTLO.menu_diag_identification, enumTLO.menu_diag_health_status, enumTLO.menu_namur, enumTLO.menu_asm,
+			AddMenu(enumTLO.root_menu_online_diagnosis, new enumTLO[] { enumTLO.menu_diag_identification, enumTLO.menu_diag_health_status, enumTLO.menu_asm, enumTLO.menu_namur,
 				enumTLO.menu_diag_wired_communication, enumTLO.menu_diag_wireless_communication });
 			AddMenu(enumTLO.root_menu_online_lock, new enumTLO[] { enumTLO.var_lock_code, enumTLO.var_lock_status });
 			AddMenu(enumTLO.root_menu_online_reset, new enumTLO[] { enumTLO.method_reset });
