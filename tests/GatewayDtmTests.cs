@@ -276,10 +276,11 @@ namespace Tests
         }
 
         [Fact]
-        public void FunctionListHoldsAboutNotExecutableWhileOpen()
+        public void FunctionListHoldsItsFunctionsNotExecutableWhileOpen()
         {
             string functions = ((IDtm)_dtm).GetFunctions("");
-            Assert.Single(Regex.Matches(functions, "<fdt:Function "));
+            Assert.Matches("<fdt:StandardFunction functionId=\"4\"[^>]*progId=\"PFWHAADPSDKModule.PFWHAADPV02\"", functions);
+            Assert.Matches("functionId=\"33\"[^>]*status=\"ENABLED\"", functions);
             Assert.Matches("functionId=\"20002\"[^>]*status=\"ENABLED\"", functions);
 
             _dtm.ActiveX.OnActiveXChanged(true, 20002, "gui");

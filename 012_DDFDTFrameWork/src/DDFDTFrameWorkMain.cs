@@ -572,8 +572,18 @@ namespace DDFDTFrameWork
             CultureInfo locale = new CultureInfo(LanguageId, false);
             Thread.CurrentThread.CurrentUICulture = locale;
 
-            // The About entry shows as not executable while its window is open. OnActiveXChanged
+            // Each entry shows as not executable while its window is open. OnActiveXChanged
             // keeps _htOpenFunctions up to date and triggers the recalculation.
+            string common = LocalDefinitions.CINNERPROGID_STANDARD_UI;
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_ONLINE_PARAMETERIZE, String.Empty, String.Empty, _ciFunctionIdOnlineParam, FunctionStatus(_ciFunctionIdOnlineParam), common, _cstrInitOnline, DATASET.ONLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_OFFLINE_PARAMETERIZE, String.Empty, String.Empty, _ciFunctionIdOfflineParam, FunctionStatus(_ciFunctionIdOfflineParam), common, _cstrInitOffline, DATASET.OFFLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_OBSERVE, String.Empty, String.Empty, _ciFunctionIdObserve, FunctionStatus(_ciFunctionIdObserve), common, _cstrInitObserver, DATASET.ONLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_DIAGNOSIS, String.Empty, String.Empty, _ciFunctionIdDiagnosis, FunctionStatus(_ciFunctionIdDiagnosis), common, _cstrInitDiagnosis, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_reset), _cstrFDTNameReset, String.Empty, _ciFunctionIdReset, FunctionStatus(_ciFunctionIdReset), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitReset, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_self_test), _cstrFDTNameSelfTest, String.Empty, _ciFunctionIdSelfTest, FunctionStatus(_ciFunctionIdSelfTest), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSelfTest, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_set_dtm_addresses), _cstrFDTNameSetDTMAddress, String.Empty, _ciFunctionIdSetDTMAddress, FunctionStatus(_ciFunctionIdSetDTMAddress), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSetDTMAddress, DATASET.OFFLINE);
+            FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_set_device_addresses), _cstrFDTNameSetDeviceAddress, String.Empty, _ciFunctionIdSetDeviceAddress, FunctionStatus(_ciFunctionIdSetDeviceAddress), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSetDeviceAddress, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_auto_refresh), _cstrFDTNameAutoRefresh, String.Empty, _ciFunctionIdAutoRefresh, FunctionStatus(_ciFunctionIdAutoRefresh), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitAutoRefresh, DATASET.OFFLINE);
             FuncInfo.AddUserFunction(GetLabel(enumTLO.label_function_about), _cstrFDTNameAbout, String.Empty,
 					_ciFunctionIdAboutBox, !_htOpenFunctions.Contains(_ciFunctionIdAboutBox) ? STATUS.ENABLED : STATUS.RUNNING, 
 					FEATURE.FDT_FEATURE_ABOUT, _cstrInnerProgIdAbout, _cstrInitAbout, DATASET.OFFLINE, _cstrManufacturerIconPath);
@@ -581,6 +591,11 @@ namespace DDFDTFrameWork
 
             return true;
         }//CalculateFunctions
+
+        private STATUS FunctionStatus(int functionId)
+        {
+            return _htOpenFunctions.Contains(functionId) ? STATUS.RUNNING : STATUS.ENABLED;
+        }
 
         protected override bool HandleIDtmDocumentation_GetDocumentation(string strXMLFDTFunctionCall,
 			int functionId, ref string strXMLFDTDocumentation)

@@ -22,12 +22,8 @@ namespace DDFDTFrameWork
 		public const string DEVICEVENDORNAME = "DORDEVEL+QUADALIO GmbH";
 		/// <summary>デバイスベンダ名称定数</summary>
 		public const string VENDORNAME = "Dordevel+Quadalio";
-		/// <summary>DTMアドレス制御内部PROGID定数</summary>
-		public const string CINNERPROGID_DTM_ADDRESS = "SDKSetChildAddress.LBFBBackplanePFDtmAddrCtrl";
-		/// <summary>デバイスアドレス制御内部PROGID定数</summary>
-		public const string CINNERPROGID_DEVICE_ADDRESS = "SDKSetChildAddress.LBFBBackplanePFDevAddrCtrl";
 		/// <summary>標準UI内部PROGID定数</summary>
-		public const string CINNERPROGID_STANDARD_UI = "PFWGWSDKModule.LBFBBackplanePF";
+		public const string CINNERPROGID_STANDARD_UI = "PFWHAADPSDKModule.PFWHAADPV02";
 		/// <summary>Key定義</summary>
 		public const string DEVELOPERKEY = "DORDEVEL_QUADALIO_LBFB_Backplane";
 		/// <summary>デバイスグループ名定数定数</summary>

@@ -607,9 +607,22 @@ namespace DDFDTFrameWork
             CultureInfo cinf = new CultureInfo(LanguageId, false);
             Thread.CurrentThread.CurrentUICulture = cinf;
 
-            // Only the About entry is added back, marked running while its control is open.
+            // Every defined function is listed, each marked running while its control is open.
             FuncInfo.ClearAll();
 
+            string common = LocalDefinitions._cstrInnerProgIdCommon;
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_ONLINE_PARAMETERIZE, String.Empty, String.Empty, _ciFunctionIdOnlineParam, FunctionStatus(_ciFunctionIdOnlineParam), common, _cstrInitOnline, DATASET.ONLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_OFFLINE_PARAMETERIZE, String.Empty, String.Empty, _ciFunctionIdOfflineParam, FunctionStatus(_ciFunctionIdOfflineParam), common, _cstrInitOffline, DATASET.OFFLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_OBSERVE, String.Empty, String.Empty, _ciFunctionIdObserve, FunctionStatus(_ciFunctionIdObserve), common, _cstrInitObserve, DATASET.ONLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_FORCE, String.Empty, String.Empty, _ciFunctionIdSimulation, FunctionStatus(_ciFunctionIdSimulation), common, _cstrInitSimulation, DATASET.ONLINE);
+            FuncInfo.AddStandardFunction(APPLIDS.FDT_APPLIDS_DIAGNOSIS, String.Empty, String.Empty, _ciFunctionIdDiagnosis, FunctionStatus(_ciFunctionIdDiagnosis), common, _cstrInitDiagnosis, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionReset), _cstrFDTNameReset, String.Empty, _ciFunctionIdReset, FunctionStatus(_ciFunctionIdReset), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitReset, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionLockUnlock), _cstrFDTNameLockUnlock, String.Empty, _ciFunctionIdLockUnlock, FunctionStatus(_ciFunctionIdLockUnlock), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitLockUnlock, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionUpdateFirmware), _cstrFDTNameUpdateFirmware, String.Empty, _ciFunctionIdUpdateFirmware, FunctionStatus(_ciFunctionIdUpdateFirmware), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitUpdateFirmware, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionSetDTMAddress), _cstrFDTNameSetDTMAddress, String.Empty, _ciFunctionIdSetDTMAddress, FunctionStatus(_ciFunctionIdSetDTMAddress), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSetDTMAddress, DATASET.OFFLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionSetDeviceAddress), _cstrFDTNameSetDeviceAddress, String.Empty, _ciFunctionIdSetDeviceAddress, FunctionStatus(_ciFunctionIdSetDeviceAddress), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSetDeviceAddress, DATASET.OFFLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionENP), _cstrFDTNameENP, String.Empty, _ciFunctionIdDeviceDTMInfo, FunctionStatus(_ciFunctionIdDeviceDTMInfo), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitENP, DATASET.ONLINE);
+            FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionSelfTest), _cstrFDTNameSelfTest, String.Empty, _ciFunctionIdSelfTest, FunctionStatus(_ciFunctionIdSelfTest), FEATURE.FDT_FEATURE_BASIC, common, _cstrInitSelfTest, DATASET.ONLINE);
 			FuncInfo.AddUserFunction(GetLabel(_LabelIdFunctionAbout), 
 										_cstrFDTNameAbout, 
 										String.Empty, 
@@ -622,6 +635,11 @@ namespace DDFDTFrameWork
 										_cstrManufacturerIconPath);
 
             return true;
+        }
+
+        private STATUS FunctionStatus(int functionId)
+        {
+            return _htOpenFunctions.Contains(functionId) ? STATUS.RUNNING : STATUS.ENABLED;
         }
 
 

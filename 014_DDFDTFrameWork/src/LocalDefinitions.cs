@@ -51,17 +51,7 @@ namespace DDFDTFrameWork
         ///<summary>
         ///Prog ID of the common GUI container used for the device dtm and the gateway dtm
         ///</summary>      
-        public const string _cstrInnerProgIdCommon = "PFWHAADPSDKModule.LBFBModule";
-        
-        ///<summary>
-        ///Prog ID of the GUI container creating the specific DTM address window
-        ///</summary>
-        public const string _cstrInnerProgIdDtmAddress = "SDKSetChildAddress.LBFBModuleAddrCtrl";    
- 
-        ///<summary>
-        ///Prog ID of the GUI container creating the specific device address window
-        ///</summary>
-        public const string _cstrInnerProgIdDeviceAddress = "SDKSetChildAddress.LBFBModuleSetDeviceAddrCtrl";    
+        public const string _cstrInnerProgIdCommon = "PFWHAADPSDKModule.PFWHAADPV02";
         
         ///<summary>
         ///Prog ID of the GUI container creating the specific about window

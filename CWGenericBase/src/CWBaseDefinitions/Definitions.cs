@@ -99,6 +99,12 @@ namespace CWBaseDefinitions
     public enum APPLIDS
     {
         FDT_APPLIDS_DEVICE,
+        FDT_APPLIDS_ONLINE_PARAMETERIZE,
+        FDT_APPLIDS_OFFLINE_PARAMETERIZE,
+        FDT_APPLIDS_OBSERVE,
+        /// <summary>Simulation (forcing values).</summary>
+        FDT_APPLIDS_FORCE,
+        FDT_APPLIDS_DIAGNOSIS,
     }
 
     /// <summary>State of an entry of the DTM's function list.</summary>
