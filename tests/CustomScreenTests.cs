@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CWGuiControls;
 using Jigfdt.Fdt100;
 using SDKTYPELIBLib;
 using VALVABEX;
@@ -23,22 +24,40 @@ namespace Tests
     [Collection("WinForms")]
     public class CustomScreenTests
     {
-        /// <summary>Shows the page on 014's SDK manager with the menu as root (offline data set) in a form, runs the
-        /// test on its display, then releases page and DTM.</summary>
+        /// <summary>Opens the function of 014 as the frame does (the DTM names its GUI container, which hosts the
+        /// function's page on the DTM's SDK manager) in a form, selects the menu in the page's tree and runs the test
+        /// on the page's display.</summary>
+        private static void OnFunction(IDtm dtm, int functionId, string menu, Action<Control> test)
+        {
+            string call = "<FDT><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
+            using (var form = new Form { Width = 1200, Height = 900 })
+            {
+                var container = (GUIContainer)Activator.CreateInstance(GUIContainer.FindClass(((IDtmActiveXInformation)dtm).GetActiveXProgId(call), dtm.GetType().Assembly));
+                container.Dock = DockStyle.Fill;
+                form.Controls.Add(container);
+                form.Show();
+                Assert.True(((IFdtActiveX)container).Init(dtm, call));
+                IView view = ((IViewContainer)container.Controls[0]).View;
+                TreeView tree = All((Control)view).OfType<TreeView>().Single();
+                // The startup menu (a menu below the root) is selected first, then the user selects the menu.
+                Until(() => Node(tree.Nodes, menu) != null && tree.SelectedNode != null && tree.SelectedNode.Parent != null);
+                tree.SelectedNode = Node(tree.Nodes, menu);
+                test((Control)view.Display);
+                Assert.True(((IFdtActiveX)container).Release());
+            }
+        }
+
+        private static TreeNode Node(TreeNodeCollection nodes, string menu)
+        {
+            return nodes.Cast<TreeNode>().Select(n => ((CMenuItemContext)n.Tag).Name == menu ? n : Node(n.Nodes, menu)).FirstOrDefault(n => n != null);
+        }
+
+        /// <summary>014's offline parameterization (function 4) on a DTM of its own, showing the menu.</summary>
         private static void OnPage(string menu, Action<module::DDFDTFrameWork.DDFDTFrameWorkMain, Control> test)
         {
             var dtm = (module::DDFDTFrameWork.DDFDTFrameWorkMain)new FdtFrame.Frame(new List<string>().Add)
                 .Open(typeof(module::DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "IO1", null);
-            using (var form = new Form { Width = 1200, Height = 900 })
-            {
-                var page = new CGenericUserControl { Dock = DockStyle.Fill };
-                form.Controls.Add(page);
-                form.Show();
-                ((ISDKModule)page).Initialize("page", 2, "OnlineDataSet=False|RootMenu=" + menu, (ISDKManager)dtm.Components.GetComponent("SDKManager"));
-                Application.DoEvents();
-                test(dtm, (Control)((IViewContainer)page).View.Display);
-                ((IReleasable)page).Release();
-            }
+            OnFunction(dtm, 4, menu, display => test(dtm, display));
             ((IDtm)dtm).ReleaseDtm();
         }
 
@@ -104,25 +123,6 @@ namespace Tests
             });
         }
 
-        /// <summary>The diagnosis page: the NAMUR error status lists the fault of a set status bit of command 48;
-        /// the diagnostics view (ASM style, diagnostic.xml) shows it in its category.</summary>
-        [Fact]
-        public void DiagnosisShowsTheErrorStatusAndTheDiagnosticsViewOfTheStatusBits()
-        {
-            OnPage("root_menu_online_diagnosis", (dtm, display) =>
-            {
-                Until(() => All(display).OfType<CCustomDiagnosticControl>().Any() && All(display).OfType<CCustomErrorStatusControl>().Any());
-                ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
-                Control diagnostics = All(display).OfType<CDiagDisplayControl>().Single();
-                Until(() => All(diagnostics).Any(c => c.Visible && c.Text == "No fault"));
-
-                Write(dtm, "var_device_specific_status_1", (byte)0x02);
-                Until(() => list.Items.Cast<ListViewItem>().Any(i => i.Text == "Short circuit on Field Device connector" && i.IndentCount == 1));
-                Until(() => All(diagnostics).Any(c => c.Visible && c.Text == "Short circuit on Field Device connector"));
-                Assert.Contains(All(diagnostics), c => c.Visible && c.Text == "Installation faults, fault during start-up");
-            });
-        }
-
         /// <summary>The power supply page: the field-device and power-supply tables show the detected sub-devices.</summary>
         [Fact]
         public void TablesShowTheDetectedSubDevices()
@@ -142,8 +142,8 @@ namespace Tests
         }
 
         /// <summary>Online, against the module on the HART-IP device stand-in (the chain 010, 012 slot 3, 014): the
-        /// diagnosis page reads command 48 of the module, whose "not joined" bit the error status and the diagnostics
-        /// view show.</summary>
+        /// diagnosis (function 9) reads command 48 of the module, whose "not joined" bit the NAMUR error status lists
+        /// and the diagnostics view (ASM style, diagnostic.xml) shows in its category.</summary>
         [Fact]
         public void OnlineDiagnosisShowsTheModulesStatusFromTheDeviceStandIn()
         {
@@ -166,18 +166,14 @@ namespace Tests
                 Assert.True(Step(module, "MOD", "set", "var_long_tag", "MOD-3"));
                 Assert.True(Step(module, "MOD", "dialogs", "off"));
                 Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD", module));
-                using (var form = new Form { Width = 1200, Height = 900 })
+                Assert.True(Step(module, "MOD", "read", "var_long_tag"));
+                OnFunction(module, 9, "root_menu_online_diagnosis", display =>
                 {
-                    var page = new CGenericUserControl { Dock = DockStyle.Fill };
-                    form.Controls.Add(page);
-                    form.Show();
-                    ((ISDKModule)page).Initialize("page", 9, "OnlineDataSet=True|RootMenu=root_menu_online_diagnosis", (ISDKManager)module.Components.GetComponent("SDKManager"));
-                    Control display = (Control)((IViewContainer)page).View.Display;
                     UntilOnline(() => All(display).OfType<CDiagDisplayControl>().Any(d => All(d).Any(c => c.Visible && c.Text == "Not Joined (was Joining)")));
                     ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
-                    Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.Text == "Not Joined (was Joining)");
-                    ((IReleasable)page).Release();
-                }
+                    Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.Text == "Not Joined (was Joining)" && item.IndentCount == 1);
+                    Assert.Contains(All(All(display).OfType<CDiagDisplayControl>().Single()), c => c.Visible && c.Text == "Installation faults, fault during start-up");
+                });
             }
             finally
             {

@@ -252,7 +252,8 @@ namespace DeviceDriver
 					AddIndexedVariable(enumTLO.var_burst_device_variable_code_valvabex, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
 						new CAttrVarEnums(deviceVariableCodes));
 				}
-				AddIndexedVariable(enumTLO.var_burst_mode_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_burst_mode_control_code_off)));
+				AddIndexedVariable(enumTLO.var_burst_mode_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_burst_mode_control_code_off)),
+					CreateEnumItems(enumTLO.en_burst_mode_control_code_off, enumTLO.en_burst_mode_control_code_wireless));
 				AddIndexedVariable(enumTLO.var_burst_period_edit, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
 				AddIndexedVariable(enumTLO.var_burst_min_period_set, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
 				AddIndexedVariable(enumTLO.var_burst_max_period_set, idx, RW1_Storage, TimeValue(_cuiBurstMaxPeriodDefaultValue));
@@ -325,7 +326,8 @@ namespace DeviceDriver
 					maskSpecific[k] = AddIndexedVariable(enumTLO.var_event_mask_device_specific_status, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
 				}
 				AddIndexedVariable(enumTLO.var_event_notification_retry_time_edit, idx, RW1_Storage, TimeValue((uint)_ciEventNotificationRetryTimeDefaultValue));
-				AddIndexedVariable(enumTLO.var_event_notification_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)));
+				AddIndexedVariable(enumTLO.var_event_notification_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)),
+					CreateEnumItems(enumTLO.en_event_notification_control_code_off, enumTLO.en_event_notification_control_code_tdma_data_link_layer));
 				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_notification_retry_time_set, enumTLO.var_event_maximum_update_time_set,
 					enumTLO.var_event_cleared_reset_duration, enumTLO.var_event_cleared_reset_duration_set, enumTLO.var_event_activated_delay_set })
 				{
