@@ -1,16 +1,32 @@
 extern alias module;
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
+using CWBaseDefinitions;
+using CWGenericBase;
 using CWGuiControls;
+using FdtFrame;
 using Jigfdt.Fdt100;
 using Xunit;
 using ZenbeFen.GenericUI;
 
 namespace Tests
 {
-    /// <summary>014's functions as the frame stand-in offers and opens them.</summary>
+    /// <summary>014's function list, and its functions 33/34 (child DTM list / set addresses) as their screen opens
+    /// them, in the chain 010 → 012 slot 3 → 014 with a HART device (PT-42) on the module's channel 1, against the
+    /// HART-IP device stand-in as the gateway on 127.0.0.71.</summary>
+    [Collection("PfdcpTool")]
     public class ModuleAddressTests
     {
+        private static string Binary(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
+        }
+
         [Fact]
         public void FunctionListOffersTheParameterAndAddressFunctionsOnTheGenericPage()
         {
@@ -21,6 +37,87 @@ namespace Tests
             string progId = Regex.Match(functions, "functionId=\"4\"[^>]*progId=\"([^\"]+)\"").Groups[1].Value;
             Assert.Equal(typeof(CGenericUserControl), GUIContainer.FindClass(progId, dtm.GetType().Assembly));
             dtm.ReleaseDtm();
+        }
+
+        /// <summary>Runs the test on the chain with the device PT-42 filed on the module's channel 1.</summary>
+        private static void OnTheChain(Action<FdtFrame.Frame, DtmSteps, IDtm, ChildDevice> test)
+        {
+            using (Process device = Process.Start(new ProcessStartInfo(Binary("HartIpDevice.exe"),
+                "--ip 127.0.0.71 --manufacturer 93 --device-type 0x5DD4 --device-id 0x71 --tag GW-71 --sub-devices 3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42")
+                { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                device.StandardOutput.ReadLine();
+                var log = new StringBuilder();
+                var steps = new DtmSteps(line => { lock (log) { log.AppendLine(line); } });
+                var frame = new FdtFrame.Frame(steps.Log);
+                IDtm hartIp = frame.Open(Binary("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
+                IDtm gateway = frame.Open(Binary("DDFDTFrameWork.Gateway.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", "GW", null);
+                Step(steps, gateway, "set", "var_tcpudp_address", "127.0.0.71");
+                Assert.True(frame.AddChild(hartIp, frame.Channel(hartIp, null), "GW", gateway));
+                IDtm dtm = frame.Open(Binary("DDFDTFrameWork.IOModule.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", "MOD", null);
+                Step(steps, dtm, "set", "var_long_tag", "MOD-3");
+                Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD", dtm));
+                var child = new ChildDevice(File.ReadAllText(Binary("hart-device.xml")), steps.Log);
+                Assert.True(frame.AddChild(dtm, frame.Channel(dtm, "Channel 1"), "PT-42", child));
+                try
+                {
+                    test(frame, steps, dtm, child);
+                }
+                finally
+                {
+                    frame.Release(dtm);
+                    frame.Release(gateway);
+                    frame.Release(hartIp);
+                    device.Kill();
+                    device.WaitForExit();
+                }
+            }
+        }
+
+        private static void Step(DtmSteps steps, IDtm dtm, params string[] words)
+        {
+            int i = 1;
+            Assert.True(steps.Run(dtm, "MOD", words[0], () => words[i++], () => i < words.Length));
+        }
+
+        [Fact]
+        public void ChildDtmListIsWrittenAndAnEditSetsTheChildsTagAndAddress()
+        {
+            OnTheChain((frame, steps, dtm, child) =>
+            {
+                ((CWBaseDTM)dtm).ActiveX.OnActiveXChanged(true, 33, "gui");
+                Step(steps, dtm, "read", "AddressData");
+                Assert.NotNull(steps.Wait("<Device systemtag=\"PT-42\" name=\"HART device\" address=\"0\" tag=\"PT-42\" />", 0));
+                Step(steps, dtm, "set", "AddressDataUpdate", "<Devices><Device systemtag=\"PT-42\" newTag=\"PT-43\" newAddress=\"5\"/></Devices>", "online");
+                string parameters = ((IDtmParameter)child).GetParameters("FDT");
+                Assert.Contains("fdt:tag=\"PT-43\"", parameters);
+                Assert.Contains("slaveAddress=\"5\"", parameters);
+            });
+        }
+
+        [Fact]
+        public void DeviceAddressEditWritesThePollingAddressByCommands7And6In77()
+        {
+            OnTheChain((frame, steps, dtm, child) =>
+            {
+                ((CWBaseDTM)dtm).ActiveX.OnActiveXChanged(true, 34, "gui");
+                DateTime online = DateTime.UtcNow.AddSeconds(30);
+                while (((CWBaseDTM)dtm).CurrentState != FDT_STATE.ONLINE && DateTime.UtcNow < online)
+                {
+                    Thread.Sleep(100);
+                }
+                Step(steps, dtm, "read", "DeviceAddressData");
+                Assert.NotNull(steps.Wait("read DeviceAddressData: <?xml version=\"1.0\"?><Devices><Device systemtag=\"PT-42\"", 0));
+                Step(steps, dtm, "set", "DeviceAddressDataUpdate",
+                    "<Devices><Device address=\"0\" newAddress=\"7\" channel=\"1\" preamble=\"5\" iocard=\"3\" longaddress=\"9234000042\"/></Devices>", "online");
+                Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
+                DateTime end = DateTime.UtcNow.AddSeconds(20);
+                while (!child.Transaction(7, "").Contains("byteArray=\"0701\"") && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(200);
+                }
+                Assert.Contains("byteArray=\"0701\"", child.Transaction(7, ""));
+            });
         }
     }
 }

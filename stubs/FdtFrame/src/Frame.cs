@@ -155,24 +155,10 @@ namespace FdtFrame
         /// controls showed.</summary>
         public List<string> OpenScreen(IDtm dtm, int functionId, int closeAfterMs)
         {
-            string functionCall = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
-            string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
-            _log("GetActiveXProgId " + functionId + ": " + progId);
-            // The classes registered for COM: those loaded (with the DTM's references), then those installed beside the DTM.
-            LoadReferences(dtm.GetType().Assembly);
-            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
-                .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
-            Type type = find(AppDomain.CurrentDomain.GetAssemblies())
-                        ?? find(Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
-                            .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
-                            .Select(Assembly.LoadFrom));
-            if (type == null)
-            {
-                throw new InvalidOperationException("no loaded class has the ProgId " + progId);
-            }
-            var control = (Control)Activator.CreateInstance(type);
+            string functionCall = FunctionCall(functionId);
+            var control = CreateScreen(dtm, functionId, functionCall);
             var texts = new List<string>();
-            using (var form = new Form { Text = TagOf(dtm) + " - " + progId, Width = 800, Height = 600 })
+            using (var form = new Form { Text = TagOf(dtm) + " - " + functionId, Width = 800, Height = 600 })
             {
                 control.Dock = DockStyle.Fill;
                 form.Controls.Add(control);
@@ -198,6 +184,59 @@ namespace FdtFrame
                 }
             }
             return texts;
+        }
+
+        private Form _openForm;
+
+        /// <summary>Opens the function's user interface in a Form that stays open while the next steps run, until
+        /// <see cref="CloseFunction"/>.</summary>
+        public void OpenFunction(IDtm dtm, int functionId)
+        {
+            string functionCall = FunctionCall(functionId);
+            Control control = CreateScreen(dtm, functionId, functionCall);
+            _openForm = new Form { Text = TagOf(dtm) + " - " + functionId, Width = 800, Height = 600 };
+            control.Dock = DockStyle.Fill;
+            _openForm.Controls.Add(control);
+            _log("IFdtActiveX.Init: " + ((IFdtActiveX)control).Init(dtm, functionCall));
+            _openForm.Show();
+            Application.DoEvents();
+        }
+
+        /// <summary>The texts the open function's Form shows; then it is released and closed.</summary>
+        public List<string> CloseFunction()
+        {
+            var texts = new List<string>();
+            Application.DoEvents();
+            Collect(_openForm, texts);
+            _log("IFdtActiveX.Release: " + ((IFdtActiveX)_openForm.Controls[0]).Release());
+            _openForm.Dispose();
+            return texts;
+        }
+
+        private static string FunctionCall(int functionId)
+        {
+            return "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
+        }
+
+        /// <summary>The user interface (ActiveX control) the DTM names for the function.</summary>
+        private Control CreateScreen(IDtm dtm, int functionId, string functionCall)
+        {
+            string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
+            _log("GetActiveXProgId " + functionId + ": " + progId);
+            // The classes registered for COM: those loaded (with the DTM's references), then those installed beside the DTM.
+            LoadReferences(dtm.GetType().Assembly);
+            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
+                .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+            // Looking at a type can load a referenced assembly: the loaded ones are looked at once more.
+            Type type = find(AppDomain.CurrentDomain.GetAssemblies()) ?? find(AppDomain.CurrentDomain.GetAssemblies())
+                        ?? find(Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
+                            .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
+                            .Select(Assembly.LoadFrom));
+            if (type == null)
+            {
+                throw new InvalidOperationException("no loaded class has the ProgId " + progId);
+            }
+            return (Control)Activator.CreateInstance(type);
         }
 
         /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may

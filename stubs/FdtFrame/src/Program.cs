@@ -12,6 +12,7 @@
 //     scan | topology-scan   FDT 1.2.1 channel scan (HART-IP bus category) | FDT 1.2 topology scan
 //     screen FUNCTION [MS]   the function's user interface (ActiveX control) in a Form, closed after MS ms
 //                            (default 0: by the user)
+//     open FUNCTION | close  the function's user interface opened in a Form left open while the next steps run | closed
 //     save FILE.resx | release
 //     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
 //                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
@@ -137,6 +138,12 @@ namespace FdtFrame
                             Console.WriteLine("  " + text);
                         }
                         break;
+                    case "open":
+                        frame.OpenFunction(dtm, int.Parse(next()));
+                        break;
+                    case "close":
+                        frame.CloseFunction().ForEach(text => Console.WriteLine("  " + text));
+                        break;
                     case "save":
                         string saveFile = next();
                         Console.WriteLine("Save " + saveFile + ": " + frame.Save(dtm, saveFile));
@@ -160,7 +167,7 @@ namespace FdtFrame
 
         private static readonly string[] Steps =
         {
-            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close",
             "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }

@@ -1,6 +1,8 @@
 // Stand-in for a HART-IP field device (see Program.cs): the HART slave behind the HART-IP interface, answering the
 // universal commands a communication DTM sends (0, 1, 2, 3, 12, 13, 20) from the identity and process value it was
-// given. Another command is answered with response code 64 (command not implemented).
+// given, and the address writes a module DTM sends its channel devices: 6 (write polling address and loop current
+// mode), 7 (read them), 22 (write long tag); what they write is what later reads return. Another command is answered
+// with response code 64 (command not implemented).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,6 +18,7 @@ namespace HartIpDevice
         public ushort ExpandedDeviceType;
         public uint DeviceId;
         public byte PollAddress;
+        public byte LoopCurrentMode = 1;
         public byte DeviceRevision = 1;
         public byte SoftwareRevision = 1;
         public byte HardwareRevision = 1;
@@ -54,11 +57,11 @@ namespace HartIpDevice
             {
                 return gatewayAnswer;
             }
-            byte[] data = Data(request.Command);
+            byte[] data = Data(request.Command, request.Data);
             return data == null ? request.BuildResponse(NotImplemented, 0, new byte[0]) : request.BuildResponse(0, 0, data);
         }
 
-        private byte[] Data(byte command)
+        private byte[] Data(byte command, byte[] request)
         {
             var data = new List<byte>();
             switch (command)
@@ -97,6 +100,20 @@ namespace HartIpDevice
                     data.AddRange(Float(Current()));
                     data.Add(PrimaryUnit);
                     data.AddRange(Float(PrimaryValue));
+                    break;
+                case 6:
+                    PollAddress = request.Length > 0 ? request[0] : PollAddress;
+                    LoopCurrentMode = request.Length > 1 ? request[1] : LoopCurrentMode;
+                    data.Add(PollAddress);
+                    data.Add(LoopCurrentMode);
+                    break;
+                case 7:
+                    data.Add(PollAddress);
+                    data.Add(LoopCurrentMode);
+                    break;
+                case 22:
+                    LongTag = request.Length >= 32 ? Encoding.GetEncoding("ISO-8859-1").GetString(request, 0, 32).TrimEnd('\0') : LongTag;
+                    data.AddRange(Encoding.GetEncoding("ISO-8859-1").GetBytes(LongTag.PadRight(32, '\0')));
                     break;
                 case 12:
                     data.AddRange(PackedAscii(Message, 32));
