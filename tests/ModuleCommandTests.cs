@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Threading;
 using CWBaseDefinitions;
 using CWGenericBase;
 using FdtFrame;
@@ -19,6 +20,13 @@ namespace Tests
     [Collection("PfdcpTool")]
     public class ModuleCommandTests : IDisposable
     {
+        /// <summary>A firmware update file of the module's device revision (01) and version 0100, two blocks.</summary>
+        private static readonly string[] FirmwareFile =
+        {
+            ":10000000000102030405060708090A0B0C0D0E0F78", ":10001000101112131415161718191A1B1C1D1E1F68",
+            ":10010000404142434445464748494A4B4C4D4E4F77", ":00000001FF",
+        };
+
         private readonly StringBuilder log = new StringBuilder();
         private readonly StringBuilder deviceLog = new StringBuilder();
         private readonly DtmSteps steps;
@@ -93,25 +101,50 @@ namespace Tests
             }
         }
 
+        /// <summary>Asserts that the frame logged a line with the text (a DTM's event may come a moment later).</summary>
+        private void Seen(string text)
+        {
+            Assert.True(this.steps.Wait(text, 5000) != null, "not logged: " + text);
+        }
+
+        /// <summary>Asserts that the device stand-in printed a line with the text (its output comes a moment later).</summary>
+        private void DeviceSaw(string text)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(5);
+            while (!this.DeviceLogged().Contains(text) && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Contains(text, this.DeviceLogged());
+        }
+
+        /// <summary>The text of the last logged line that starts with the prefix, after it.</summary>
+        private string LoggedValue(string prefix)
+        {
+            string line = Array.FindLast(this.Logged().Split('\n'), l => l.StartsWith(prefix, StringComparison.Ordinal));
+            return line == null ? null : line.Substring(prefix.Length).Trim();
+        }
+
         private void Step(IDtm dtm, params string[] words)
         {
             int i = 1;
             Assert.True(this.steps.Run(dtm, dtm == this.module ? "MOD" : "GW", words[0], () => words[i++], () => i < words.Length));
         }
 
+
         [Fact]
         public void UploadReadsTheModuleAndDownloadWritesWhatALaterReadGetsBack()
         {
             this.Step(this.module, "upload");
-            Assert.Contains("OnUploadFinished MOD upload-1: True", this.Logged());
+            this.Seen("OnUploadFinished MOD upload-1: True");
             this.Step(this.module, "read", "var_network_id", "offline");
-            Assert.Contains("read var_network_id offline: 0", this.Logged());
+            this.Seen("read var_network_id offline: 0");
             this.Step(this.module, "set", "var_message", "DOWN LOADED");
             this.Step(this.module, "download");
-            Assert.Contains("OnDownloadFinished MOD download-2: True", this.Logged());
+            this.Seen("OnDownloadFinished MOD download-2: True");
             this.Step(this.module, "read", "var_message");
-            Assert.Contains("read var_message: DOWN LOADED (", this.Logged());
-            Assert.Contains("module MOD-3 command 17 ", this.DeviceLogged());
+            this.Seen("read var_message: DOWN LOADED (");
+            this.DeviceSaw("module MOD-3 command 17 ");
         }
 
         [Fact]
@@ -119,6 +152,87 @@ namespace Tests
         {
             Assert.Contains("<ScanIdentification ", this.frame.Scan(this.frame.Channel(this.module, "Channel 1"), ChildDevice.HartProtocolId, 30000));
             Assert.Equal(FDT_STATE.ONLINE, ((CWBaseDTM)this.module).CurrentState);
+        }
+
+        [Fact]
+        public void TheBurstAndEventWritesReachTheModuleWhichAnswersWithTheWrittenValues()
+        {
+            foreach (string[] job in new[]
+            {
+                new[] { "method_write_edit_burst_0", "var_burst_max_period_0", "module MOD-3 command 103 [00-" },
+                new[] { "method_write_edit_event_0", "var_event_debounce_interval_0", "module MOD-3 command 117 [00-" },
+            })
+            {
+                this.Step(this.module, "method", job[0]);
+                this.Seen("method " + job[0] + ": OK");
+                this.Step(this.module, "sleep", "500");
+                this.Step(this.module, "read", job[1]);
+                this.Step(this.module, "read", job[1], "offline");
+                Assert.StartsWith(this.LoggedValue("read " + job[1] + " offline:") + " (", this.LoggedValue("read " + job[1] + ":"));
+                this.DeviceSaw(job[2]);
+            }
+        }
+
+        [Fact]
+        public void TheJoinKeyAndModeJoinTheModuleWhichThenRefusesANewKey()
+        {
+            this.Step(this.module, "set", "var_join_key_1", "12345", "online");
+            this.Step(this.module, "set", "var_join_mode", "1", "online");
+            this.Step(this.module, "method", "method_join_network");
+            this.Seen("Join values written to device.");
+            this.Step(this.module, "read", "var_join_status");
+            this.Seen("read var_join_status: 1280 (");
+            this.Step(this.module, "set", "var_join_key_1", "777", "online");
+            this.Seen("set var_join_key_1: FLAG_ACTION_ERR");
+        }
+
+        [Fact]
+        public void TheLockReachesTheModuleWhichThenRefusesMethods()
+        {
+            this.Step(this.module, "set", "var_lock_code", "1", "online");
+            this.Step(this.module, "read", "var_lock_status");
+            this.Seen("read var_lock_status: 1 (");
+            this.Step(this.module, "method", "method_perform_self_test");
+            this.Seen("method method_perform_self_test: enResultCancel");
+            this.Step(this.module, "set", "var_lock_code", "0", "online");
+            this.DeviceSaw("module MOD-3 command 71 [00] answered 0");
+        }
+
+        [Fact]
+        public void SelfTestBatteryChangeAndResetReachTheModule()
+        {
+            // A method tells its end just before it is idle again.
+            this.Step(this.module, "method", "method_perform_self_test");
+            this.Step(this.module, "sleep", "500");
+            this.Step(this.module, "method", "method_battery_changed");
+            this.Step(this.module, "sleep", "500");
+            this.Step(this.module, "method", "method_reset");
+            this.Seen("method method_perform_self_test: OK");
+            this.Seen("method method_battery_changed: OK");
+            this.Seen("method method_reset: OK");
+            this.DeviceSaw("module MOD-3 command 41 ");
+            this.DeviceSaw("module MOD-3 command 173 ");
+            this.DeviceSaw("module MOD-3 command 42 ");
+        }
+
+        [Fact]
+        public void TheFirmwareUpdateSendsTheFileBlockByBlock()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "modcmd-fw", "iomodule_010000-0100.hex");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllLines(file, FirmwareFile);
+            this.Step(this.module, "set", "var_firmware_update_file_ftp_url", "file://" + file, "online");
+            this.Step(this.module, "method", "method_update_firmware");
+            this.Seen("Software update succeeded.");
+            this.DeviceSaw("module MOD-3 command 112 [81-00-10-01-00-00-40-41-42-43-44-45-46-47-48-49-4A-4B-4C-4D-4E-4F]");
+        }
+
+        [Fact]
+        public void TheOnlinePrintUploadsFromTheModule()
+        {
+            string call = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"2\"/></FDT>";
+            Assert.Contains("module=\"standardModuleOnlinePrint\"", ((IDtmDocumentation)this.module).GetDocumentation(call));
+            this.DeviceSaw("module MOD-3 command 20 ");
         }
     }
 }

@@ -2,7 +2,7 @@
 // small in-memory network of sub-devices (I/O card, channel, identity, long tag, coordinates) given on the command
 // line, and answers the gateway commands the backplane DTM and its driver send from that network:
 //   12 and 20 message and long tag in the gateway's own forms (32 ASCII characters, 32 packed characters), 74 I/O system capabilities, 84 sub-device identity summary, 106 flush delayed responses, 77 a command passed to
-//   a sub-device (the sub-device answers it as a HART device), 145 sub-device identity (index 0 the gateway itself),
+//   a sub-device (the sub-device answers it as a HART device; the module on a card's channel 0 as IoModule.cs says), 145 sub-device identity (index 0 the gateway itself),
 //   42 reset, 48 additional status, 135 HART interface settings (the DIP switches), 164 join key (written and read),
 //   192 key change progress, 171 device statistics, 174 path statistics (none kept), 175 cached device parameters,
 //   176 coordinates of the device with a long tag.

@@ -9,7 +9,7 @@
 //   41 self test, 42 reset (ends a temporary lock); 48 additional status (not joined, no join key set); 71/76 lock;
 //   768 join key (refused with 16 once joined), 769 join status, 771 join mode (joins once a key is set), 799
 //   advertising; 102-109 burst messages (105 reads back what 102-104 and 107-109 wrote); 102 and 115-118 event
-//   notifications; 111/112 block transfer (the bytes sent through an open port are kept); 172/173 values by index
+//   notifications; 111/112 block transfer (the bytes sent through a port since it was opened are kept); 172/173 values by index
 //   (written, then read back; zeros before); 74, 75, 77, 84 as the gateway answers them. An expanded command comes in
 //   command 31 with its number first.
 using System;
@@ -62,7 +62,6 @@ namespace HartIpDevice
             private const byte NoJoinKeySet = 0x08;
             private const ushort JoinedAndOperating = 0x0100 | 0x0400;
             private const byte PortOpen = 1;
-            private const byte PortClosed = 4;
             private const int IndexedValueLength = 32;
             private const int EventMaskCount = 26;
 
@@ -77,12 +76,12 @@ namespace HartIpDevice
             private readonly Dictionary<int, byte[]> _indexed = new Dictionary<int, byte[]>();
             private readonly Dictionary<byte, byte[]> _reportedSubDevice = new Dictionary<byte, byte[]>();
             private readonly Dictionary<byte, Dictionary<int, byte[]>> _messages = new Dictionary<byte, Dictionary<int, byte[]>>();
-            private readonly List<byte> _transferred = new List<byte>();
+            private readonly Dictionary<byte, List<byte>> _transferred = new Dictionary<byte, List<byte>>();
+            private readonly Dictionary<byte, byte> _portFunction = new Dictionary<byte, byte>();
             private byte _lockCode;
             private bool _joinKeySet;
             private bool _joined;
             private byte _joinMode;
-            private byte _port = PortClosed;
 
             public IoModule(Gateway gateway, HartDevice device)
             {
@@ -197,21 +196,22 @@ namespace HartIpDevice
                         {
                             return request;
                         }
-                        _port = request[1];
-                        if (_port == PortOpen)
+                        _portFunction[request[0]] = request[1];
+                        if (request[1] == PortOpen)
                         {
-                            _transferred.Clear();
+                            _transferred[request[0]] = new List<byte>();
                         }
-                        return new[] { request[0], _port, request[2] }.Concat(UInt2(_transferred.Count)).ToArray();
+                        return new[] { request[0], request[1], request[2] }.Concat(UInt2(Transferred(request[0]).Count)).ToArray();
                     case 112:
                         // port, function, byte count, master byte count, slave byte count expected, data
-                        if (_port != PortOpen)
+                        byte function;
+                        if (request.Length < 6 || !_portFunction.TryGetValue(request[0], out function) || function != PortOpen)
                         {
                             code = InvalidSelection;
                             return new byte[0];
                         }
-                        _transferred.AddRange(request.Skip(6));
-                        return new[] { request[0], request[1], (byte)0 }.Concat(UInt2(_transferred.Count)).Concat(new byte[] { 0 }).ToArray();
+                        Transferred(request[0]).AddRange(request.Skip(6));
+                        return new[] { request[0], request[1], (byte)0 }.Concat(UInt2(Transferred(request[0]).Count)).Concat(new byte[] { 0 }).ToArray();
                     case 172:
                         byte[] value;
                         return request.Concat(_indexed.TryGetValue(Index(request), out value) ? value : new byte[IndexedValueLength]).ToArray();
@@ -283,6 +283,17 @@ namespace HartIpDevice
                 data.AddRange(Written(message, 117, 12));
                 data.AddRange(Written(message, 116, EventMaskCount));
                 return data.ToArray();
+            }
+
+            /// <summary>The bytes sent through the port since it was opened.</summary>
+            private List<byte> Transferred(byte port)
+            {
+                List<byte> bytes;
+                if (!_transferred.TryGetValue(port, out bytes))
+                {
+                    _transferred[port] = bytes = new List<byte>();
+                }
+                return bytes;
             }
 
             private static int Index(byte[] request)
