@@ -16,9 +16,9 @@ using ZenbeFen.GenericUI;
 
 namespace Tests
 {
-    /// <summary>014's function list, and its functions 33/34 (child DTM list / set addresses) as their screen opens
-    /// them, in the chain 010 → 012 slot 3 → 014 with a HART device (PT-42) on the module's channel 1, against the
-    /// HART-IP device stand-in as the gateway on 127.0.0.71.</summary>
+    /// <summary>014's function list, and the functions 33/34 (child DTM list / set addresses) of 014 and 012 as their
+    /// screen opens them (the container tells the DTM), in the chain 010 → 012 → 014 against the HART-IP device
+    /// stand-in as the gateway on 127.0.0.71.</summary>
     [Collection("PfdcpTool")]
     public class ModuleAddressTests
     {
@@ -39,21 +39,40 @@ namespace Tests
             dtm.ReleaseDtm();
         }
 
-        /// <summary>Runs the test on the chain with the device PT-42 filed on the module's channel 1.</summary>
-        private static void OnTheChain(Action<FdtFrame.Frame, DtmSteps, IDtm, ChildDevice> test)
+        /// <summary>Runs the test on 010 → 012 against the gateway stand-in (the module MOD-3 on I/O card 3 with the
+        /// HART device PT-42 on its channel 1, the module MOD-4 on card 4).</summary>
+        private static void OnTheGateway(Action<FdtFrame.Frame, DtmSteps, IDtm> test)
         {
             using (Process device = Process.Start(new ProcessStartInfo(Binary("HartIpDevice.exe"),
-                "--ip 127.0.0.71 --manufacturer 93 --device-type 0x5DD4 --device-id 0x71 --tag GW-71 --sub-devices 3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42")
+                "--ip 127.0.0.71 --manufacturer 93 --device-type 0x5DD4 --device-id 0x71 --tag GW-71 --sub-devices 3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42,4:1:93:0x1234:0x102:MOD-4")
                 { UseShellExecute = false, RedirectStandardOutput = true }))
             {
                 device.StandardOutput.ReadLine();
-                var log = new StringBuilder();
-                var steps = new DtmSteps(line => { lock (log) { log.AppendLine(line); } });
+                var steps = new DtmSteps(line => { });
                 var frame = new FdtFrame.Frame(steps.Log);
                 IDtm hartIp = frame.Open(Binary("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
                 IDtm gateway = frame.Open(Binary("DDFDTFrameWork.Gateway.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", "GW", null);
                 Step(steps, gateway, "set", "var_tcpudp_address", "127.0.0.71");
                 Assert.True(frame.AddChild(hartIp, frame.Channel(hartIp, null), "GW", gateway));
+                try
+                {
+                    test(frame, steps, gateway);
+                }
+                finally
+                {
+                    frame.Release(gateway);
+                    frame.Release(hartIp);
+                    device.Kill();
+                    device.WaitForExit();
+                }
+            }
+        }
+
+        /// <summary>Runs the test with 014 (MOD-3) below 012's slot 3 and the device PT-42 filed on its channel 1.</summary>
+        private static void OnTheChain(Action<FdtFrame.Frame, DtmSteps, IDtm, ChildDevice> test)
+        {
+            OnTheGateway((frame, steps, gateway) =>
+            {
                 IDtm dtm = frame.Open(Binary("DDFDTFrameWork.IOModule.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", "MOD", null);
                 Step(steps, dtm, "set", "var_long_tag", "MOD-3");
                 Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD", dtm));
@@ -66,12 +85,8 @@ namespace Tests
                 finally
                 {
                     frame.Release(dtm);
-                    frame.Release(gateway);
-                    frame.Release(hartIp);
-                    device.Kill();
-                    device.WaitForExit();
                 }
-            }
+            });
         }
 
         private static void Step(DtmSteps steps, IDtm dtm, params string[] words)
@@ -117,6 +132,43 @@ namespace Tests
                     Thread.Sleep(200);
                 }
                 Assert.Contains("byteArray=\"0701\"", child.Transaction(7, ""));
+            });
+        }
+
+        [Fact]
+        public void BackplaneChildListIsWrittenAndAnEditSetsTheModulesTagAndAddress()
+        {
+            OnTheGateway((frame, steps, gateway) =>
+            {
+                var module = new ChildDevice(File.ReadAllText(Binary("module-device.xml")), steps.Log);
+                Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD-3", module));
+                ((CWBaseDTM)gateway).ActiveX.OnActiveXChanged(true, 33, "gui");
+                Step(steps, gateway, "read", "var_sub_dtm_read_address_data", "offline");
+                Assert.NotNull(steps.Wait("<Device systemtag=\"MOD-3\" name=\"LBFB IO Module\" address=\"3\" tag=\"MOD-3\" />", 0));
+                Step(steps, gateway, "set", "var_sub_dtm_write_address_data", "<Devices><Device systemtag=\"MOD-3\" newTag=\"MOD-5\" newAddress=\"5\"/></Devices>");
+                string parameters = ((IDtmParameter)module).GetParameters("FDT");
+                Assert.Contains("tag=\"MOD-5\"", parameters);
+                Assert.Contains("slaveAddress=\"5\"", parameters);
+            });
+        }
+
+        [Fact]
+        public void BackplaneDeviceAddressEditWritesTheLongTagByCommand22In77()
+        {
+            OnTheGateway((frame, steps, gateway) =>
+            {
+                ((CWBaseDTM)gateway).ActiveX.OnActiveXChanged(true, 34, "gui");
+                Step(steps, gateway, "method", "method_read_instrument_list");    // online, as the screen's list is
+                Step(steps, gateway, "set", "var_sub_device_write_address_data", "<InstrumentItemList xmlns=\"http://tempuri.org/controllist.xsd\">"
+                    + "<InstrumentItems IOCard=\"4\" Channel=\"1\" ExpandedDeviceTypeCode=\"4660\" DeviceId=\"258\" LongTag=\"MOD-44\"/></InstrumentItemList>", "online");
+                DateTime end = DateTime.UtcNow.AddSeconds(20);
+                do
+                {
+                    Step(steps, gateway, "method", "method_read_instrument_list");
+                    Step(steps, gateway, "read", "var_instrument_item_list");
+                }
+                while (steps.Wait("LongTag=\"MOD-44\"", 0) == null && DateTime.UtcNow < end);
+                Assert.NotNull(steps.Wait("LongTag=\"MOD-44\"", 0));
             });
         }
     }

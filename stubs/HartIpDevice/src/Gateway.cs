@@ -236,6 +236,8 @@ namespace HartIpDevice
                 return new byte[0];
             }
             byte[] frame = request.Skip(3).Concat(new byte[1]).ToArray();
+            // The gateway takes the delimiter's long-frame bit alone (012 sends 0x80, 014 0x82), as 012's own reading does.
+            frame[0] = (byte)((frame[0] & 0x80) | 0x02);
             frame[frame.Length - 1] = (byte)frame.Take(frame.Length - 1).Aggregate(0, (x, b) => x ^ b);
             HartFrame inner = HartFrame.ParseRequest(frame);
             byte[] answer = inner == null ? null : sub.Device.Answer(inner);
