@@ -22,6 +22,10 @@ namespace DDFDTFrameWork
 		public const string DEVICEVENDORNAME = "DORDEVEL+QUADALIO GmbH";
 		/// <summary>デバイスベンダ名称定数</summary>
 		public const string VENDORNAME = "Dordevel+Quadalio";
+		/// <summary>DTMアドレス制御内部PROGID定数</summary>
+		public const string CINNERPROGID_DTM_ADDRESS = "SDKSetChildAddress.LBFBBackplanePFDtmAddrCtrl";
+		/// <summary>デバイスアドレス制御内部PROGID定数</summary>
+		public const string CINNERPROGID_DEVICE_ADDRESS = "SDKSetChildAddress.LBFBBackplanePFDevAddrCtrl";
 		/// <summary>標準UI内部PROGID定数</summary>
 		public const string CINNERPROGID_STANDARD_UI = "PFWHAADPSDKModule.PFWHAADPV02";
 		/// <summary>Key定義</summary>

@@ -54,6 +54,16 @@ namespace DDFDTFrameWork
         public const string _cstrInnerProgIdCommon = "PFWHAADPSDKModule.PFWHAADPV02";
         
         ///<summary>
+        ///Prog ID of the GUI container creating the specific DTM address window
+        ///</summary>
+        public const string _cstrInnerProgIdDtmAddress = "SDKSetChildAddress.LBFBModuleAddrCtrl";    
+ 
+        ///<summary>
+        ///Prog ID of the GUI container creating the specific device address window
+        ///</summary>
+        public const string _cstrInnerProgIdDeviceAddress = "SDKSetChildAddress.LBFBModuleSetDeviceAddrCtrl";    
+        
+        ///<summary>
         ///Prog ID of the GUI container creating the specific about window
         ///</summary>
         public const string _cstrInnerProgIdAbout = "ZenbeFen.AboutBox.LBFBModuleAboutBox";   
