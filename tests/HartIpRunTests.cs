@@ -45,7 +45,7 @@ namespace Tests
             }
         }
 
-        private static Process Start(string exe, string args)
+        internal static Process Start(string exe, string args)
         {
             var process = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe), args)
             {
@@ -56,7 +56,7 @@ namespace Tests
             return process;
         }
 
-        private static void Stop(Process process)
+        internal static void Stop(Process process)
         {
             process.Kill();
             process.WaitForExit();

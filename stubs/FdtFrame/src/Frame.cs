@@ -32,6 +32,8 @@ namespace FdtFrame
         private int _invokeCount;
 
         private readonly List<string> _dtmFolders = new List<string>();
+        private readonly ManualResetEvent _screenShown = new ManualResetEvent(false);
+        private Form _screen;
 
         public Frame(Action<string> log)
         {
@@ -172,7 +174,7 @@ namespace FdtFrame
             }
             var control = (Control)Activator.CreateInstance(type);
             var texts = new List<string>();
-            using (var form = new Form { Text = TagOf(dtm) + " - " + progId, Width = 800, Height = 600 })
+            using (var form = new Form { Text = TagOf(dtm) + " - " + progId, Width = 1000, Height = 700 })
             {
                 control.Dock = DockStyle.Fill;
                 form.Controls.Add(control);
@@ -188,8 +190,17 @@ namespace FdtFrame
                     Collect(form, texts);
                     form.Close();
                 };
-                form.Shown += (sender, e) => { if (closeAfterMs > 0) timer.Start(); };
-                form.FormClosing += (sender, e) => { if (texts.Count == 0) Collect(form, texts); };
+                form.Shown += (sender, e) =>
+                {
+                    _screen = form;
+                    _screenShown.Set();
+                    if (closeAfterMs > 0) timer.Start();
+                };
+                form.FormClosing += (sender, e) =>
+                {
+                    _screenShown.Reset();
+                    if (texts.Count == 0) Collect(form, texts);
+                };
                 Application.Run(form);
                 timer.Dispose();
                 if (activeX != null)
@@ -198,6 +209,40 @@ namespace FdtFrame
                 }
             }
             return texts;
+        }
+
+        /// <summary>Opens the screen as <see cref="OpenScreen"/> does, on a UI thread of its own, and returns at once:
+        /// the frame goes on with its steps while the screen is open. The thread hands the texts to shown when the
+        /// screen closes.</summary>
+        public Thread ShowScreen(IDtm dtm, int functionId, int closeAfterMs, Action<List<string>> shown)
+        {
+            var thread = new Thread(() => shown(OpenScreen(dtm, functionId, closeAfterMs)));
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>What the user does on the open screen: clicks the control with the name (a check box toggles;
+        /// a control that holds buttons, such as a method's row, gets its first button clicked). False when no
+        /// screen opens within timeoutMs or it has no such control.</summary>
+        public bool Click(string name, int timeoutMs)
+        {
+            Form form = _screenShown.WaitOne(timeoutMs) ? _screen : null;
+            return form != null && (bool)form.Invoke((Func<bool>)(() =>
+            {
+                Control control = form.Controls.Find(name, true).FirstOrDefault();
+                var box = control as CheckBox;
+                var button = control as Button ?? (control == null ? null : All(control).OfType<Button>().FirstOrDefault());
+                if (box != null)
+                {
+                    box.Checked = !box.Checked;
+                }
+                else if (button != null)
+                {
+                    button.PerformClick();
+                }
+                return box != null || button != null;
+            }));
         }
 
         /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may
@@ -212,6 +257,11 @@ namespace FdtFrame
                     Assembly.LoadFrom(file);
                 }
             }
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)

@@ -12,6 +12,9 @@
 //     scan | topology-scan   FDT 1.2.1 channel scan (HART-IP bus category) | FDT 1.2 topology scan
 //     screen FUNCTION [MS]   the function's user interface (ActiveX control) in a Form, closed after MS ms
 //                            (default 0: by the user)
+//     open FUNCTION [MS]     the same, but the steps after it run while the screen is open (the frame ends once
+//                            it is closed)
+//     click NAME             the user clicks the control NAME on the open screen (a check box toggles)
 //     save FILE.resx | release
 //     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
 //                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
@@ -22,6 +25,7 @@
 //     and the steps of DtmSteps.cs
 // A child DTM of another part runs below a channel through the same Frame.Open and Frame.AddChild.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Jigfdt.Fdt100;
 
@@ -30,6 +34,7 @@ namespace FdtFrame
     internal static class Program
     {
         private const int ScanTimeoutMs = 300000;
+        private const int ScreenWaitMs = 30000;
 
         [STAThread]
         private static int Main(string[] args)
@@ -60,6 +65,7 @@ namespace FdtFrame
                 return 2;
             }
             ChildDevice child = null;
+            var screens = new List<System.Threading.Thread>();
             string dtmTag = tag, channelPath = null;
             while (i < args.Length)
             {
@@ -137,11 +143,20 @@ namespace FdtFrame
                             Console.WriteLine("  " + text);
                         }
                         break;
+                    case "open":
+                        int openFunction = int.Parse(next());
+                        screens.Add(frame.ShowScreen(dtm, openFunction, more() ? int.Parse(next()) : 0, texts => texts.ForEach(text => Console.WriteLine("  " + text))));
+                        break;
+                    case "click":
+                        string control = next();
+                        Console.WriteLine("click " + control + ": " + frame.Click(control, ScreenWaitMs));
+                        break;
                     case "save":
                         string saveFile = next();
                         Console.WriteLine("Save " + saveFile + ": " + frame.Save(dtm, saveFile));
                         break;
                     case "release":
+                        screens.ForEach(screen => screen.Join()); // the frame closes the screens first
                         frame.Release(dtm);
                         break;
                     default:
@@ -153,6 +168,7 @@ namespace FdtFrame
                         break;
                 }
             }
+            screens.ForEach(screen => screen.Join());
             // The frame closes: the DTM's own threads end with the process.
             Environment.Exit(0);
             return 0;
@@ -160,7 +176,7 @@ namespace FdtFrame
 
         private static readonly string[] Steps =
         {
-            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen",
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "click",
             "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }
