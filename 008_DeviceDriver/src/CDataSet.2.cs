@@ -2134,7 +2134,7 @@ namespace DeviceDriver
 				        enumTLO.menu_parameter_engineering_Topology_offline
 			        });
 
-			var_temp = (int)(enumTLO.var_19_17);
+			var_temp = (int)(enumTLO.root_menu_offline_parameterization);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[4]{enumTLO.menu_parameter_identification,
 			                       enumTLO.menu_parameter_wireless_communication,
@@ -2142,7 +2142,7 @@ namespace DeviceDriver
 			                       enumTLO.menu_parameter_engineering_offline
 			        });
 
-			var_temp = (int)(enumTLO.var_19_17_02);
+			var_temp = (int)(enumTLO.root_menu_offline_parameterization_print);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[3]{enumTLO.menu_parameter_identification,
 			                       enumTLO.menu_parameter_wireless_communication,
@@ -2481,7 +2481,7 @@ namespace DeviceDriver
 				        enumTLO.menu_parameter_engineering_Topology_online
 			        });
 
-			var_temp = (int)(enumTLO.var_19_17_01);
+			var_temp = (int)(enumTLO.root_menu_online_parameterization);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[4]{
 				        enumTLO.menu_parameter_identification_online,
@@ -2490,7 +2490,7 @@ namespace DeviceDriver
 				        enumTLO.menu_parameter_engineering_online
 			        });
 
-			var_temp = (int)(enumTLO.var_19_17_04);
+			var_temp = (int)(enumTLO.root_menu_online_parameterization_print);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[3]{
 				        enumTLO.menu_parameter_identification_online,
@@ -2605,13 +2605,13 @@ namespace DeviceDriver
 			                       enumTLO.menu_diag_wired_communication_hart
 			        });
 
-			var_temp = (int)(enumTLO.var_diagnosis_online_EDD_specific);
+			var_temp = (int)(enumTLO.root_menu_online_diagnosis);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[3]{enumTLO.menu_diag_identification,
 			                       enumTLO.menu_diag_wireless_communication,
 			                       enumTLO.menu_diag_wired_communication
 			        });
-			var_temp = (int)(enumTLO.var_19_17_42);
+			var_temp = (int)(enumTLO.root_menu_online_diagnosis_print);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[3]{enumTLO.menu_diag_identification,
 			                       enumTLO.menu_diag_wireless_communication_print,
@@ -2636,7 +2636,7 @@ namespace DeviceDriver
 			        });
 
 			AddMethod(enumTLO.method_perform_self_test);
-			var_temp = (int)(enumTLO.var_perform_self_test);
+			var_temp = (int)(enumTLO.root_menu_online_self_test);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.method_perform_self_test});
 
