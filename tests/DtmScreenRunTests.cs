@@ -3,12 +3,18 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using CWGuiControls;
 using FdtFrame;
 using Jigfdt.Fdt100;
 using SDKLogCtrl;
 using Xunit;
+using ZenbeFen.GenericUI;
+using ZenbeFen.GenericUI.Framework;
+using ZenbeFen.GenericUI.Framework.Controls;
+using ZenbeFen.GenericUI.MenuElementParameter;
 
 namespace Tests
 {
@@ -18,10 +24,28 @@ namespace Tests
     public class DtmScreenRunTests
     {
         private readonly List<string> log = new List<string>();
+        private readonly List<string> deviceLines = new List<string>();
 
         private static string Output(string file)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
+        }
+
+        /// <summary>Starts the HART-IP device stand-in; the lines it prints go to the device's list.</summary>
+        private Process StartDevice(string args)
+        {
+            var process = Process.Start(new ProcessStartInfo(Output("HartIpDevice.exe"), args) { UseShellExecute = false, RedirectStandardOutput = true });
+            process.OutputDataReceived += (sender, e) => { lock (this.deviceLines) if (e.Data != null) this.deviceLines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            Until(() => { lock (this.deviceLines) return this.deviceLines.Count > 0; });
+            return process;
+        }
+
+        private static void Stop(Process process)
+        {
+            process.Kill();
+            process.WaitForExit();
+            process.Dispose();
         }
 
         private void Log(string line)
@@ -40,7 +64,7 @@ namespace Tests
             IDtm dtm = frame.Open(Output("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
             var child = new ChildDevice(File.ReadAllText(Output("child-device.xml")), this.Log);
             Assert.True(frame.AddChild(dtm, frame.Channel(dtm, null), "Device", child));
-            Process device = HartIpRunTests.Start("HartIpDevice.exe", "--ip 127.0.0.80 --manufacturer 93 --device-type 0xE0D4 --device-id 0x123456 --tag PT-80");
+            Process device = StartDevice("--ip 127.0.0.80 --manufacturer 93 --device-type 0xE0D4 --device-id 0x123456 --tag PT-80");
             try
             {
                 List<string> texts = null;
@@ -55,9 +79,66 @@ namespace Tests
             }
             finally
             {
-                HartIpRunTests.Stop(device);
+                Stop(device);
                 frame.Release(dtm);
             }
+        }
+
+        private static readonly FieldInfo ParameterName = typeof(CMenuElementParameter).GetField("_strParameterName", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>The shown value of the row of the DD variable on the screen (header or display); null while none shows it.</summary>
+        private static object Shown(FdtFrame.Frame frame, string name)
+        {
+            return frame.OnScreen(form => All(form).OfType<CMenuElementParameter>().Where(row => name.Equals(ParameterName.GetValue(row)))
+                .Select(row => row.EditorValue).FirstOrDefault(), 30000);
+        }
+
+        private static void Until(Func<bool> condition, int timeoutMs = 30000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(condition(), "line " + line);
+        }
+
+        /// <summary>The user selects the menu of the tree whose path of DD names ends with the name.</summary>
+        private static bool Select(FdtFrame.Frame frame, string menu)
+        {
+            return frame.OnScreen(form =>
+            {
+                TreeView tree = All(form).OfType<TreeView>().Single();
+                TreeNode node = tree.Nodes.Cast<TreeNode>().SelectMany(Nodes).FirstOrDefault(n => ((CMenuItemContext)n.Tag).Name == menu);
+                tree.SelectedNode = node;
+                return node != null;
+            }, 30000);
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNode node)
+        {
+            return new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(Nodes));
+        }
+
+        /// <summary>The user edits the row's value: Edit, the new value, Confirm.</summary>
+        private static void Edit(FdtFrame.Frame frame, string name, object value)
+        {
+            MethodInfo click = typeof(CMenuElementParameter).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new[] { typeof(object), typeof(enumDeviceParameterButtonType) }, null);
+            frame.OnScreen(form =>
+            {
+                CMenuElementParameter row = All(form).OfType<CMenuElementParameter>().Single(r => name.Equals(ParameterName.GetValue(r)));
+                row.Focus();
+                click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Edit });
+                row.EditorValue = value;
+                click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Confirm });
+                return row.Mode;
+            }, 30000);
         }
     }
 }

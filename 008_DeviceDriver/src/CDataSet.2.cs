@@ -2149,7 +2149,7 @@ namespace DeviceDriver
 			                       enumTLO.menu_parameter_wired_communication_print
 			        });
 
-			var_temp = (int)(enumTLO.var_19_17_03);
+			var_temp = (int)(enumTLO.menu_parameter_identification);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[6]{enumTLO.var_long_tag,enumTLO.var_short_tag,
 			                enumTLO.var_descriptor,enumTLO.var_date_code,enumTLO.var_message,enumTLO.var_country_code});
@@ -2499,7 +2499,7 @@ namespace DeviceDriver
 			        });
 
 			AddMethod(enumTLO.method_read_device_statistics);
-			var_temp = (int)(enumTLO.var_identification_online_EDD_specific);
+			var_temp = (int)(enumTLO.menu_parameter_identification_online);
 			AddMenuRO((enumTLO)var_temp,
 			          new enumTLO[11]{
 				          enumTLO.var_long_tag,

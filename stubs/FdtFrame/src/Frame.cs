@@ -164,10 +164,15 @@ namespace FdtFrame
             LoadReferences(dtm.GetType().Assembly);
             Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
                 .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
-            Type type = find(AppDomain.CurrentDomain.GetAssemblies())
-                        ?? find(Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
-                            .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
-                            .Select(Assembly.LoadFrom));
+            Type type = find(AppDomain.CurrentDomain.GetAssemblies());
+            if (type == null)
+            {
+                // Loading one may load another as its reference (from another DTM's folder): all are looked at again.
+                Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
+                    .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
+                    .ToList().ForEach(file => Assembly.LoadFrom(file));
+                type = find(AppDomain.CurrentDomain.GetAssemblies());
+            }
             if (type == null)
             {
                 throw new InvalidOperationException("no loaded class has the ProgId " + progId);
@@ -179,10 +184,6 @@ namespace FdtFrame
                 control.Dock = DockStyle.Fill;
                 form.Controls.Add(control);
                 var activeX = control as IFdtActiveX;
-                if (activeX != null)
-                {
-                    _log("IFdtActiveX.Init: " + activeX.Init(dtm, functionCall));
-                }
                 var timer = new System.Windows.Forms.Timer { Interval = Math.Max(closeAfterMs, 1) };
                 timer.Tick += (sender, e) =>
                 {
@@ -192,6 +193,11 @@ namespace FdtFrame
                 };
                 form.Shown += (sender, e) =>
                 {
+                    // The control has its window before the frame initialises it (the screens' updates go to it).
+                    if (activeX != null)
+                    {
+                        _log("IFdtActiveX.Init: " + activeX.Init(dtm, functionCall));
+                    }
                     _screen = form;
                     _screenShown.Set();
                     if (closeAfterMs > 0) timer.Start();
@@ -222,17 +228,26 @@ namespace FdtFrame
             return thread;
         }
 
-        /// <summary>What the user does on the open screen: clicks the control with the name (a check box toggles;
-        /// a control that holds buttons, such as a method's row, gets its first button clicked). False when no
+        /// <summary>Runs the look (or action) on the open screen's thread with its Form; default(T) when no screen
+        /// opens within timeoutMs.</summary>
+        public T OnScreen<T>(Func<Form, T> look, int timeoutMs)
+        {
+            Form form = _screenShown.WaitOne(timeoutMs) ? _screen : null;
+            return form == null ? default(T) : (T)form.Invoke(look, form);
+        }
+
+        /// <summary>What the user does on the open screen: clicks the control with the name (or the DD item's row of
+        /// that name; a check box toggles;
+        /// a control that holds buttons, such as a method's row, gets its first visible button clicked). False when no
         /// screen opens within timeoutMs or it has no such control.</summary>
         public bool Click(string name, int timeoutMs)
         {
-            Form form = _screenShown.WaitOne(timeoutMs) ? _screen : null;
-            return form != null && (bool)form.Invoke((Func<bool>)(() =>
+            return OnScreen(form =>
             {
-                Control control = form.Controls.Find(name, true).FirstOrDefault();
+                // A DD item's row is named by its DD name and a number.
+                Control control = All(form).FirstOrDefault(c => c.Name.StartsWith(name) && c.Name.Substring(name.Length).All(ch => char.IsDigit(ch) || ch == '-'));
                 var box = control as CheckBox;
-                var button = control as Button ?? (control == null ? null : All(control).OfType<Button>().FirstOrDefault());
+                var button = control as Button ?? (control == null ? null : All(control).OfType<Button>().FirstOrDefault(b => b.Visible));
                 if (box != null)
                 {
                     box.Checked = !box.Checked;
@@ -242,7 +257,7 @@ namespace FdtFrame
                     button.PerformClick();
                 }
                 return box != null || button != null;
-            }));
+            }, timeoutMs);
         }
 
         /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may

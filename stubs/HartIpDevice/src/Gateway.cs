@@ -5,7 +5,7 @@
 //   a sub-device (the sub-device answers it as a HART device), 145 sub-device identity (index 0 the gateway itself),
 //   42 reset, 48 additional status, 135 HART interface settings (the DIP switches), 164 join key (written and read),
 //   192 key change progress, 171 device statistics, 174 path statistics (none kept), 175 cached device parameters,
-//   176 coordinates of the device with a long tag.
+//   176 coordinates of the device with a long tag, 156/157 AMS TCP port (written and read).
 // Busy replies: the first COUNT requests of a command get the response code CODE (--busy CMD:COUNT:CODE).
 using System;
 using System.Collections.Generic;
@@ -35,6 +35,7 @@ namespace HartIpDevice
         private readonly Dictionary<byte, int> _busyLeft = new Dictionary<byte, int>();
         private readonly Dictionary<byte, byte> _busyCode = new Dictionary<byte, byte>();
         private byte[] _joinKey = new byte[16];
+        private byte[] _amsPort = UInt2(33333);
         private byte _dipSwitches = 0x80;
 
         private Gateway(HartDevice gateway)
@@ -168,6 +169,16 @@ namespace HartIpDevice
                         _joinKey = request.Take(16).ToArray();
                     }
                     data.AddRange(_joinKey);
+                    break;
+                case 156:
+                    if (request.Length >= 2)
+                    {
+                        _amsPort = request.Take(2).ToArray();
+                    }
+                    data.AddRange(_amsPort);                              // the AMS TCP port
+                    break;
+                case 157:
+                    data.AddRange(_amsPort);
                     break;
                 case 192:
                     data.Add(0);                                          // key change done
