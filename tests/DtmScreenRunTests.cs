@@ -41,6 +41,14 @@ namespace Tests
             return process;
         }
 
+        private bool DeviceAnswered(string start)
+        {
+            lock (this.deviceLines)
+            {
+                return this.deviceLines.Any(line => line.StartsWith(start));
+            }
+        }
+
         private static void Stop(Process process)
         {
             process.Kill();
@@ -130,15 +138,97 @@ namespace Tests
         {
             MethodInfo click = typeof(CMenuElementParameter).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance, null,
                 new[] { typeof(object), typeof(enumDeviceParameterButtonType) }, null);
+            Func<Form, CMenuElementParameter> find = form => All(form).OfType<CMenuElementParameter>().Single(r => name.Equals(ParameterName.GetValue(r)));
+            Until(() => frame.OnScreen(form => find(form).Mode == EnumDeviceParameterMode.Editable && find(form).Visible, 30000));
             frame.OnScreen(form =>
             {
-                CMenuElementParameter row = All(form).OfType<CMenuElementParameter>().Single(r => name.Equals(ParameterName.GetValue(r)));
+                CMenuElementParameter row = find(form);
+                form.Activate();
                 row.Focus();
                 click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Edit });
                 row.EditorValue = value;
                 click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Confirm });
                 return row.Mode;
             }, 30000);
+        }
+
+        /// <summary>The frame's chain below 010: 012 with the gateway's address, and 014 (tag MOD-3) on slot 3 when
+        /// withModule; the DTMs from 010 down, the frame's questions answered by default.</summary>
+        private List<IDtm> Chain(FdtFrame.Frame frame, DtmSteps steps, string address, bool withModule)
+        {
+            var dtms = new List<IDtm> { frame.Open(Output("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null) };
+            string[] tags = withModule ? new[] { "GW", "MOD" } : new[] { "GW" };
+            string[] words = { "var_tcpudp_address", address, "var_long_tag", "MOD-3", "off" };
+            int i = 0;
+            foreach (string tag in tags)
+            {
+                IDtm dtm = frame.Open(Output(tag == "GW" ? "DDFDTFrameWork.Gateway.dll" : "DDFDTFrameWork.IOModule.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", tag, null);
+                steps.Run(dtm, tag, "set", () => words[i++], () => false);
+                Assert.True(frame.AddChild(dtms.Last(), frame.Channel(dtms.Last(), tag == "GW" ? null : "Slot 3"), tag, dtm));
+                dtms.Add(dtm);
+            }
+            steps.Run(dtms.Last(), tags.Last(), "dialogs", () => "off", () => false);
+            return dtms;
+        }
+
+        [Fact]
+        public void GatewaysOnlineScreenShowsTheDevicesValuesWritesAnEditToItAndRunsAMethod()
+        {
+            Assert.NotNull(new[] { typeof(PFLBFBBackplaneGUIContainer), typeof(CGenericUserControl) });
+            var steps = new DtmSteps(this.Log);
+            var frame = new FdtFrame.Frame(steps.Log);
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
+            Process device = StartDevice("--ip 127.0.0.82 --manufacturer 93 --device-type 0x5DD4 --device-id 0x82 --tag GW-82 --sub-devices 3:0:93:0:0x101:MOD-3");
+            try
+            {
+                Thread screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
+                Until(() => "GW-82".Equals(Shown(frame, "var_long_tag")));          // the header, read from the device
+                Until(() => Select(frame, "menu_parameter_wired_protocols_ams"));
+                Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 33333);
+                Edit(frame, "var_ams_tcp_port", "20002");
+                Until(() => DeviceAnswered("command 156 "));                           // written to the device
+                Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 20002);
+
+                Until(() => Select(frame, "menu_reset_operating_modes"));
+                Until(() => frame.Click("method_reset", 30000));
+                Assert.NotNull(steps.Wait("Device reset finished", 30000));             // the method's end, told to the frame
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+            finally
+            {
+                Stop(device);
+                Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
+            }
+        }
+
+        [Fact]
+        public void ModulesOnlineScreenShowsTheModulesValuesWritesAnEditToItAndRunsAMethod()
+        {
+            Assert.NotNull(new[] { typeof(PFLBFBModuleGUIContainer), typeof(CGenericUserControl) });
+            var steps = new DtmSteps(this.Log);
+            var frame = new FdtFrame.Frame(steps.Log);
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
+            Process device = StartDevice("--ip 127.0.0.85 --manufacturer 93 --device-type 0x5DD4 --device-id 0x85 --tag GW-85 --sub-devices 3:0:93:0:0x333:MOD-3");
+            try
+            {
+                Thread screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
+                Until(() => "1".Equals(Convert.ToString(Shown(frame, "var_device_revision_level"))));   // the header, read from the module
+                Until(() => Shown(frame, "var_message") != null);                        // the startup menu: identification
+                Edit(frame, "var_message", "SCREEN EDIT");
+                Until(() => DeviceAnswered("module MOD-3 command 17 "));                 // written to the module
+
+                Until(() => Select(frame, "menu_param_wired_communication"));
+                Until(() => frame.Click("method_start_scan", 30000));
+                Assert.NotNull(steps.Wait("OnProgress MOD: Wait until scan is completed", 60000));   // the driver method runs
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+            finally
+            {
+                Stop(device);
+                Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
+            }
         }
     }
 }
