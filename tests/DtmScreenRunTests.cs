@@ -177,8 +177,8 @@ namespace Tests
             Assert.NotNull(new[] { typeof(PFLBFBBackplaneGUIContainer), typeof(CGenericUserControl) });
             var steps = new DtmSteps(this.Log);
             var frame = new FdtFrame.Frame(steps.Log);
-            List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
             Process device = StartDevice("--ip 127.0.0.82 --manufacturer 93 --device-type 0x5DD4 --device-id 0x82 --tag GW-82 --sub-devices 3:0:93:0:0x101:MOD-3");
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
             try
             {
                 Thread screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
@@ -208,8 +208,8 @@ namespace Tests
             Assert.NotNull(new[] { typeof(PFLBFBModuleGUIContainer), typeof(CGenericUserControl) });
             var steps = new DtmSteps(this.Log);
             var frame = new FdtFrame.Frame(steps.Log);
-            List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
             Process device = StartDevice("--ip 127.0.0.85 --manufacturer 93 --device-type 0x5DD4 --device-id 0x85 --tag GW-85 --sub-devices 3:0:93:0:0x333:MOD-3");
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
             try
             {
                 Thread screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
