@@ -2976,6 +2976,9 @@ namespace DeviceDriver
 			// own copy, so all three stay the same when that text is edited.
 			Add(enumTLO.label_function_auto_refresh, _web_root_menu_autoRefresh);
 			Add(enumTLO.root_menu_auto_refresh, _web_root_menu_autoRefresh);
+
+			// The labels shared with the I/O module driver (identification, root menus, units...).
+			CLabelCommon.AddLabels(this);
 		}
 
 		/// <summary>

@@ -109,7 +109,6 @@ namespace DeviceDriver
                             // against device specific status 1, so it must exist before the timer
                             // can reach that state.
                             _Label = new CLabel();
-                            CLabelCommon.AddLabels(_Label);
                             _iTimeout = _ciStartCheckDuration;
                             Progress.Start("Reform network active. Please wait.|de|Netzwerk Erzeugen aktiv. Bitte warten.|jp|ネットワークの再構築はアクティブです。お待ちください…。");
                             // The range covers the 10 start-check ticks plus the 150 polling

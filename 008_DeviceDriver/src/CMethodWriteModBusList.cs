@@ -172,7 +172,6 @@ namespace DeviceDriver
 							if (_label == null)
 							{
 								_label = new CLabel();
-								CLabelCommon.AddLabels(_label);
 							}
 
 							// The state is changed before the request is queued, so its response

@@ -327,7 +327,6 @@ namespace DeviceDriver
           {
             Progress.Start("Reset instrument list succeeded. Please wait...|de|Rücksetzen der Instrumentliste erfolgreich durchgeführt. Bitte warten …|jp|デバイスリストのリセットが成功しました。 お待ちください・・・。");
             _Label = new CLabel();
-            CLabelCommon.AddLabels(_Label);
             // The wait allows up to 300 polls of the status, about one per second from the timer,
             // while the file update bit stays set.
             _iCounter = _ciResetDuration;
