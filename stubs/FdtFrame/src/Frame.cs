@@ -32,6 +32,8 @@ namespace FdtFrame
         private int _invokeCount;
 
         private readonly List<string> _dtmFolders = new List<string>();
+        private readonly ManualResetEvent _screenShown = new ManualResetEvent(false);
+        private Form _screen;
 
         public Frame(Action<string> log)
         {
@@ -155,18 +157,33 @@ namespace FdtFrame
         /// controls showed.</summary>
         public List<string> OpenScreen(IDtm dtm, int functionId, int closeAfterMs)
         {
-            string functionCall = FunctionCall(functionId);
-            var control = CreateScreen(dtm, functionId, functionCall);
+            string functionCall = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
+            string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
+            _log("GetActiveXProgId " + functionId + ": " + progId);
+            // The classes registered for COM: those loaded (with the DTM's references), then those installed beside the DTM.
+            LoadReferences(dtm.GetType().Assembly);
+            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
+                .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+            Type type = find(AppDomain.CurrentDomain.GetAssemblies());
+            if (type == null)
+            {
+                // Loading one may load another as its reference (from another DTM's folder): all are looked at again.
+                Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
+                    .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
+                    .ToList().ForEach(file => Assembly.LoadFrom(file));
+                type = find(AppDomain.CurrentDomain.GetAssemblies());
+            }
+            if (type == null)
+            {
+                throw new InvalidOperationException("no loaded class has the ProgId " + progId);
+            }
+            var control = (Control)Activator.CreateInstance(type);
             var texts = new List<string>();
-            using (var form = new Form { Text = TagOf(dtm) + " - " + functionId, Width = 800, Height = 600 })
+            using (var form = new Form { Text = TagOf(dtm) + " - " + progId, Width = 1000, Height = 700 })
             {
                 control.Dock = DockStyle.Fill;
                 form.Controls.Add(control);
                 var activeX = control as IFdtActiveX;
-                if (activeX != null)
-                {
-                    _log("IFdtActiveX.Init: " + activeX.Init(dtm, functionCall));
-                }
                 var timer = new System.Windows.Forms.Timer { Interval = Math.Max(closeAfterMs, 1) };
                 timer.Tick += (sender, e) =>
                 {
@@ -174,8 +191,22 @@ namespace FdtFrame
                     Collect(form, texts);
                     form.Close();
                 };
-                form.Shown += (sender, e) => { if (closeAfterMs > 0) timer.Start(); };
-                form.FormClosing += (sender, e) => { if (texts.Count == 0) Collect(form, texts); };
+                form.Shown += (sender, e) =>
+                {
+                    // The control has its window before the frame initialises it (the screens' updates go to it).
+                    if (activeX != null)
+                    {
+                        _log("IFdtActiveX.Init: " + activeX.Init(dtm, functionCall));
+                    }
+                    _screen = form;
+                    _screenShown.Set();
+                    if (closeAfterMs > 0) timer.Start();
+                };
+                form.FormClosing += (sender, e) =>
+                {
+                    _screenShown.Reset();
+                    if (texts.Count == 0) Collect(form, texts);
+                };
                 Application.Run(form);
                 timer.Dispose();
                 if (activeX != null)
@@ -186,57 +217,47 @@ namespace FdtFrame
             return texts;
         }
 
-        private Form _openForm;
-
-        /// <summary>Opens the function's user interface in a Form that stays open while the next steps run, until
-        /// <see cref="CloseFunction"/>.</summary>
-        public void OpenFunction(IDtm dtm, int functionId)
+        /// <summary>Opens the screen as <see cref="OpenScreen"/> does, on a UI thread of its own, and returns at once:
+        /// the frame goes on with its steps while the screen is open. The thread hands the texts to shown when the
+        /// screen closes.</summary>
+        public Thread ShowScreen(IDtm dtm, int functionId, int closeAfterMs, Action<List<string>> shown)
         {
-            string functionCall = FunctionCall(functionId);
-            Control control = CreateScreen(dtm, functionId, functionCall);
-            _openForm = new Form { Text = TagOf(dtm) + " - " + functionId, Width = 800, Height = 600 };
-            control.Dock = DockStyle.Fill;
-            _openForm.Controls.Add(control);
-            _log("IFdtActiveX.Init: " + ((IFdtActiveX)control).Init(dtm, functionCall));
-            _openForm.Show();
-            Application.DoEvents();
+            var thread = new Thread(() => shown(OpenScreen(dtm, functionId, closeAfterMs)));
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
         }
 
-        /// <summary>The texts the open function's Form shows; then it is released and closed.</summary>
-        public List<string> CloseFunction()
+        /// <summary>Runs the look (or action) on the open screen's thread with its Form; default(T) when no screen
+        /// opens within timeoutMs.</summary>
+        public T OnScreen<T>(Func<Form, T> look, int timeoutMs)
         {
-            var texts = new List<string>();
-            Application.DoEvents();
-            Collect(_openForm, texts);
-            _log("IFdtActiveX.Release: " + ((IFdtActiveX)_openForm.Controls[0]).Release());
-            _openForm.Dispose();
-            return texts;
+            Form form = _screenShown.WaitOne(timeoutMs) ? _screen : null;
+            return form == null ? default(T) : (T)form.Invoke(look, form);
         }
 
-        private static string FunctionCall(int functionId)
+        /// <summary>What the user does on the open screen: clicks the control with the name (or the DD item's row of
+        /// that name; a check box toggles;
+        /// a control that holds buttons, such as a method's row, gets its first visible button clicked). False when no
+        /// screen opens within timeoutMs or it has no such control.</summary>
+        public bool Click(string name, int timeoutMs)
         {
-            return "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"" + functionId + "\"/></FDT>";
-        }
-
-        /// <summary>The user interface (ActiveX control) the DTM names for the function.</summary>
-        private Control CreateScreen(IDtm dtm, int functionId, string functionCall)
-        {
-            string progId = ((IDtmActiveXInformation)dtm).GetActiveXProgId(functionCall);
-            _log("GetActiveXProgId " + functionId + ": " + progId);
-            // The classes registered for COM: those loaded (with the DTM's references), then those installed beside the DTM.
-            LoadReferences(dtm.GetType().Assembly);
-            Func<IEnumerable<Assembly>, Type> find = assemblies => assemblies.SelectMany(Types)
-                .FirstOrDefault(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
-            // Looking at a type can load a referenced assembly: the loaded ones are looked at once more.
-            Type type = find(AppDomain.CurrentDomain.GetAssemblies()) ?? find(AppDomain.CurrentDomain.GetAssemblies())
-                        ?? find(Directory.GetFiles(Path.GetDirectoryName(new Uri(dtm.GetType().Assembly.CodeBase).LocalPath), "*.dll")
-                            .Where(file => AppDomain.CurrentDomain.GetAssemblies().All(a => a.GetName().Name != Path.GetFileNameWithoutExtension(file)))
-                            .Select(Assembly.LoadFrom));
-            if (type == null)
+            return OnScreen(form =>
             {
-                throw new InvalidOperationException("no loaded class has the ProgId " + progId);
-            }
-            return (Control)Activator.CreateInstance(type);
+                // A DD item's row is named by its DD name and a number.
+                Control control = All(form).FirstOrDefault(c => c.Name.StartsWith(name) && c.Name.Substring(name.Length).All(ch => char.IsDigit(ch) || ch == '-'));
+                var box = control as CheckBox;
+                var button = control as Button ?? (control == null ? null : All(control).OfType<Button>().FirstOrDefault(b => b.Visible));
+                if (box != null)
+                {
+                    box.Checked = !box.Checked;
+                }
+                else if (button != null)
+                {
+                    button.PerformClick();
+                }
+                return box != null || button != null;
+            }, timeoutMs);
         }
 
         /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may
@@ -251,6 +272,11 @@ namespace FdtFrame
                     Assembly.LoadFrom(file);
                 }
             }
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)

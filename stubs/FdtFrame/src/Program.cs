@@ -12,7 +12,10 @@
 //     scan | topology-scan   FDT 1.2.1 channel scan (HART-IP bus category) | FDT 1.2 topology scan
 //     screen FUNCTION [MS]   the function's user interface (ActiveX control) in a Form, closed after MS ms
 //                            (default 0: by the user)
-//     open FUNCTION | close  the function's user interface opened in a Form left open while the next steps run | closed
+//     open FUNCTION [MS]     the same, but the steps after it run while the screen is open (the frame ends once
+//                            it is closed)
+//     close                  the open screen is closed (its texts printed, released)
+//     click NAME             the user clicks the control NAME on the open screen (a check box toggles)
 //     save FILE.resx | release
 //     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
 //                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
@@ -23,6 +26,7 @@
 //     and the steps of DtmSteps.cs
 // A child DTM of another part runs below a channel through the same Frame.Open and Frame.AddChild.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Jigfdt.Fdt100;
 
@@ -31,6 +35,7 @@ namespace FdtFrame
     internal static class Program
     {
         private const int ScanTimeoutMs = 300000;
+        private const int ScreenWaitMs = 30000;
 
         [STAThread]
         private static int Main(string[] args)
@@ -61,6 +66,7 @@ namespace FdtFrame
                 return 2;
             }
             ChildDevice child = null;
+            var screens = new List<System.Threading.Thread>();
             string dtmTag = tag, channelPath = null;
             while (i < args.Length)
             {
@@ -139,16 +145,24 @@ namespace FdtFrame
                         }
                         break;
                     case "open":
-                        frame.OpenFunction(dtm, int.Parse(next()));
+                        int openFunction = int.Parse(next());
+                        screens.Add(frame.ShowScreen(dtm, openFunction, more() ? int.Parse(next()) : 0, texts => texts.ForEach(text => Console.WriteLine("  " + text))));
                         break;
                     case "close":
-                        frame.CloseFunction().ForEach(text => Console.WriteLine("  " + text));
+                        frame.OnScreen(form => { form.Close(); return true; }, ScreenWaitMs);
+                        screens.ForEach(thread => thread.Join());
+                        screens.Clear();
+                        break;
+                    case "click":
+                        string control = next();
+                        Console.WriteLine("click " + control + ": " + frame.Click(control, ScreenWaitMs));
                         break;
                     case "save":
                         string saveFile = next();
                         Console.WriteLine("Save " + saveFile + ": " + frame.Save(dtm, saveFile));
                         break;
                     case "release":
+                        screens.ForEach(screen => screen.Join()); // the frame closes the screens first
                         frame.Release(dtm);
                         break;
                     default:
@@ -160,6 +174,7 @@ namespace FdtFrame
                         break;
                 }
             }
+            screens.ForEach(screen => screen.Join());
             // The frame closes: the DTM's own threads end with the process.
             Environment.Exit(0);
             return 0;
@@ -167,7 +182,7 @@ namespace FdtFrame
 
         private static readonly string[] Steps =
         {
-            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close",
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close", "click",
             "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }

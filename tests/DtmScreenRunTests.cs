@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CWGuiControls;
+using FdtFrame;
+using Jigfdt.Fdt100;
+using SDKLogCtrl;
+using Xunit;
+using ZenbeFen.GenericUI;
+using ZenbeFen.GenericUI.Framework;
+using ZenbeFen.GenericUI.Framework.Controls;
+using ZenbeFen.GenericUI.MenuElementParameter;
+
+namespace Tests
+{
+    /// <summary>The DTM screens the frame stand-in opens while the DTMs run: the screen open on a UI thread of its
+    /// own while the frame's steps go on, against HART-IP device stand-ins on 127.0.0.80-89.</summary>
+    [Collection("WinForms")]
+    public class DtmScreenRunTests
+    {
+        private readonly List<string> log = new List<string>();
+        private readonly List<string> deviceLines = new List<string>();
+
+        private static string Output(string file)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
+        }
+
+        /// <summary>Starts the HART-IP device stand-in; the lines it prints go to the device's list.</summary>
+        private Process StartDevice(string args)
+        {
+            var process = Process.Start(new ProcessStartInfo(Output("HartIpDevice.exe"), args) { UseShellExecute = false, RedirectStandardOutput = true });
+            process.OutputDataReceived += (sender, e) => { lock (this.deviceLines) if (e.Data != null) this.deviceLines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            Until(() => { lock (this.deviceLines) return this.deviceLines.Count > 0; });
+            return process;
+        }
+
+        private bool DeviceAnswered(string start)
+        {
+            lock (this.deviceLines)
+            {
+                return this.deviceLines.Any(line => line.StartsWith(start));
+            }
+        }
+
+        private static void Stop(Process process)
+        {
+            process.Kill();
+            process.WaitForExit();
+            process.Dispose();
+        }
+
+        private void Log(string line)
+        {
+            lock (this.log)
+            {
+                this.log.Add(line);
+            }
+        }
+
+        [Fact]
+        public void LogScreenShowsTheCommunicationOfATransactionRunWhileItIsOpen()
+        {
+            Assert.NotNull(new[] { typeof(HARTIPCommGUIContainer), typeof(CSDKLogCtrl) }); // installed with the DTM: loaded, as COM finds them registered
+            var frame = new FdtFrame.Frame(this.Log);
+            IDtm dtm = frame.Open(Output("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
+            var child = new ChildDevice(File.ReadAllText(Output("child-device.xml")), this.Log);
+            Assert.True(frame.AddChild(dtm, frame.Channel(dtm, null), "Device", child));
+            Process device = StartDevice("--ip 127.0.0.80 --manufacturer 93 --device-type 0xE0D4 --device-id 0x123456 --tag PT-80");
+            try
+            {
+                List<string> texts = null;
+                Thread screen = frame.ShowScreen(dtm, 41, 4000, shown => texts = shown);
+                Assert.True(frame.Click("Information", 30000), string.Join("\n", this.log)); // the user shows the informational lines
+                Assert.Contains("<LongAddress longAddress=\"E0D4123456\"", child.Connect("127.0.0.80", 5094, 0));
+                child.Transaction(13, "");
+                screen.Join();
+                string shown = texts.Single(text => text.StartsWith("RichTextBox rtfLog"));
+                Assert.Contains("Sent: 82 a0 d4 12 34 56 0d 00", shown);
+                Assert.Contains("Recv: ff 86 a0 d4 12 34 56 0d", shown);
+            }
+            finally
+            {
+                Stop(device);
+                frame.Release(dtm);
+            }
+        }
+
+        private static readonly FieldInfo ParameterName = typeof(CMenuElementParameter).GetField("_strParameterName", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>The shown value of the row of the DD variable on the screen (header or display); null while none shows it.</summary>
+        private static object Shown(FdtFrame.Frame frame, string name)
+        {
+            return frame.OnScreen(form => All(form).OfType<CMenuElementParameter>().Where(row => name.Equals(ParameterName.GetValue(row)))
+                .Select(row => row.EditorValue).FirstOrDefault(), 30000);
+        }
+
+        private static void Until(Func<bool> condition, int timeoutMs = 30000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(condition(), "line " + line);
+        }
+
+        /// <summary>The user selects the menu of the tree whose path of DD names ends with the name.</summary>
+        private static bool Select(FdtFrame.Frame frame, string menu)
+        {
+            return frame.OnScreen(form =>
+            {
+                TreeView tree = All(form).OfType<TreeView>().Single();
+                TreeNode node = tree.Nodes.Cast<TreeNode>().SelectMany(Nodes).FirstOrDefault(n => ((CMenuItemContext)n.Tag).Name == menu);
+                tree.SelectedNode = node;
+                return node != null;
+            }, 30000);
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNode node)
+        {
+            return new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(Nodes));
+        }
+
+        /// <summary>The user edits the row's value: Edit, the new value, Confirm.</summary>
+        private static void Edit(FdtFrame.Frame frame, string name, object value)
+        {
+            MethodInfo click = typeof(CMenuElementParameter).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new[] { typeof(object), typeof(enumDeviceParameterButtonType) }, null);
+            Func<Form, CMenuElementParameter> find = form => All(form).OfType<CMenuElementParameter>().Single(r => name.Equals(ParameterName.GetValue(r)));
+            Until(() => frame.OnScreen(form => find(form).Mode == EnumDeviceParameterMode.Editable && find(form).Visible, 30000));
+            frame.OnScreen(form =>
+            {
+                CMenuElementParameter row = find(form);
+                form.Activate();
+                row.Focus();
+                click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Edit });
+                row.EditorValue = value;
+                click.Invoke(row, new object[] { row, enumDeviceParameterButtonType.Confirm });
+                return row.Mode;
+            }, 30000);
+        }
+
+        /// <summary>The frame's chain below 010: 012 with the gateway's address, and 014 (tag MOD-3) on slot 3 when
+        /// withModule; the DTMs from 010 down, the frame's questions answered by default.</summary>
+        private List<IDtm> Chain(FdtFrame.Frame frame, DtmSteps steps, string address, bool withModule)
+        {
+            var dtms = new List<IDtm> { frame.Open(Output("ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null) };
+            string[] tags = withModule ? new[] { "GW", "MOD" } : new[] { "GW" };
+            string[] words = { "var_tcpudp_address", address, "var_long_tag", "MOD-3", "off" };
+            int i = 0;
+            foreach (string tag in tags)
+            {
+                IDtm dtm = frame.Open(Output(tag == "GW" ? "DDFDTFrameWork.Gateway.dll" : "DDFDTFrameWork.IOModule.dll"), "DDFDTFrameWork.DDFDTFrameWorkMain", tag, null);
+                steps.Run(dtm, tag, "set", () => words[i++], () => false);
+                Assert.True(frame.AddChild(dtms.Last(), frame.Channel(dtms.Last(), tag == "GW" ? null : "Slot 3"), tag, dtm));
+                dtms.Add(dtm);
+            }
+            steps.Run(dtms.Last(), tags.Last(), "dialogs", () => "off", () => false);
+            return dtms;
+        }
+
+        [Fact]
+        public void GatewaysOnlineScreenShowsTheDevicesValuesWritesAnEditToItAndRunsAMethod()
+        {
+            Assert.NotNull(new[] { typeof(PFLBFBBackplaneGUIContainer), typeof(CGenericUserControl) });
+            var steps = new DtmSteps(this.Log);
+            var frame = new FdtFrame.Frame(steps.Log);
+            Process device = StartDevice("--ip 127.0.0.82 --manufacturer 93 --device-type 0x5DD4 --device-id 0x82 --tag GW-82 --sub-devices 3:0:93:0:0x101:MOD-3");
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
+            try
+            {
+                Thread screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
+                Until(() => "GW-82".Equals(Shown(frame, "var_long_tag")));          // the header, read from the device
+                Until(() => Select(frame, "menu_parameter_wired_protocols_ams"));
+                Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 33333);
+                Edit(frame, "var_ams_tcp_port", "20002");
+                Until(() => DeviceAnswered("command 156 "));                           // written to the device
+                Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 20002);
+
+                Until(() => Select(frame, "menu_reset_operating_modes"));
+                Until(() => frame.Click("method_reset", 30000));
+                Assert.NotNull(steps.Wait("Device reset finished", 30000));             // the method's end, told to the frame
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+            finally
+            {
+                Stop(device);
+                Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
+            }
+        }
+
+        [Fact]
+        public void ModulesOnlineScreenShowsTheModulesValuesWritesAnEditToItAndRunsAMethod()
+        {
+            Assert.NotNull(new[] { typeof(PFLBFBModuleGUIContainer), typeof(CGenericUserControl) });
+            var steps = new DtmSteps(this.Log);
+            var frame = new FdtFrame.Frame(steps.Log);
+            Process device = StartDevice("--ip 127.0.0.85 --manufacturer 93 --device-type 0x5DD4 --device-id 0x85 --tag GW-85 --sub-devices 3:0:93:0:0x333:MOD-3");
+            List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
+            try
+            {
+                Thread screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
+                Until(() => "1".Equals(Convert.ToString(Shown(frame, "var_device_revision_level"))));   // the header, read from the module
+                Until(() => Shown(frame, "var_message") != null);                        // the startup menu: identification
+                Edit(frame, "var_message", "SCREEN EDIT");
+                Until(() => DeviceAnswered("module MOD-3 command 17 "));                 // written to the module
+
+                Until(() => Select(frame, "menu_param_wired_communication"));
+                Until(() => frame.Click("method_start_scan", 30000));
+                Assert.NotNull(steps.Wait("OnProgress MOD: Wait until scan is completed", 60000));   // the driver method runs
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+            finally
+            {
+                Stop(device);
+                Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
+            }
+        }
+    }
+}
