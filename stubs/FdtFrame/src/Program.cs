@@ -147,6 +147,7 @@ namespace FdtFrame
                     case "open":
                         int openFunction = int.Parse(next());
                         screens.Add(frame.ShowScreen(dtm, openFunction, more() ? int.Parse(next()) : 0, texts => texts.ForEach(text => Console.WriteLine("  " + text))));
+                        frame.OnScreen(form => true, ScreenWaitMs); // the steps after it run once the screen is shown
                         break;
                     case "close":
                         frame.OnScreen(form => { form.Close(); return true; }, ScreenWaitMs);
