@@ -2653,7 +2653,7 @@ namespace DeviceDriver
 			((CAttrVarValueMask)this.GetVar(enumTLO.var_auto_refresh_cycle_time)).SingleStorage = true;
 			((CAttrVarValueMask)this.GetVar(enumTLO.var_auto_refresh_cycle_time)).SetLocal();
 
-			var_temp = (int)(enumTLO.menu_auto_refresh);
+			var_temp = (int)(enumTLO.root_menu_auto_refresh);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[2]{
 				        enumTLO.var_auto_refresh_flags,
@@ -2674,7 +2674,7 @@ namespace DeviceDriver
 			AddVariable(enumTLO.label_dtmaddress_longtag);
 			AddMenu(enumTLO.menu_field_control_dtmaddress,
 			        new CAttrMenuStyle(CConsts.GetEnumDescription(enumTLO.menu_style_control_dtmaddress)));
-			var_temp = (int)(enumTLO.menu_dtmaddress);
+			var_temp = (int)(enumTLO.root_menu_dtmaddress);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_dtmaddress});
 
@@ -2689,7 +2689,7 @@ namespace DeviceDriver
 			AddVariable(enumTLO.label_deviceaddress_manufacturer);
 			AddMenu(enumTLO.menu_field_control_deviceaddress,
 			        new CAttrMenuStyle(CConsts.GetEnumDescription(enumTLO.menu_style_control_deviceaddress)));
-			var_temp = (int)(enumTLO.menu_deviceaddress);
+			var_temp = (int)(enumTLO.root_menu_deviceaddress);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_deviceaddress});
 

@@ -1546,9 +1546,6 @@ namespace DeviceDriver
         /// their values.
         /// </summary>
         GetEnumDescription,
-        menu_auto_refresh,
-        menu_deviceaddress,
-        menu_dtmaddress,
         menu_online_backup_burst_list,
         menu_online_backup_instrument_list,
         menu_online_backup_measurement_list,
