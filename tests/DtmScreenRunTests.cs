@@ -230,5 +230,23 @@ namespace Tests
                 Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
             }
         }
+
+        /// <summary>The frame stand-in's `menu` step: in 014's offline screen the user selects the event
+        /// notifications; the frame prints what the page then shows (the five event controls).</summary>
+        [Fact]
+        public void FrameSelectsAMenuOfTheOpenScreenAndPrintsItsCustomControls()
+        {
+            var start = new ProcessStartInfo(Output("FdtFrame.exe"), "--dtm \"" + Output("DDFDTFrameWork.IOModule.dll")
+                + "\" --type DDFDTFrameWork.DDFDTFrameWorkMain --tag MOD-3 open 4 menu \"Event notifications\" 2000 close release")
+                { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process frame = Process.Start(start))
+            {
+                List<string> lines = frame.StandardOutput.ReadToEnd().Split('\n').Select(line => line.TrimEnd('\r')).ToList();
+                frame.WaitForExit();
+                List<string> shown = lines.SkipWhile(line => line != "menu Event notifications: True").Skip(1).TakeWhile(line => line.StartsWith("  ")).ToList();
+                Assert.Equal(5, shown.Count(line => line == "  Button _buttonApply: Apply"));
+                Assert.Contains("  LinkLabel _lblLabel: Retry time:", shown);
+            }
+        }
     }
 }

@@ -34,6 +34,7 @@ namespace FdtFrame
         private readonly List<string> _dtmFolders = new List<string>();
         private readonly ManualResetEvent _screenShown = new ManualResetEvent(false);
         private Form _screen;
+        private TreeNode _selectedMenu;
 
         public Frame(Action<string> log)
         {
@@ -260,6 +261,38 @@ namespace FdtFrame
             }, timeoutMs);
         }
 
+        /// <summary>What the user does in the open screen's menu tree: selects the menu with the label or DD name (a
+        /// node's text or its menu item's Name) once the tree holds it and the page selected its startup menu (below
+        /// the root) or the user a menu, then, waitMs later, the texts the screen shows. Null when no such menu shows
+        /// within timeoutMs.</summary>
+        public List<string> SelectMenu(string menu, int waitMs, int timeoutMs)
+        {
+            Func<TreeNode, string> name = node => node.Tag == null ? null : node.Tag.GetType().GetProperty("Name")?.GetValue(node.Tag) as string;
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            bool selected;
+            while (!(selected = OnScreen(form =>
+            {
+                TreeView tree = All(form).OfType<TreeView>().FirstOrDefault();
+                TreeNode node = tree == null ? null : Nodes(tree.Nodes).FirstOrDefault(n => n.Text == menu || name(n) == menu);
+                if (node == null || tree.SelectedNode == null || (tree.SelectedNode.Parent == null && tree.SelectedNode != _selectedMenu))
+                {
+                    return false;
+                }
+                tree.SelectedNode = _selectedMenu = node;
+                return true;
+            }, timeoutMs)) && DateTime.Now < end)
+            {
+                Thread.Sleep(100);
+            }
+            Thread.Sleep(selected ? waitMs : 0);
+            return selected ? OnScreen(form => { var texts = new List<string>(); Collect(form, texts); return texts; }, timeoutMs) : null;
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Nodes(node.Nodes)));
+        }
+
         /// <summary>Loads the assemblies the DTM's assembly names that lie beside it (its user interface classes may
         /// live there), so that a ProgId lookup sees them.</summary>
         private static void LoadReferences(Assembly assembly)
@@ -291,7 +324,7 @@ namespace FdtFrame
             }
         }
 
-        /// <summary>The visible text of the control and its children, one entry per control that shows one.</summary>
+        /// <summary>The visible text of the control and its children, one entry per control that shows one (a list: per item).</summary>
         private static void Collect(Control control, List<string> texts)
         {
             foreach (Control child in control.Controls)
@@ -299,6 +332,11 @@ namespace FdtFrame
                 if (child.Visible && !string.IsNullOrEmpty(child.Text))
                 {
                     texts.Add(child.GetType().Name + " " + child.Name + ": " + child.Text);
+                }
+                var list = child as ListView;
+                if (list != null && list.Visible)
+                {
+                    texts.AddRange(list.Items.Cast<ListViewItem>().Select(item => "ListViewItem " + list.Name + ": " + item.Text));
                 }
                 Collect(child, texts);
             }

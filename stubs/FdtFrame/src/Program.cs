@@ -16,6 +16,8 @@
 //                            it is closed)
 //     close                  the open screen is closed (its texts printed, released)
 //     click NAME             the user clicks the control NAME on the open screen (a check box toggles)
+//     menu NAME [MS]         the user selects the menu NAME (label or DD name) in the open screen's menu tree; the
+//                            texts the screen shows MS ms later are printed
 //     save FILE.resx | release
 //     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
 //                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
@@ -158,6 +160,12 @@ namespace FdtFrame
                         string control = next();
                         Console.WriteLine("click " + control + ": " + frame.Click(control, ScreenWaitMs));
                         break;
+                    case "menu":
+                        string menu = next();
+                        List<string> shown = frame.SelectMenu(menu, more() ? int.Parse(next()) : 0, ScreenWaitMs);
+                        Console.WriteLine("menu " + menu + ": " + (shown != null));
+                        (shown ?? new List<string>()).ForEach(text => Console.WriteLine("  " + text));
+                        break;
                     case "save":
                         string saveFile = next();
                         Console.WriteLine("Save " + saveFile + ": " + frame.Save(dtm, saveFile));
@@ -183,7 +191,7 @@ namespace FdtFrame
 
         private static readonly string[] Steps =
         {
-            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close", "click",
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close", "click", "menu",
             "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }
