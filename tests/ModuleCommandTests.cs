@@ -154,21 +154,22 @@ namespace Tests
             Assert.Equal(FDT_STATE.ONLINE, ((CWBaseDTM)this.module).CurrentState);
         }
 
+        /// <summary>The burst and event dialogs (011) edit the *_edit copies; the write method sends them.</summary>
         [Fact]
-        public void TheBurstAndEventWritesReachTheModuleWhichAnswersWithTheWrittenValues()
+        public void TheBurstAndEventWritesSendTheEditedValuesWhichTheModuleAnswersWith()
         {
             foreach (string[] job in new[]
             {
-                new[] { "method_write_edit_burst_0", "var_burst_max_period_0", "module MOD-3 command 103 [00-" },
-                new[] { "method_write_edit_event_0", "var_event_debounce_interval_0", "module MOD-3 command 117 [00-" },
+                new[] { "method_write_edit_burst_0", "var_burst_max_period", "module MOD-3 command 103 [00-03-6E-E8-00-00-1D-4C-00]" },
+                new[] { "method_write_edit_event_0", "var_event_notification_retry_time", "module MOD-3 command 117 [00-00-1D-4C-00-" },
             })
             {
+                this.Step(this.module, "set", job[1] + "_edit_0", "00:01:00.000", "online");
                 this.Step(this.module, "method", job[0]);
                 this.Seen("method " + job[0] + ": OK");
                 this.Step(this.module, "sleep", "500");
-                this.Step(this.module, "read", job[1]);
-                this.Step(this.module, "read", job[1], "offline");
-                Assert.StartsWith(this.LoggedValue("read " + job[1] + " offline:") + " (", this.LoggedValue("read " + job[1] + ":"));
+                this.Step(this.module, "read", job[1] + "_0");
+                Assert.StartsWith("00:01:00.000 (", this.LoggedValue("read " + job[1] + "_0:"));
                 this.DeviceSaw(job[2]);
             }
         }

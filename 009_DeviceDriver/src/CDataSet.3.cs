@@ -210,7 +210,7 @@ namespace DeviceDriver
 
 			//*************************************************************************************************
 			// Burst messages 0..9: 102 (sub-device), 103 (periods), 104 (trigger), 105 (read), 107 (device
-			// variables), 108 (command), 109 (control); the *_set values are the edit copies of the dialog
+			// variables), 108 (command), 109 (control); the *_edit values are the edit copies of the dialog
 			//*************************************************************************************************
 			CTLOvariable burstTotal = Var(enumTLO.var_burst_total_number_of_messages, R_Storage, new CAttrVarValueUInt1(_ciNumBurstMessages));
 			for (int b = 0; b < _ciNumBurstMessages; b++)
@@ -218,7 +218,7 @@ namespace DeviceDriver
 				int[] idx = new int[] { b };
 				CTLOvariable msg = Constant(AddIndexedVariable(enumTLO.var_burst_message, idx, R_Storage, new CAttrVarValueUInt1((byte)b)));
 				CTLOvariable subDevice = BurstSubDevice(enumTLO.var_burst_sub_device_index, idx, subDeviceIndexes);
-				BurstSubDevice(enumTLO.var_burst_sub_device_index_set, idx, subDeviceIndexes);
+				BurstSubDevice(enumTLO.var_burst_sub_device_index_edit, idx, subDeviceIndexes);
 				CTLOvariable minPeriod = AddIndexedVariable(enumTLO.var_burst_min_period, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
 				CTLOvariable maxPeriod = AddIndexedVariable(enumTLO.var_burst_max_period, idx, RW1_Storage, TimeValue(_cuiBurstMaxPeriodDefaultValue));
 				CTLOvariable command = AddIndexedVariable(enumTLO.var_burst_extended_command_number, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
@@ -235,7 +235,7 @@ namespace DeviceDriver
 				{
 					codes[j] = AddIndexedVariable(enumTLO.var_burst_device_variable_code, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
 						new CAttrVarEnums(deviceVariableCodes));
-					AddIndexedVariable(enumTLO.var_burst_device_variable_code_set, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
+					AddIndexedVariable(enumTLO.var_burst_device_variable_code_edit, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
 						new CAttrVarEnums(deviceVariableCodes));
 					AddIndexedVariable(enumTLO.var_burst_units_code_set, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)));
 				}
@@ -247,22 +247,24 @@ namespace DeviceDriver
 				CTLOvariable units = AddIndexedVariable(enumTLO.var_burst_units_code, idx, R_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)),
 					new CAttrVarEnumsUnitsSI(Label, GetVar(enumTLO.var_si_units_only), unitItems));
 				AddIndexedVariable(enumTLO.var_burst_extended_command_number_valvabex, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
+				AddIndexedVariable(enumTLO.var_burst_extended_command_number_valvabex_edit, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
 				for (int j = 0; j < _ciBurstDeviceVarsMax; j++)
 				{
 					AddIndexedVariable(enumTLO.var_burst_device_variable_code_valvabex, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
+						new CAttrVarEnums(deviceVariableCodes));
+					AddIndexedVariable(enumTLO.var_burst_device_variable_code_valvabex_edit, new int[] { j, b }, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_device_variable_code_first)),
 						new CAttrVarEnums(deviceVariableCodes));
 				}
 				AddIndexedVariable(enumTLO.var_burst_mode_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_burst_mode_control_code_off)),
 					CreateEnumItems(enumTLO.en_burst_mode_control_code_off, enumTLO.en_burst_mode_control_code_wireless));
 				AddIndexedVariable(enumTLO.var_burst_period_edit, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
-				AddIndexedVariable(enumTLO.var_burst_min_period_set, idx, RW1_Storage, TimeValue(_cuiBurstPeriodDefaultValue));
-				AddIndexedVariable(enumTLO.var_burst_max_period_set, idx, RW1_Storage, TimeValue(_cuiBurstMaxPeriodDefaultValue));
-				AddIndexedVariable(enumTLO.var_burst_extended_command_number_set, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
-				AddIndexedVariable(enumTLO.var_burst_update_mode_set, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_trigger_mode_continuous)), new CAttrVarEnums(triggerModes));
-				AddIndexedVariable(enumTLO.var_burst_trigger_classification_set, idx, RW1_Storage, new CAttrVarValueEnum1(0));
-				AddIndexedVariable(enumTLO.var_burst_trigger_units_code_set, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)));
-				AddIndexedVariable(enumTLO.var_burst_trigger_level_set, idx, RW1_Storage, new CAttrVarValueReal4());
-				AddIndexedVariable(enumTLO.var_burst_mode_control_code_set, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_burst_mode_control_code_off)));
+				AddIndexedVariable(enumTLO.var_burst_max_period_edit, idx, RW1_Storage, TimeValue(_cuiBurstMaxPeriodDefaultValue));
+				AddIndexedVariable(enumTLO.var_burst_extended_command_number_edit, idx, RW1_Storage, new CAttrVarValueEnum2(1), new CAttrVarEnums(burstCommands));
+				AddIndexedVariable(enumTLO.var_burst_trigger_mode_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_trigger_mode_continuous)), new CAttrVarEnums(triggerModes));
+				AddIndexedVariable(enumTLO.var_burst_device_variable_class_edit, idx, RW1_Storage, new CAttrVarValueEnum1(0));
+				AddIndexedVariable(enumTLO.var_burst_units_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_unit_code_Unknown)),
+					new CAttrVarEnumsUnitsSI(Label, GetVar(enumTLO.var_si_units_only), unitItems));
+				AddIndexedVariable(enumTLO.var_burst_trigger_level_edit, idx, RW1_Storage, new CAttrVarValueReal4());
 
 				List<CTLOvariable> read = new List<CTLOvariable> { control, Var(enumTLO.var_burst_command_number_expansion_flag, idx, new CAttrVarValueUInt1(31)) };
 				read.AddRange(codes);
@@ -301,10 +303,9 @@ namespace DeviceDriver
 				CTLOvariable msg = Constant(AddIndexedVariable(enumTLO.var_event_message, idx, R_Storage, new CAttrVarValueUInt1((byte)e)));
 				CTLOvariable offset = Constant(AddIndexedVariable(enumTLO.var_event_message_offset, idx, R_Storage, new CAttrVarValueUInt1((byte)(_ciEventMessageOffset + e))));
 				CTLOvariable subDevice = BurstSubDevice(enumTLO.var_event_sub_device_index, idx, subDeviceIndexes);
-				BurstSubDevice(enumTLO.var_event_sub_device_index_set, idx, subDeviceIndexes);
+				BurstSubDevice(enumTLO.var_event_sub_device_index_edit, idx, subDeviceIndexes);
 				CTLOvariable control = AddIndexedVariable(enumTLO.var_event_notification_control_code, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)),
 					CreateEnumItems(enumTLO.en_event_notification_control_code_off, enumTLO.en_event_notification_control_code_tdma_data_link_layer));
-				AddIndexedVariable(enumTLO.var_event_notification_control_code_set, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)));
 				CTLOvariable retry = AddIndexedVariable(enumTLO.var_event_notification_retry_time, idx, RW1_Storage, TimeValue((uint)_ciEventNotificationRetryTimeDefaultValue));
 				CTLOvariable maxUpdate = AddIndexedVariable(enumTLO.var_event_maximum_update_time, idx, RW1_Storage, TimeValue((uint)_ciEventMaxUpdateDefaultValue));
 				CTLOvariable debounce = AddIndexedVariable(enumTLO.var_event_debounce_interval, idx, RW1_Storage, TimeValue((uint)_ciEventDebounceIntervalDefaultValue));
@@ -319,21 +320,26 @@ namespace DeviceDriver
 				for (int k = 0; k < maskStandard.Length; k++)
 				{
 					maskStandard[k] = AddIndexedVariable(enumTLO.var_event_mask_standardized_status, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
+					AddIndexedVariable(enumTLO.var_event_mask_standardized_status_edit, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
 				}
 				CTLOvariable[] maskSpecific = new CTLOvariable[_ciNumDeviceSpecStatus];
 				for (int k = 0; k < maskSpecific.Length; k++)
 				{
 					maskSpecific[k] = AddIndexedVariable(enumTLO.var_event_mask_device_specific_status, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
+					AddIndexedVariable(enumTLO.var_event_mask_device_specific_status_edit, new int[] { k, e }, RW1_Storage, new CAttrVarValueBitEnum1());
 				}
 				AddIndexedVariable(enumTLO.var_event_notification_retry_time_edit, idx, RW1_Storage, TimeValue((uint)_ciEventNotificationRetryTimeDefaultValue));
+				AddIndexedVariable(enumTLO.var_event_first_unack_time_edit, idx, R_Storage, new CAttrVarValueTimeValue4());
 				AddIndexedVariable(enumTLO.var_event_notification_control_code_edit, idx, RW1_Storage, new CAttrVarValueEnum1((byte)GetValue(enumTLO.en_event_notification_control_code_off)),
 					CreateEnumItems(enumTLO.en_event_notification_control_code_off, enumTLO.en_event_notification_control_code_tdma_data_link_layer));
-				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_notification_retry_time_set, enumTLO.var_event_maximum_update_time_set,
+				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_debounce_interval_edit, enumTLO.var_event_maximum_update_time_edit,
 					enumTLO.var_event_cleared_reset_duration, enumTLO.var_event_cleared_reset_duration_set, enumTLO.var_event_activated_delay_set })
 				{
 					AddIndexedVariable(set, idx, RW1_Storage, TimeValue((uint)_ciEventNotificationRetryTimeDefaultValue));
 				}
-				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_mask_device_status_set, enumTLO.var_event_mask_device_operating_mode_set,
+				foreach (enumTLO set in new enumTLO[] { enumTLO.var_event_mask_device_status_edit, enumTLO.var_event_mask_device_operating_mode_edit,
+					enumTLO.var_event_status_edit, enumTLO.var_event_mask_extended_device_status_edit, enumTLO.var_event_mask_analog_channel_saturated_edit,
+					enumTLO.var_event_mask_analog_channel_fixed_edit,
 					enumTLO.var_event_notification_bit_mask_device_status, enumTLO.var_event_notification_bit_mask_device_status_set,
 					enumTLO.var_event_notification_bit_mask_device_operating_mode, enumTLO.var_event_notification_bit_mask_device_operating_mode_set,
 					enumTLO.var_event_error_recovery_device_status, enumTLO.var_event_error_recovery_device_status_set })

@@ -302,7 +302,7 @@ namespace DeviceDriver
                         else
                         {
                             cAttrVarValueCC = _db.GetAttrVarValue(_Attr.OnOffline,
-                                _db.GetTLOId(enumTLO.var_burst_mode_control_code_set, _iCounter)) as CAttrVarValue;
+                                _db.GetTLOId(enumTLO.var_burst_mode_control_code_edit, _iCounter)) as CAttrVarValue;
                             _byControlCode = (cAttrVarValueCC as CAttrVarValueEnum1).GetValue();
                             if (_byControlCode != (byte)_db.GetValue(enumTLO.en_burst_mode_control_code_off))
                             {
@@ -336,7 +336,7 @@ namespace DeviceDriver
 
                             // copy command number value
                             CopyOE(
-                                enumTLO.var_burst_extended_command_number_set, 
+                                enumTLO.var_burst_extended_command_number_edit, 
                                 enumTLO.var_burst_extended_command_number, 
                                 new int[] { _iCounter });
 
@@ -344,47 +344,47 @@ namespace DeviceDriver
                             for (int i = 0; i < 8; i++)
                             {
                                 CopyOE(
-                                    enumTLO.var_burst_device_variable_code_set, 
+                                    enumTLO.var_burst_device_variable_code_edit, 
                                     enumTLO.var_burst_device_variable_code, 
                                     new int[] { i, _iCounter });
                             }
 
                             // copy period times values
                             CopyOE(
-                                enumTLO.var_burst_min_period_set, 
+                                enumTLO.var_burst_period_edit, 
                                 enumTLO.var_burst_min_period,
                                 new int[] { _iCounter });
 
                             CopyOE(
-                                enumTLO.var_burst_max_period_set,
+                                enumTLO.var_burst_max_period_edit,
                                 enumTLO.var_burst_max_period,
                                 new int[] { _iCounter });
 
                             // copy update mode value
                             CopyOE(
-                                enumTLO.var_burst_update_mode_set,
+                                enumTLO.var_burst_trigger_mode_code_edit,
                                 enumTLO.var_burst_update_mode,
                                 new int[] { _iCounter });
 
                             // copy trigger values
                             CopyOE(
-                                enumTLO.var_burst_trigger_classification_set,
+                                enumTLO.var_burst_device_variable_class_edit,
                                 enumTLO.var_burst_trigger_classification,
                                 new int[] { _iCounter });
 
                             CopyOE(
-                                enumTLO.var_burst_trigger_units_code_set,
+                                enumTLO.var_burst_units_code_edit,
                                 enumTLO.var_burst_trigger_units_code,
                                 new int[] { _iCounter });
 
                             CopyOE(
-                                enumTLO.var_burst_trigger_level_set,
+                                enumTLO.var_burst_trigger_level_edit,
                                 enumTLO.var_burst_trigger_level,
                                 new int[] { _iCounter });
 
                             // copy sub device index value
                             CopyOE(
-                                enumTLO.var_burst_sub_device_index_set,
+                                enumTLO.var_burst_sub_device_index_edit,
                                 enumTLO.var_burst_sub_device_index,
                                 new int[] { _iCounter });
 
@@ -399,7 +399,7 @@ namespace DeviceDriver
                             else
                             {
                                 cAttrVarValueSA = _db.GetAttrVarValue(_Attr.OnOffline,
-                                    _db.GetTLOId(enumTLO.var_burst_sub_device_index_set, _iCounter)) as CAttrVarValue;
+                                    _db.GetTLOId(enumTLO.var_burst_sub_device_index_edit, _iCounter)) as CAttrVarValue;
                             }
                             ushort uiSubDevIndex = (cAttrVarValueSA as CAttrVarValueEnum2).GetValue();
 
@@ -784,7 +784,7 @@ namespace DeviceDriver
                         else
                         {
                             cAttrVarValueCC = _db.GetAttrVarValue(_Attr.OnOffline,
-                                _db.GetTLOId(enumTLO.var_event_notification_control_code_set, _iCounter)) as CAttrVarValue;
+                                _db.GetTLOId(enumTLO.var_event_notification_control_code_edit, _iCounter)) as CAttrVarValue;
                             _byControlCode = (cAttrVarValueCC as CAttrVarValueEnum1).GetValue();
                             if (_byControlCode != (byte)_db.GetValue(enumTLO.en_event_notification_control_code_off))
                             {
@@ -829,14 +829,14 @@ namespace DeviceDriver
                                     enumTLO.var_event_error_recovery_additional_device_status,
                                     new int[] { i, _iCounter });
                             }
-                            CopyOE(enumTLO.var_event_mask_device_status_set, enumTLO.var_event_mask_device_status, new int[] { _iCounter }); // copy device status masks
-                            CopyOE(enumTLO.var_event_mask_device_operating_mode_set, enumTLO.var_event_mask_device_operating_mode, new int[] { _iCounter });
+                            CopyOE(enumTLO.var_event_mask_device_status_edit, enumTLO.var_event_mask_device_status, new int[] { _iCounter }); // copy device status masks
+                            CopyOE(enumTLO.var_event_mask_device_operating_mode_edit, enumTLO.var_event_mask_device_operating_mode, new int[] { _iCounter });
                             CopyOE(enumTLO.var_event_notification_bit_mask_device_status_set, enumTLO.var_event_notification_bit_mask_device_status, new int[] { _iCounter }); // copy device status notification masks
                             CopyOE(enumTLO.var_event_notification_bit_mask_device_operating_mode_set, enumTLO.var_event_notification_bit_mask_device_operating_mode, new int[] { _iCounter });
-                            CopyOE(enumTLO.var_event_notification_retry_time_set, enumTLO.var_event_notification_retry_time, new int[] { _iCounter });
-                            CopyOE(enumTLO.var_event_maximum_update_time_set, enumTLO.var_event_maximum_update_time, new int[] { _iCounter });
+                            CopyOE(enumTLO.var_event_notification_retry_time_edit, enumTLO.var_event_notification_retry_time, new int[] { _iCounter });
+                            CopyOE(enumTLO.var_event_maximum_update_time_edit, enumTLO.var_event_maximum_update_time, new int[] { _iCounter });
                             CopyOE(enumTLO.var_event_cleared_reset_duration_set, enumTLO.var_event_cleared_reset_duration, new int[] { _iCounter });
-                            CopyOE(enumTLO.var_event_sub_device_index_set, enumTLO.var_event_sub_device_index, new int[] { _iCounter });
+                            CopyOE(enumTLO.var_event_sub_device_index_edit, enumTLO.var_event_sub_device_index, new int[] { _iCounter });
 
                             if (_Attr.OnOffline == eOnOfflineIdx.Offline)
                             {
@@ -856,7 +856,7 @@ namespace DeviceDriver
                                 else
                                 {
                                     cAttrVarValueSA = _db.GetAttrVarValue(_Attr.OnOffline,
-                                        _db.GetTLOId(enumTLO.var_event_sub_device_index_set, _iCounter)) as CAttrVarValue;
+                                        _db.GetTLOId(enumTLO.var_event_sub_device_index_edit, _iCounter)) as CAttrVarValue;
                                 }
 
                                 ushort uiSubDevIndex = (cAttrVarValueSA as CAttrVarValueEnum2).GetValue();
@@ -3530,35 +3530,35 @@ namespace DeviceDriver
                     {
                         for (int i = 0; i < 10; i++)
                         {
-                            ResetEditFlags(enumTLO.var_burst_mode_control_code_set, i);
-                            ResetEditFlags(enumTLO.var_burst_sub_device_index_set, i);
-                            ResetEditFlags(enumTLO.var_burst_min_period_set, i);
-                            ResetEditFlags(enumTLO.var_burst_max_period_set, i);
-                            ResetEditFlags(enumTLO.var_burst_update_mode_set, i);
-                            ResetEditFlags(enumTLO.var_burst_trigger_classification_set, i);
-                            ResetEditFlags(enumTLO.var_burst_trigger_units_code_set, i);
-                            ResetEditFlags(enumTLO.var_burst_trigger_level_set, i);
-                            ResetEditFlags(enumTLO.var_burst_extended_command_number_set, i);
+                            ResetEditFlags(enumTLO.var_burst_mode_control_code_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_sub_device_index_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_period_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_max_period_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_trigger_mode_code_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_device_variable_class_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_units_code_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_trigger_level_edit, i);
+                            ResetEditFlags(enumTLO.var_burst_extended_command_number_edit, i);
 
                             for (int j = 0; j < 8; j++)
                             {
-                                ResetEditFlags(enumTLO.var_burst_device_variable_code_set, j, i);
+                                ResetEditFlags(enumTLO.var_burst_device_variable_code_edit, j, i);
                                 ResetEditFlags(enumTLO.var_burst_units_code_set, j, i);
                             }
                         }
 
                         for (int i = 0; i < 5; i++)
                         {
-                            ResetEditFlags(enumTLO.var_event_notification_control_code_set, i);
-                            ResetEditFlags(enumTLO.var_event_sub_device_index_set, i);
+                            ResetEditFlags(enumTLO.var_event_notification_control_code_edit, i);
+                            ResetEditFlags(enumTLO.var_event_sub_device_index_edit, i);
                             ResetEditFlags(enumTLO.var_event_type_word_set, i);
-                            ResetEditFlags(enumTLO.var_event_notification_retry_time_set, i);
-                            ResetEditFlags(enumTLO.var_event_maximum_update_time_set, i);
+                            ResetEditFlags(enumTLO.var_event_notification_retry_time_edit, i);
+                            ResetEditFlags(enumTLO.var_event_maximum_update_time_edit, i);
                             ResetEditFlags(enumTLO.var_event_cleared_reset_duration_set, i);
                             ResetEditFlags(enumTLO.var_event_activated_delay_set, i);
                             ResetEditFlags(enumTLO.var_event_error_recovery_device_status_set, i);
-                            ResetEditFlags(enumTLO.var_event_mask_device_status_set, i);
-                            ResetEditFlags(enumTLO.var_event_mask_device_operating_mode_set, i);
+                            ResetEditFlags(enumTLO.var_event_mask_device_status_edit, i);
+                            ResetEditFlags(enumTLO.var_event_mask_device_operating_mode_edit, i);
                             ResetEditFlags(enumTLO.var_event_notification_bit_mask_device_status_set, i);
                             ResetEditFlags(enumTLO.var_event_notification_bit_mask_device_operating_mode_set, i);
 
@@ -3665,13 +3665,13 @@ namespace DeviceDriver
                 case enumMethodState.enMsCopyBurstPeriodStart:
                     {
                         byte btBurstMode = Convert.ToByte(_db.GetAttrVarValue(_Attr.OnOffline,
-                            _db.GetTLOId(enumTLO.var_burst_update_mode_set, _iCounter)).GetValueAnyType());
+                            _db.GetTLOId(enumTLO.var_burst_trigger_mode_code_edit, _iCounter)).GetValueAnyType());
 
                         if (btBurstMode == _db.GetValue(enumTLO.en_trigger_mode_continuous))
                         {
                             CAttrVarValue cAttrVarValuetp =
                                 _db.GetAttrVarValue(_Attr.OnOffline,
-                                    _db.GetTLOId(enumTLO.var_burst_max_period_set, _iCounter));
+                                    _db.GetTLOId(enumTLO.var_burst_max_period_edit, _iCounter));
 
                             cAttrVarValuetp.SetValue(_oDeviceValue,null);
                         }
