@@ -148,7 +148,8 @@ namespace Tests
         public void OnlineDiagnosisShowsTheModulesStatusFromTheDeviceStandIn()
         {
             Process device = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HartIpDevice.exe"),
-                "--ip 127.0.0.90 --manufacturer 93 --device-type 0x5DD4 --device-id 0x41 --tag GW-90 --sub-devices 3:0:93:0:0x333:MOD-3") { UseShellExecute = false });
+                "--ip 127.0.0.90 --manufacturer 93 --device-type 0x5DD4 --device-id 0x41 --tag GW-90 --sub-devices 3:0:93:0:0x333:MOD-3") { UseShellExecute = false, RedirectStandardOutput = true });
+            device.StandardOutput.ReadLine();
             var steps = new FdtFrame.DtmSteps(line => { });
             var frame = new FdtFrame.Frame(steps.Log);
             IDtm hartIp = frame.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);

@@ -52,6 +52,8 @@ namespace Tests
                 }
             };
             this.device.BeginOutputReadLine();
+            // The chain goes online at its first request: the stand-in listens before it is built.
+            this.DeviceSaw(" listening on ");
             this.steps = new DtmSteps(line =>
             {
                 lock (this.log)
@@ -167,7 +169,6 @@ namespace Tests
                 this.Step(this.module, "set", job[1] + "_edit_0", "00:01:00.000", "online");
                 this.Step(this.module, "method", job[0]);
                 this.Seen("method " + job[0] + ": OK");
-                this.Step(this.module, "sleep", "500");
                 this.Step(this.module, "read", job[1] + "_0");
                 Assert.StartsWith("00:01:00.000 (", this.LoggedValue("read " + job[1] + "_0:"));
                 this.DeviceSaw(job[2]);
@@ -202,11 +203,8 @@ namespace Tests
         [Fact]
         public void SelfTestBatteryChangeAndResetReachTheModule()
         {
-            // A method tells its end just before it is idle again.
             this.Step(this.module, "method", "method_perform_self_test");
-            this.Step(this.module, "sleep", "500");
             this.Step(this.module, "method", "method_battery_changed");
-            this.Step(this.module, "sleep", "500");
             this.Step(this.module, "method", "method_reset");
             this.Seen("method method_perform_self_test: OK");
             this.Seen("method method_battery_changed: OK");

@@ -249,15 +249,18 @@ namespace DeviceDriver
 		/// <param name="state">methode sign off state</param>
 		private void FinishCallback( Types.eMethodExecStatus state )
 		{
-			// Cleared first, so the callback below can start the next method.
+			// Taken and cleared first, so the callback below can start the next method (and a late
+			// second finish cannot call the caller twice).
+			object callBackOnFin = _CallBackOnFin;
+			_CallBackOnFin = null;
 			_ActiveMethod = null;
 
-		    if ( _CallBackOnFin != null )
+		    if ( callBackOnFin != null )
 		    {
-		        // _CallBackOnFin is typed as object because it may hold either kind of callback.
-		        if ( _CallBackOnFin is Types.tMethodExecCallBack )
+		        // callBackOnFin is typed as object because it may hold either kind of callback.
+		        if ( callBackOnFin is Types.tMethodExecCallBack )
 		        {
-		            var callBack = (Types.tMethodExecCallBack) _CallBackOnFin;
+		            var callBack = (Types.tMethodExecCallBack) callBackOnFin;
 
 		            try
 		            {
@@ -265,9 +268,9 @@ namespace DeviceDriver
 		            }
 		            catch{}
 		        }
-                else if (_CallBackOnFin is Types.tSetValueCallBack)
+                else if (callBackOnFin is Types.tSetValueCallBack)
                 {
-                    var callBack = (Types.tSetValueCallBack) _CallBackOnFin;
+                    var callBack = (Types.tSetValueCallBack) callBackOnFin;
                     
                     // Setting this flag so the attribute value can be processed by PfSDKIF::Utility.setAttrValue only!
                     ((CAttrVarValue) _Attr).EditActive();
@@ -285,9 +288,6 @@ namespace DeviceDriver
                     }
                     catch {}
                 }
-
-                // Cleared so a late second finish cannot call the caller twice.
-                _CallBackOnFin = null;
 		    }
 		}
 	}

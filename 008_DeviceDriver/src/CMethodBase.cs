@@ -26,6 +26,7 @@ namespace DeviceDriver
         /// the first row of every subclass table must start with its idle state.
         /// </summary>
         private Enum _currentState = null;    // Current state of method state machine
+        private Enum _idleState = null;       // First state of the first transition row
 
         /// <summary>
         /// State of the executed method
@@ -150,6 +151,9 @@ namespace DeviceDriver
             // subclass state machine has to reach this exactly once or the database stays in
             // method mode.
             Db.MethodActivate(false);
+
+            // Idle again before the end is told, so the callback may start this method anew.
+            _currentState = _idleState;
 
             if (m_CallBack != null)
             {
@@ -645,7 +649,7 @@ namespace DeviceDriver
                 _allowedStateChanges.Add(transition[0], actAllowedStateChanges);
             }
 
-            _currentState = stateChanges[0][0];
+            _currentState = _idleState = stateChanges[0][0];
         }
 
         /// <summary>

@@ -3685,11 +3685,11 @@ namespace DeviceDriver
                 #endregion
 
                 case enumMethodState.enMsFinal:
-                    FinalCallBack(_CallBackOnFin, _eMethodExecStatus, _Attr);
-
                     _db.MethodActivate(false);
 
                     ChangeState(enumMethodState.enMsIdle);
+
+                    FinalCallBack(_CallBackOnFin, _eMethodExecStatus, _Attr);
                     break;
             }
         }
