@@ -974,7 +974,7 @@ namespace DeviceDriver
 
 		/// <summary>
 		/// Stops only observers whose _bObsActive flag is set, so it is safe to call for attributes
-		/// that were never observed.
+		/// that were never observed; the next upload starts with no items.
 		/// </summary>
 		private void StopAllObs()
 		{
@@ -992,6 +992,7 @@ namespace DeviceDriver
 					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Handling);
 					StopAttrObs(p, (short)DeviceDriverAccess.Functions.eAttrVariable.Enums);
 				}
+				_htVars.Clear();
 			}
 		}
 
