@@ -189,13 +189,18 @@ namespace Tests
         }
 
         [Fact]
-        public void DocumentationOfTheFunctionsNamesTheirMenus()
+        public void ThePrintsListTheirMenusWithTheDevicesValuesAndTheEngineeringMenu()
         {
             this.Start();
+            this.Step("set", "var_engineering_mode", "1");
 
-            Assert.Contains("module=\"root_menu_offline_parameterization_print\"", this.Step("document", "4"));
-            Assert.Contains("module=\"root_menu_online_parameterization_print\"", this.Step("document", "2"));
-            Assert.Contains("module=\"root_menu_online_diagnosis_print\"", this.Step("document", "9"));
+            string offline = this.Step("document", "4");
+            Assert.Contains("<DocumentVariables fdt:name=\"LBFBBackplanePFFdtFW\"><DocumentVariables fdt:name=\"Offline Parameterization\"><DocumentVariables fdt:name=\"Identification\">", offline);
+            Assert.Contains("<DocumentVariables fdt:name=\"Engineering\"><DocumentVariables fdt:name=\"Instrument List\"", offline);
+            string online = this.Step("document", "2");
+            Assert.Contains("<DocumentVariable fdt:name=\"Long Tag\" fdt:display=\"GW-37\" />", online);
+            Assert.Contains("<DocumentVariable fdt:name=\"Message\" fdt:display=\"BACKPLANE\" />", online);
+            Assert.Contains("<DocumentVariables fdt:name=\"Diagnostics\">", this.Step("document", "9"));
         }
 
         [Fact]

@@ -190,6 +190,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TheConfigurationPrintListsTheVariables()
+        {
+            CEMuxCommMain dtm = StartDtm();
+            string documentation = ((IDtmDocumentation)dtm).GetDocumentation("<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"31\"/></FDT>");
+            Assert.Contains("<DocumentVariables fdt:name=\"HART IP Communication V2\"><DocumentVariables fdt:name=\"modStandardmodule_Configuration\">", documentation);
+            Assert.Contains("<DocumentVariable fdt:name=\"VarSocketTimeout\" fdt:display=\"1000 [ms]\"/>", documentation);
+            ((IDtm)dtm).ReleaseDtm();
+        }
+
+        [Fact]
         public void ConverterBuildsConnectJobFromRequest()
         {
             CEMuxCommMain dtm = new CEMuxCommMain();

@@ -229,11 +229,14 @@ namespace Tests
         }
 
         [Fact]
-        public void TheOnlinePrintUploadsFromTheModule()
+        public void TheOnlineAndDiagnosisPrintsUploadAndListWhatTheModuleGave()
         {
-            string call = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"2\"/></FDT>";
-            Assert.Contains("module=\"standardModuleOnlinePrint\"", ((IDtmDocumentation)this.module).GetDocumentation(call));
+            string call = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"{0}\"/></FDT>";
+            Assert.Contains("<DocumentVariables fdt:name=\"Param identification\"><DocumentVariable fdt:name=\"Long Tag\" fdt:display=\"MOD-3\"/>",
+                ((IDtmDocumentation)this.module).GetDocumentation(string.Format(call, 2)));
             this.DeviceSaw("module MOD-3 command 20 ");
+            Assert.Contains("<DocumentVariables fdt:name=\"Identification\"><DocumentVariable fdt:name=\"Device Revision\" fdt:display=\"1\"/>",
+                ((IDtmDocumentation)this.module).GetDocumentation(string.Format(call, 9)));
         }
     }
 }

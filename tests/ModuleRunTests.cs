@@ -144,7 +144,8 @@ namespace Tests
         public void TheOfflinePrintDocumentsTheModule()
         {
             string call = "<FDT xmlns=\"x-schema:FDTFunctionCallSchema.xml\"><FunctionCall functionId=\"4\"/></FDT>";
-            Assert.Contains("module=\"standardModuleOfflinePrint\"", ((IDtmDocumentation)this.module).GetDocumentation(call));
+            Assert.Contains("<DocumentVariables fdt:name=\"Param identification\"><DocumentVariable fdt:name=\"Long Tag\" fdt:display=\"MOD-3\"/>",
+                ((IDtmDocumentation)this.module).GetDocumentation(call));
         }
 
         [Fact]

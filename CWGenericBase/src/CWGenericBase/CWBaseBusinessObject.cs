@@ -84,11 +84,6 @@ namespace CWGenericBase
             return true;
         }
 
-        internal IEnumerable<CWGenericDataType> Objects
-        {
-            get { return _objects.Values; }
-        }
-
         /// <summary>A user's edit of the variable of that name (see WriteGUIValue).</summary>
         public bool WriteGUIValue(string name, object value)
         {

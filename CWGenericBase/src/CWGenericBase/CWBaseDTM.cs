@@ -262,20 +262,56 @@ namespace CWGenericBase
             }
         }
 
-        /// <summary>The FDT documentation of the DTM: the persistent variables of the business object.</summary>
+        /// <summary>The FDT documentation of the DTM: what the business object's BrowseModule walks of the module
+        /// in the data set, as one DocumentVariables (fdt:name: the DTM's name) holding one DocumentVariables per menu
+        /// (fdt:name: its label, nested as the menus are) with one DocumentVariable per variable (fdt:name: its label,
+        /// fdt:display: its value and unit).</summary>
         public string CreateDocumentation(string dtmName, string module, DATASET dataSet)
         {
-            StringBuilder xml = new StringBuilder("<FDT xmlns=\"x-schema:DTMDocumentationSchema.xml\"" + FdtXml.Header + "><DtmDocumentation");
-            xml.Append(FdtXml.Attr("name", dtmName)).Append(FdtXml.Attr("module", module)).Append(FdtXml.Attr("fdt:tag", Parameter.Tag)).Append(">");
-            foreach (CWGenericDataType variable in BOModule.Objects)
+            DocumentationWriter writer = new DocumentationWriter(dtmName);
+            BOModule.BrowseModule(module, dataSet, writer);
+            return writer.Xml;
+        }
+
+        /// <summary>Writes the FDT documentation of what a BrowseModule walk tells it.</summary>
+        private class DocumentationWriter : IBrowseModuleEvents
+        {
+            private readonly StringBuilder _xml = new StringBuilder("<FDT xmlns=\"x-schema:DTMDocumentationSchema.xml\"" + FdtXml.Header + ">");
+
+            public DocumentationWriter(string dtmName)
             {
-                if (variable.Persistent == PERSISTENT.FULL)
-                {
-                    xml.Append("<Variable").Append(FdtXml.Attr("name", variable.Name)).Append(FdtXml.Attr("value", variable.String))
-                        .Append(FdtXml.Attr("unit", variable.Unit)).Append("/>");
-                }
+                EnterMenu(null, dtmName, -1);
             }
-            return xml.Append("</DtmDocumentation></FDT>").ToString();
+
+            public string Xml
+            {
+                get { return _xml.ToString() + "</DocumentVariables></FDT>"; }
+            }
+
+            public void EnterMenu(string menuId, string menuName, int level)
+            {
+                _xml.Append("<DocumentVariables").Append(FdtXml.Attr("fdt:name", menuName)).Append(">");
+            }
+
+            public void ExitMenu(string menuId, string menuName, int level)
+            {
+                _xml.Append("</DocumentVariables>");
+            }
+
+            /// <summary>The value with the unit in brackets where there is one.</summary>
+            public void FoundVariable(string varId, string varLabel, string varDescription, string value, string unit)
+            {
+                string display = string.IsNullOrEmpty(unit) ? value : value + " [" + unit + "]";
+                _xml.Append("<DocumentVariable").Append(FdtXml.Attr("fdt:name", varLabel)).Append(FdtXml.Attr("fdt:display", display)).Append("/>");
+            }
+
+            public void BeginBrowsing() { }
+
+            public void FoundRootMenus(string[] rootMenus) { }
+
+            public void FoundMethod(string methodId, string methodLabel, string methodDescription) { }
+
+            public void EndBrowsing() { }
         }
 
         /// <summary>IDtm2.Environment2: the DTM learns its place in the frame and configures itself; false when

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Resources;
+using System.Threading;
 using CWBaseDefinitions;
 using DeviceDriverAccess;
 using SDKTYPELIBLib;
@@ -168,6 +170,106 @@ namespace CWGenericBase
             {
                 resWriter.AddResource(DDGatewayDTM.DeviceDriverPersistencyName, persistency);
             }
+        }
+
+        /// <summary>Walks the driver's DD menu rootMenu in the data set (OFFLINE: the offline one, else the
+        /// device's, whose values not yet read are read first): its menus and sub-menus in order (the root menu at
+        /// level 0), variables with label, help, value text (an enumeration's item label) and unit, and methods;
+        /// hidden items are left out.</summary>
+        public override void BrowseModule(string rootMenu, DATASET dataSet, IBrowseModuleEvents events)
+        {
+            IDeviceDriver driver = ((DDGatewayDTM)DTMModule).DeviceDriver;
+            Types.eOnOfflineIdx index = dataSet == DATASET.OFFLINE ? Types.eOnOfflineIdx.Offline : Types.eOnOfflineIdx.online;
+            events.BeginBrowsing();
+            events.FoundRootMenus(new string[] { rootMenu });
+            BrowseMenu(driver, index, rootMenu, 0, events);
+            events.EndBrowsing();
+        }
+
+        private static void BrowseMenu(IDeviceDriver driver, Types.eOnOfflineIdx index, string menu, int level, IBrowseModuleEvents events)
+        {
+            short tlo = driver.GetTLOId(menu);
+            string label = Text(driver, index, tlo, (short)Functions.eAttrMenu.attrMenuLabel);
+            events.EnterMenu(menu, label, level);
+            Types.IAttrValueMenuItems items = Attribute(driver, index, tlo, (short)Functions.eAttrMenu.attrMenuItems) as Types.IAttrValueMenuItems;
+            for (ushort i = 0; items != null && i < items.GetItemCount(); i++)
+            {
+                if ((items.GetItem_Flags(i, driver, index) & Types.tListItemFlags.it_flags_Hidden) != 0)
+                {
+                    continue;
+                }
+                string name = items.GetItemAttribute_Name(i);
+                short item = driver.GetTLOId(name);
+                switch (items.GetItemAttribute_Kind(i))
+                {
+                    case Types.eTLOKind.eTKMenu:
+                        BrowseMenu(driver, index, name, level + 1, events);
+                        break;
+                    case Types.eTLOKind.eTKVariable:
+                        events.FoundVariable(name, Text(driver, index, item, (short)Functions.eAttrVariable.Label),
+                            Text(driver, index, item, (short)Functions.eAttrVariable.Help), ValueText(driver, index, item),
+                            Text(driver, index, item, (short)Functions.eAttrVariable.Represent_Unit));
+                        break;
+                    case Types.eTLOKind.eTKMethod:
+                        events.FoundMethod(name, Text(driver, index, item, (short)Functions.eAttrMethod.attrMethodLabel),
+                            Text(driver, index, item, (short)Functions.eAttrMethod.attrMethodHelp));
+                        break;
+                }
+            }
+            events.ExitMenu(menu, label, level);
+        }
+
+        /// <summary>The attribute in the slot of the TLO, or null where it has none.</summary>
+        private static Types.IAttributeValueBase Attribute(IDeviceDriver driver, Types.eOnOfflineIdx index, short tlo, short slot)
+        {
+            int attrId = tlo == 0 ? 0 : driver.GetTLOAttributeId(tlo, slot);
+            return Attribute(driver, index, attrId);
+        }
+
+        private static Types.IAttributeValueBase Attribute(IDeviceDriver driver, Types.eOnOfflineIdx index, int attrId)
+        {
+            Types.tAttributeFlags flags;
+            Types.tParamFlags paramFlags;
+            return attrId == 0 ? null : driver.StartObserve(attrId, index, null, out flags, out paramFlags);
+        }
+
+        private static string Text(IDeviceDriver driver, Types.eOnOfflineIdx index, short tlo, short slot)
+        {
+            Types.IAttrValueSingleValueBase text = Attribute(driver, index, tlo, slot) as Types.IAttrValueSingleValueBase;
+            return text == null ? "" : text.GetValueString();
+        }
+
+        /// <summary>The text of the variable's value, once the driver has it (a device value is read first); for an
+        /// enumeration the label of its item.</summary>
+        private static string ValueText(IDeviceDriver driver, Types.eOnOfflineIdx index, short tlo)
+        {
+            int attrId = driver.GetTLOAttributeId(tlo, (short)Functions.eAttrVariable.Value);
+            if (attrId == 0)
+            {
+                return "";
+            }
+            ManualResetEvent told = new ManualResetEvent(false);
+            Types.tObserverCallBack observer = (value, attrFlags, paramFlags, id, onOffline) => told.Set();
+            Types.tAttributeFlags flags;
+            Types.tParamFlags parameterFlags;
+            Types.IAttrValueSingleValueBase single = driver.StartObserve(attrId, index, observer, out flags, out parameterFlags) as Types.IAttrValueSingleValueBase;
+            told.WaitOne();
+            driver.StopObserve(attrId, index, observer);
+            string text = single == null ? "" : single.GetValueString();
+            Types.IAttrValueEnumList items = Attribute(driver, index, tlo, (short)Functions.eAttrVariable.Enums) as Types.IAttrValueEnumList;
+            uint number;
+            if (items != null && uint.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out number))
+            {
+                for (ushort i = 0; i < items.GetItemCount(); i++)
+                {
+                    if (items.GetItem_Value(i) == number)
+                    {
+                        Types.IAttrValueSingleValueBase label = Attribute(driver, index, items.GetItem_Label(i)) as Types.IAttrValueSingleValueBase;
+                        return label == null ? text : label.GetValueString();
+                    }
+                }
+            }
+            return text;
         }
     }
 }
