@@ -208,7 +208,9 @@ namespace FdtFrame
                     _screenShown.Reset();
                     if (texts.Count == 0) Collect(form, texts);
                 };
-                Application.Run(form);
+                // Modal: its loop ends when the form closes (Application.Run's, on a screen thread of its own, missed
+                // Mono's quit at times and never returned).
+                form.ShowDialog();
                 timer.Dispose();
                 if (activeX != null)
                 {
