@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CWBaseDefinitions;
@@ -162,6 +163,16 @@ namespace XPComponent.DDSDK1Manager
             {
                 return null;
             }
+            // A command above 255 goes out as command 31 (extended command): its number first in the request data,
+            // echoed first in the answer's.
+            bool extended = usCmdNo > 255;
+            if (extended)
+            {
+                List<byte> wrapped = new List<byte> { (byte)(usCmdNo >> 8), (byte)usCmdNo };
+                wrapped.AddRange(request ?? new byte[0]);
+                request = wrapped.ToArray();
+                usCmdNo = 31;
+            }
             HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
             IGatewayTransfer gateway = comm as IGatewayTransfer;
             if ((gateway != null && !gateway.ConvertToGw(transaction, t => Send(comm, t))) || !Send(comm, transaction)
@@ -170,7 +181,8 @@ namespace XPComponent.DDSDK1Manager
                 return null;
             }
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
-            response.AddRange(transaction.DataResponse ?? new byte[0]);
+            byte[] data = transaction.DataResponse ?? new byte[0];
+            response.AddRange(extended && data.Length >= 2 ? data.Skip(2) : data);
             return response.ToArray();
         }
 

@@ -231,8 +231,10 @@ namespace HartIpDevice
                     data.AddRange(Float(located.Y));
                     data.AddRange(Float(located.Z));
                     break;
+                case 31:
+                    return Extended(request, ref code);
                 default:
-                    return null;
+                    return ListData(command, request, ref code);
             }
             return data.ToArray();
         }
@@ -266,6 +268,128 @@ namespace HartIpDevice
         {
             return request.Length < 5 ? null : _subDevices.FirstOrDefault(s => s.Device.LongAddress.SequenceEqual(request.Take(5)));
         }
+
+        #region Lists kept per sub-device (white list, substitution values, ...)
+
+        private const byte AccessRestricted = 16;
+        private const int UniqueIdLength = 5;
+        private const int LongTagLength = 32;
+        private readonly List<byte[]> _whiteList = new List<byte[]>();
+        private byte _accessMode;                                    // 0 open, 1 white list
+        private readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
+
+        /// <summary>Command 31: the extended command's number (2 bytes) first in the request, echoed first in the
+        /// answer. The commands kept in the table below; a write keeps what it sends, its read returns it, per
+        /// sub-device where the request names one by unique id (expanded device type, device id).</summary>
+        private byte[] Extended(byte[] request, ref byte code)
+        {
+            if (request.Length < 2)
+            {
+                code = 5;                                                 // too few data bytes
+                return new byte[0];
+            }
+            int command = (request[0] << 8) | request[1];
+            byte[] data = request.Skip(2).ToArray();
+            byte[] answer = ListData(command, data, ref code);
+            if (answer == null)
+            {
+                code = 64;                                                // command not implemented
+                answer = new byte[0];
+            }
+            return request.Take(2).Concat(answer).ToArray();
+        }
+
+        /// <summary>The answer data of a list command (number, request data), or null where it is none of them.</summary>
+        private byte[] ListData(int command, byte[] request, ref byte code)
+        {
+            var data = new List<byte>(request);                           // the writes echo their request
+            byte[] id = request.Skip(command == 816 ? 1 : 0).Take(UniqueIdLength).ToArray();
+            switch (command)
+            {
+                case 188:                                                 // write stale thresholds: id, tag, warning, error
+                case 190:                                                 // write a substitution value: id, tag, which (0 loop current, 1..4 PV..QV), code, float
+                    if (Named(id) == null || request.Length < (command == 188 ? 41 : 43))
+                    {
+                        code = command == 188 ? (byte)5 : InvalidSelection;
+                        break;
+                    }
+                    _kept[command + Hex(id) + (command == 190 ? request[37] : 0)] = request.Skip(command == 188 ? 37 : 38).ToArray();
+                    break;
+                case 189:                                                 // read stale thresholds: id, tag -> id, tag, warning, error
+                case 191:                                                 // read substitution values: id, tag -> id, tag, PV, SV, TV, QV, loop current
+                    if (Named(id) == null)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength));
+                    foreach (int which in command == 189 ? new[] { 0 } : new[] { 1, 2, 3, 4, 0 })
+                    {
+                        byte[] value;
+                        data.AddRange(_kept.TryGetValue(command - 1 + Hex(id) + which, out value) ? value
+                            : command == 189 ? UInt2(150).Concat(UInt2(300)) : new byte[5]);
+                    }
+                    break;
+                case 185:                                                 // transfer the network to the white list
+                    _whiteList.Clear();
+                    _whiteList.AddRange(_subDevices.Select(s => s.Device.LongAddress));
+                    break;
+                case 814:                                                 // list code (1 white list), count, start index -> list code, count, index, total, unique ids
+                    int start = request.Length >= 4 ? (request[2] << 8) | request[3] : 0;
+                    List<byte[]> list = request.Length >= 1 && request[0] == 1 ? _whiteList : _subDevices.Select(s => s.Device.LongAddress).ToList();
+                    byte[][] entries = list.Skip(start).Take(request.Length >= 2 ? request[1] : 1).ToArray();
+                    data = new List<byte> { request.Length >= 1 ? request[0] : (byte)0, (byte)entries.Length };
+                    data.AddRange(UInt2(start));
+                    data.AddRange(UInt2(list.Count));
+                    foreach (byte[] entry in entries)
+                    {
+                        data.AddRange(entry);
+                    }
+                    break;
+                case 816:                                                 // delete from a list: code (0 instrument list, 1 white list), unique id
+                    if (request.Length < 6)
+                    {
+                        code = 5;
+                        break;
+                    }
+                    if (request[0] == 1 && _accessMode != 0)
+                    {
+                        code = AccessRestricted;                          // the white list changes in access mode open only
+                        break;
+                    }
+                    int removed = request[0] == 1 ? _whiteList.RemoveAll(u => u.SequenceEqual(id)) : _subDevices.RemoveAll(s => s.Device.LongAddress.SequenceEqual(id));
+                    if (removed == 0)
+                    {
+                        code = InvalidSelection;
+                    }
+                    break;
+                case 821:                                                 // write the network access mode
+                    if (request.Length >= 1)
+                    {
+                        _accessMode = request[0];
+                    }
+                    break;
+                case 822:
+                    data.Add(_accessMode);
+                    break;
+                default:
+                    return null;
+            }
+            return data.ToArray();
+        }
+
+        /// <summary>The sub-device with the unique id.</summary>
+        private SubDevice Named(byte[] id)
+        {
+            return _subDevices.FirstOrDefault(s => s.Device.LongAddress.SequenceEqual(id));
+        }
+
+        private static string Hex(byte[] bytes)
+        {
+            return BitConverter.ToString(bytes);
+        }
+
+        #endregion
 
         private static byte[] UInt2(int value)
         {
