@@ -26,6 +26,7 @@ namespace DeviceDriver
         /// the first row of every subclass table must start with its idle state.
         /// </summary>
         private Enum _currentState = null;    // Current state of method state machine
+        private Enum _idleState = null;       // First state of the table, where a method that threw starts again
 
         /// <summary>
         /// State of the executed method
@@ -183,7 +184,17 @@ namespace DeviceDriver
         {
             bool bCont = false;
 
-            bCont = Handle_ExecuteState();
+            // A state that throws ends the method with status error, as a failing state does; the exception
+            // would otherwise leave the driver's thread and the method would never finish.
+            try
+            {
+                bCont = Handle_ExecuteState();
+            }
+            catch (Exception ex)
+            {
+                BrinoLin.Infrastructure.Logging.Log.Error(this, "method state " + State + ": " + ex);
+                _currentState = _idleState;
+            }
 
             return bCont;
         }
@@ -645,7 +656,7 @@ namespace DeviceDriver
                 _allowedStateChanges.Add(transition[0], actAllowedStateChanges);
             }
 
-            _currentState = stateChanges[0][0];
+            _currentState = _idleState = stateChanges[0][0];
         }
 
         /// <summary>

@@ -277,6 +277,7 @@ namespace HartIpDevice
         private readonly List<byte[]> _whiteList = new List<byte[]>();
         private byte _accessMode;                                    // 0 open, 1 white list
         private readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
+        private List<SubDevice> _shadow;                             // the shadow list being written (reset action 5 .. 2)
 
         /// <summary>Command 31: the extended command's number (2 bytes) first in the request, echoed first in the
         /// answer. The commands kept in the table below; a write keeps what it sends, its read returns it, per
@@ -362,6 +363,54 @@ namespace HartIpDevice
                     {
                         code = InvalidSelection;
                     }
+                    break;
+                case 141:                                                 // reset action: 5 a new shadow list, 8 check it, 2 activate it, 1 rebuild
+                    if (request.Length < 1)
+                    {
+                        code = 5;
+                        break;
+                    }
+                    if (request[0] == 5)
+                    {
+                        _shadow = new List<SubDevice>();
+                    }
+                    else if (request[0] == 2 && _shadow != null)
+                    {
+                        _subDevices.Clear();
+                        _subDevices.AddRange(_shadow);
+                        _shadow = null;
+                    }
+                    break;
+                case 142:                                                 // read a shadow list entry: index -> the entry as 143 wrote it
+                    int number = request.Length >= 2 ? (request[0] << 8) | request[1] : 0;
+                    List<SubDevice> written = _shadow ?? _subDevices;
+                    if (number < 1 || number > written.Count)
+                    {
+                        code = EndOfList;
+                        break;
+                    }
+                    SubDevice kept = written[number - 1];
+                    data = new List<byte>(UInt2(number)) { kept.Card, kept.Channel };
+                    data.AddRange(UInt2(kept.Device.ManufacturerId));
+                    data.AddRange(UInt2(kept.Device.ExpandedDeviceType));
+                    data.AddRange(kept.Device.LongAddress.Skip(2));
+                    data.Add(7);
+                    data.AddRange(Latin1(kept.Device.LongTag, LongTagLength));
+                    data.AddRange(new byte[8]);                           // MAC address
+                    break;
+                case 143:                                                 // write a shadow list entry: index, card, channel, manufacturer, type, id, revision, tag, MAC
+                    if (_shadow == null || request.Length < 52)
+                    {
+                        code = _shadow == null ? AccessRestricted : (byte)5;
+                        break;
+                    }
+                    string tag = Encoding.GetEncoding("ISO-8859-1").GetString(request, 12, LongTagLength).TrimEnd('\0', ' ');
+                    _shadow.Add(new SubDevice
+                    {
+                        Card = request[2],
+                        Channel = request[3],
+                        Device = new HartDevice { ManufacturerId = (ushort)((request[4] << 8) | request[5]), ExpandedDeviceType = (ushort)((request[6] << 8) | request[7]), DeviceId = (uint)((request[8] << 16) | (request[9] << 8) | request[10]), Tag = tag, LongTag = tag },
+                    });
                     break;
                 case 821:                                                 // write the network access mode
                     if (request.Length >= 1)
