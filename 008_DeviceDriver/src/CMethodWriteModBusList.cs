@@ -467,11 +467,11 @@ namespace DeviceDriver
 		private void RequestModBusUnmap()
 		{
 			byte[] uniqueId = new byte[5];
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_unique_id, uniqueId);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_unique_id, uniqueId);
 
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_long_tag, String.Empty);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_type, _registerType);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_number, (ushort)0);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_long_tag, String.Empty);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_register_type, _registerType);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_register_number, (ushort)0);
 
 			AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_modbus_map_unmapping_action), (byte)1, true);
 		}
@@ -489,14 +489,14 @@ namespace DeviceDriver
 			serialNumber = CAttrVarValue.ConvertIntToByteArray((ulong)_InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].DeviceId, 3);
 			deviceType.CopyTo(uniqueId, 0);
 			serialNumber.CopyTo(uniqueId, 2);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_unique_id, uniqueId);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_unique_id, uniqueId);
 
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_long_tag, _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].LongTag);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_long_tag, _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].LongTag);
 			ZenbeFen.Wgw.Pf.Serializable.ModBusType actMap = _InstrumentList.List.InstrumentItems[_iCurrentDeviceIndex].ModBusList[_iCurrentModBusEntryIndex];
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_type, (byte)actMap.RegisterType);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_register_number, (ushort)actMap.RegisterNumber);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_information_code, (byte)actMap.InformationCode);
-			SetValue(Types.eOnOfflineIdx.Offline, enumTLO.var_modbus_map_mapping_code, (byte)actMap.MappingCode);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_register_type, (byte)actMap.RegisterType);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_register_number, (ushort)actMap.RegisterNumber);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_information_code, (byte)actMap.InformationCode);
+			SetValue(Types.eOnOfflineIdx.online, enumTLO.var_modbus_map_mapping_code, (byte)actMap.MappingCode);
 
 			// The swap option is sent as the transaction value that triggers the write, so every
 			// other mapping field has to be set before this call.

@@ -277,6 +277,7 @@ namespace HartIpDevice
         private readonly List<byte[]> _whiteList = new List<byte[]>();
         private byte _accessMode;                                    // 0 open, 1 white list
         private readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
+        private readonly Dictionary<string, List<byte[]>> _modbus = new Dictionary<string, List<byte[]>>();   // per unique id: register type, number, information, mapping, swap
         private List<SubDevice> _shadow;                             // the shadow list being written (reset action 5 .. 2)
 
         /// <summary>Command 31: the extended command's number (2 bytes) first in the request, echoed first in the
@@ -411,6 +412,45 @@ namespace HartIpDevice
                         Channel = request[3],
                         Device = new HartDevice { ManufacturerId = (ushort)((request[4] << 8) | request[5]), ExpandedDeviceType = (ushort)((request[6] << 8) | request[7]), DeviceId = (uint)((request[8] << 16) | (request[9] << 8) | request[10]), Tag = tag, LongTag = tag },
                     });
+                    break;
+                case 167:                                                 // map a ModBus register: id, tag, register type, number (2), information code, mapping code, swap option
+                case 168:                                                 // unmap: id, tag, register type, number, action; id 0 and number 0 unmap every register of the type
+                    if (request.Length < (command == 167 ? 43 : 41))
+                    {
+                        code = 5;
+                        break;
+                    }
+                    byte[] record = request.Skip(UniqueIdLength + LongTagLength).Take(6).ToArray();
+                    bool all = command == 168 && id.All(b => b == 0) && record[1] == 0 && record[2] == 0;
+                    foreach (KeyValuePair<string, List<byte[]>> map in _modbus.Where(m => all || m.Key == Hex(id)))
+                    {
+                        map.Value.RemoveAll(r => r[0] == record[0] && (all || (r[1] == record[1] && r[2] == record[2])));
+                    }
+                    if (command == 167)
+                    {
+                        if (!_modbus.ContainsKey(Hex(id)))
+                        {
+                            _modbus[Hex(id)] = new List<byte[]>();
+                        }
+                        _modbus[Hex(id)].Add(record);
+                    }
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength + (command == 167 ? 7 : 3)));
+                    break;
+                case 169:                                                 // read the ModBus map: id, tag, count, start index -> id, tag, count, start, total, record size, records
+                    List<byte[]> records;
+                    if (request.Length < 40 || !_modbus.TryGetValue(Hex(id), out records))
+                    {
+                        records = new List<byte[]>();
+                    }
+                    int first = (request[38] << 8) | request[39];
+                    byte[][] part = records.Skip(first).Take(request[37]).ToArray();
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength)) { (byte)part.Length, request[38], request[39] };
+                    data.AddRange(UInt2(records.Count));
+                    data.Add(6);
+                    foreach (byte[] r in part)
+                    {
+                        data.AddRange(r);
+                    }
                     break;
                 case 821:                                                 // write the network access mode
                     if (request.Length >= 1)
