@@ -265,5 +265,77 @@ namespace Tests
             Assert.InRange(this.Commands().Count(c => c == 12), 120, 130);
             Assert.Equal(106, this.Commands().Last());
         }
+
+
+        // 008's list methods (issue 24): the list as 012's screens set it, run, read back from the gateway.
+        private const string ListHead = "<InstrumentItemList xmlns=\"http://tempuri.org/controllist.xsd\"><InstrumentItems IOCard=\"251\" Channel=\"0\" ExpandedDeviceTypeCode=\"24020\" DeviceId=\"55\" LongTag=\"GW-37\"/>";
+
+        [Fact]
+        public void WhiteListHoldsTheTransferredDevicesButTheDeletedOne()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            this.Step("method", "method_read_instrument_list");
+
+            Assert.Equal("method method_transfer_to_whitelist: OK", this.Step("method", "method_transfer_to_whitelist"));
+            this.Step("set", "var_device_longaddress_hex", "0000000101", "online");
+            Assert.Equal("method method_delete_from_white_list: OK", this.Step("method", "method_delete_from_white_list"));
+            Assert.Equal("method method_read_white_list: OK", this.Step("method", "method_read_white_list"));
+            string list = this.Step("read", "var_instrument_item_list");
+
+            Assert.Matches("LongTag=\"MOD-3\"[^>]*><WhiteListStatus Active=\"false\"", list);
+            Assert.Matches("LongTag=\"MOD-4\"[^>]*><WhiteListStatus Active=\"true\"", list);
+        }
+
+        [Fact]
+        public void ShadowListBecomesTheInstrumentListAndNoListIsAnError()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+
+            Assert.Equal("method method_write_shadow_list: Error", this.Step("method", "method_write_shadow_list"));
+            this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\"/>"
+                + "<InstrumentItems IOCard=\"3\" Channel=\"1\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"262\" LongTag=\"MOD-3B\"/></InstrumentItemList>", "online");
+            Assert.Equal("method method_write_shadow_list: OK", this.Step("method", "method_write_shadow_list"));
+            this.Step("method", "method_read_instrument_list");
+            string list = this.Step("read", "var_instrument_item_list");
+
+            Assert.Contains("IOCard=\"3\" Channel=\"1\" CommunicationStatus=\"0\" ManufacturerId=\"0\"", list);
+            Assert.Contains("LongTag=\"MOD-3B\"", list);
+            Assert.DoesNotContain("MOD-4", list);
+        }
+
+        [Fact]
+        public void ModBusMapIsWrittenAndReadBack()
+        {
+            this.Start();
+            this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">"
+                + "<ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"/></InstrumentItems></InstrumentItemList>");
+
+            Assert.Equal("method method_write_modbus_list_holding_register: OK", this.Step("method", "method_write_modbus_list_holding_register"));
+            this.Step("method", "method_read_instrument_list");
+            Assert.Equal("method method_read_modbus_list: OK", this.Step("method", "method_read_modbus_list"));
+
+            Assert.Matches("LongTag=\"MOD-3\"[^>]*><ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"", this.Step("read", "var_instrument_item_list"));
+        }
+
+        [Fact]
+        public void SubstitutionValuesAreWrittenAndReadBack()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            this.Step("method", "method_read_instrument_list");
+            string value = "<SubstitutionValueCode>UserDefined</SubstitutionValueCode>";
+            this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">"
+                + "<SubstitutionValues WarningStaleThreshold=\"200\" ErrorStaleThreshold=\"400\"><LoopCurrent UserDefined=\"4\">" + value + "</LoopCurrent><PV UserDefined=\"4.5\">" + value
+                + "</PV><SV UserDefined=\"0\">" + value + "</SV><TV UserDefined=\"0\">" + value + "</TV><QV UserDefined=\"0\">" + value + "</QV></SubstitutionValues></InstrumentItems></InstrumentItemList>", "online");
+
+            Assert.Equal("method method_write_substitution_values: OK", this.Step("method", "method_write_substitution_values"));
+            this.Step("method", "method_read_instrument_list");
+            Assert.Equal("method method_read_substitution_values: OK", this.Step("method", "method_read_substitution_values"));
+            string list = this.Step("read", "var_instrument_item_list");
+
+            Assert.Contains("<SubstitutionValues WarningStaleThreshold=\"200\" ErrorStaleThreshold=\"400\"><LoopCurrent UserDefined=\"4\">" + value + "</LoopCurrent><PV UserDefined=\"4.5\">", list);
+        }
     }
 }
