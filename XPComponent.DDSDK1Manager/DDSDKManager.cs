@@ -164,8 +164,8 @@ namespace XPComponent.DDSDK1Manager
                 return null;
             }
             // A command above 255 goes out as command 31 (extended command): its number first in the request data,
-            // echoed first in the answer's.
-            bool extended = usCmdNo > 255;
+            // echoed first in the answer's (a gateway transfer wraps it so itself, inside its command 77).
+            bool extended = usCmdNo > 255 && !(comm is IGatewayTransfer);
             if (extended)
             {
                 List<byte> wrapped = new List<byte> { (byte)(usCmdNo >> 8), (byte)usCmdNo };

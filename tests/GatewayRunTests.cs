@@ -276,10 +276,13 @@ namespace Tests
             this.Start();
             this.Step("dialogs", "off");
             this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
 
             Assert.Equal("method method_transfer_to_whitelist: OK", this.Step("method", "method_transfer_to_whitelist"));
+            this.Step("sleep", "500");
             this.Step("set", "var_device_longaddress_hex", "0000000101", "online");
             Assert.Equal("method method_delete_from_white_list: OK", this.Step("method", "method_delete_from_white_list"));
+            this.Step("sleep", "500");
             Assert.Equal("method method_read_white_list: OK", this.Step("method", "method_read_white_list"));
             string list = this.Step("read", "var_instrument_item_list");
 
@@ -294,9 +297,11 @@ namespace Tests
             this.Step("dialogs", "off");
 
             Assert.Equal("method method_write_shadow_list: Error", this.Step("method", "method_write_shadow_list"));
+            this.Step("sleep", "500");
             this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\"/>"
                 + "<InstrumentItems IOCard=\"3\" Channel=\"1\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"262\" LongTag=\"MOD-3B\"/></InstrumentItemList>", "online");
             Assert.Equal("method method_write_shadow_list: OK", this.Step("method", "method_write_shadow_list"));
+            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
             string list = this.Step("read", "var_instrument_item_list");
 
@@ -313,7 +318,9 @@ namespace Tests
                 + "<ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"/></InstrumentItems></InstrumentItemList>");
 
             Assert.Equal("method method_write_modbus_list_holding_register: OK", this.Step("method", "method_write_modbus_list_holding_register"));
+            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
             Assert.Equal("method method_read_modbus_list: OK", this.Step("method", "method_read_modbus_list"));
 
             Assert.Matches("LongTag=\"MOD-3\"[^>]*><ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"", this.Step("read", "var_instrument_item_list"));
@@ -325,13 +332,16 @@ namespace Tests
             this.Start();
             this.Step("dialogs", "off");
             this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
             string value = "<SubstitutionValueCode>UserDefined</SubstitutionValueCode>";
             this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">"
                 + "<SubstitutionValues WarningStaleThreshold=\"200\" ErrorStaleThreshold=\"400\"><LoopCurrent UserDefined=\"4\">" + value + "</LoopCurrent><PV UserDefined=\"4.5\">" + value
                 + "</PV><SV UserDefined=\"0\">" + value + "</SV><TV UserDefined=\"0\">" + value + "</TV><QV UserDefined=\"0\">" + value + "</QV></SubstitutionValues></InstrumentItems></InstrumentItemList>", "online");
 
             Assert.Equal("method method_write_substitution_values: OK", this.Step("method", "method_write_substitution_values"));
+            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
             Assert.Equal("method method_read_substitution_values: OK", this.Step("method", "method_read_substitution_values"));
             string list = this.Step("read", "var_instrument_item_list");
 

@@ -6,6 +6,9 @@
 //   42 reset, 48 additional status, 135 HART interface settings (the DIP switches), 164 join key (written and read),
 //   192 key change progress, 171 device statistics, 174 path statistics (none kept), 175 cached device parameters,
 //   176 coordinates of the device with a long tag, 156/157 AMS TCP port (written and read).
+// The lists 008's methods write and read, kept per sub-device (the table under "Lists kept per sub-device"): white list
+//   814/816/185, network access mode 821/822, shadow list 141/142/143 (activated, it is the list 145 reads), ModBus map
+//   167/168/169, substitution values 188-191, device variables 144; commands above 255 arrive as command 31.
 // Busy replies: the first COUNT requests of a command get the response code CODE (--busy CMD:COUNT:CODE).
 using System;
 using System.Collections.Generic;
@@ -73,6 +76,7 @@ namespace HartIpDevice
                 }
                 gateway._subDevices.Add(sub);
             }
+            gateway._network = new List<SubDevice>(gateway._subDevices);
             foreach (string spec in (busy ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] f = spec.Split(':');
@@ -278,6 +282,7 @@ namespace HartIpDevice
         private byte _accessMode;                                    // 0 open, 1 white list
         private readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, List<byte[]>> _modbus = new Dictionary<string, List<byte[]>>();   // per unique id: register type, number, information, mapping, swap
+        private List<SubDevice> _network;                            // the sub-devices of --sub-devices, where a rebuild (reset action 1) finds them
         private List<SubDevice> _shadow;                             // the shadow list being written (reset action 5 .. 2)
 
         /// <summary>Command 31: the extended command's number (2 bytes) first in the request, echoed first in the
@@ -375,6 +380,11 @@ namespace HartIpDevice
                     {
                         _shadow = new List<SubDevice>();
                     }
+                    else if (request[0] == 1)
+                    {
+                        _subDevices.Clear();                              // rebuilt from the devices on the network
+                        _subDevices.AddRange(_network);
+                    }
                     else if (request[0] == 2 && _shadow != null)
                     {
                         _subDevices.Clear();
@@ -450,6 +460,24 @@ namespace HartIpDevice
                     foreach (byte[] r in part)
                     {
                         data.AddRange(r);
+                    }
+                    break;
+                case 144:                                                 // device variables of the sub-device at the index: index, status, loop current, unit and value of PV, SV, TV, QV
+                    int at = request.Length >= 2 ? (request[0] << 8) | request[1] : 0;
+                    if (at < 1 || at > _subDevices.Count)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    HartDevice measured = _subDevices[at - 1].Device;
+                    data = new List<byte>(UInt2(at)) { 0 };
+                    data.AddRange(Float(measured.Current()));
+                    data.Add(measured.PrimaryUnit);
+                    data.AddRange(Float(measured.PrimaryValue));
+                    for (int i = 0; i < 3; i++)
+                    {
+                        data.Add(250);                                    // SV, TV, QV: unit "not used", value NaN
+                        data.AddRange(Float(float.NaN));
                     }
                     break;
                 case 821:                                                 // write the network access mode

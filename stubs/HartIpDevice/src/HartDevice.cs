@@ -141,7 +141,7 @@ namespace HartIpDevice
         }
 
         /// <summary>The loop current of a 4-20 mA output for the process value, in mA.</summary>
-        private float Current()
+        internal float Current()
         {
             return 4 + 16 * Percent() / 100;
         }
