@@ -26,7 +26,7 @@ namespace DeviceDriver
         /// the first row of every subclass table must start with its idle state.
         /// </summary>
         private Enum _currentState = null;    // Current state of method state machine
-        private Enum _idleState = null;       // First state of the table, where a method that threw starts again
+        private Enum _idleState = null;       // First state of the first transition row
 
         /// <summary>
         /// State of the executed method
@@ -152,6 +152,9 @@ namespace DeviceDriver
             // method mode.
             Db.MethodActivate(false);
 
+            // Idle again before the end is told, so the callback may start this method anew.
+            _currentState = _idleState;
+
             if (m_CallBack != null)
             {
                 m_CallBack(m_eMethodExecStatus);
@@ -193,7 +196,6 @@ namespace DeviceDriver
             catch (Exception ex)
             {
                 BrinoLin.Infrastructure.Logging.Log.Error(this, "method state " + State + ": " + ex);
-                _currentState = _idleState;
             }
 
             return bCont;
