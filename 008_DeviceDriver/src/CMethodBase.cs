@@ -187,7 +187,16 @@ namespace DeviceDriver
         {
             bool bCont = false;
 
-            bCont = Handle_ExecuteState();
+            // A state that throws ends the method with status error, as a failing state does; the exception
+            // would otherwise leave the driver's thread and the method would never finish.
+            try
+            {
+                bCont = Handle_ExecuteState();
+            }
+            catch (Exception ex)
+            {
+                BrinoLin.Infrastructure.Logging.Log.Error(this, "method state " + State + ": " + ex);
+            }
 
             return bCont;
         }

@@ -6,6 +6,9 @@
 //   42 reset, 48 additional status, 135 HART interface settings (the DIP switches), 164 join key (written and read),
 //   192 key change progress, 171 device statistics, 174 path statistics (none kept), 175 cached device parameters,
 //   176 coordinates of the device with a long tag, 156/157 AMS TCP port (written and read).
+// The lists 008's methods write and read, kept per sub-device (the table under "Lists kept per sub-device"): white list
+//   814/816/185, network access mode 821/822, shadow list 141/142/143 (activated, it is the list 145 reads), ModBus map
+//   167/168/169, substitution values 188-191, device variables 144; commands above 255 arrive as command 31.
 // Busy replies: the first COUNT requests of a command get the response code CODE (--busy CMD:COUNT:CODE).
 using System;
 using System.Collections.Generic;
@@ -73,6 +76,7 @@ namespace HartIpDevice
                 }
                 gateway._subDevices.Add(sub);
             }
+            gateway._network = new List<SubDevice>(gateway._subDevices);
             foreach (string spec in (busy ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] f = spec.Split(':');
@@ -231,8 +235,10 @@ namespace HartIpDevice
                     data.AddRange(Float(located.Y));
                     data.AddRange(Float(located.Z));
                     break;
+                case 31:
+                    return Extended(request, ref code);
                 default:
-                    return null;
+                    return ListData(command, request, ref code);
             }
             return data.ToArray();
         }
@@ -266,6 +272,241 @@ namespace HartIpDevice
         {
             return request.Length < 5 ? null : _subDevices.FirstOrDefault(s => s.Device.LongAddress.SequenceEqual(request.Take(5)));
         }
+
+        #region Lists kept per sub-device (white list, substitution values, ...)
+
+        private const byte AccessRestricted = 16;
+        private const int UniqueIdLength = 5;
+        private const int LongTagLength = 32;
+        private readonly List<byte[]> _whiteList = new List<byte[]>();
+        private byte _accessMode;                                    // 0 open, 1 white list
+        private readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
+        private readonly Dictionary<string, List<byte[]>> _modbus = new Dictionary<string, List<byte[]>>();   // per unique id: register type, number, information, mapping, swap
+        private List<SubDevice> _network;                            // the sub-devices of --sub-devices, where a rebuild (reset action 1) finds them
+        private List<SubDevice> _shadow;                             // the shadow list being written (reset action 5 .. 2)
+
+        /// <summary>Command 31: the extended command's number (2 bytes) first in the request, echoed first in the
+        /// answer. The commands kept in the table below; a write keeps what it sends, its read returns it, per
+        /// sub-device where the request names one by unique id (expanded device type, device id).</summary>
+        private byte[] Extended(byte[] request, ref byte code)
+        {
+            if (request.Length < 2)
+            {
+                code = 5;                                                 // too few data bytes
+                return new byte[0];
+            }
+            int command = (request[0] << 8) | request[1];
+            byte[] data = request.Skip(2).ToArray();
+            byte[] answer = ListData(command, data, ref code);
+            if (answer == null)
+            {
+                code = 64;                                                // command not implemented
+                answer = new byte[0];
+            }
+            return request.Take(2).Concat(answer).ToArray();
+        }
+
+        /// <summary>The answer data of a list command (number, request data), or null where it is none of them.</summary>
+        private byte[] ListData(int command, byte[] request, ref byte code)
+        {
+            var data = new List<byte>(request);                           // the writes echo their request
+            byte[] id = request.Skip(command == 816 ? 1 : 0).Take(UniqueIdLength).ToArray();
+            switch (command)
+            {
+                case 188:                                                 // write stale thresholds: id, tag, warning, error
+                case 190:                                                 // write a substitution value: id, tag, which (0 loop current, 1..4 PV..QV), code, float
+                    if (Named(id) == null || request.Length < (command == 188 ? 41 : 43))
+                    {
+                        code = command == 188 ? (byte)5 : InvalidSelection;
+                        break;
+                    }
+                    _kept[command + Hex(id) + (command == 190 ? request[37] : 0)] = request.Skip(command == 188 ? 37 : 38).ToArray();
+                    break;
+                case 189:                                                 // read stale thresholds: id, tag -> id, tag, warning, error
+                case 191:                                                 // read substitution values: id, tag -> id, tag, PV, SV, TV, QV, loop current
+                    if (Named(id) == null)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength));
+                    foreach (int which in command == 189 ? new[] { 0 } : new[] { 1, 2, 3, 4, 0 })
+                    {
+                        byte[] value;
+                        data.AddRange(_kept.TryGetValue(command - 1 + Hex(id) + which, out value) ? value
+                            : command == 189 ? UInt2(150).Concat(UInt2(300)) : new byte[5]);
+                    }
+                    break;
+                case 185:                                                 // transfer the network to the white list
+                    _whiteList.Clear();
+                    _whiteList.AddRange(_subDevices.Select(s => s.Device.LongAddress));
+                    break;
+                case 814:                                                 // list code (1 white list), count, start index -> list code, count, index, total, unique ids
+                    int start = request.Length >= 4 ? (request[2] << 8) | request[3] : 0;
+                    List<byte[]> list = request.Length >= 1 && request[0] == 1 ? _whiteList : _subDevices.Select(s => s.Device.LongAddress).ToList();
+                    byte[][] entries = list.Skip(start).Take(request.Length >= 2 ? request[1] : 1).ToArray();
+                    data = new List<byte> { request.Length >= 1 ? request[0] : (byte)0, (byte)entries.Length };
+                    data.AddRange(UInt2(start));
+                    data.AddRange(UInt2(list.Count));
+                    foreach (byte[] entry in entries)
+                    {
+                        data.AddRange(entry);
+                    }
+                    break;
+                case 816:                                                 // delete from a list: code (0 instrument list, 1 white list), unique id
+                    if (request.Length < 6)
+                    {
+                        code = 5;
+                        break;
+                    }
+                    if (request[0] == 1 && _accessMode != 0)
+                    {
+                        code = AccessRestricted;                          // the white list changes in access mode open only
+                        break;
+                    }
+                    int removed = request[0] == 1 ? _whiteList.RemoveAll(u => u.SequenceEqual(id)) : _subDevices.RemoveAll(s => s.Device.LongAddress.SequenceEqual(id));
+                    if (removed == 0)
+                    {
+                        code = InvalidSelection;
+                    }
+                    break;
+                case 141:                                                 // reset action: 5 a new shadow list, 8 check it, 2 activate it, 1 rebuild
+                    if (request.Length < 1)
+                    {
+                        code = 5;
+                        break;
+                    }
+                    if (request[0] == 5)
+                    {
+                        _shadow = new List<SubDevice>();
+                    }
+                    else if (request[0] == 1)
+                    {
+                        _subDevices.Clear();                              // rebuilt from the devices on the network
+                        _subDevices.AddRange(_network);
+                    }
+                    else if (request[0] == 2 && _shadow != null)
+                    {
+                        _subDevices.Clear();
+                        _subDevices.AddRange(_shadow);
+                        _shadow = null;
+                    }
+                    break;
+                case 142:                                                 // read a shadow list entry: index -> the entry as 143 wrote it
+                    int number = request.Length >= 2 ? (request[0] << 8) | request[1] : 0;
+                    List<SubDevice> written = _shadow ?? _subDevices;
+                    if (number < 1 || number > written.Count)
+                    {
+                        code = EndOfList;
+                        break;
+                    }
+                    SubDevice kept = written[number - 1];
+                    data = new List<byte>(UInt2(number)) { kept.Card, kept.Channel };
+                    data.AddRange(UInt2(kept.Device.ManufacturerId));
+                    data.AddRange(UInt2(kept.Device.ExpandedDeviceType));
+                    data.AddRange(kept.Device.LongAddress.Skip(2));
+                    data.Add(7);
+                    data.AddRange(Latin1(kept.Device.LongTag, LongTagLength));
+                    data.AddRange(new byte[8]);                           // MAC address
+                    break;
+                case 143:                                                 // write a shadow list entry: index, card, channel, manufacturer, type, id, revision, tag, MAC
+                    if (_shadow == null || request.Length < 52)
+                    {
+                        code = _shadow == null ? AccessRestricted : (byte)5;
+                        break;
+                    }
+                    string tag = Encoding.GetEncoding("ISO-8859-1").GetString(request, 12, LongTagLength).TrimEnd('\0', ' ');
+                    _shadow.Add(new SubDevice
+                    {
+                        Card = request[2],
+                        Channel = request[3],
+                        Device = new HartDevice { ManufacturerId = (ushort)((request[4] << 8) | request[5]), ExpandedDeviceType = (ushort)((request[6] << 8) | request[7]), DeviceId = (uint)((request[8] << 16) | (request[9] << 8) | request[10]), Tag = tag, LongTag = tag },
+                    });
+                    break;
+                case 167:                                                 // map a ModBus register: id, tag, register type, number (2), information code, mapping code, swap option
+                case 168:                                                 // unmap: id, tag, register type, number, action; id 0 and number 0 unmap every register of the type
+                    if (request.Length < (command == 167 ? 43 : 41))
+                    {
+                        code = 5;
+                        break;
+                    }
+                    byte[] record = request.Skip(UniqueIdLength + LongTagLength).Take(6).ToArray();
+                    bool all = command == 168 && id.All(b => b == 0) && record[1] == 0 && record[2] == 0;
+                    foreach (KeyValuePair<string, List<byte[]>> map in _modbus.Where(m => all || m.Key == Hex(id)))
+                    {
+                        map.Value.RemoveAll(r => r[0] == record[0] && (all || (r[1] == record[1] && r[2] == record[2])));
+                    }
+                    if (command == 167)
+                    {
+                        if (!_modbus.ContainsKey(Hex(id)))
+                        {
+                            _modbus[Hex(id)] = new List<byte[]>();
+                        }
+                        _modbus[Hex(id)].Add(record);
+                    }
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength + (command == 167 ? 7 : 3)));
+                    break;
+                case 169:                                                 // read the ModBus map: id, tag, count, start index -> id, tag, count, start, total, record size, records
+                    List<byte[]> records;
+                    if (request.Length < 40 || !_modbus.TryGetValue(Hex(id), out records))
+                    {
+                        records = new List<byte[]>();
+                    }
+                    int first = (request[38] << 8) | request[39];
+                    byte[][] part = records.Skip(first).Take(request[37]).ToArray();
+                    data = new List<byte>(request.Take(UniqueIdLength + LongTagLength)) { (byte)part.Length, request[38], request[39] };
+                    data.AddRange(UInt2(records.Count));
+                    data.Add(6);
+                    foreach (byte[] r in part)
+                    {
+                        data.AddRange(r);
+                    }
+                    break;
+                case 144:                                                 // device variables of the sub-device at the index: index, status, loop current, unit and value of PV, SV, TV, QV
+                    int at = request.Length >= 2 ? (request[0] << 8) | request[1] : 0;
+                    if (at < 1 || at > _subDevices.Count)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    HartDevice measured = _subDevices[at - 1].Device;
+                    data = new List<byte>(UInt2(at)) { 0 };
+                    data.AddRange(Float(measured.Current()));
+                    data.Add(measured.PrimaryUnit);
+                    data.AddRange(Float(measured.PrimaryValue));
+                    for (int i = 0; i < 3; i++)
+                    {
+                        data.Add(250);                                    // SV, TV, QV: unit "not used", value NaN
+                        data.AddRange(Float(float.NaN));
+                    }
+                    break;
+                case 821:                                                 // write the network access mode
+                    if (request.Length >= 1)
+                    {
+                        _accessMode = request[0];
+                    }
+                    break;
+                case 822:
+                    data.Add(_accessMode);
+                    break;
+                default:
+                    return null;
+            }
+            return data.ToArray();
+        }
+
+        /// <summary>The sub-device with the unique id.</summary>
+        private SubDevice Named(byte[] id)
+        {
+            return _subDevices.FirstOrDefault(s => s.Device.LongAddress.SequenceEqual(id));
+        }
+
+        private static string Hex(byte[] bytes)
+        {
+            return BitConverter.ToString(bytes);
+        }
+
+        #endregion
 
         private static byte[] UInt2(int value)
         {
