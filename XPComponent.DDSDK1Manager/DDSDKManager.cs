@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CWBaseDefinitions;
@@ -36,6 +37,9 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>How often a command waiting for its answer checks that the DTM is still connected (ms).</summary>
         private const int StateCheckInterval = 1000;
+
+        /// <summary>HART command 31, which carries an expanded (16-bit) command.</summary>
+        private const ushort ExpandedCommand = 31;
 
         private CWBaseDTM _dtm;
 
@@ -162,15 +166,22 @@ namespace XPComponent.DDSDK1Manager
             {
                 return null;
             }
-            HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
             IGatewayTransfer gateway = comm as IGatewayTransfer;
+            // Sent straight to the device, an expanded command goes out as command 31 with its 16-bit number first
+            // (a HART command number is one byte); a gateway transfer wraps it itself.
+            bool bExpanded = gateway == null && usCmdNo > 255;
+            if (bExpanded)
+            {
+                request = new[] { (byte)(usCmdNo >> 8), (byte)usCmdNo }.Concat(request).ToArray();
+            }
+            HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, bExpanded ? ExpandedCommand : usCmdNo, request);
             if ((gateway != null && !gateway.ConvertToGw(transaction, t => Send(comm, t))) || !Send(comm, transaction)
                 || (gateway != null && !gateway.ConvertFromGw(transaction)))
             {
                 return null;
             }
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
-            response.AddRange(transaction.DataResponse ?? new byte[0]);
+            response.AddRange((transaction.DataResponse ?? new byte[0]).Skip(bExpanded ? 2 : 0));
             return response.ToArray();
         }
 

@@ -6,6 +6,11 @@
 //   42 reset, 48 additional status, 135 HART interface settings (the DIP switches), 164 join key (written and read),
 //   192 key change progress, 171 device statistics, 174 path statistics (none kept), 175 cached device parameters,
 //   176 coordinates of the device with a long tag, 156/157 AMS TCP port (written and read).
+//   For 008's wireless network methods, per device where the command names one (by long address or long tag):
+//   177 coordinates (written, 176 reads them), 183/184 downstream period (written and read), 840 device statistics;
+//   and of the gateway: 48 written back clears the status bits it names (the lists' changed bits are set at start),
+//   38 resets the configuration changed flag, 814 active device list, 817/818 channel blacklist (pending mask
+//   written), 821/822 network access mode, 187 temporary join keys and period. Expanded commands come in 31.
 // Busy replies: the first COUNT requests of a command get the response code CODE (--busy CMD:COUNT:CODE).
 using System;
 using System.Collections.Generic;
@@ -29,6 +34,7 @@ namespace HartIpDevice
             public HartDevice Device;
             public IoModule Module;
             public float X, Y, Z;
+            public byte[] Downstream = new byte[7];                      // 184: publishing period, first discrete variable, count
         }
 
         private readonly HartDevice _gateway;
@@ -38,6 +44,10 @@ namespace HartIpDevice
         private byte[] _joinKey = new byte[16];
         private byte[] _amsPort = UInt2(33333);
         private byte _dipSwitches = 0x80;
+        private readonly byte[] _status = { 0, 0, 0x03, 0, 0, 0, 0, 0, 0 }; // 48: instrument and active device lists changed
+        private byte[] _blacklist = { 16, 0, 0, 0, 0 };                   // 817/818: channels, current mask, pending mask
+        private byte _accessMode;                                           // 821/822
+        private byte[] _temporaryJoin = new byte[20];                      // 187: four keys, activation period
 
         private Gateway(HartDevice gateway)
         {
@@ -97,11 +107,19 @@ namespace HartIpDevice
                 return request.BuildResponse(_busyCode[request.Command], 0, new byte[0]);
             }
             byte code = 0;
-            byte[] data = Data(request.Command, request.Data, ref code);
-            return data == null ? null : request.BuildResponse(code, 0, data);
+            int command = request.Command;
+            byte[] requestData = request.Data, expansion = new byte[0];
+            if (command == 31 && requestData.Length >= 2)
+            {
+                expansion = requestData.Take(2).ToArray();                // an expanded command: its number comes first
+                command = (requestData[0] << 8) | requestData[1];
+                requestData = requestData.Skip(2).ToArray();
+            }
+            byte[] data = Data(command, requestData, ref code);
+            return data == null ? null : request.BuildResponse(code, 0, expansion.Concat(data).ToArray());
         }
 
-        private byte[] Data(byte command, byte[] request, ref byte code)
+        private byte[] Data(int command, byte[] request, ref byte code)
         {
             var data = new List<byte>();
             switch (command)
@@ -116,7 +134,11 @@ namespace HartIpDevice
                     data.AddRange(HartDevice.PackedAscii(_gateway.LongTag, 32)); // the gateway's long tag: packed ASCII
                     break;
                 case 48:
-                    data.AddRange(new byte[9]);
+                    for (int i = 0; i < request.Length && i < _status.Length; i++)
+                    {
+                        _status[i] &= (byte)~request[i];                 // status bits written back are acknowledged
+                    }
+                    data.AddRange(_status);
                     break;
                 case 74:
                     data.Add(MaxCards);
@@ -231,10 +253,101 @@ namespace HartIpDevice
                     data.AddRange(Float(located.Y));
                     data.AddRange(Float(located.Z));
                     break;
+                case 38:
+                    data.AddRange(request.Take(2));                       // configuration change counter: changed flag reset
+                    break;
+                case 177:
+                    SubDevice placed = _subDevices.FirstOrDefault(s => request.Length >= 54 && Latin1(s.Device.LongTag, 32).SequenceEqual(request.Skip(5).Take(32)));
+                    if (placed == null)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    placed.X = ToFloat(request, 42);
+                    placed.Y = ToFloat(request, 46);
+                    placed.Z = ToFloat(request, 50);
+                    data.AddRange(placed.Device.LongAddress);
+                    data.AddRange(request.Skip(5));                       // long tag, unit, range, coordinates
+                    break;
+                case 183:
+                case 184:
+                    SubDevice downstream = Find(request);
+                    if (downstream == null || request.Length < 38)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    if (command == 184)
+                    {
+                        downstream.Downstream = request.Skip(38).Concat(new byte[7]).Take(7).ToArray();
+                    }
+                    data.AddRange(request.Take(38));                      // long address, long tag, message number
+                    data.Add(request[37]);
+                    data.AddRange(downstream.Downstream);
+                    break;
+                case 814:
+                    int first = request.Length >= 4 ? (request[2] << 8) | request[3] : 0;
+                    byte[][] listed = _subDevices.Skip(first).Take(request.Length >= 2 ? request[1] : 0).Select(d => d.Device.LongAddress).ToArray();
+                    data.Add(request.Length >= 1 ? request[0] : (byte)0);  // device list code (the active devices)
+                    data.Add((byte)listed.Length);
+                    data.AddRange(UInt2(first));
+                    data.AddRange(UInt2(_subDevices.Count));
+                    foreach (byte[] address in listed)
+                    {
+                        data.AddRange(address);
+                    }
+                    break;
+                case 818:
+                    if (request.Length >= 3)
+                    {
+                        _blacklist[3] = request[1];                       // the pending mask; the channel count stays
+                        _blacklist[4] = request[2];
+                    }
+                    data.Add(_blacklist[0]);
+                    data.AddRange(_blacklist.Skip(3));
+                    break;
+                case 817:
+                    data.AddRange(_blacklist);
+                    break;
+                case 821:
+                    _accessMode = request.Length >= 1 ? request[0] : _accessMode;
+                    data.Add(_accessMode);
+                    break;
+                case 822:
+                    data.Add(_accessMode);
+                    break;
+                case 187:
+                    _temporaryJoin = request.Length >= 20 ? request.Take(20).ToArray() : _temporaryJoin;
+                    data.AddRange(_temporaryJoin);
+                    break;
+                case 840:
+                    SubDevice counted = Find(request);
+                    if (counted == null)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    int position = _subDevices.IndexOf(counted) + 1;
+                    data.AddRange(request.Take(5));
+                    data.AddRange(UInt2(1));                              // graphs
+                    data.AddRange(UInt2(position));                       // frames
+                    data.AddRange(UInt2(2 * position));                   // links
+                    data.Add((byte)(_subDevices.Count - 1));              // neighbours
+                    data.AddRange(UInt4((uint)(position * 32 * 250)));    // latency: 250 ms per hop (1/32 ms)
+                    data.AddRange(UInt2(1));                              // joins
+                    data.AddRange(new byte[] { 1, 1, 126 });              // most recent join: 1 Jan 2026
+                    data.AddRange(UInt4(8 * 3600 * 32000u));              // at 08:00
+                    break;
                 default:
                     return null;
             }
             return data.ToArray();
+        }
+
+        private static float ToFloat(byte[] bytes, int offset)
+        {
+            byte[] value = bytes.Skip(offset).Take(4).Reverse().ToArray();
+            return BitConverter.ToSingle(value, 0);
         }
 
         /// <summary>Command 77: I/O card, channel, preambles, then the sub-device's frame without checksum; the

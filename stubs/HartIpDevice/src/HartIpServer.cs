@@ -109,7 +109,7 @@ namespace HartIpDevice
                         byte[] answer = device.Answer(frame);
                         if (answer != null)
                         {
-                            log("command " + frame.Command + " from " + sender + " answered by " + device.Tag);
+                            log("command " + (frame.Command == 31 && frame.Data.Length >= 2 ? (frame.Data[0] << 8) | frame.Data[1] : frame.Command) + " from " + sender + " answered by " + device.Tag);
                             return Message(request, answer);
                         }
                     }
