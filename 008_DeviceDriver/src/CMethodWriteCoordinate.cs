@@ -138,10 +138,26 @@ namespace DeviceDriver
                             StringReader stringreader = new StringReader(title);
                             XmlTextReader reader = new XmlTextReader(stringreader);
                             reader.XmlResolver = null;
-                            ZenbeFen.Wgw.Pf.Serializable.DeviceList instrumentlist = (ZenbeFen.Wgw.Pf.Serializable.DeviceList)xml.Deserialize(reader);
-                            _instrumentList = new ZenbeFen.Wgw.Pf.Serializable.DeviceListExtend(instrumentlist);
+                            ZenbeFen.Wgw.Pf.Serializable.DeviceList instrumentlist = null;
+                            try
+                            {
+                                instrumentlist = (ZenbeFen.Wgw.Pf.Serializable.DeviceList)xml.Deserialize(reader);
+                            }
+                            catch (InvalidOperationException)
+                            {
+                                // An empty or unreadable list: the screen gave no coordinates.
+                            }
                             reader.Close();
                             stringreader.Close();
+                            if (instrumentlist == null || instrumentlist.Device == null)
+                            {
+                                Progress.Stop();
+                                UserMessage("The coordinate list is empty. Nothing has been written.|de|Die Koordinatenliste ist leer. Es wurde nichts geschrieben.");
+                                MethodExecutionFinished();
+                                ChangeState(MethodState.Idle);
+                                break;
+                            }
+                            _instrumentList = new ZenbeFen.Wgw.Pf.Serializable.DeviceListExtend(instrumentlist);
                         }
                         RunNewState(MethodState.WriteCoordinate);
                         break;

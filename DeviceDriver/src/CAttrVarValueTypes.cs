@@ -677,6 +677,14 @@ namespace DeviceDriver
 		{
 			return "********";
 		}
+
+		/// <summary>The range bounds the key as the user enters it: its number of hex digits (a join key 1 to 8),
+		/// not its value.</summary>
+		protected override bool CheckValueRange(object value, CAttrVarValue lowerRange, CAttrVarValue upperRange)
+		{
+			decimal key = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+			return key >= 0 && key <= uint.MaxValue && base.CheckValueRange(((uint)key).ToString("X").Length, lowerRange, upperRange);
+		}
 	}
 
 	/// <summary>The response code byte of the last command, as a value.</summary>
