@@ -265,5 +265,80 @@ namespace Tests
             Assert.InRange(this.Commands().Count(c => c == 12), 120, 130);
             Assert.Equal(106, this.Commands().Last());
         }
+
+        // 008's wireless network methods, each after what 012's screens do first.
+
+        [Fact]
+        public void DiagnosticBitsAreResetThroughTheExpandedCommands()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            Assert.StartsWith("read var_device_specific_status_2: 3 ", this.Step("read", "var_device_specific_status_2"));
+
+            this.Step("method", "method_reset_diagnostic_bits");
+
+            Assert.Contains("Method finished with success.", this.Log());
+            Assert.StartsWith("read var_device_specific_status_2: 0 ", this.Step("read", "var_device_specific_status_2"));
+            Assert.Equal(new[] { 48, 814, 48, 48, 0, 38, 84, 48, 48 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void DownstreamPeriodWrittenIsReadBack()
+        {
+            this.Start();
+            this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
+            string period = "<DiscreteDeviceDownstreamPeriods><DownstreamMessageNumber>0</DownstreamMessageNumber><DownstreamPublishingPeriod>32000</DownstreamPublishingPeriod>"
+                            + "<IndexOfFirstDiscreteVariable>2</IndexOfFirstDiscreteVariable><NumberOfDiscreteVariables>3</NumberOfDiscreteVariables></DiscreteDeviceDownstreamPeriods>";
+            this.Step("set", "var_instrument_item_list", "<InstrumentItemList xmlns=\"http://tempuri.org/controllist.xsd\"><InstrumentItems IOCard=\"251\" LongTag=\"GW-37\"/>"
+                      + "<InstrumentItems IOCard=\"3\" Channel=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">" + period + "</InstrumentItems></InstrumentItemList>", "online");
+
+            Assert.Equal("method method_write_downstream_periods: OK", this.Step("method", "method_write_downstream_periods"));
+            this.Step("sleep", "500");
+            this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
+            this.Step("method", "method_read_downstream_periods");
+
+            Assert.Contains(period, this.Step("read", "var_instrument_item_list"));
+            Assert.Equal(new[] { 184, 183 }, this.Commands().Where(c => c > 180));
+        }
+
+        [Fact]
+        public void CoordinatesWrittenAreReadBackAndAnEmptyListIsRefused()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            this.Step("method", "method_write_coordinate");
+            Assert.Contains("The coordinate list is empty. Nothing has been written.", this.Log());
+            this.Step("method", "method_read_instrument_list");
+            string tag = string.Concat(Encoding.ASCII.GetBytes("MOD-4".PadRight(32, '\0')).Select(b => b.ToString("X2")));
+            this.Step("set", "var_coordinate", "<DeviceList xmlns=\"http://tempuri.org/controllist.xsd\"><Device LongTag=\"MOD-4\" LongTagHex=\"" + tag
+                      + "\" IOCard=\"4\" Channel=\"1\" Unitscode=\"45\" Range=\"1\" Xcoordinate=\"7.5\" Ycoordinate=\"8\" Zcoordinate=\"9\"/></DeviceList>", "online");
+
+            this.Step("method", "method_write_coordinate");
+            this.Step("sleep", "500");
+            this.Step("method", "method_read_topology_upload");
+            this.Step("sleep", "500");
+            this.Step("method", "method_read_kpi_list");
+
+            Assert.Contains("LongTag=\"MOD-4\" LongTagHex=\"" + tag + "\" IOCard=\"4\" Channel=\"1\" CommunicationStatus=\"0\" LongAddress=\"0000000102\" Id=\"0\" Index=\"0\" DeviceName=\"LBFB IO Module\" Xcoordinate=\"7.5\" Ycoordinate=\"8\" Zcoordinate=\"9\"",
+                            this.Step("read", "var_device_kpi_list_print"));
+            Assert.Single(this.Commands().Where(c => c == 177));
+        }
+
+        [Fact]
+        public void StatisticsOfTheChosenSubDevice()
+        {
+            this.Start();
+            this.Step("set", "var_device_iocard", "4", "online");
+            this.Step("set", "var_device_longaddress_hex", "0000000102", "online");
+
+            this.Step("method", "method_read_device_statistics");
+
+            Assert.StartsWith("read var_device_number_of_neighbours_ascii: 1 ", this.Step("read", "var_device_number_of_neighbours_ascii"));
+            Assert.StartsWith("read var_device_communication_latency_ascii: 00:00:00.500 ", this.Step("read", "var_device_communication_latency_ascii"));
+            Assert.StartsWith("read var_device_recent_join_date_ascii: 2026-01-01 08:00:00.000 ", this.Step("read", "var_device_recent_join_date_ascii"));
+            Assert.Equal(new[] { 840 }, this.Commands().Skip(3));
+        }
     }
 }
