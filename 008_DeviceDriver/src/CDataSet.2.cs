@@ -1845,7 +1845,7 @@ namespace DeviceDriver
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.var_special_operation_mode_0});
 
-			var_temp = (int)(enumTLO.menu_wireless_communication_setup);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_parameter_wireless_communication_setup});
 
@@ -2381,6 +2381,16 @@ namespace DeviceDriver
 				enumTLO.var_global_advertising_timeout,
 				enumTLO.method_activate_global_advertising,
 				enumTLO.menu_field_control_channelblacklist});
+			var_temp = (int)(enumTLO.menu_parameter_security);
+			AddMenu((enumTLO)var_temp,
+			        new enumTLO[7]{
+				        enumTLO.var_join_key_1,
+				        enumTLO.var_join_key_2,
+				        enumTLO.var_join_key_3,
+				        enumTLO.var_join_key_4,
+				        enumTLO.method_join_network,
+				        enumTLO.var_key_change_progress_percentage,
+				        enumTLO.var_key_change_progress_statistic});
 			#endregion
 			AddMenu(enumTLO.menu_field_control_custominstrumentlist,
 			        new CAttrMenuStyle(CConsts.GetEnumDescription(enumTLO.menu_style_control_custominstrumentlist)));
@@ -2404,7 +2414,7 @@ namespace DeviceDriver
 
 			AddMenu(enumTLO.menu_field_control_customburstlist,
 			        new CAttrMenuStyle(CConsts.GetEnumDescription(enumTLO.menu_style_control_customburstlist)));
-			var_temp = (int)(enumTLO.menu_online_backup_burst_list);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_burstlist);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_customburstlist});
 
@@ -2415,14 +2425,14 @@ namespace DeviceDriver
 			var_temp = (int)(enumTLO.menu_parameter_engineering_Topology_online);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_customTopologie_online});
-			var_temp = (int)(enumTLO.menu_wireless_communication_setup_online);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_online);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[2]{enumTLO.menu_parameter_wireless_communication_setup_online,
 			                       enumTLO.menu_operating_modes});
-			var_temp = (int)(enumTLO.menu_wireless_communication_setup_online_print);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_online_print);
 			AddMenu((enumTLO)var_temp,
-			        new enumTLO[2]{enumTLO.menu_parameter_wireless_communication_setup_online_print,
-			                       enumTLO.menu_operating_modes_print});
+			        new enumTLO[2]{enumTLO.menu_parameter_wireless_communication_setup_online,
+			                       enumTLO.menu_operating_modes});
 
 
 			AddMenu(enumTLO.menu_field_control_modbusaddress,
@@ -2540,11 +2550,11 @@ namespace DeviceDriver
 
 			AddMenu(enumTLO.menu_field_control_customKPIs,
 			        new CAttrMenuStyle(CConsts.GetEnumDescription(enumTLO.menu_style_control_customKPIs)));
-			var_temp = (int)(enumTLO.menu_wireless_communication_kpilist_online);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_kpilist);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_customKPIs});
 
-			var_temp = (int)(enumTLO.menu_wireless_communication_overview);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_overview);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[10]{
 				        enumTLO.menu_field_control_headline_overvirew_system_capabilities,
@@ -2558,7 +2568,7 @@ namespace DeviceDriver
 				        enumTLO.Var_latency,
 				        enumTLO.Var_lost_upstream_packets
 			        });
-			var_temp = (int)(enumTLO.menu_wireless_communication_overview_required);
+			var_temp = (int)(enumTLO.menu_parameter_wireless_communication_overview_print);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[8]{enumTLO.var_max_io_cards,
 			                       enumTLO.var_max_channels_per_io_card,
@@ -2570,10 +2580,10 @@ namespace DeviceDriver
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_field_control_customTopologie_refresh});
 
-			var_temp = (int)(enumTLO.menu_wireless_communication_overview_print);
+			var_temp = (int)(enumTLO.menu_diag_wireless_communication_print);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[1]{enumTLO.menu_parameter_wireless_communication_overview_print});
-			var_temp = (int)(enumTLO.menu_wireless_communication);
+			var_temp = (int)(enumTLO.menu_diag_wireless_communication);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[4]{enumTLO.menu_parameter_wireless_communication_overview,
 			                       enumTLO.menu_parameter_wireless_communication_kpilist,
@@ -2581,7 +2591,7 @@ namespace DeviceDriver
 			                       enumTLO.menu_parameter_wireless_communication_topologie_refresh
 			        });
 
-			var_temp = (int)(enumTLO.var_gateway_statistics_DataLink_Layer);
+			var_temp = (int)(enumTLO.menu_diag_wired_communication_overview);
 			AddMenu((enumTLO)var_temp,
 			        new enumTLO[4]{
 				        enumTLO.var_messages_received_through_host,
@@ -2589,7 +2599,7 @@ namespace DeviceDriver
 				        enumTLO.var_number_of_requests_forwarded_to_io_system,
 				        enumTLO.var_number_of_responses_returned_from_io_system
 			        });
-			var_temp = (int)(enumTLO.var_hardware_and_functional_error_status);
+			var_temp = (int)(enumTLO.menu_diag_wired_communication_hart);
 			AddMenuRO((enumTLO)var_temp,
 			          new enumTLO[6]{
 				          enumTLO.var_device_specific_status_0,
@@ -2607,13 +2617,13 @@ namespace DeviceDriver
 
 			var_temp = (int)(enumTLO.root_menu_online_diagnosis);
 			AddMenu((enumTLO)var_temp,
-			        new enumTLO[3]{enumTLO.menu_diag_identification,
+			        new enumTLO[3]{enumTLO.menu_parameter_identification_online,
 			                       enumTLO.menu_diag_wireless_communication,
 			                       enumTLO.menu_diag_wired_communication
 			        });
 			var_temp = (int)(enumTLO.root_menu_online_diagnosis_print);
 			AddMenu((enumTLO)var_temp,
-			        new enumTLO[3]{enumTLO.menu_diag_identification,
+			        new enumTLO[3]{enumTLO.menu_parameter_identification_online,
 			                       enumTLO.menu_diag_wireless_communication_print,
 			                       enumTLO.menu_diag_wired_communication
 			        });
