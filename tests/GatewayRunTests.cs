@@ -327,6 +327,26 @@ namespace Tests
         }
 
         [Fact]
+        public void BurstListNamesTheCommandTheModuleBursts()
+        {
+            this.Start();
+            var module = new ChildDevice(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module-device.xml")), this.steps.Log);
+            this.frame.AddChild(this.gateway, this.frame.Channel(this.gateway, "Slot 3"), "MOD-3", module);
+            module.ConnectTag(ChildDevice.LbfbProtocolId, "MOD-3");
+            module.Transaction(77, "0300058200000001016C03000900");            // 108: burst message 0 publishes command 9
+            module.Transaction(77, "0300058200000001016D020100");              // 109: burst message 0 on
+            this.Step("method", "method_read_instrument_list");
+            this.Step("sleep", "500");
+
+            Assert.Equal("method method_read_burst_list: OK", this.Step("method", "method_read_burst_list"));
+
+            string list = this.Step("read", "var_device_burst_list", "offline");
+            Assert.Contains("LongTag=\"MOD-3\"", list);
+            Assert.Contains("<BurstList><BurstCmd>9</BurstCmd><BurstPackets>0</BurstPackets><NumBurstCmd>1</NumBurstCmd></BurstList>", list);
+            Assert.Equal(2, this.Commands().Count(c => c == 835));
+        }
+
+        [Fact]
         public void StatisticsOfTheChosenSubDevice()
         {
             this.Start();

@@ -107,6 +107,7 @@ namespace DeviceDriver
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_write_downstream_periods_download, typeof(CMethodWriteDownstreamPeriods));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_kpi_list, typeof(CMethodReadKpiList));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_device_variables, typeof(CMethodReadDeviceVariables));
+		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_burst_list, typeof(CMethodReadBurstList));
         }
 	    
 

@@ -8,9 +8,10 @@
 //   176 coordinates of the device with a long tag, 156/157 AMS TCP port (written and read).
 //   For 008's wireless network methods, per device where the command names one (by long address or long tag):
 //   177 coordinates (written, 176 reads them), 183/184 downstream period (written and read), 840 device statistics;
-//   and of the gateway: 48 written back clears the status bits it names (the lists' changed bits are set at start),
-//   38 resets the configuration changed flag, 814 active device list, 817/818 channel blacklist (pending mask
-//   written), 821/822 network access mode, 187 temporary join keys and period. Expanded commands come in 31.
+//   835 burst list (the module's burst messages switched on); and of the gateway: 48 written back clears the status
+//   bits it names (the lists' changed bits are set at start), 38 resets the configuration changed flag, 814 active
+//   device list, 817/818 channel blacklist (pending mask written), 821/822 network access mode, 187 temporary join
+//   keys and period. Expanded commands come in 31.
 // Busy replies: the first COUNT requests of a command get the response code CODE (--busy CMD:COUNT:CODE).
 using System;
 using System.Collections.Generic;
@@ -319,6 +320,16 @@ namespace HartIpDevice
                 case 187:
                     _temporaryJoin = request.Length >= 20 ? request.Take(20).ToArray() : _temporaryJoin;
                     data.AddRange(_temporaryJoin);
+                    break;
+                case 835:
+                    SubDevice bursting = Find(request);
+                    if (bursting == null)
+                    {
+                        code = InvalidSelection;
+                        break;
+                    }
+                    data.AddRange(request.Take(5));                       // the burst messages the sub-device publishes
+                    data.AddRange(bursting.Module != null ? bursting.Module.BurstList() : new byte[1]);
                     break;
                 case 840:
                     SubDevice counted = Find(request);

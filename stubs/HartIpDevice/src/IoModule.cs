@@ -273,6 +273,20 @@ namespace HartIpDevice
                 return data.ToArray();
             }
 
+            /// <summary>The gateway's 835 for the module: the burst messages switched on (109), each with its command
+            /// (108) and the packets published (none counted here).</summary>
+            public byte[] BurstList()
+            {
+                byte[] on = _messages.Keys.Where(m => Written(m, 109, 1)[0] != 0).OrderBy(m => m).ToArray();
+                var data = new List<byte> { (byte)on.Length };
+                foreach (byte message in on)
+                {
+                    data.AddRange(Written(message, 108, 2));
+                    data.AddRange(new byte[4]);
+                }
+                return data.ToArray();
+            }
+
             /// <summary>115: message, events, status, control, first unacknowledged, retry, maximum update,
             /// debounce, masks.</summary>
             private byte[] EventMessage(byte message)
