@@ -193,7 +193,7 @@ namespace Tests
         public void MethodWithoutAJobReportsError()
         {
             eMethodExecStatus result = eMethodExecStatus.idle;
-            int method = _driver.GetTLOAttributeId(_driver.GetTLOId("method_read_burst_list"), (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
+            int method = _driver.GetTLOAttributeId(_driver.GetTLOId("method_write_burst_list"), (short)DeviceDriverAccess.Functions.eAttrMethod.attrtype_method_execution);
 
             _driver.MethodMenuItemExecute(method, eOnOfflineIdx.Offline, s => result = s);
 
