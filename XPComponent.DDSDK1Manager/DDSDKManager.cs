@@ -38,6 +38,9 @@ namespace XPComponent.DDSDK1Manager
         /// <summary>How often a command waiting for its answer checks that the DTM is still connected (ms).</summary>
         private const int StateCheckInterval = 1000;
 
+        /// <summary>HART command 31, which carries an expanded (16-bit) command.</summary>
+        private const ushort ExpandedCommand = 31;
+
         private CWBaseDTM _dtm;
 
         public void SetDTM(CWBaseDTM dtm)
@@ -163,26 +166,22 @@ namespace XPComponent.DDSDK1Manager
             {
                 return null;
             }
-            // A command above 255 goes out as command 31 (extended command): its number first in the request data,
-            // echoed first in the answer's (a gateway transfer wraps it so itself, inside its command 77).
-            bool extended = usCmdNo > 255 && !(comm is IGatewayTransfer);
-            if (extended)
-            {
-                List<byte> wrapped = new List<byte> { (byte)(usCmdNo >> 8), (byte)usCmdNo };
-                wrapped.AddRange(request ?? new byte[0]);
-                request = wrapped.ToArray();
-                usCmdNo = 31;
-            }
-            HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, usCmdNo, request);
             IGatewayTransfer gateway = comm as IGatewayTransfer;
+            // Sent straight to the device, an expanded command goes out as command 31 with its 16-bit number first
+            // (a HART command number is one byte); a gateway transfer wraps it itself.
+            bool bExpanded = gateway == null && usCmdNo > 255;
+            if (bExpanded)
+            {
+                request = new[] { (byte)(usCmdNo >> 8), (byte)usCmdNo }.Concat(request).ToArray();
+            }
+            HARTTransactionInfo transaction = new HARTTransactionInfo(Guid.NewGuid().ToString(), comm.CommunicationReference, bExpanded ? ExpandedCommand : usCmdNo, request);
             if ((gateway != null && !gateway.ConvertToGw(transaction, t => Send(comm, t))) || !Send(comm, transaction)
                 || (gateway != null && !gateway.ConvertFromGw(transaction)))
             {
                 return null;
             }
             List<byte> response = new List<byte> { (byte)transaction.CommandResponse, (byte)transaction.DeviceStatus };
-            byte[] data = transaction.DataResponse ?? new byte[0];
-            response.AddRange(extended && data.Length >= 2 ? data.Skip(2) : data);
+            response.AddRange((transaction.DataResponse ?? new byte[0]).Skip(bExpanded ? 2 : 0));
             return response.ToArray();
         }
 

@@ -281,13 +281,10 @@ namespace Tests
             this.Start();
             this.Step("dialogs", "off");
             this.Step("method", "method_read_instrument_list");
-            this.Step("sleep", "500");
 
             Assert.Equal("method method_transfer_to_whitelist: OK", this.Step("method", "method_transfer_to_whitelist"));
-            this.Step("sleep", "500");
             this.Step("set", "var_device_longaddress_hex", "0000000101", "online");
             Assert.Equal("method method_delete_from_white_list: OK", this.Step("method", "method_delete_from_white_list"));
-            this.Step("sleep", "500");
             Assert.Equal("method method_read_white_list: OK", this.Step("method", "method_read_white_list"));
             string list = this.Step("read", "var_instrument_item_list");
 
@@ -302,11 +299,9 @@ namespace Tests
             this.Step("dialogs", "off");
 
             Assert.Equal("method method_write_shadow_list: Error", this.Step("method", "method_write_shadow_list"));
-            this.Step("sleep", "500");
             this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\"/>"
                 + "<InstrumentItems IOCard=\"3\" Channel=\"1\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"262\" LongTag=\"MOD-3B\"/></InstrumentItemList>", "online");
             Assert.Equal("method method_write_shadow_list: OK", this.Step("method", "method_write_shadow_list"));
-            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
             string list = this.Step("read", "var_instrument_item_list");
 
@@ -323,9 +318,7 @@ namespace Tests
                 + "<ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"/></InstrumentItems></InstrumentItemList>");
 
             Assert.Equal("method method_write_modbus_list_holding_register: OK", this.Step("method", "method_write_modbus_list_holding_register"));
-            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
-            this.Step("sleep", "500");
             Assert.Equal("method method_read_modbus_list: OK", this.Step("method", "method_read_modbus_list"));
 
             Assert.Matches("LongTag=\"MOD-3\"[^>]*><ModBusList RegisterType=\"4\" RegisterNumber=\"100\" InformationCode=\"1\" MappingCode=\"0\" SwapOption=\"1\"", this.Step("read", "var_instrument_item_list"));
@@ -337,20 +330,105 @@ namespace Tests
             this.Start();
             this.Step("dialogs", "off");
             this.Step("method", "method_read_instrument_list");
-            this.Step("sleep", "500");
             string value = "<SubstitutionValueCode>UserDefined</SubstitutionValueCode>";
             this.Step("set", "var_instrument_item_list", ListHead + "<InstrumentItems IOCard=\"3\" Channel=\"0\" ExpandedDeviceTypeCode=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">"
                 + "<SubstitutionValues WarningStaleThreshold=\"200\" ErrorStaleThreshold=\"400\"><LoopCurrent UserDefined=\"4\">" + value + "</LoopCurrent><PV UserDefined=\"4.5\">" + value
                 + "</PV><SV UserDefined=\"0\">" + value + "</SV><TV UserDefined=\"0\">" + value + "</TV><QV UserDefined=\"0\">" + value + "</QV></SubstitutionValues></InstrumentItems></InstrumentItemList>", "online");
 
             Assert.Equal("method method_write_substitution_values: OK", this.Step("method", "method_write_substitution_values"));
-            this.Step("sleep", "500");
             this.Step("method", "method_read_instrument_list");
-            this.Step("sleep", "500");
             Assert.Equal("method method_read_substitution_values: OK", this.Step("method", "method_read_substitution_values"));
             string list = this.Step("read", "var_instrument_item_list");
 
             Assert.Contains("<SubstitutionValues WarningStaleThreshold=\"200\" ErrorStaleThreshold=\"400\"><LoopCurrent UserDefined=\"4\">" + value + "</LoopCurrent><PV UserDefined=\"4.5\">", list);
+        }
+        // 008's wireless network methods, each after what 012's screens do first.
+
+        [Fact]
+        public void DiagnosticBitsAreResetThroughTheExpandedCommands()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            Assert.StartsWith("read var_device_specific_status_2: 3 ", this.Step("read", "var_device_specific_status_2"));
+
+            this.Step("method", "method_reset_diagnostic_bits");
+
+            Assert.Contains("Method finished with success.", this.Log());
+            Assert.StartsWith("read var_device_specific_status_2: 0 ", this.Step("read", "var_device_specific_status_2"));
+            Assert.Equal(new[] { 48, 814, 48, 48, 0, 38, 84, 48, 48 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
+        public void DownstreamPeriodWrittenIsReadBack()
+        {
+            this.Start();
+            this.Step("method", "method_read_instrument_list");
+            string period = "<DiscreteDeviceDownstreamPeriods><DownstreamMessageNumber>0</DownstreamMessageNumber><DownstreamPublishingPeriod>32000</DownstreamPublishingPeriod>"
+                            + "<IndexOfFirstDiscreteVariable>2</IndexOfFirstDiscreteVariable><NumberOfDiscreteVariables>3</NumberOfDiscreteVariables></DiscreteDeviceDownstreamPeriods>";
+            this.Step("set", "var_instrument_item_list", "<InstrumentItemList xmlns=\"http://tempuri.org/controllist.xsd\"><InstrumentItems IOCard=\"251\" LongTag=\"GW-37\"/>"
+                      + "<InstrumentItems IOCard=\"3\" Channel=\"0\" DeviceId=\"257\" LongTag=\"MOD-3\">" + period + "</InstrumentItems></InstrumentItemList>", "online");
+
+            Assert.Equal("method method_write_downstream_periods: OK", this.Step("method", "method_write_downstream_periods"));
+            this.Step("method", "method_read_instrument_list");
+            this.Step("method", "method_read_downstream_periods");
+
+            Assert.Contains(period, this.Step("read", "var_instrument_item_list"));
+            Assert.Equal(new[] { 184, 183 }, this.Commands().Where(c => c > 180));
+        }
+
+        [Fact]
+        public void CoordinatesWrittenAreReadBackAndAnEmptyListIsRefused()
+        {
+            this.Start();
+            this.Step("dialogs", "off");
+            this.Step("method", "method_write_coordinate");
+            Assert.Contains("The coordinate list is empty. Nothing has been written.", this.Log());
+            this.Step("method", "method_read_instrument_list");
+            string tag = string.Concat(Encoding.ASCII.GetBytes("MOD-4".PadRight(32, '\0')).Select(b => b.ToString("X2")));
+            this.Step("set", "var_coordinate", "<DeviceList xmlns=\"http://tempuri.org/controllist.xsd\"><Device LongTag=\"MOD-4\" LongTagHex=\"" + tag
+                      + "\" IOCard=\"4\" Channel=\"1\" Unitscode=\"45\" Range=\"1\" Xcoordinate=\"7.5\" Ycoordinate=\"8\" Zcoordinate=\"9\"/></DeviceList>", "online");
+
+            this.Step("method", "method_write_coordinate");
+            this.Step("method", "method_read_topology_upload");
+            this.Step("method", "method_read_kpi_list");
+
+            Assert.Contains("LongTag=\"MOD-4\" LongTagHex=\"" + tag + "\" IOCard=\"4\" Channel=\"1\" CommunicationStatus=\"0\" LongAddress=\"0000000102\" Id=\"0\" Index=\"0\" DeviceName=\"LBFB IO Module\" Xcoordinate=\"7.5\" Ycoordinate=\"8\" Zcoordinate=\"9\"",
+                            this.Step("read", "var_device_kpi_list_print"));
+            Assert.Single(this.Commands().Where(c => c == 177));
+        }
+
+        [Fact]
+        public void BurstListNamesTheCommandTheModuleBursts()
+        {
+            this.Start();
+            var module = new ChildDevice(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module-device.xml")), this.steps.Log);
+            this.frame.AddChild(this.gateway, this.frame.Channel(this.gateway, "Slot 3"), "MOD-3", module);
+            module.ConnectTag(ChildDevice.LbfbProtocolId, "MOD-3");
+            module.Transaction(77, "0300058200000001016C03000900");            // 108: burst message 0 publishes command 9
+            module.Transaction(77, "0300058200000001016D020100");              // 109: burst message 0 on
+            this.Step("method", "method_read_instrument_list");
+
+            Assert.Equal("method method_read_burst_list: OK", this.Step("method", "method_read_burst_list"));
+
+            string list = this.Step("read", "var_device_burst_list", "offline");
+            Assert.Contains("LongTag=\"MOD-3\"", list);
+            Assert.Contains("<BurstList><BurstCmd>9</BurstCmd><BurstPackets>0</BurstPackets><NumBurstCmd>1</NumBurstCmd></BurstList>", list);
+            Assert.Equal(2, this.Commands().Count(c => c == 835));
+        }
+
+        [Fact]
+        public void StatisticsOfTheChosenSubDevice()
+        {
+            this.Start();
+            this.Step("set", "var_device_iocard", "4", "online");
+            this.Step("set", "var_device_longaddress_hex", "0000000102", "online");
+
+            this.Step("method", "method_read_device_statistics");
+
+            Assert.StartsWith("read var_device_number_of_neighbours_ascii: 1 ", this.Step("read", "var_device_number_of_neighbours_ascii"));
+            Assert.StartsWith("read var_device_communication_latency_ascii: 00:00:00.500 ", this.Step("read", "var_device_communication_latency_ascii"));
+            Assert.StartsWith("read var_device_recent_join_date_ascii: 2026-01-01 08:00:00.000 ", this.Step("read", "var_device_recent_join_date_ascii"));
+            Assert.Equal(new[] { 840 }, this.Commands().Skip(3));
         }
     }
 }
