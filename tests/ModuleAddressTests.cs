@@ -110,6 +110,8 @@ namespace Tests
             });
         }
 
+        /// <summary>The device took a write before (its status then says "configuration changed", 0x40): the new
+        /// address goes out with the loop current mode that cmd 7 read, which a cmd 6 with the address alone would reset.</summary>
         [Fact]
         public void DeviceAddressEditWritesThePollingAddressByCommands7And6In77()
         {
@@ -123,9 +125,10 @@ namespace Tests
                 }
                 Step(steps, dtm, "read", "DeviceAddressData");
                 Assert.NotNull(steps.Wait("read DeviceAddressData: <?xml version=\"1.0\"?><Devices><Device systemtag=\"PT-42\"", 0));
+                Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
+                Assert.Contains("deviceStatus=\"64\"", child.Transaction(6, "0001"));
                 Step(steps, dtm, "set", "DeviceAddressDataUpdate",
                     "<Devices><Device address=\"0\" newAddress=\"7\" channel=\"1\" preamble=\"5\" iocard=\"3\" longaddress=\"9234000042\"/></Devices>", "online");
-                Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
                 DateTime end = DateTime.UtcNow.AddSeconds(20);
                 while (!child.Transaction(7, "").Contains("byteArray=\"0701\"") && DateTime.UtcNow < end)
                 {

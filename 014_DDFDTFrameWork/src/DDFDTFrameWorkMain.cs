@@ -212,7 +212,7 @@ namespace DDFDTFrameWork
         private const int _ciSubDeviceCmd6ReqLenWithLCR = 13;
         private const int _ciCmd77MinRspLen = 12;
         private const int _ciCmd7in77RspLen = 14;
-        private const int _ciCmd77RspOffsRC = 11;
+        private const int _ciCmd77RspOffsRC = 10;
         private const int _ciCmd7in77RspOffsLCM = 13;
         private const int _ciCmd77ReqOffsLen = 10;
         private const int _ciCmd6in77ReqOffsLCM = 12;
@@ -1903,7 +1903,7 @@ namespace DDFDTFrameWork
                )
             {
                 _bCommand7Response = false;
-                // Offset 11 is the wrapped command's response code. Offset 13 is read only when
+                // Offset 10 is the wrapped command's response code (11 its device status). Offset 13 is read only when
                 // the reply has at least 14 bytes, so the index can never run past the end.
                 if (
                     (transaction.DataResponse[_ciCmd77RspOffsRC] == 0) && 
@@ -1920,7 +1920,7 @@ namespace DDFDTFrameWork
                 {
                    
                     // This is the fallback when the sub-device rejected command 7 (nonzero byte at
-                    // offset 11) or sent fewer than 14 bytes. The first 12 bytes of the prepared
+                    // offset 10) or sent fewer than 14 bytes. The first 12 bytes of the prepared
                     // command 6 request are copied and the length byte is set to 1, so only the
                     // new polling address is sent.
                     byte[] cmd6Data6DataWithoutLCR = new byte[_ciSubDeviceCmd6ReqLenWithoutLCR];

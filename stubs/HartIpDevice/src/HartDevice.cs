@@ -1,8 +1,10 @@
 // Stand-in for a HART-IP field device (see Program.cs): the HART slave behind the HART-IP interface, answering the
 // universal commands a communication DTM sends (0, 1, 2, 3, 12, 13, 20) from the identity and process value it was
 // given, and the address writes a module DTM sends its channel devices: 6 (write polling address and loop current
-// mode), 7 (read them), 22 (write long tag); what they write is what later reads return. Another command is answered
-// with response code 64 (command not implemented).
+// mode; with the address alone, as from a HART 5 master, the mode follows it: enabled at 0, disabled otherwise), 7 (read
+// them), 22 (write long tag); what they write is what later reads return. Another command is answered with response code
+// 64 (command not implemented). As HART devices do, a write command (6, 17, 18, 19, 22) sets "configuration changed"
+// (0x40) in the device status of every answer until command 38 resets it.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -13,6 +15,8 @@ namespace HartIpDevice
     {
         private const byte NotImplemented = 64;
         private const byte UniversalRevision = 7;
+        private const byte ConfigurationChanged = 0x40;
+        private static readonly int[] WriteCommands = { 6, 17, 18, 19, 22 };
 
         public ushort ManufacturerId;
         public ushort ExpandedDeviceType;
@@ -31,6 +35,9 @@ namespace HartIpDevice
         public byte PrimaryUnit = 32;
         public float LowerRange;
         public float UpperRange = 100;
+
+        /// <summary>The device status byte of the answers.</summary>
+        public byte Status;
 
         /// <summary>The backplane gateway this device is (null: a plain HART device).</summary>
         public Gateway Gateway;
@@ -58,7 +65,21 @@ namespace HartIpDevice
                 return gatewayAnswer;
             }
             byte[] data = Data(request.Command, request.Data);
-            return data == null ? request.BuildResponse(NotImplemented, 0, new byte[0]) : request.BuildResponse(0, 0, data);
+            return data == null ? request.BuildResponse(NotImplemented, Status, new byte[0]) : request.BuildResponse(0, StatusAfter(request.Command), data);
+        }
+
+        /// <summary>The device status after the command was taken: "configuration changed" set by a write, reset by 38.</summary>
+        public byte StatusAfter(int command)
+        {
+            if (Array.IndexOf(WriteCommands, command) >= 0)
+            {
+                Status |= ConfigurationChanged;
+            }
+            else if (command == 38)
+            {
+                Status &= unchecked((byte)~ConfigurationChanged);
+            }
+            return Status;
         }
 
         private byte[] Data(byte command, byte[] request)
@@ -103,13 +124,16 @@ namespace HartIpDevice
                     break;
                 case 6:
                     PollAddress = request.Length > 0 ? request[0] : PollAddress;
-                    LoopCurrentMode = request.Length > 1 ? request[1] : LoopCurrentMode;
+                    LoopCurrentMode = request.Length > 1 ? request[1] : (byte)(PollAddress == 0 ? 1 : 0);
                     data.Add(PollAddress);
                     data.Add(LoopCurrentMode);
                     break;
                 case 7:
                     data.Add(PollAddress);
                     data.Add(LoopCurrentMode);
+                    break;
+                case 38:
+                    data.AddRange(new byte[2]);                   // configuration change counter, as in command 0
                     break;
                 case 22:
                     LongTag = request.Length >= 32 ? Encoding.GetEncoding("ISO-8859-1").GetString(request, 0, 32).TrimEnd('\0') : LongTag;

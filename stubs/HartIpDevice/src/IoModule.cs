@@ -11,7 +11,7 @@
 //   advertising; 102-109 burst messages (105 reads back what 102-104 and 107-109 wrote); 102 and 115-118 event
 //   notifications; 111/112 block transfer (the bytes sent through a port since it was opened are kept); 172/173 values by index
 //   (written, then read back; zeros before); 74, 75, 77, 84 as the gateway answers them. An expanded command comes in
-//   command 31 with its number first.
+//   command 31 with its number first. The device status is the module's own (HartDevice.cs: 0x40 after a write).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,7 +119,7 @@ namespace HartIpDevice
                     return _device.Answer(request);
                 }
                 Console.WriteLine("module " + _device.Tag + " command " + command + " [" + BitConverter.ToString(data) + "] answered " + code);
-                return request.BuildResponse(code, 0, expansion.Concat(answer).ToArray());
+                return request.BuildResponse(code, code == 0 ? _device.StatusAfter(command) : _device.Status, expansion.Concat(answer).ToArray());
             }
 
             private byte[] Data(int command, byte[] request, ref byte code)
