@@ -188,15 +188,19 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLockReachesTheModuleWhichThenRefusesMethods()
+        public void TheLockReachesTheModuleWhichThenRefusesMethodsUntilTheUnlock()
         {
             this.Step(this.module, "set", "var_lock_code", "1", "online");
             this.Step(this.module, "read", "var_lock_status");
             this.Seen("read var_lock_status: 1 (");
             this.Step(this.module, "method", "method_perform_self_test");
             this.Seen("method method_perform_self_test: enResultCancel");
+            this.Step(this.module, "sleep", "500");
             this.Step(this.module, "set", "var_lock_code", "0", "online");
             this.DeviceSaw("module MOD-3 command 71 [00] answered 0");
+            this.Step(this.module, "method", "method_perform_self_test");
+            this.Seen("method method_perform_self_test: OK");
+            this.DeviceSaw("module MOD-3 command 41 ");
         }
 
         [Fact]

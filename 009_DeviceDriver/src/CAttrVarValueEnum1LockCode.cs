@@ -4,7 +4,7 @@ namespace DeviceDriver
     using Types;
 
     /// <summary>
-    /// Lock code value that is always held at zero: received bytes are consumed but ignored, and
+    /// Lock code value that is always held at zero: received bytes are not stored (the online lock status follows them), and
     /// every source update writes the stored value back.
     /// </summary>
     public class CAttrVarValueEnum1LockCode : CAttrVarValueEnum1
@@ -58,6 +58,16 @@ namespace DeviceDriver
                     _value = 0;
 
                     _bValueChanged = true;
+                }
+                // The device's answer to the lock (cmd 71) is the lock code it took: the online lock status, which
+                // the methods check, follows it at once (cmd 76 bits: locked, permanent, no master may change the
+                // configuration) and is read again from the device when it is next shown.
+                CAttrVarValue status = (OnOffline == eOnOfflineIdx.online && DataBase != null) ? DataBase.GetAttrVarValue(OnOffline, _CTLOSource.TloId) : null;
+                if (status != null)
+                {
+                    byte byCode = bytes[iStartIndex];
+                    status.SetValueAndFlags((byte)(byCode == 0 ? 0 : 0x01 | (byCode == 2 ? 0x02 : 0) | (byCode == 3 ? 0x08 : 0)));
+                    status.MarkDirty();
                 }
                 // The index still moves past this field so the following fields in the same buffer
                 // are read at the right offset.
