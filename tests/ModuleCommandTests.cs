@@ -232,6 +232,43 @@ namespace Tests
             this.DeviceSaw("module MOD-3 command 112 [81-00-10-01-00-00-40-41-42-43-44-45-46-47-48-49-4A-4B-4C-4D-4E-4F]");
         }
 
+        /// <summary>The update file from an FTP server (pyftpdlib, Debian's python3-pyftpdlib) on this machine's port 21
+        /// with a user of the test's own: a wrong password ends with the server's refusal, the right one updates.</summary>
+        [Fact]
+        public void TheFirmwareUpdateFetchesTheFileFromAnFtpServer()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "modcmd-ftp");
+            Directory.CreateDirectory(Path.Combine(root, "fw"));
+            File.WriteAllLines(Path.Combine(root, "fw", "iomodule_010000-0100.hex"), FirmwareFile);
+            using (Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 21 -u fwuser -P fw-secret -d " + root)
+                { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                try
+                {
+                    string line;
+                    while ((line = server.StandardError.ReadLine()) != null && !line.Contains(">>> starting FTP server"))
+                    {
+                    }
+                    Assert.NotNull(line);
+                    this.Step(this.module, "set", "var_firmware_update_file_ftp_url", "ftp://localhost/fw/iomodule_010000-0100.hex", "online");
+                    this.Step(this.module, "set", "var_firmware_update_ftp_user", "fwuser", "online");
+                    this.Step(this.module, "set", "var_firmware_update_ftp_pwd", "wrong", "online");
+                    this.Step(this.module, "method", "method_update_firmware");
+                    this.Seen("Failed to login to FTP server:530 ");
+                    this.Step(this.module, "sleep", "500");
+                    this.Step(this.module, "set", "var_firmware_update_ftp_pwd", "fw-secret", "online");
+                    this.Step(this.module, "method", "method_update_firmware");
+                    this.Seen("Software update succeeded.");
+                    this.DeviceSaw("module MOD-3 command 112 [81-00-10-01-00-00-40-41-42-43-44-45-46-47-48-49-4A-4B-4C-4D-4E-4F]");
+                }
+                finally
+                {
+                    server.Kill();
+                    server.WaitForExit();
+                }
+            }
+        }
+
         [Fact]
         public void TheOnlinePrintUploadsFromTheModule()
         {
