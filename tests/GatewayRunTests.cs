@@ -247,6 +247,11 @@ namespace Tests
 
             Assert.StartsWith("read var_message: BACKPLANE ", this.Step("read", "var_message"));
 
+            // The device's line of the answer reaches the test a moment after the answer.
+            for (int i = 0; i < 100 && this.Commands().Length < 7; i++)
+            {
+                Thread.Sleep(50);
+            }
             Assert.Equal(new[] { 12, 12, 12, 12 }, this.Commands().Skip(3));
         }
 
