@@ -579,7 +579,20 @@ namespace DeviceDriver
 			AddMenu(enumTLO.__DDC__DOWNLOAD_MENU, upDownload);
 			AddMenu(enumTLO.__DDC__UPLOAD_MENU, upDownload);
 			AddMenu(enumTLO.menu_param_identification, new enumTLO[] { enumTLO.var_long_tag, enumTLO.var_short_tag, enumTLO.var_descriptor, enumTLO.var_message, enumTLO.var_date_code, enumTLO.var_final_assembly_number });
-			AddMenu(enumTLO.menu_param_wireless_communication, new enumTLO[] { enumTLO.var_network_id, enumTLO.var_radio_power, enumTLO.var_join_mode, enumTLO.var_join_status, enumTLO.method_join_network });
+			// The wireless headlines (011's headline control shows each label, as 008's headline menus do).
+			foreach (enumTLO[] headline in new enumTLO[][]
+			{
+				new enumTLO[] { enumTLO.menu_field_control_headline_wireless_communication_join, enumTLO.menu_style_control_headline_wireless_communication_join, enumTLO.label_headline_wireless_communication_join },
+				new enumTLO[] { enumTLO.menu_field_control_headline_wireless_communication_info, enumTLO.menu_style_control_headline_wireless_communication_info, enumTLO.label_headline_wireless_communication_info },
+				new enumTLO[] { enumTLO.menu_field_control_headline_wireless_communication_advertising, enumTLO.menu_style_control_headline_wireless_communication_advertising, enumTLO.label_headline_wireless_communication_advertising }
+			})
+			{
+				AddMenu(headline[0], new CAttrMenuStyle(TloName(headline[1])));
+				AddVariable(headline[2]);
+			}
+			AddMenu(enumTLO.menu_param_wireless_communication, new enumTLO[] { enumTLO.menu_field_control_headline_wireless_communication_info, enumTLO.var_network_id, enumTLO.var_radio_power,
+				enumTLO.menu_field_control_headline_wireless_communication_join, enumTLO.var_join_mode, enumTLO.var_join_status, enumTLO.method_join_network,
+				enumTLO.menu_field_control_headline_wireless_communication_advertising, enumTLO.method_request_active_advertising });
 			AddMenu(enumTLO.menu_param_wired_communication, new enumTLO[] { enumTLO.var_number_of_preambles, enumTLO.var_retry_count, enumTLO.var_lowest_scan_address, enumTLO.var_highest_scan_address, enumTLO.method_start_scan });
 			AddMenu(enumTLO.menu_diag_identification, new enumTLO[] { enumTLO.var_device_revision_level, enumTLO.var_software_revision_level, enumTLO.var_hart_protocol_major_revision, enumTLO.var_firmware_version });
 			AddMenu(enumTLO.menu_diag_health_status, new enumTLO[] { enumTLO.var_device_specific_status_0, enumTLO.var_device_specific_status_1, enumTLO.var_extended_device_status, enumTLO.var_timestamp_of_status });
@@ -617,8 +630,14 @@ namespace DeviceDriver
 			AddMenu(enumTLO.standardModuleOfflinePrint, new enumTLO[] { enumTLO.root_menu_offline_parameterization });
 			AddMenu(enumTLO.standardModuleOnlinePrint, new enumTLO[] { enumTLO.root_menu_online_parameterization });
 			AddMenu(enumTLO.standardModuleDiagnosisPrint, new enumTLO[] { enumTLO.root_menu_online_diagnosis });
-			AddMenu(enumTLO.root_menu_dtmaddress, new enumTLO[] { enumTLO.AddressData, enumTLO.button_dtmaddress_download });
-			AddMenu(enumTLO.root_menu_deviceaddress, new enumTLO[] { enumTLO.DeviceAddressData, enumTLO.button_deviceaddress_download });
+			// The address functions' root menus hold the menu styled for 011's address control, which reads the
+			// address lists, its button label and the live-list method by name (as 008's data set builds them).
+			AddVariable(enumTLO.button_dtmaddress_download);
+			AddVariable(enumTLO.button_deviceaddress_download);
+			AddMenu(enumTLO.menu_field_control_dtmaddress, new CAttrMenuStyle(TloName(enumTLO.menu_style_control_dtmaddress)));
+			AddMenu(enumTLO.menu_field_control_deviceaddress, new CAttrMenuStyle(TloName(enumTLO.menu_style_control_deviceaddress)));
+			AddMenu(enumTLO.root_menu_dtmaddress, new enumTLO[] { enumTLO.menu_field_control_dtmaddress });
+			AddMenu(enumTLO.root_menu_deviceaddress, new enumTLO[] { enumTLO.menu_field_control_deviceaddress });
 		}
 
 		#region building helpers

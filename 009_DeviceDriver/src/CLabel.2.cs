@@ -325,6 +325,9 @@ namespace DeviceDriver
 			Add(enumTLO.standardModuleDiagnosisPrint, "Diagnosis");
 			Add(enumTLO.button_dtmaddress_download, "Button dtmaddress download");
 			Add(enumTLO.button_deviceaddress_download, "Button deviceaddress download");
+			Add(enumTLO.label_headline_wireless_communication_join, "Join");
+			Add(enumTLO.label_headline_wireless_communication_info, "Network");
+			Add(enumTLO.label_headline_wireless_communication_advertising, "Advertising");
 			Add(enumTLO.en_join_state_ASN_Acquired, "ASN Acquired", 2);
 			Add(enumTLO.en_join_state_Synchronized_to_Slot_Time, "Synchronized to Slot Time", 4);
 			Add(enumTLO.en_join_state_Advertisement_Heard, "Advertisement Heard", 8);

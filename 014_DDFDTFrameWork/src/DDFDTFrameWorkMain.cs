@@ -1199,13 +1199,13 @@ namespace DDFDTFrameWork
 
 			WriteValueToVariable(_cstrVarNameAddressData, addressDocument.OuterXml);
 
-			// Observe possible address update
-			_strValueAddressDataUpdate = StartObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate), Types.eOnOfflineIdx.online);
+			// Observe possible address update (in the offline data set the function's screen writes)
+			_strValueAddressDataUpdate = StartObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate), Types.eOnOfflineIdx.Offline);
 		}
 
 		private void StopCreatingChildDTMList()
 		{
-            StopObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate));
+            StopObservingStringValue(_cstrVarNameAddressDataUpdate, new Types.tObserverCallBack(OnAddressDataUpdate), Types.eOnOfflineIdx.Offline);
 		}
 
 		internal void AddChildDTMToList(string strSystemTag)
@@ -1459,7 +1459,7 @@ namespace DDFDTFrameWork
 			return retVal;
 		}
 
-		private void StopObservingStringValue(string varName, Types.tObserverCallBack Callback)
+		private void StopObservingStringValue(string varName, Types.tObserverCallBack Callback, Types.eOnOfflineIdx onoffline = Types.eOnOfflineIdx.online)
 		{
 			int attrId = GetAttribute(varName, (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
 
@@ -1469,7 +1469,7 @@ namespace DDFDTFrameWork
 
 				if (DeviceDriver != null)
 				{
-					DeviceDriver.StopObserve(attrId, Types.eOnOfflineIdx.online, Callback);
+					DeviceDriver.StopObserve(attrId, onoffline, Callback);
 				}
 			}
 		}

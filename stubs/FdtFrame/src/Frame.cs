@@ -261,6 +261,50 @@ namespace FdtFrame
             }, timeoutMs);
         }
 
+        /// <summary>What the user does in a grid of the open screen: clicks the cell (row, column by index or name) once
+        /// the grid shows that row, types the value over the text of the editor that opens and presses Enter. False
+        /// when no such cell shows or opens an editor within timeoutMs.</summary>
+        public bool EditCell(int row, string column, string value, int timeoutMs)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            Func<Form, Control> click = form =>
+            {
+                DataGridView grid = All(form).OfType<DataGridView>().FirstOrDefault(g => g.Visible && g.Rows.Count > row);
+                int col;
+                if (grid == null || !(int.TryParse(column, out col) || (col = grid.Columns.Contains(column) ? grid.Columns[column].Index : -1) >= 0))
+                {
+                    return null;
+                }
+                grid.CurrentCell = grid[col, row];
+                Raise(grid, "OnClick", EventArgs.Empty);
+                return grid.EditingControl ?? grid.Controls.Cast<Control>().FirstOrDefault(c => c.Visible && c is TextBoxBase);
+            };
+            Control editor;
+            while ((editor = OnScreen(click, timeoutMs)) == null && DateTime.Now < end)
+            {
+                Thread.Sleep(100);
+            }
+            return editor != null && OnScreen(form =>
+            {
+                editor.Focus();
+                for (int i = 0; i < value.Length; i++)
+                {
+                    var press = new KeyPressEventArgs(value[i]);
+                    Raise(editor, "OnKeyPress", press);
+                    if (!press.Handled) editor.Text = (i == 0 ? "" : editor.Text) + value[i];
+                }
+                Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Raise(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
+                return true;
+            }, timeoutMs);
+        }
+
+        /// <summary>Raises a control's event as its own input would (its protected On... method).</summary>
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+        }
+
         /// <summary>What the user does in the open screen's menu tree: selects the menu with the label or DD name (a
         /// node's text or its menu item's Name) once the tree holds it and the page selected its startup menu (below
         /// the root) or the user a menu, then, waitMs later, the texts the screen shows. Null when no such menu shows
@@ -332,6 +376,11 @@ namespace FdtFrame
                 if (child.Visible && !string.IsNullOrEmpty(child.Text))
                 {
                     texts.Add(child.GetType().Name + " " + child.Name + ": " + child.Text);
+                }
+                var grid = child as DataGridView;
+                if (grid != null && grid.Visible)
+                {
+                    texts.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => "Grid " + grid.Name + ": " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
                 }
                 var list = child as ListView;
                 if (list != null && list.Visible)

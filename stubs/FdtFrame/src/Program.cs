@@ -160,6 +160,10 @@ namespace FdtFrame
                         string control = next();
                         Console.WriteLine("click " + control + ": " + frame.Click(control, ScreenWaitMs));
                         break;
+                    case "cell":
+                        string cellRow = next(), cellColumn = next(), cellValue = next();
+                        Console.WriteLine("cell " + cellRow + " " + cellColumn + " " + cellValue + ": " + frame.EditCell(int.Parse(cellRow), cellColumn, cellValue, ScreenWaitMs));
+                        break;
                     case "menu":
                         string menu = next();
                         List<string> shown = frame.SelectMenu(menu, more() ? int.Parse(next()) : 0, ScreenWaitMs);
@@ -191,7 +195,7 @@ namespace FdtFrame
 
         private static readonly string[] Steps =
         {
-            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close", "click", "menu",
+            "functions", "information", "parameters", "channels", "child", "connect", "command", "disconnect", "scan", "topology-scan", "screen", "open", "close", "click", "cell", "menu",
             "save", "release", "dtm-child", "slot", "connect-module", "connect-hart", "upload", "download", "document", "read", "set", "method", "wait", "dialogs", "sleep",
         };
     }
