@@ -3623,7 +3623,7 @@ namespace DeviceDriver
 
                                 _iCounter = 1;
                                 ChangeState(enumMethodState.enMsRefreshLiveListReadSubDev);
-                                AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_short_tag, _iCounter), null, false);
+                                AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_tag, _iCounter), null, false);
                             }
                         }
                     }
@@ -3651,7 +3651,7 @@ namespace DeviceDriver
                             else
                             {
                                 ChangeState(enumMethodState.enMsRefreshLiveListReadSubDev);
-                                AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_short_tag, _iCounter), null, false);
+                                AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_tag, _iCounter), null, false);
                             }
                         }
                     }

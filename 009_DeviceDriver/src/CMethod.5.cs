@@ -765,9 +765,9 @@ namespace DeviceDriver
 
             //write result to the TLO DeviceAddressData
             Value =
-                    _db.GetAttrVarValue(Types.eOnOfflineIdx.Offline,
+                    _db.GetAttrVarValue(Types.eOnOfflineIdx.online,
                             _db.GetTLOId(enumTLO.DeviceAddressData));
-            // The list goes into the offline data so it is kept after the method ends.
+            // The list goes into the online data, where the address control reads it.
             Value.SetValue(liveListDocument.InnerXml,
                null);
 

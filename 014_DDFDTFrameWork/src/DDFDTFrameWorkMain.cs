@@ -1154,12 +1154,12 @@ namespace DDFDTFrameWork
 			WriteValueToVariable(_cstrVarNameDeviceAddressData, strVarValue);
 
 			// Create child device list
-			_strValueDeviceAddressDataUpdate = StartObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate), Types.eOnOfflineIdx.online);
+			_strValueDeviceAddressDataUpdate = StartObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate), Types.eOnOfflineIdx.Offline);
 		}
 
 		private void StopCreatingChildDTMAndDeviceList()
 		{
-			StopObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate));
+			StopObservingStringValue(_cstrVarNameDeviceAddressDataUpdate, new Types.tObserverCallBack(OnDeviceAddressDataUpdate), Types.eOnOfflineIdx.Offline);
 		}
 
 		/// <summary>
