@@ -16,8 +16,8 @@ using ZenbeFen.GenericUI;
 
 namespace Tests
 {
-    /// <summary>014's function list, and the functions 33/34 (child DTM list / set addresses) of 014 and 012 as their
-    /// screen opens them (the container tells the DTM), in the chain 010 → 012 → 014 against the HART-IP device
+    /// <summary>014's function list, and the functions 33/34 (child DTM list / set addresses) of 014 (through their
+    /// screens' address grids, edited as the user does) and 012 (as their screen opens them), in the chain 010 → 012 → 014 against the HART-IP device
     /// stand-in as the gateway on 127.0.0.71.</summary>
     [Collection("PfdcpTool")]
     public class ModuleAddressTests
@@ -95,15 +95,46 @@ namespace Tests
             Assert.True(steps.Run(dtm, "MOD", words[0], () => words[i++], () => i < words.Length));
         }
 
+        /// <summary>Opens the function's screen on a UI thread of its own, as the frame does, runs the user's steps on
+        /// it and closes it; the texts it showed.</summary>
+        private static List<string> OnTheScreen(FdtFrame.Frame frame, IDtm dtm, int function, Action steps)
+        {
+            List<string> texts = null;
+            Thread screen = frame.ShowScreen(dtm, function, 0, shown => texts = shown);
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+            return texts;
+        }
+
+        private static void Until(Func<bool> done)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (!done() && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(200);
+            }
+        }
+
         [Fact]
-        public void ChildDtmListIsWrittenAndAnEditSetsTheChildsTagAndAddress()
+        public void DtmAddressGridShowsTheChildAndItsEditSetsTheChildsTagAndAddress()
         {
             OnTheChain((frame, steps, dtm, child) =>
             {
-                ((CWBaseDTM)dtm).ActiveX.OnActiveXChanged(true, 33, "gui");
-                Step(steps, dtm, "read", "AddressData");
-                Assert.NotNull(steps.Wait("<Device systemtag=\"PT-42\" name=\"HART device\" address=\"0\" tag=\"PT-42\" />", 0));
-                Step(steps, dtm, "set", "AddressDataUpdate", "<Devices><Device systemtag=\"PT-42\" newTag=\"PT-43\" newAddress=\"5\"/></Devices>", "online");
+                List<string> texts = OnTheScreen(frame, dtm, 33, () =>
+                {
+                    Assert.True(frame.EditCell(1, "TAG", "PT-43", 30000));
+                    Assert.True(frame.EditCell(1, "ADDRESS", "5", 30000));
+                    Assert.True(frame.Click("menu_field_control_dtmaddress", 30000));
+                    Until(() => ((IDtmParameter)child).GetParameters("FDT").Contains("fdt:tag=\"PT-43\""));
+                });
+                Assert.Contains("Grid gridData: HART device | PT-43 | 5", texts);
                 string parameters = ((IDtmParameter)child).GetParameters("FDT");
                 Assert.Contains("fdt:tag=\"PT-43\"", parameters);
                 Assert.Contains("slaveAddress=\"5\"", parameters);
@@ -111,26 +142,20 @@ namespace Tests
         }
 
         [Fact]
-        public void DeviceAddressEditWritesThePollingAddressByCommands7And6In77()
+        public void DeviceAddressGridShowsTheLiveListAndItsEditWritesThePollingAddressByCommand6In77()
         {
             OnTheChain((frame, steps, dtm, child) =>
             {
-                ((CWBaseDTM)dtm).ActiveX.OnActiveXChanged(true, 34, "gui");
-                DateTime online = DateTime.UtcNow.AddSeconds(30);
-                while (((CWBaseDTM)dtm).CurrentState != FDT_STATE.ONLINE && DateTime.UtcNow < online)
+                List<string> texts = OnTheScreen(frame, dtm, 34, () =>
                 {
-                    Thread.Sleep(100);
-                }
-                Step(steps, dtm, "read", "DeviceAddressData");
-                Assert.NotNull(steps.Wait("read DeviceAddressData: <?xml version=\"1.0\"?><Devices><Device systemtag=\"PT-42\"", 0));
-                Step(steps, dtm, "set", "DeviceAddressDataUpdate",
-                    "<Devices><Device address=\"0\" newAddress=\"7\" channel=\"1\" preamble=\"5\" iocard=\"3\" longaddress=\"9234000042\"/></Devices>", "online");
-                Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
-                DateTime end = DateTime.UtcNow.AddSeconds(20);
-                while (!child.Transaction(7, "").Contains("byteArray=\"0701\"") && DateTime.UtcNow < end)
-                {
-                    Thread.Sleep(200);
-                }
+                    Assert.True(frame.EditCell(2, "ADDRESS", "7", 30000));
+                    Assert.True(frame.Click("menu_field_control_deviceaddress", 30000));
+                    Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
+                    Until(() => child.Transaction(7, "").Contains("byteArray=\"0701\""));
+                });
+                // the sub-devices of the gateway's cmd 84: the module (its maker's name from LBFBIOModuleconfig.ini) and PT-42
+                Assert.Contains(texts, text => text.StartsWith("Grid gridData:  | Dordevel+Quadalio | MOD-3 |"));
+                Assert.Contains(texts, text => text.StartsWith("Grid gridData:  | 38 | PT-42 |"));
                 Assert.Contains("byteArray=\"0701\"", child.Transaction(7, ""));
             });
         }
