@@ -16,8 +16,8 @@ using ZenbeFen.GenericUI;
 
 namespace Tests
 {
-    /// <summary>014's function list, and the functions 33/34 (child DTM list / set addresses) of 014 (through their
-    /// screens' address grids, edited as the user does) and 012 (as their screen opens them), in the chain 010 → 012 → 014 against the HART-IP device
+    /// <summary>014's function list, and the functions 33/34 (child DTM list / set addresses) of 014 and 012
+    /// (through their screens' address grids, edited as the user does; 012's 34 as its screen opens it), in the chain 010 → 012 → 014 against the HART-IP device
     /// stand-in as the gateway on 127.0.0.71.</summary>
     [Collection("PfdcpTool")]
     public class ModuleAddressTests
@@ -161,16 +161,20 @@ namespace Tests
         }
 
         [Fact]
-        public void BackplaneChildListIsWrittenAndAnEditSetsTheModulesTagAndAddress()
+        public void BackplaneDtmAddressGridShowsTheModuleAndItsEditSetsTheModulesTagAndAddress()
         {
             OnTheGateway((frame, steps, gateway) =>
             {
                 var module = new ChildDevice(File.ReadAllText(Binary("module-device.xml")), steps.Log);
                 Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD-3", module));
-                ((CWBaseDTM)gateway).ActiveX.OnActiveXChanged(true, 33, "gui");
-                Step(steps, gateway, "read", "var_sub_dtm_read_address_data", "offline");
-                Assert.NotNull(steps.Wait("<Device systemtag=\"MOD-3\" name=\"LBFB IO Module\" address=\"3\" tag=\"MOD-3\" />", 0));
-                Step(steps, gateway, "set", "var_sub_dtm_write_address_data", "<Devices><Device systemtag=\"MOD-3\" newTag=\"MOD-5\" newAddress=\"5\"/></Devices>");
+                List<string> texts = OnTheScreen(frame, gateway, 33, () =>
+                {
+                    Assert.True(frame.EditCell(1, "TAG", "MOD-5", 30000));
+                    Assert.True(frame.EditCell(1, "ADDRESS", "5", 30000));
+                    Assert.True(frame.Click("menu_field_control_dtmaddress", 30000));
+                    Until(() => ((IDtmParameter)module).GetParameters("FDT").Contains("tag=\"MOD-5\""));
+                });
+                Assert.Contains("Grid gridData: LBFB IO Module | MOD-5 | 5", texts);
                 string parameters = ((IDtmParameter)module).GetParameters("FDT");
                 Assert.Contains("tag=\"MOD-5\"", parameters);
                 Assert.Contains("slaveAddress=\"5\"", parameters);

@@ -2660,15 +2660,15 @@ namespace DeviceDriver
 				        enumTLO.var_auto_refresh_cycle_time
 			        });
 
-			AddVariable(enumTLO.var_sub_dtm_read_address_data,
+			AddVariable(enumTLO.AddressData,
 			            new CAttrVarValueAsciiString("", 0));
-			((CAttrVarValueMask)this.GetVar(enumTLO.var_sub_dtm_read_address_data)).SetTemporary();
-			((CAttrVarValueMask)this.GetVar(enumTLO.var_sub_dtm_read_address_data)).Constant = false;
+			((CAttrVarValueMask)this.GetVar(enumTLO.AddressData)).SetTemporary();
+			((CAttrVarValueMask)this.GetVar(enumTLO.AddressData)).Constant = false;
 
-			AddVariable(enumTLO.var_sub_dtm_write_address_data,
+			AddVariable(enumTLO.AddressDataUpdate,
 			            new CAttrVarValueAsciiString("", 0));
-			((CAttrVarValueMask)this.GetVar(enumTLO.var_sub_dtm_write_address_data)).SetTemporary();
-			((CAttrVarValueMask)this.GetVar(enumTLO.var_sub_dtm_write_address_data)).Constant = false;
+			((CAttrVarValueMask)this.GetVar(enumTLO.AddressDataUpdate)).SetTemporary();
+			((CAttrVarValueMask)this.GetVar(enumTLO.AddressDataUpdate)).Constant = false;
 			AddVariable(enumTLO.button_dtmaddress_download);
 			AddVariable(enumTLO.label_dtmaddress_dtmname);
 			AddVariable(enumTLO.label_dtmaddress_longtag);

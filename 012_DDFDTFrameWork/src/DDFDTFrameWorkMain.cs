@@ -340,10 +340,11 @@ namespace DDFDTFrameWork
                 }
             }
 
-            // The current child addresses are published first. Then observing starts, and its
-            // returned value becomes the baseline, so the first update that differs is applied.
-            WriteValueToVariable(enumTLO.var_sub_dtm_read_address_data.ToString(), xmlDocument.InnerXml);
-            _strValueDtmAddressDataUpdate = StartObservingStringValue(enumTLO.var_sub_dtm_write_address_data.ToString(), new tObserverCallBack(OnDtmAddressDataUpdate), eOnOfflineIdx.Offline);
+            // The current child addresses are published first (online, where the address control reads
+            // them). Then observing starts, and its returned value becomes the baseline, so the first
+            // update that differs is applied.
+            DeviceDriver.ValueMenuItemSetValue(GetAttribute(enumTLO.AddressData.ToString(), (short)Functions.eAttrVariable.Value), eOnOfflineIdx.online, xmlDocument.InnerXml, null);
+            _strValueDtmAddressDataUpdate = StartObservingStringValue(enumTLO.AddressDataUpdate.ToString(), new tObserverCallBack(OnDtmAddressDataUpdate), eOnOfflineIdx.Offline);
         }
 
         private void StartChildDeviceSetAddress()
@@ -353,7 +354,7 @@ namespace DDFDTFrameWork
 
         private void StopChildDtmSetAddress()
         {
-            StopObservingStringValue(enumTLO.var_sub_dtm_write_address_data.ToString(), new tObserverCallBack(OnDtmAddressDataUpdate), eOnOfflineIdx.Offline);
+            StopObservingStringValue(enumTLO.AddressDataUpdate.ToString(), new tObserverCallBack(OnDtmAddressDataUpdate), eOnOfflineIdx.Offline);
         }
 
         private void StopChildDeviceSetAddress()
