@@ -328,6 +328,11 @@ namespace DeviceDriver
 			Add(enumTLO.label_headline_wireless_communication_join, "Join");
 			Add(enumTLO.label_headline_wireless_communication_info, "Network");
 			Add(enumTLO.label_headline_wireless_communication_advertising, "Advertising");
+			Add(enumTLO.menu_field_control_headline_wireless_communication_join, "Join");
+			Add(enumTLO.menu_field_control_headline_wireless_communication_info, "Network");
+			Add(enumTLO.menu_field_control_headline_wireless_communication_advertising, "Advertising");
+			Add(enumTLO.menu_field_control_dtmaddress, "DTM addresses");
+			Add(enumTLO.menu_field_control_deviceaddress, "Device addresses");
 			Add(enumTLO.en_join_state_ASN_Acquired, "ASN Acquired", 2);
 			Add(enumTLO.en_join_state_Synchronized_to_Slot_Time, "Synchronized to Slot Time", 4);
 			Add(enumTLO.en_join_state_Advertisement_Heard, "Advertisement Heard", 8);
