@@ -382,6 +382,11 @@ namespace FdtFrame
                 {
                     texts.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => "Grid " + grid.Name + ": " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
                 }
+                var table = child is DataGrid ? ((DataGrid)child).DataSource as System.Data.DataView : null;
+                if (table != null && child.Visible)
+                {
+                    texts.AddRange(table.Cast<System.Data.DataRowView>().Select(r => "DataGrid " + child.Name + ": " + string.Join(" | ", r.Row.ItemArray)));
+                }
                 var list = child as ListView;
                 if (list != null && list.Visible)
                 {
