@@ -53,17 +53,13 @@ namespace Tests
             public DataTable Data { get { return _dataTable; } }
         }
 
-        // Their static layout fields and DD ids are never assigned in the first commit (no initializer, no static
-        // constructor) and the ids are nowhere in the code, so their constructors throw: left out here.
-        private static readonly Type[] Unassigned = { typeof(CCustomWiredCommunicationStatus), typeof(CCustomWirelessHealthStatus) };
-
         [Fact]
         public void EveryControlConstructs()
         {
             FrameworkConfigurationTests.Navigator();
             List<string> failed = new List<string>();
             IEnumerable<Type> types = typeof(CGenericUserControl).Assembly.GetTypes()
-                .Where(t => typeof(Control).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(CGridCustomControl) && !Unassigned.Contains(t) && t.GetConstructor(Type.EmptyTypes) != null);
+                .Where(t => typeof(Control).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(CGridCustomControl) && t.GetConstructor(Type.EmptyTypes) != null);
             foreach (Type type in types.Concat(new[] { typeof(Grid) }))
             {
                 try { using ((Control)Activator.CreateInstance(type)) { } }

@@ -22,14 +22,15 @@ namespace VALVABEX
 		private const string _cstrDataTableName = "GridDataTable";
 		private const int _ciColumnWidth = 100;
 
-		private static readonly Point _GridLocationOffset;
-		private static readonly int _GridMaxSizeInRows;
-		private static readonly int _GridMinSizeInRows;
-		private static readonly string _GridRowVisibleColumnName;
-		private static readonly string _GridRowDataProviderColumnName;
-		private static readonly string _GridLabelVariable;
-		private static readonly string _GridRowsCountVariable;
-		private static readonly string[] _GridColumnVariables;
+		private static readonly Point _GridLocationOffset = new Point(8, 16);
+		private static readonly int _GridMaxSizeInRows = 10;
+		private static readonly int _GridMinSizeInRows = 5;
+		private static readonly string _GridRowVisibleColumnName = "Visible";
+		private static readonly string _GridRowDataProviderColumnName = "RowDataProvider";
+		private static readonly string _GridLabelVariable = "var_wired_communication_status";
+		private static readonly string _GridRowsCountVariable = "var_number_of_devices_detected";
+		// The communication statistics of command 95; each cell reads the driver's "name_device" (device from 1).
+		private static readonly string[] _GridColumnVariables = { "var_stx_count_", "var_ack_count_", "var_back_count_" };
 
 		private DataTable _dataTable;
 		private DataGrid _dataGrid;

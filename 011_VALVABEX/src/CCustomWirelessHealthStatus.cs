@@ -27,19 +27,21 @@ namespace VALVABEX
 		const int _ciBorder = 4;
 		const int _ciGridRowHeightOffset = 2;
 
-		static readonly Point _GridLocationOffset;
+		static readonly Point _GridLocationOffset = new Point(8, 16);
 		const string _cstrDataTableName = "GridDataTable";
 		const int _ciColumnWidth = 100; // pixels width
-		static readonly int _GridMaxSizeInRows;
-		static readonly int _GridMinSizeInRows;
+		static readonly int _GridMaxSizeInRows = 10;
+		static readonly int _GridMinSizeInRows = 5;
 
 		#endregion
 
-		static readonly string _GridRowVisibleColumnName;
-		static readonly string _GridRowDataProviderColumnName;
-		static readonly string _GridLabelVariable;
-		static readonly string _GridRowsCountVariable;
-		static readonly string[] _GridColumnVariables;
+		static readonly string _GridRowVisibleColumnName = "Visible";
+		static readonly string _GridRowDataProviderColumnName = "RowDataProvider";
+		static readonly string _GridLabelVariable = "var_wireless_health_status";
+		static readonly string _GridRowsCountVariable = "var_total_number_of_neighbors";
+		// The neighbor table of command 780; each cell reads the driver's "name_row" (row from 0).
+		static readonly string[] _GridColumnVariables = { "var_nickname_of_neighbor_", "var_neighbor_flags_", "var_mean_rsl_",
+			"var_number_of_packets_transmitted_to_this_neighbor_", "var_number_of_failed_transmits_", "var_number_of_packets_received_from_this_neighbor_" };
 
 		private DataTable _dataTable = null;
 		private DataGrid _dataGrid = null;
