@@ -71,7 +71,9 @@ namespace DeviceDriver
 			// These two response codes are treated as success, so the user sees no error dialog.
 			if(byRspCode == _crc2InvalidSelection.ResponseCode || byRspCode == _crc16AccRestr.ResponseCode)
 			{
+				// The command engine runs online: the count the page observes is the online one.
 				CAttrVarValue attr = GetAttrVarValue(enumTLO.var_total_number_of_neighbors);
+				attr = attr.DataBase.GetAttrVarValue(Types.eOnOfflineIdx.online, attr.TloId);
 				int iStartIdx = 0;
 				// A single zero byte is written from offset 0; iStartIdx is advanced by the call,
 				// so it must be a local.

@@ -438,6 +438,55 @@ namespace DeviceDriver
 			}
 
 			//*************************************************************************************************
+			// Wired communication status (011's table): 95 (STX, ACK, BACK counts) of sub-device n, passed to it in
+			// 77 at the card, channel and long address its 84 gave; the device counts, so each observation reads
+			// again. The echoed frame and the sub-device's response code and status go into the pass-through values.
+			//*************************************************************************************************
+			AddVariable(enumTLO.var_wired_communication_status);
+			CTLOvariable command95 = Constant(Var(enumTLO.const_uint1_95, R_Storage, new CAttrVarValueUInt1(95)));
+			CTLOvariable noData = Constant(Var(enumTLO.const_enum1_0, R_Storage, new CAttrVarValueUInt1(0)));
+			for (int n = 1; n <= _ciMaxSubDevices; n++)
+			{
+				int[] idx = new int[] { n };
+				Func<enumTLO, CTLOvariable> identity = tlo => (CTLOvariable)GetTlo(CDataBase.IndexedName(TloName(tlo), idx));
+				List<CTLOvariable> response = new List<CTLOvariable> { passThrough[0], passThrough[1], passThrough[3], passThrough[4], passThrough[5], passThrough[6], passThrough[7], passThrough[6], passThrough[7] };
+				foreach (enumTLO statistic in new enumTLO[] { enumTLO.var_stx_count, enumTLO.var_ack_count, enumTLO.var_back_count })
+				{
+					response.Add(AddIndexedVariable(statistic, idx, R_Storage, new CAttrVarValueUInt2()));
+					GetValueMask(response[response.Count - 1]).SetDynamic();
+				}
+				AddCmd(77, new CTLOvariable[] { identity(enumTLO.var_channel_protocol_iocard), identity(enumTLO.var_channel_protocol_channel), passThrough[2], passThrough[3],
+					identity(enumTLO.var_device_type_code), identity(enumTLO.var_device_identification_number), command95, noData }, response.ToArray(),
+					_crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc32Busy);
+			}
+
+			//*************************************************************************************************
+			// Wireless health status (011's table): 780 (neighbor health list from index 0, as many entries as the
+			// module last counted); a module that has not joined answers "no neighbors" (FixNotJoinedResponse)
+			//*************************************************************************************************
+			AddVariable(enumTLO.var_wireless_health_status);
+			CTLOvariable tableIndex = Local(Var(enumTLO.var_neighbor_table_index, RW1_Storage, new CAttrVarValueUInt1(0)), true);
+			CTLOvariable totalNeighbors = Var(enumTLO.var_total_number_of_neighbors, R_Storage, new CAttrVarValueUInt1());
+			List<CTLOvariable> neighbors = new List<CTLOvariable> { tableIndex, Var(enumTLO.var_number_of_neighbor_entries_read, R_Storage, new CAttrVarValueUInt1()), totalNeighbors };
+			for (int i = 0; i < _ciNumMaxNeighbors; i++)
+			{
+				int[] idx = new int[] { i };
+				neighbors.Add(AddIndexedVariable(enumTLO.var_nickname_of_neighbor, idx, R_Storage, new CAttrVarValueUInt2()));
+				neighbors.Add(AddIndexedVariable(enumTLO.var_neighbor_flags, idx, R_Storage, new CAttrVarValueUInt1()));
+				neighbors.Add(AddIndexedVariable(enumTLO.var_mean_rsl, idx, R_Storage, new CAttrVarValueInt1(), new CAttrVarUnit(Label.GetLabel(enumTLO.unit_dbm))));
+				neighbors.Add(AddIndexedVariable(enumTLO.var_number_of_packets_transmitted_to_this_neighbor, idx, R_Storage, new CAttrVarValueUInt2()));
+				neighbors.Add(AddIndexedVariable(enumTLO.var_number_of_failed_transmits, idx, R_Storage, new CAttrVarValueUInt2()));
+				neighbors.Add(AddIndexedVariable(enumTLO.var_number_of_packets_received_from_this_neighbor, idx, R_Storage, new CAttrVarValueUInt2()));
+			}
+			foreach (CTLOvariable neighbor in neighbors)
+			{
+				GetValueMask(neighbor).SetDynamic();
+			}
+			CCmd cmd780 = AddCmd(780, new CTLOvariable[] { tableIndex, totalNeighbors }, neighbors.ToArray(), _crc0Succ, _crc2InvalidSelection, _crc5TooFewData, _crc16AccRestr, _crc32Busy);
+			cmd780.ResponseCodeHook = FixNotJoinedResponse;
+			AddReadCmd(cmd780, enumTLO.var_total_number_of_neighbors);
+
+			//*************************************************************************************************
 			// Device-specific values: each read by 172 and written by 173 under its own index
 			//*************************************************************************************************
 			AddVariable(enumTLO.var_firmware_version, R_Storage, new CAttrVarValueAsciiString(string.Empty, 16));

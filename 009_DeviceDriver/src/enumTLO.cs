@@ -2058,4 +2058,5 @@ internal enum enumTLO
     var_universal_command_rev_level_supported,
     en_unit_code_percent_lel,
     __DDC__UPLOAD_MENU,
+    const_uint1_95,
 }

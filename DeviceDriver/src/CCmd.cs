@@ -48,10 +48,15 @@ namespace DeviceDriver
 	/// </summary>
 	public class CCmd
 	{
+		/// <summary>Sees a response code before the engine takes the response (bRun false: its values are not
+		/// taken); it may turn the code into a success (bSucc) and drop the message.</summary>
+		public delegate void ResponseCodeHandler(ref bool bRun, ref bool bSucc, ref byte byRspCode, ref string sResponseCodeMessage);
+
 		private readonly ushort _usCmdNo;
 		private readonly CTLOvariable[] _request;
 		private readonly CTLOvariable[] _response;
 		private readonly CResponseCode[] _responseCodes;
+		private ResponseCodeHandler _responseCodeHook = null;
 
 		public CCmd(ushort usCmdNo, CTLOvariable[] request, CTLOvariable[] response, params CResponseCode[] responseCodes)
 		{
@@ -79,6 +84,12 @@ namespace DeviceDriver
 		public CResponseCode[] ResponseCodes
 		{
 			get { return _responseCodes; }
+		}
+
+		public ResponseCodeHandler ResponseCodeHook
+		{
+			get { return _responseCodeHook; }
+			set { _responseCodeHook = value; }
 		}
 
 		/// <summary>TLO ids of the request variables.</summary>

@@ -476,6 +476,11 @@ namespace DeviceDriver
 			foreach (CTLOvariable req in cmd.Request)
 			{
 				CAttrVarValue value = (req.TloId == (var != null ? var.TloId : (short)0)) ? var : Online(req);
+				// A read whose request carries device values not read yet (a sub-device's address) reads them first.
+				if (item.Value == null && value != var && value.DirtyOnline && value.GetReadCmd() != null && value.GetReadCmd() != cmd && !value.IsLocal && !value.Constant)
+				{
+					Execute(new CCmdQueueItem(this, value.GetReadCmd(), value, null, null));
+				}
 				request.AddRange(value.GetValueBytes());
 			}
 			IHartTransport transport = _sdkManager as IHartTransport;
@@ -496,8 +501,15 @@ namespace DeviceDriver
 			}
 			byte rc = response[0];
 			CResponseCode code = cmd.FindResponseCode(rc);
-			_sCurrentResponseCodeMessage = (code.ResponseAction == CResponseCode.enResponseAction.Success) ? null : CAttrText.LangText(code.Message, _sLanguageId);
-			if (code.ResponseAction != CResponseCode.enResponseAction.Error)
+			bool bRun = true;
+			bool bSucc = code.ResponseAction != CResponseCode.enResponseAction.Error;
+			string sMessage = (code.ResponseAction == CResponseCode.enResponseAction.Success) ? null : CAttrText.LangText(code.Message, _sLanguageId);
+			if (cmd.ResponseCodeHook != null)
+			{
+				cmd.ResponseCodeHook(ref bRun, ref bSucc, ref rc, ref sMessage);
+			}
+			_sCurrentResponseCodeMessage = sMessage;
+			if (bRun && bSucc)
 			{
 				int idx = 2 + cmd.Prefix.Length;
 				foreach (CTLOvariable rsp in cmd.Response)
@@ -509,7 +521,7 @@ namespace DeviceDriver
 					}
 				}
 			}
-			Finish(item, cmd, true, rc, bWrite, code.ResponseAction == CResponseCode.enResponseAction.Error);
+			Finish(item, cmd, true, rc, bWrite, !bSucc);
 		}
 
 		private void Finish(CCmdQueueItem item, CCmd cmd, bool bSuccess, byte rc, bool bWrite, bool bActionError = false)
