@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -337,6 +338,14 @@ namespace FdtFrame
                 if (list != null && list.Visible)
                 {
                     texts.AddRange(list.Items.Cast<ListViewItem>().Select(item => "ListViewItem " + list.Name + ": " + item.Text));
+                }
+                var grid = child as DataGrid;
+                if (grid != null && grid.Visible && grid.TableStyles.Count > 0 && grid.DataSource is DataView)
+                {
+                    // A table: its column headers, then each row shown.
+                    var columns = grid.TableStyles[0].GridColumnStyles.Cast<DataGridColumnStyle>().ToList();
+                    texts.Add("DataGrid " + grid.Name + ": " + string.Join(" | ", columns.Select(column => column.HeaderText)));
+                    texts.AddRange(((DataView)grid.DataSource).Cast<DataRowView>().Select(row => "DataGridRow " + grid.Name + ": " + string.Join(" | ", columns.Select(column => row[column.MappingName]))));
                 }
                 Collect(child, texts);
             }

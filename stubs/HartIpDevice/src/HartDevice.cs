@@ -1,7 +1,8 @@
 // Stand-in for a HART-IP field device (see Program.cs): the HART slave behind the HART-IP interface, answering the
 // universal commands a communication DTM sends (0, 1, 2, 3, 12, 13, 20) from the identity and process value it was
 // given, and the address writes a module DTM sends its channel devices: 6 (write polling address and loop current
-// mode), 7 (read them), 22 (write long tag); what they write is what later reads return. Another command is answered
+// mode), 7 (read them), 22 (write long tag); what they write is what later reads return; 95 the counts of the
+// requests it received and answered. Another command is answered
 // with response code 64 (command not implemented).
 using System;
 using System.Collections.Generic;
@@ -32,6 +33,10 @@ namespace HartIpDevice
         public float LowerRange;
         public float UpperRange = 100;
 
+        /// <summary>Requests addressed to this device (STX) and answers it sent (ACK), as command 95 reports them.</summary>
+        private ushort _stxCount;
+        private ushort _ackCount;
+
         /// <summary>The backplane gateway this device is (null: a plain HART device).</summary>
         public Gateway Gateway;
 
@@ -52,13 +57,15 @@ namespace HartIpDevice
             {
                 return null;
             }
-            byte[] gatewayAnswer = Gateway == null ? null : Gateway.Answer(request);
-            if (gatewayAnswer != null)
+            _stxCount++;
+            byte[] answer = Gateway == null ? null : Gateway.Answer(request);
+            if (answer == null)
             {
-                return gatewayAnswer;
+                byte[] data = Data(request.Command, request.Data);
+                answer = data == null ? request.BuildResponse(NotImplemented, 0, new byte[0]) : request.BuildResponse(0, 0, data);
             }
-            byte[] data = Data(request.Command, request.Data);
-            return data == null ? request.BuildResponse(NotImplemented, 0, new byte[0]) : request.BuildResponse(0, 0, data);
+            _ackCount++;
+            return answer;
         }
 
         private byte[] Data(byte command, byte[] request)
@@ -124,6 +131,9 @@ namespace HartIpDevice
                     data.Add((byte)Date.Day);
                     data.Add((byte)Date.Month);
                     data.Add((byte)(Date.Year - 1900));
+                    break;
+                case 95:
+                    data.AddRange(new[] { (byte)(_stxCount >> 8), (byte)_stxCount, (byte)(_ackCount >> 8), (byte)_ackCount, (byte)0, (byte)0 }); // no burst (BACK)
                     break;
                 case 20:
                     var latin1 = Encoding.GetEncoding("ISO-8859-1").GetBytes(LongTag.PadRight(32, '\0').Substring(0, 32));

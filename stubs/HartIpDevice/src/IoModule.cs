@@ -10,16 +10,22 @@
 //   768 join key (refused with 16 once joined), 769 join status, 771 join mode (joins once a key is set), 799
 //   advertising; 102-109 burst messages (105 reads back what 102-104 and 107-109 wrote); 102 and 115-118 event
 //   notifications; 111/112 block transfer (the bytes sent through a port since it was opened are kept); 172/173 values by index
-//   (written, then read back; zeros before); 74, 75, 77, 84 as the gateway answers them. An expanded command comes in
-//   command 31 with its number first.
+//   (written, then read back; zeros before); 75, 77 as the gateway answers them; 74 and 84 for the sub-devices on the
+//   other channels of its own I/O card (84 index 0: the module); 780 the neighbor health list of --neighbors
+//   NICK:RSL,... (nickname, mean RSL in dBm; no packets counted; none given: not joined, response code 2).
+//   An expanded command comes in command 31 with its number first.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace HartIpDevice
 {
     internal sealed partial class Gateway
     {
+        /// <summary>The modules' neighbors (--neighbors NICK:RSL,...; null: none, the modules have not joined).</summary>
+        public string Neighbors;
+
         private byte[] PollSubDevice(byte[] request, ref byte code)
         {
             SubDevice sub = request.Length >= 2 ? _subDevices.FirstOrDefault(s => s.Card == request[0] && s.Channel == request[1]) : null;
@@ -158,10 +164,24 @@ namespace HartIpDevice
                         // locked; permanently (2); all masters (3)
                         return new[] { (byte)(_lockCode == 0 ? 0 : 0x01 | (_lockCode == 2 ? 0x02 : 0) | (_lockCode == 3 ? 0x08 : 0)) };
                     case 74:
+                        byte[] system = _gateway.Data((byte)command, request, ref code);
+                        system[3] = 0;
+                        system[4] = (byte)(OwnCard().Count - 1);            // devices detected: the module's own sub-devices
+                        return system;
+                    case 84:
+                        List<SubDevice> own = OwnCard();
+                        int index = Index(request);
+                        if (index < 0 || index >= own.Count)
+                        {
+                            code = EndOfList;
+                            return request.Take(2).ToArray();
+                        }
+                        return request.Take(2).Concat(_gateway.Data(84, UInt2(_gateway._subDevices.IndexOf(own[index]) + 1), ref code).Skip(2)).ToArray();
                     case 75:
                     case 77:
-                    case 84:
                         return _gateway.Data((byte)command, request, ref code);
+                    case 780:
+                        return NeighborHealthList(request, ref code);
                     case 102:
                         if (request.Length >= 3)
                         {
@@ -240,6 +260,36 @@ namespace HartIpDevice
                     default:
                         return null;
                 }
+            }
+
+            /// <summary>The sub-devices on the module's I/O card by channel, the module (channel 0) first.</summary>
+            private List<SubDevice> OwnCard()
+            {
+                byte card = _gateway._subDevices.First(s => s.Device == _device).Card;
+                return _gateway._subDevices.Where(s => s.Card == card).OrderBy(s => s.Channel).ToList();
+            }
+
+            /// <summary>780: table index, entries read, total, then per neighbor nickname, flags, mean RSL, packets
+            /// transmitted, failed and received.</summary>
+            private byte[] NeighborHealthList(byte[] request, ref byte code)
+            {
+                string[] neighbors = (_gateway.Neighbors ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                int index = request.Length > 0 ? request[0] : 0;
+                if (index >= neighbors.Length)
+                {
+                    code = InvalidSelection;
+                    return new byte[0];
+                }
+                int count = Math.Min(request.Length > 1 ? request[1] : 0, neighbors.Length - index);
+                var data = new List<byte> { (byte)index, (byte)count, (byte)neighbors.Length };
+                foreach (string[] neighbor in neighbors.Skip(index).Take(count).Select(n => n.Split(':')))
+                {
+                    data.AddRange(UInt2((int)Program.Number(neighbor[0])));
+                    data.Add(0);                                                  // flags
+                    data.Add((byte)sbyte.Parse(neighbor[1], CultureInfo.InvariantCulture));
+                    data.AddRange(new byte[6]);                                   // no radio packets here
+                }
+                return data.ToArray();
             }
 
             /// <summary>What 102-109 or 115-118 wrote for the message, by command.</summary>

@@ -49,6 +49,10 @@ namespace HartIpDevice
                 UpperRange = float.Parse(range[1], CultureInfo.InvariantCulture),
             };
             device.Gateway = Gateway.FromOptions(device, options);
+            if (device.Gateway != null)
+            {
+                device.Gateway.Neighbors = Option(options, "--neighbors", null);
+            }
             var server = new HartIpServer(ip, (int)Number(Option(options, "--port", "5094")));
             server.Add(device);
             Console.WriteLine("HART-IP device stand-in " + device.Tag + " listening on " + server.EndPoint + ", poll address " + device.PollAddress
