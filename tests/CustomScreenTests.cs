@@ -147,8 +147,80 @@ namespace Tests
         [Fact]
         public void OnlineDiagnosisShowsTheModulesStatusFromTheDeviceStandIn()
         {
+            OnModule("127.0.0.90", "3:0:93:0:0x333:MOD-3", "root_menu_online_diagnosis", display =>
+            {
+                UntilOnline(() => All(display).OfType<CDiagDisplayControl>().Any(d => All(d).Any(c => c.Visible && c.Text == "Not Joined (was Joining)")));
+                ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
+                Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.Text == "Not Joined (was Joining)" && item.IndentCount == 1);
+                Assert.Contains(All(All(display).OfType<CDiagDisplayControl>().Single()), c => c.Visible && c.Text == "Installation faults, fault during start-up");
+            });
+        }
+
+        /// <summary>The wireless health status (diagnosis online): one row per neighbor the module reports in command 780.</summary>
+        [Fact]
+        public void WirelessHealthStatusShowsTheModulesNeighbors()
+        {
+            OnModule("127.0.0.123", "3:0:93:0:0x333:MOD-3 --neighbors 0x1A2B:-45,0x0C3D:-71", "menu_diag_wireless_communication", display =>
+            {
+                UntilOnline(() => Rows<CCustomWirelessHealthStatus>(display) == "6699 0 -45 0 0 0;3133 0 -71 0 0 0");
+                Assert.Equal("Wireless health status", All(All(display).OfType<CCustomWirelessHealthStatus>().Single()).OfType<GroupBox>().Single().Text);
+            });
+        }
+
+        /// <summary>A module that has not joined answers 780 with response code 2: the table stays empty and the
+        /// neighbor count carries no error (the command's response-code hook).</summary>
+        [Fact]
+        public void WirelessHealthStatusOfAModuleNotJoinedIsEmptyWithoutError()
+        {
+            OnModule("127.0.0.124", "3:0:93:0:0x333:MOD-3", "menu_diag_wireless_communication", display =>
+            {
+                var driver = ((module::DDFDTFrameWork.DDFDTFrameWorkMain)_module).DeviceDriver;
+                int attr = driver.GetTLOAttributeId(driver.GetTLOId("var_total_number_of_neighbors"), (short)DeviceDriverAccess.Functions.eAttrVariable.Value);
+                Types.tAttributeFlags flags;
+                Types.tParamFlags parameterFlags;
+                var count = (DeviceDriver.CAttr)driver.StartObserve(attr, Types.eOnOfflineIdx.online, null, out flags, out parameterFlags);
+                UntilOnline(() =>
+                {
+                    count.GetFlags(out flags, out parameterFlags);
+                    return (flags & Types.tAttributeFlags.ATTRFLAG_VALUE_NOT_READ) == 0;
+                });
+                Assert.Equal((Types.tParamFlags)0, parameterFlags & (Types.tParamFlags.ComError | Types.tParamFlags.FLAG_ACTION_ERR));
+                Assert.Equal(string.Empty, Rows<CCustomWirelessHealthStatus>(display).Trim());
+            });
+        }
+
+        /// <summary>The wired communication status: one row per sub-device on the module's card, the counts its
+        /// command 95 (in 77) reports, higher when the page is opened again.</summary>
+        [Fact]
+        public void WiredCommunicationStatusShowsEachSubDevicesCounts()
+        {
+            OnModule("127.0.0.125", "3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42,3:2:38:0x1235:0x43:PT-43,4:1:38:0x1236:0x44:PT-44", "menu_diag_wired_communication", display =>
+            {
+                UntilOnline(() => Rows<CCustomWiredCommunicationStatus>(display).Split(';').Length == 2 && !Rows<CCustomWiredCommunicationStatus>(display).Contains(" 0 0"));
+                int first = int.Parse(Rows<CCustomWiredCommunicationStatus>(display).Split(' ')[0]);
+                TreeView tree = All(display.FindForm()).OfType<TreeView>().Single();
+                tree.SelectedNode = Node(tree.Nodes, "menu_diag_wireless_communication");
+                tree.SelectedNode = Node(tree.Nodes, "menu_diag_wired_communication");
+                UntilOnline(() => Rows<CCustomWiredCommunicationStatus>(display).Split(';').All(row => int.Parse("0" + row.Split(' ')[0]) > first));
+            });
+        }
+
+        /// <summary>The rows the table of the control shows, cells separated by blanks, rows by ';'.</summary>
+        private static string Rows<T>(Control display) where T : Control
+        {
+            DataGrid grid = All(display).OfType<T>().SelectMany(All).OfType<DataGrid>().SingleOrDefault();
+            var columns = grid == null ? null : grid.TableStyles[0].GridColumnStyles.Cast<DataGridColumnStyle>().ToList();
+            return grid == null ? string.Empty : string.Join(";", ((DataView)grid.DataSource).Cast<DataRowView>().Select(row => string.Join(" ", columns.Select(column => row[column.MappingName]))));
+        }
+
+        private static IDtm _module;
+
+        /// <summary>Online, against the module on the HART-IP device stand-in at the address (the chain 010, 012 slot 3,
+        /// 014): the diagnosis (function 9) of the module shown at the menu.</summary>
+        private static void OnModule(string ip, string subDevices, string menu, Action<Control> test)
+        {
             Process device = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HartIpDevice.exe"),
-                "--ip 127.0.0.90 --manufacturer 93 --device-type 0x5DD4 --device-id 0x41 --tag GW-90 --sub-devices 3:0:93:0:0x333:MOD-3") { UseShellExecute = false });
+                "--ip " + ip + " --manufacturer 93 --device-type 0x5DD4 --device-id 0x41 --tag GW-90 --sub-devices " + subDevices) { UseShellExecute = false });
             var steps = new FdtFrame.DtmSteps(line => { });
             var frame = new FdtFrame.Frame(steps.Log);
             IDtm hartIp = frame.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenbeFen.HARTIPCommDTM.dll"), "ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain", "HARTIP", null);
@@ -161,19 +233,14 @@ namespace Tests
                     int i = 1;
                     return steps.Run(dtm, tag, words[0], () => words[i++], () => i < words.Length);
                 }
-                Assert.True(Step(gateway, "GW", "set", "var_tcpudp_address", "127.0.0.90"));
+                Assert.True(Step(gateway, "GW", "set", "var_tcpudp_address", ip));
                 Assert.True(frame.AddChild(hartIp, frame.Channel(hartIp, null), "GW", gateway));
                 Assert.True(Step(module, "MOD", "set", "var_long_tag", "MOD-3"));
                 Assert.True(Step(module, "MOD", "dialogs", "off"));
                 Assert.True(frame.AddChild(gateway, frame.Channel(gateway, "Slot 3"), "MOD", module));
                 Assert.True(Step(module, "MOD", "read", "var_long_tag"));
-                OnFunction(module, 9, "root_menu_online_diagnosis", display =>
-                {
-                    UntilOnline(() => All(display).OfType<CDiagDisplayControl>().Any(d => All(d).Any(c => c.Visible && c.Text == "Not Joined (was Joining)")));
-                    ListView list = All(display).OfType<CCustomErrorStatusControl>().Single().Controls.OfType<ListView>().Single();
-                    Assert.Contains(list.Items.Cast<ListViewItem>(), item => item.Text == "Not Joined (was Joining)" && item.IndentCount == 1);
-                    Assert.Contains(All(All(display).OfType<CDiagDisplayControl>().Single()), c => c.Visible && c.Text == "Installation faults, fault during start-up");
-                });
+                _module = module;
+                OnFunction(module, 9, menu, test);
             }
             finally
             {
