@@ -339,6 +339,12 @@ namespace DeviceDriver
 			}
 		}
 
+		/// <summary>Given a value since it was made (read from the device, set by a method or the user).</summary>
+		internal bool ValueGiven
+		{
+			get { return _bValueChanged; }
+		}
+
 		public byte LastResponseCode
 		{
 			get { return _byLastResponseCode; }

@@ -476,8 +476,8 @@ namespace DeviceDriver
 			foreach (CTLOvariable req in cmd.Request)
 			{
 				CAttrVarValue value = (req.TloId == (var != null ? var.TloId : (short)0)) ? var : Online(req);
-				// A read whose request carries device values not read yet (a sub-device's address) reads them first.
-				if (item.Value == null && value != var && value.DirtyOnline && value.GetReadCmd() != null && value.GetReadCmd() != cmd && !value.IsLocal && !value.Constant)
+				// A read whose request carries device values nothing has given yet (a sub-device's address) reads them first.
+				if (item.Value == null && value != var && !value.ValueGiven && value.GetReadCmd() != null && value.GetReadCmd() != cmd && !value.IsLocal && !value.Constant)
 				{
 					Execute(new CCmdQueueItem(this, value.GetReadCmd(), value, null, null));
 				}
