@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -384,15 +385,18 @@ namespace FdtFrame
                 {
                     texts.AddRange(grid.Rows.Cast<DataGridViewRow>().Select(r => "Grid " + grid.Name + ": " + string.Join(" | ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
                 }
-                var table = child is DataGrid ? ((DataGrid)child).DataSource as System.Data.DataView : null;
-                if (table != null && child.Visible)
-                {
-                    texts.AddRange(table.Cast<System.Data.DataRowView>().Select(r => "DataGrid " + child.Name + ": " + string.Join(" | ", r.Row.ItemArray)));
-                }
                 var list = child as ListView;
                 if (list != null && list.Visible)
                 {
                     texts.AddRange(list.Items.Cast<ListViewItem>().Select(item => "ListViewItem " + list.Name + ": " + item.Text));
+                }
+                var table = child as DataGrid;
+                if (table != null && table.Visible && table.TableStyles.Count > 0 && grid.DataSource is DataView)
+                {
+                    // A table: its column headers, then each row shown.
+                    var columns = table.TableStyles[0].GridColumnStyles.Cast<DataGridColumnStyle>().ToList();
+                    texts.Add("DataGrid " + table.Name + ": " + string.Join(" | ", columns.Select(column => column.HeaderText)));
+                    texts.AddRange(((DataView)table.DataSource).Cast<DataRowView>().Select(row => "DataGridRow " + table.Name + ": " + string.Join(" | ", columns.Select(column => row[column.MappingName]))));
                 }
                 Collect(child, texts);
             }

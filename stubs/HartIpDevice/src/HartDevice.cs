@@ -4,7 +4,8 @@
 // mode; with the address alone, as from a HART 5 master, the mode follows it: enabled at 0, disabled otherwise), 7 (read
 // them), 22 (write long tag); what they write is what later reads return. Another command is answered with response code
 // 64 (command not implemented). As HART devices do, a write command (6, 17, 18, 19, 22) sets "configuration changed"
-// (0x40) in the device status of every answer until command 38 resets it.
+// (0x40) in the device status of every answer until command 38 resets it. 95: the counts of the requests it received
+// and answered.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -38,6 +39,9 @@ namespace HartIpDevice
 
         /// <summary>The device status byte of the answers.</summary>
         public byte Status;
+        /// <summary>Requests addressed to this device (STX) and answers it sent (ACK), as command 95 reports them.</summary>
+        private ushort _stxCount;
+        private ushort _ackCount;
 
         /// <summary>The backplane gateway this device is (null: a plain HART device).</summary>
         public Gateway Gateway;
@@ -59,13 +63,15 @@ namespace HartIpDevice
             {
                 return null;
             }
-            byte[] gatewayAnswer = Gateway == null ? null : Gateway.Answer(request);
-            if (gatewayAnswer != null)
+            _stxCount++;
+            byte[] answer = Gateway == null ? null : Gateway.Answer(request);
+            if (answer == null)
             {
-                return gatewayAnswer;
+                byte[] data = Data(request.Command, request.Data);
+                answer = data == null ? request.BuildResponse(NotImplemented, Status, new byte[0]) : request.BuildResponse(0, StatusAfter(request.Command), data);
             }
-            byte[] data = Data(request.Command, request.Data);
-            return data == null ? request.BuildResponse(NotImplemented, Status, new byte[0]) : request.BuildResponse(0, StatusAfter(request.Command), data);
+            _ackCount++;
+            return answer;
         }
 
         /// <summary>The device status after the command was taken: "configuration changed" set by a write, reset by 38.</summary>
@@ -148,6 +154,9 @@ namespace HartIpDevice
                     data.Add((byte)Date.Day);
                     data.Add((byte)Date.Month);
                     data.Add((byte)(Date.Year - 1900));
+                    break;
+                case 95:
+                    data.AddRange(new[] { (byte)(_stxCount >> 8), (byte)_stxCount, (byte)(_ackCount >> 8), (byte)_ackCount, (byte)0, (byte)0 }); // no burst (BACK)
                     break;
                 case 20:
                     var latin1 = Encoding.GetEncoding("ISO-8859-1").GetBytes(LongTag.PadRight(32, '\0').Substring(0, 32));
