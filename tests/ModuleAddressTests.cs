@@ -141,25 +141,22 @@ namespace Tests
             });
         }
 
-        /// <summary>The device took a write before (its status then says "configuration changed", 0x40): the new
-        /// address goes out with the loop current mode that cmd 7 read, which a cmd 6 with the address alone would reset.</summary>
         [Fact]
         public void DeviceAddressGridShowsTheLiveListAndItsEditWritesThePollingAddressByCommand6In77()
         {
             OnTheChain((frame, steps, dtm, child) =>
             {
+                // a write to the device first: it reports "configuration changed" (0x40) in its status
+                Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
+                Assert.Contains("deviceStatus=\"64\"", child.Transaction(6, "0001"));
                 List<string> texts = OnTheScreen(frame, dtm, 34, () =>
                 {
-                    // a write to the device first: it reports "configuration changed" (0x40) in its status
-                    Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
-                    Assert.Contains("deviceStatus=\"64\"", child.Transaction(6, "0001"));
-                    Assert.True(frame.EditCell(2, "ADDRESS", "7", 30000));
+                    Assert.True(frame.EditCell(1, "ADDRESS", "7", 30000));
                     Assert.True(frame.Click("menu_field_control_deviceaddress", 30000));
                     Until(() => child.Transaction(7, "").Contains("byteArray=\"0701\""));
                 });
-                // the sub-devices of the gateway's cmd 84: the module (its maker's name from LBFBIOModuleconfig.ini) and PT-42
-                Assert.Contains(texts, text => text.StartsWith("Grid gridData:  | Dordevel+Quadalio | MOD-3 |"));
-                Assert.Contains(texts, text => text.StartsWith("Grid gridData:  | 38 | PT-42 |"));
+                // the sub-devices of the module's cmd 84 on its card: PT-42, its new address shown
+                Assert.Contains("Grid gridData:  | 38 | PT-42 |  | 7", texts);
                 Assert.Contains("byteArray=\"0701\"", child.Transaction(7, ""));
             });
         }

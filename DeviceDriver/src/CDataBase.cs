@@ -472,12 +472,13 @@ namespace DeviceDriver
 			{
 				var.ValueSetValue(item.Value);
 			}
+			bool bWrite = var != null && Array.Exists(cmd.Request, r => r.TloId == var.TloId);
 			List<byte> request = new List<byte>(cmd.Prefix);
 			foreach (CTLOvariable req in cmd.Request)
 			{
 				CAttrVarValue value = (req.TloId == (var != null ? var.TloId : (short)0)) ? var : Online(req);
 				// A read whose request carries device values nothing has given yet (a sub-device's address) reads them first.
-				if (item.Value == null && value != var && !value.ValueGiven && value.GetReadCmd() != null && value.GetReadCmd() != cmd && !value.IsLocal && !value.Constant)
+				if (!bWrite && item.Value == null && value != var && !value.ValueGiven && value.GetReadCmd() != null && value.GetReadCmd() != cmd && !value.IsLocal && !value.Constant)
 				{
 					Execute(new CCmdQueueItem(this, value.GetReadCmd(), value, null, null));
 				}
@@ -493,7 +494,6 @@ namespace DeviceDriver
 			{
 				BrinoLin.Infrastructure.Logging.Log.Warn(this, "command " + cmd.CmdNo + " failed: " + ex.Message);
 			}
-			bool bWrite = var != null && Array.Exists(cmd.Request, r => r.TloId == var.TloId);
 			if (response == null || response.Length < 2)
 			{
 				Finish(item, cmd, false, 0, bWrite);
