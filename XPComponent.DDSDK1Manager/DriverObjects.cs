@@ -132,10 +132,13 @@ namespace XPComponent.DDSDK1Manager
         private int DriverAttributeId()
         {
             short slot = -1;
+            // A localized value (the address controls' column headers and buttons) is the object's label text.
+            enumSDKStdAttributeObserver attribute = (_attribute & enumSDKStdAttributeObserver.enumObserverLocalizedValue) != 0
+                ? enumSDKStdAttributeObserver.eSDK_TEXT : _attribute;
             switch (_id.Kind)
             {
                 case eTLOKind.eTKVariable:
-                    switch (_attribute)
+                    switch (attribute)
                     {
                         case enumSDKStdAttributeObserver.eSDK_TEXT: slot = (short)Functions.eAttrVariable.Label; break;
                         case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HELP: slot = (short)Functions.eAttrVariable.Help; break;

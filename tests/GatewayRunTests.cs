@@ -159,6 +159,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ScanListRefreshReadsTheEntriesWithoutTheCommand0Pass()
+        {
+            this.Start();
+
+            Assert.Equal("method method_refresh_scan_list: OK", this.Step("method", "method_refresh_scan_list"));
+            Assert.Contains("LongTag=\"MOD-4\"", this.Step("read", "var_instrument_item_list"));
+            Assert.Equal(new[] { 145, 145, 145, 145 }, this.Commands().Skip(3));
+        }
+
+        [Fact]
         public void TopologyAndKpiListReadEachSubDevice()
         {
             this.Start();

@@ -73,6 +73,7 @@ namespace DeviceDriver
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_instrument_list, typeof(CmethodReadInstrumentList));
 		    // Several attributes can map to the same method type; each gets its own instance.
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_instrument_list_upload, typeof(CmethodReadInstrumentList));
+		    AddMethod(progress, methodEndCallBack, enumTLO.method_refresh_scan_list, typeof(CmethodReadInstrumentList));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_topology_upload, typeof(CMethodReadTopology));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_modbus_list, typeof(CMethodReadModBusList));
 		    AddMethod(progress, methodEndCallBack, enumTLO.method_read_modbus_list_upload, typeof(CMethodReadModBusList));

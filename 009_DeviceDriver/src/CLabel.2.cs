@@ -339,8 +339,8 @@ namespace DeviceDriver
 			Add(enumTLO.standardModuleOfflinePrint, "Offline parameters");
 			Add(enumTLO.standardModuleOnlinePrint, "Online parameters");
 			Add(enumTLO.standardModuleDiagnosisPrint, "Diagnosis");
-			Add(enumTLO.button_dtmaddress_download, "Button dtmaddress download");
-			Add(enumTLO.button_deviceaddress_download, "Button deviceaddress download");
+			Add(enumTLO.button_dtmaddress_download, "Update Changed Tags");
+			Add(enumTLO.button_deviceaddress_download, "Update Changed Tags");
 			Add(enumTLO.label_headline_wireless_communication_join, "Join");
 			Add(enumTLO.label_headline_wireless_communication_info, "Network");
 			Add(enumTLO.label_headline_wireless_communication_advertising, "Advertising");
