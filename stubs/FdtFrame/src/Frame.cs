@@ -391,7 +391,7 @@ namespace FdtFrame
                     texts.AddRange(list.Items.Cast<ListViewItem>().Select(item => "ListViewItem " + list.Name + ": " + item.Text));
                 }
                 var table = child as DataGrid;
-                if (table != null && table.Visible && table.TableStyles.Count > 0 && grid.DataSource is DataView)
+                if (table != null && table.Visible && table.TableStyles.Count > 0 && table.DataSource is DataView)
                 {
                     // A table: its column headers, then each row shown.
                     var columns = table.TableStyles[0].GridColumnStyles.Cast<DataGridColumnStyle>().ToList();
