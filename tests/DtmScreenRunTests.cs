@@ -248,5 +248,22 @@ namespace Tests
                 Assert.Contains("  LinkLabel _lblLabel: Retry time:", shown);
             }
         }
+
+        /// <summary>The frame's steps end with 012 open below 010 (no release step): the frame releases both, the
+        /// child first, and exits with 0.</summary>
+        [Fact]
+        public void FrameReleasesTheDtmsItOpenedChildrenFirstWhenItsStepsEnd()
+        {
+            var start = new ProcessStartInfo(Output("FdtFrame.exe"), "--dtm \"" + Output("ZenbeFen.HARTIPCommDTM.dll") + "\" --type ZenbeFen.HARTIPCommDTM.Dtm.CEMuxCommMain"
+                + " --tag HARTIP1 dtm-child \"" + Output("DDFDTFrameWork.Gateway.dll") + "\" DDFDTFrameWork.DDFDTFrameWorkMain GWB")
+                { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process frame = Process.Start(start))
+            {
+                List<string> lines = frame.StandardOutput.ReadToEnd().Split('\n').Select(line => line.TrimEnd('\r')).Where(line => line.Length > 0).ToList();
+                frame.WaitForExit();
+                Assert.Equal(0, frame.ExitCode);
+                Assert.Equal(new[] { "ReleaseDtm GWB: True", "ReleaseDtm HARTIP1: True" }, lines.Skip(lines.Count - 2));
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace FdtFrame
         }
 
         private readonly Dictionary<string, Node> _nodes = new Dictionary<string, Node>();
+        private readonly List<IDtm> _open = new List<IDtm>(); // opened and not released, a parent before its children
         private readonly Answers _scanResponses = new Answers();
         private readonly Action<string> _log;
         private int _invokeCount;
@@ -67,6 +68,7 @@ namespace FdtFrame
                 _nodes.Remove(systemTag);
                 return null;
             }
+            _open.Add(dtm);
             if (loadFile != null)
             {
                 var values = new Hashtable();
@@ -409,7 +411,18 @@ namespace FdtFrame
 
         public void Release(IDtm dtm)
         {
+            _open.Remove(dtm);
             _log("ReleaseDtm " + TagOf(dtm) + ": " + dtm.ReleaseDtm());
+        }
+
+        /// <summary>The frame closes: it releases the DTMs it opened and has not released yet, children first (the
+        /// last opened first).</summary>
+        public void ReleaseOpen()
+        {
+            while (_open.Count > 0)
+            {
+                Release(_open[_open.Count - 1]);
+            }
         }
 
         #region IFdtTopology

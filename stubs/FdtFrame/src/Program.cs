@@ -18,7 +18,8 @@
 //     click NAME             the user clicks the control NAME on the open screen (a check box toggles)
 //     menu NAME [MS]         the user selects the menu NAME (label or DD name) in the open screen's menu tree; the
 //                            texts the screen shows MS ms later are printed
-//     save FILE.resx | release
+//     save FILE.resx | release   (at the end the frame releases the DTMs it opened and has not released, children
+//                            first)
 //     dtm-child ASSEMBLY CLASS TAG [FILE.resx]  another DTM below the channel (Environment2, InitNew or Load of
 //                            its saved data, Config, ValidateAddChild, SetCommunication, OnAddChild); the steps
 //                            after it run on that DTM
@@ -188,7 +189,8 @@ namespace FdtFrame
                 }
             }
             screens.ForEach(screen => screen.Join());
-            // The frame closes: the DTM's own threads end with the process.
+            // The frame closes: it releases the DTMs still open; what else runs on their own threads ends with the process.
+            frame.ReleaseOpen();
             Environment.Exit(0);
             return 0;
         }
