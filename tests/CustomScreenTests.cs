@@ -123,13 +123,15 @@ namespace Tests
             });
         }
 
-        /// <summary>The power supply page: the field-device and power-supply tables show the detected sub-devices.</summary>
+        /// <summary>The power supply page: the field-device and power-supply tables show at their width (650, 800: the
+        /// page's panel widens to hold them) and show the detected sub-devices.</summary>
         [Fact]
         public void TablesShowTheDetectedSubDevices()
         {
             OnPage("menu_param_power_supply", (dtm, display) =>
             {
                 Until(() => All(display).OfType<CCustomFieldDeviceTableControl>().Any() && All(display).OfType<CCustomPowerSupplyTableControl>().Any());
+                Until(() => All(display).OfType<CCustomFieldDeviceTableBase>().All(table => table.Width >= 650 && table.Parent.ClientSize.Width >= table.Width));
                 DataGrid field = All(All(display).OfType<CCustomFieldDeviceTableControl>().Single()).OfType<DataGrid>().Single();
                 Write(dtm, "var_manufacturer_identification_1", (ushort)0x26);
                 Write(dtm, "var_device_type_code_1", (ushort)0x2601);

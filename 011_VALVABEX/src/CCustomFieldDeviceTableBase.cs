@@ -324,17 +324,16 @@ namespace VALVABEX {
 	#region ZenbeFen.GenericUI.Framework.Controls.ICustomControlLayout
 
 		/// <summary>
-		/// The layout never changes at run time, so subscriptions are ignored.
+		/// Raised when SetWidth changes the width, so that the layout panel sizes itself to it again.
 		/// </summary>
-		public event DeviceParameterLayoutChangedEventHandler		DeviceParameterLayoutChanged {
-			add {
-			}
-			remove {
-			}
-		}
+		public event DeviceParameterLayoutChangedEventHandler		DeviceParameterLayoutChanged;
 
 		private void SetWidth() {
+			int iLastWidth = this.Width;
 			this.Width = this.ControlWidth;
+			if(iLastWidth != this.Width && DeviceParameterLayoutChanged != null) {
+				DeviceParameterLayoutChanged(this, CDeviceParameterLayoutChangedEventArgs.Empty);
+			}
 		}
 
 		public void PerformElementsLayout() {
