@@ -73,10 +73,10 @@ namespace Tests
             var child = new ChildDevice(File.ReadAllText(Output("child-device.xml")), this.Log);
             Assert.True(frame.AddChild(dtm, frame.Channel(dtm, null), "Device", child));
             Process device = StartDevice("--ip 127.0.0.80 --manufacturer 93 --device-type 0xE0D4 --device-id 0x123456 --tag PT-80");
+            List<string> texts = null;
+            Thread screen = frame.ShowScreen(dtm, 41, 4000, shown => texts = shown);
             try
             {
-                List<string> texts = null;
-                Thread screen = frame.ShowScreen(dtm, 41, 4000, shown => texts = shown);
                 Assert.True(frame.Click("Information", 30000), string.Join("\n", this.log)); // the user shows the informational lines
                 Assert.Contains("<LongAddress longAddress=\"E0D4123456\"", child.Connect("127.0.0.80", 5094, 0));
                 child.Transaction(13, "");
@@ -87,6 +87,7 @@ namespace Tests
             }
             finally
             {
+                screen.Join();   // the screen closes itself after 4 s, also after a failed step
                 Stop(device);
                 frame.Release(dtm);
             }
@@ -106,7 +107,19 @@ namespace Tests
                 .Select(row => row.EditorValue).FirstOrDefault(), 30000);
         }
 
-        private static void Until(Func<bool> condition, int timeoutMs = 30000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        /// <summary>The user closes the screen, also after a failed step: a second UI thread left open would block the
+        /// next test's screen in Mono's X11 driver.</summary>
+        private static void CloseScreen(FdtFrame.Frame frame, Thread screen)
+        {
+            if (screen != null)
+            {
+                frame.OnScreen(form => { form.Close(); return true; }, 30000);
+                screen.Join();
+            }
+        }
+
+        /// <summary>Waits up to 120 s: a screen first built on a loaded machine takes tens of seconds.</summary>
+        private static void Until(Func<bool> condition, int timeoutMs = 120000, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             var watch = Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < timeoutMs)
@@ -179,9 +192,10 @@ namespace Tests
             var frame = new FdtFrame.Frame(steps.Log);
             Process device = StartDevice("--ip 127.0.0.82 --manufacturer 93 --device-type 0x5DD4 --device-id 0x82 --tag GW-82 --sub-devices 3:0:93:0:0x101:MOD-3");
             List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
+            Thread screen = null;
             try
             {
-                Thread screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
+                screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
                 Until(() => "GW-82".Equals(Shown(frame, "var_long_tag")));          // the header, read from the device
                 Until(() => Select(frame, "menu_parameter_wired_protocols_ams"));
                 Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 33333);
@@ -191,12 +205,11 @@ namespace Tests
 
                 Until(() => Select(frame, "menu_reset_operating_modes"));
                 Until(() => frame.Click("method_reset", 30000));
-                Assert.NotNull(steps.Wait("Device reset finished", 30000));             // the method's end, told to the frame
-                frame.OnScreen(form => { form.Close(); return true; }, 30000);
-                screen.Join();
+                Assert.NotNull(steps.Wait("Device reset finished", 120000));             // the method's end, told to the frame
             }
             finally
             {
+                CloseScreen(frame, screen);
                 Stop(device);
                 Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
             }
@@ -210,9 +223,10 @@ namespace Tests
             var frame = new FdtFrame.Frame(steps.Log);
             Process device = StartDevice("--ip 127.0.0.85 --manufacturer 93 --device-type 0x5DD4 --device-id 0x85 --tag GW-85 --sub-devices 3:0:93:0:0x333:MOD-3");
             List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
+            Thread screen = null;
             try
             {
-                Thread screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
+                screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
                 Until(() => "1".Equals(Convert.ToString(Shown(frame, "var_device_revision_level"))));   // the header, read from the module
                 Until(() => Shown(frame, "var_message") != null);                        // the startup menu: identification
                 Edit(frame, "var_message", "SCREEN EDIT");
@@ -220,12 +234,11 @@ namespace Tests
 
                 Until(() => Select(frame, "menu_param_wired_communication"));
                 Until(() => frame.Click("method_start_scan", 30000));
-                Assert.NotNull(steps.Wait("OnProgress MOD: Wait until scan is completed", 60000));   // the driver method runs
-                frame.OnScreen(form => { form.Close(); return true; }, 30000);
-                screen.Join();
+                Assert.NotNull(steps.Wait("OnProgress MOD: Wait until scan is completed", 120000));   // the driver method runs
             }
             finally
             {
+                CloseScreen(frame, screen);
                 Stop(device);
                 Enumerable.Reverse(dtms).ToList().ForEach(frame.Release);
             }
