@@ -111,11 +111,8 @@ namespace Tests
         /// next test's screen in Mono's X11 driver.</summary>
         private static void CloseScreen(FdtFrame.Frame frame, Thread screen)
         {
-            if (screen != null)
-            {
-                frame.OnScreen(form => { form.Close(); return true; }, 30000);
-                screen.Join();
-            }
+            frame.OnScreen(form => { form.Close(); return true; }, 30000);
+            screen.Join();
         }
 
         /// <summary>Waits up to 120 s: a screen first built on a loaded machine takes tens of seconds.</summary>
@@ -192,10 +189,9 @@ namespace Tests
             var frame = new FdtFrame.Frame(steps.Log);
             Process device = StartDevice("--ip 127.0.0.82 --manufacturer 93 --device-type 0x5DD4 --device-id 0x82 --tag GW-82 --sub-devices 3:0:93:0:0x101:MOD-3");
             List<IDtm> dtms = Chain(frame, steps, "127.0.0.82", false);
-            Thread screen = null;
+            Thread screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
             try
             {
-                screen = frame.ShowScreen(dtms[1], 2, 0, texts => { });
                 Until(() => "GW-82".Equals(Shown(frame, "var_long_tag")));          // the header, read from the device
                 Until(() => Select(frame, "menu_parameter_wired_protocols_ams"));
                 Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 33333);
@@ -223,10 +219,9 @@ namespace Tests
             var frame = new FdtFrame.Frame(steps.Log);
             Process device = StartDevice("--ip 127.0.0.85 --manufacturer 93 --device-type 0x5DD4 --device-id 0x85 --tag GW-85 --sub-devices 3:0:93:0:0x333:MOD-3");
             List<IDtm> dtms = Chain(frame, steps, "127.0.0.85", true);
-            Thread screen = null;
+            Thread screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
             try
             {
-                screen = frame.ShowScreen(dtms[2], 2, 0, texts => { });
                 Until(() => "1".Equals(Convert.ToString(Shown(frame, "var_device_revision_level"))));   // the header, read from the module
                 Until(() => Shown(frame, "var_message") != null);                        // the startup menu: identification
                 Edit(frame, "var_message", "SCREEN EDIT");
