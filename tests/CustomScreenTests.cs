@@ -106,6 +106,18 @@ namespace Tests
             });
         }
 
+        /// <summary>A page of plain parameter rows ("Param identification"): the display's panel is as wide as its widest
+        /// row, so that each row shows whole, its "?" button too.</summary>
+        [Fact]
+        public void PlainParameterRowsShowWholeInTheDisplay()
+        {
+            OnPage("menu_param_identification", (dtm, display) =>
+            {
+                Until(() => All(display).OfType<CMenuElementParameter>().Count(row => row.Parent is CDeviceParametersLayoutPanel) == 6
+                    && All(display).OfType<CMenuElementParameter>().All(row => row.Controls["_btnHelp"].Visible && row.Right <= row.Parent.ClientSize.Width));
+            });
+        }
+
         /// <summary>The burst message page: ten burst controls; Apply writes the edited control code.</summary>
         [Fact]
         public void BurstModeControlApplyWritesTheEditedControlCode()

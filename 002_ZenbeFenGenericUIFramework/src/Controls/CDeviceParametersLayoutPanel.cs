@@ -620,13 +620,14 @@ namespace ZenbeFen.GenericUI.Framework.Controls
                                 }
                                 if (MaximumWidth == -1)
                                 {
-                                    // Get preffered width for all device parameters.
+                                    // Get preffered width for all device parameters; a row that is wider than
+                                    // that (it never shrinks) counts with its width, so that the panel holds it.
                                     int iDevParamCtrlPrefferedWidth = 0;
                                     // The foreach casts each child to ICustomControlLayout.
                                     // OnControlAdded guarantees this.
                                     foreach (ICustomControlLayout pCustomCtrlLayout in Controls)
                                     {
-                                        iDevParamCtrlPrefferedWidth = Math.Max(iDevParamCtrlPrefferedWidth, pCustomCtrlLayout.LayoutInfo.GetDeviceParameterPrefferedWidth());
+                                        iDevParamCtrlPrefferedWidth = Math.Max(iDevParamCtrlPrefferedWidth, Math.Max(pCustomCtrlLayout.LayoutInfo.GetDeviceParameterPrefferedWidth(), ((Control)pCustomCtrlLayout).Width));
                                     }
                                     _iDevParamPrefferedWidth = iDevParamCtrlPrefferedWidth;
                                     Width = iDevParamCtrlPrefferedWidth;

@@ -36,7 +36,6 @@ namespace FdtFrame
         private readonly List<string> _dtmFolders = new List<string>();
         private readonly ManualResetEvent _screenShown = new ManualResetEvent(false);
         private Form _screen;
-        private TreeNode _selectedMenu;
 
         public Frame(Action<string> log)
         {
@@ -310,10 +309,10 @@ namespace FdtFrame
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
 
-        /// <summary>What the user does in the open screen's menu tree: selects the menu with the label or DD name (a
-        /// node's text or its menu item's Name) once the tree holds it and the page selected its startup menu (below
-        /// the root) or the user a menu, then, waitMs later, the texts the screen shows. Null when no such menu shows
-        /// within timeoutMs.</summary>
+        /// <summary>What the user does in the open screen's menu tree: clicks the menu with the label or DD name (a
+        /// node's text or its menu item's Name) once the tree holds it and the page has selected a menu (its startup
+        /// menu, else the root), then, waitMs later, the texts the screen shows. Null when no such menu shows within
+        /// timeoutMs.</summary>
         public List<string> SelectMenu(string menu, int waitMs, int timeoutMs)
         {
             Func<TreeNode, string> name = node => node.Tag == null ? null : node.Tag.GetType().GetProperty("Name")?.GetValue(node.Tag) as string;
@@ -323,12 +322,16 @@ namespace FdtFrame
             {
                 TreeView tree = All(form).OfType<TreeView>().FirstOrDefault();
                 TreeNode node = tree == null ? null : Nodes(tree.Nodes).FirstOrDefault(n => n.Text == menu || name(n) == menu);
-                if (node == null || tree.SelectedNode == null || (tree.SelectedNode.Parent == null && tree.SelectedNode != _selectedMenu))
+                if (node == null || tree.SelectedNode == null)
                 {
                     return false;
                 }
-                tree.SelectedNode = _selectedMenu = node;
-                return true;
+                // The user's click (a selection by mouse, which the page's startup path does not override).
+                node.EnsureVisible();
+                var click = new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X + 1, node.Bounds.Y + node.Bounds.Height / 2, 0);
+                Raise(tree, "OnMouseDown", click);
+                Raise(tree, "OnMouseUp", click);
+                return tree.SelectedNode == node;
             }, timeoutMs)) && DateTime.Now < end)
             {
                 Thread.Sleep(100);
