@@ -118,7 +118,8 @@ namespace Tests
             });
         }
 
-        /// <summary>The burst message page: ten burst controls; Apply writes the edited control code.</summary>
+        /// <summary>The burst message page: ten burst controls, each with its two panels of rows side by side above Cancel
+        /// and Apply (rows below scroll in their panel), not under the buttons; Apply writes the edited control code.</summary>
         [Fact]
         public void BurstModeControlApplyWritesTheEditedControlCode()
         {
@@ -126,11 +127,13 @@ namespace Tests
             {
                 Until(() => All(display).OfType<CCustomBurstModeControl>().Count() == 10);
                 CCustomBurstModeControl control = All(display).OfType<CCustomBurstModeControl>().Single(c => c.Name.StartsWith("menu_process_monitoring_control_instantiation_2"));
+                Button apply = All(control).OfType<Button>().Single(b => b.Name == "_buttonApply");
+                Until(() => control.Controls.OfType<CEditPanel>().Count(panel => panel.Controls.Count > 0 && panel.Bottom <= apply.Top && panel.Right <= control.Width) == 2);
                 CMenuElementParameter period = All(control).OfType<CMenuElementParameter>().Single(r => r.Name == "var_burst_period_edit_2");
                 Until(() => Offline(dtm, "var_burst_period_2").Equals(period.EditorValue));
 
                 Write(dtm, "var_burst_mode_control_code_edit_2", (byte)4);
-                All(control).OfType<Button>().Single(b => b.Name == "_buttonApply").PerformClick();
+                apply.PerformClick();
                 Until(() => Offline(dtm, "var_burst_mode_control_code_2") == "4");
             });
         }

@@ -421,7 +421,8 @@ namespace VALVABEX
 				int iWidthOld = Width;
 				Group0.Location = new Point(0, 0);
 				// Panels are placed left to right, the control width follows their total, and the
-				// height is fixed.
+				// height is fixed. The panels end where Cancel and Apply begin; rows below that scroll.
+				Group0.Height = Group1.Height = _buttonCancel.Top;
 				Group1.Location = new Point(Group0.Right, 0);
 				Width = Group1.Right;
 				Height = _ciCtrlMaxHeigth;
