@@ -126,23 +126,6 @@ namespace Tests
             Assert.True(condition(), "line " + line);
         }
 
-        /// <summary>The user selects the menu of the tree whose path of DD names ends with the name.</summary>
-        private static bool Select(FdtFrame.Frame frame, string menu)
-        {
-            return frame.OnScreen(form =>
-            {
-                TreeView tree = All(form).OfType<TreeView>().Single();
-                TreeNode node = tree.Nodes.Cast<TreeNode>().SelectMany(Nodes).FirstOrDefault(n => ((CMenuItemContext)n.Tag).Name == menu);
-                tree.SelectedNode = node;
-                return node != null;
-            }, 30000);
-        }
-
-        private static IEnumerable<TreeNode> Nodes(TreeNode node)
-        {
-            return new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(Nodes));
-        }
-
         /// <summary>The user edits the row's value: Edit, the new value, Confirm.</summary>
         private static void Edit(FdtFrame.Frame frame, string name, object value)
         {
@@ -193,13 +176,13 @@ namespace Tests
             try
             {
                 Until(() => "GW-82".Equals(Shown(frame, "var_long_tag")));          // the header, read from the device
-                Until(() => Select(frame, "menu_parameter_wired_protocols_ams"));
+                Assert.NotNull(frame.SelectMenu("menu_parameter_wired_protocols_ams", 0, 120000));
                 Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 33333);
                 Edit(frame, "var_ams_tcp_port", "20002");
                 Until(() => DeviceAnswered("command 156 "));                           // written to the device
                 Until(() => Convert.ToInt32(Shown(frame, "var_ams_tcp_port")) == 20002);
 
-                Until(() => Select(frame, "menu_reset_operating_modes"));
+                Assert.NotNull(frame.SelectMenu("menu_reset_operating_modes", 0, 120000));
                 Until(() => frame.Click("method_reset", 30000));
                 Assert.NotNull(steps.Wait("Device reset finished", 120000));             // the method's end, told to the frame
             }
@@ -227,7 +210,7 @@ namespace Tests
                 Edit(frame, "var_message", "SCREEN EDIT");
                 Until(() => DeviceAnswered("module MOD-3 command 17 "));                 // written to the module
 
-                Until(() => Select(frame, "menu_param_wired_communication"));
+                Assert.NotNull(frame.SelectMenu("menu_param_wired_communication", 0, 120000));
                 Until(() => frame.Click("method_start_scan", 30000));
                 Assert.NotNull(steps.Wait("OnProgress MOD: Wait until scan is completed", 120000));   // the driver method runs
             }
