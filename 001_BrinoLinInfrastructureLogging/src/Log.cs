@@ -194,13 +194,13 @@ namespace BrinoLin.Infrastructure.Logging
 
                     if (logPrefix == "")
                     {
-                        // The caller type is passed as the boundary type log4net uses to locate
+                        // This wrapper type is passed as the boundary type log4net uses to locate
                         // call-site information.
-                        callingLog.Log(callingInstanceType, level, message, exception);
+                        callingLog.Log(typeof(Log), level, message, exception);
                     }
                     else
                     {
-                        callingLog.Log(callingInstanceType, level, "[" + logPrefix + "] " + message, exception);
+                        callingLog.Log(typeof(Log), level, "[" + logPrefix + "] " + message, exception);
                     }
                 }
 
