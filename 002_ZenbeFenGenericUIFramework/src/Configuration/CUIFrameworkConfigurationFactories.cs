@@ -196,27 +196,33 @@ namespace ZenbeFen.GenericUI.Framework.Configuration
             /// </summary>
             private void OnHeader_Disposed(object sender, System.EventArgs e)
             {
-                _pHeader = null;
+                if (sender == _pHeader)
+                    _pHeader = null;
             }
             private void OnMenu_Disposed(object sender, System.EventArgs e)
             {
-                _pMenu = null;
+                if (sender == _pMenu)
+                    _pMenu = null;
             }
             private void OnToolbar_Disposed(object sender, System.EventArgs e)
             {
-                _pToolbar = null;
+                if (sender == _pToolbar)
+                    _pToolbar = null;
             }
             private void OnView_Disposed(object sender, System.EventArgs e)
             {
-                _pView = null;
+                if (sender == _pView)
+                    _pView = null;
             }
             private void OnDisplay_Disposed(object sender, System.EventArgs e)
             {
-                _pDisplay = null;
+                if (sender == _pDisplay)
+                    _pDisplay = null;
             }
             private void OnFooter_Disposed(object sender, System.EventArgs e)
             {
-                _pFooter = null;
+                if (sender == _pFooter)
+                    _pFooter = null;
             }
 
             #endregion
