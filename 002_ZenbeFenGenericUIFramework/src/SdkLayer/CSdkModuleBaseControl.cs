@@ -56,10 +56,10 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
 
         private CSdkModuleSimpleWrapper _pSdkModuleWrapper = null;
         /// <summary>
-        /// Guards only the creation of the wrapper in GetSDKModuleInterface. Release sets it to
-        /// null, so a call to GetSDKModuleInterface after Release throws from the lock statement.
+        /// Guards the creation of the wrapper in GetSDKModuleInterface and its reset in Release.
+        /// It stays set, so GetSDKModuleInterface can create a new wrapper after Release.
         /// </summary>
-        private object _oISDKModuleProviderSyncObject = new object();
+        private readonly object _oISDKModuleProviderSyncObject = new object();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CSdkModuleBaseControl"/> class.
@@ -213,9 +213,11 @@ namespace ZenbeFen.GenericUI.Framework.SdkLayer
                 _htInitStringItems.Clear();
             }
 
-            _pSdkModuleWrapper = null;
-            // Once this is null, GetSDKModuleInterface can no longer lock on it.
-            _oISDKModuleProviderSyncObject = null;
+            // The next GetSDKModuleInterface call creates a new wrapper.
+            lock (_oISDKModuleProviderSyncObject)
+            {
+                _pSdkModuleWrapper = null;
+            }
 
             _pObserverManager = null;
             _pSDKManager = null;
