@@ -291,7 +291,7 @@ namespace VALVABEX {
 				else {
 					s = i;
 					if (i + 1 < sText.Length && sText.Substring(i + 1, 1) == _csLangIdSeparator) {
-						s ++;
+						s += 2;
 					}
 					else {
 						bCont = false;
