@@ -289,6 +289,7 @@ namespace VALVABEX
 				// overflow.
 				_CCategories = new CCategoryData[nodes.Count-1];
 				_htCategories = new Hashtable();
+				_CCategoryGood = null;
 
 				int i = 0;
 				for (int siCategory = 0; bRetVal && siCategory < nodes.Count; siCategory++)
