@@ -408,7 +408,8 @@ namespace ZenbeFen.GenericUI.Areas
             // This runs when a custom element's style arrives after the menu was built. The
             // control is appended to the existing panel, and the placeholder is hidden again once
             // anything exists.
-            if (eventArgs.SelectedMenuItemContext != null)
+            if (eventArgs.SelectedMenuItemContext != null && _SelectedMenuItemContext != null &&
+                eventArgs.SelectedMenuItemContext.ParentMenuName == _SelectedMenuItemContext.Name)
             {
                 // The context is passed without a parent name argument.
                 // CreateMenuElementCustomControl reads ParentMenuName, which
