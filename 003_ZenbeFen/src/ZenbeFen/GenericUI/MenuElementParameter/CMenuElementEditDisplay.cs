@@ -463,6 +463,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 					}
 					CCommonUsed.ShowSdkErrorMessageBox(this.ViewContainer.SDKManager, this.ViewContainer.SdkModuleID, strErrorInfo);
 					Log.Error((object)null, strMessage, new Exception(pAsyncStatus.ErrorInformation));
+					CSdkAsyncStatusHelper.ExitMenu(this.ViewContainer.SDKManager, this.SdkAccessType, _strParentMenuName, null, null, this);
 					_bEditSequenceRunning = false;
 				}
 					break;
@@ -474,6 +475,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 				{
 					strMessage = string.Format("Starting of {0}.{1} edit display is cancelled.", this._strParentMenuName, this._strParameterName);
 					Log.Error((object)null, strMessage);
+					CSdkAsyncStatusHelper.ExitMenu(this.ViewContainer.SDKManager, this.SdkAccessType, _strParentMenuName, null, null, this);
 					_bEditSequenceRunning = false;
 				}
 					break;
