@@ -415,7 +415,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		// sent by method button -> initiate method execution sequence
 		private void OnExecuteMethod_ButtonClick(object sender, EventArgs e)
 		{
-			if (null != ViewContainer)
+			// A read-only editor means the method must not run, for a click as well as for Enter.
+			if ((null != ViewContainer) && (null != Editor) && !Editor.ReadOnly)
 			{
 				// Re-entrancy guard: while enter, execute and exit are in progress, further clicks
 				// or Enter presses are ignored. The flag is cleared only by the async callbacks.
