@@ -523,6 +523,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                     BrinoLin.Infrastructure.Logging.Log.Error( null,
                         string.Format( "Failed to enter object {0}.{1}.", _strParentMenuName, _strParameterName ),
                         new Exception( pAsyncStatus.ErrorInformation ) );
+					if ( ViewContainer != null && !BelongsToEditDisplay )
+						CSdkAsyncStatusHelper.ExitMenu( this.ViewContainer.SDKManager, this.SdkAccessType, 
+							this._strParentMenuName, null, null, this );
 					this._bEditSequenceRunning = false;
 					break;
 				}
@@ -540,6 +543,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                     BrinoLin.Infrastructure.Logging.Log.Error( null,
                         string.Format( "Entering to object {0}.{1} is cancelled.",
                             _strParentMenuName, _strParameterName ) );
+					if ( ViewContainer != null && !BelongsToEditDisplay )
+						CSdkAsyncStatusHelper.ExitMenu( this.ViewContainer.SDKManager, this.SdkAccessType, 
+							this._strParentMenuName, null, null, this );
 					this._bEditSequenceRunning = false;
 					break;
 				}
