@@ -140,7 +140,7 @@ namespace DeviceDriver
 					// stopObserve never drives the state machine. It only pauses a running read,
 					// so any reply still in flight is kept rather than lost.
 					bContinue = false;
-					if(State !=enFsmState.idle)
+					if(State !=enFsmState.idle && _bExecutionPaused==false)
 					{
 						_bExecutionPaused = true;
 						_LastSignal = enFsmSignal.stopObserve;
