@@ -432,10 +432,10 @@ namespace DeviceDriver
 										int countValue = ((CAttrVarValue)newValue).LastResponseCode;
 										CAttrVarValueOctetString cmp175ValueDeviceStatistic = (CAttrVarValueOctetString)DataBase.GetAttrVarValue(eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_response175.ToString()));
 										byte[] cmp175Bytes = cmp175ValueDeviceStatistic.GetValueBytes();
-										// An error is recorded only when the code is nonzero and
-										// the response is also shorter than 45 bytes; a long
-										// enough response is parsed even with a nonzero code.
-										if (countValue != 0 && cmp175Bytes.Length < 45)
+										// An error is recorded when the code is nonzero or the
+										// response is shorter than 45 bytes; only a successful,
+										// long enough response is parsed.
+										if (countValue != 0 || cmp175Bytes.Length < 45)
 										{
 											//		Device response fail.
 											ErrorType item_2 = new ErrorType();
