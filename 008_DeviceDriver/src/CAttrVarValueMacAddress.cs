@@ -46,8 +46,8 @@ namespace DeviceDriver
 		{
 			bool bReturn = false;
 
-			// Requires ByteSize (6) bytes from iStartIndex, but formats every byte in the array
-			// from index 0, colon-separated.
+			// Requires ByteSize (6) bytes from iStartIndex and formats those bytes,
+			// colon-separated.
 			if (bytes.Length >= iStartIndex + ByteSize)
 			{
 				// A constant value stays unchanged, but the index still advances and true is
@@ -56,11 +56,11 @@ namespace DeviceDriver
 				{
 					StringBuilder sb = new StringBuilder();
 
-					for (int i = 0; i < bytes.Length; i++)
+					for (int i = iStartIndex; i < iStartIndex + ByteSize; i++)
 					{
 						sb.Append(ConvertByteToString(bytes[i]));
 
-						if (i < bytes.Length - 1)
+						if (i < iStartIndex + ByteSize - 1)
 						{
 							sb.Append(':');
 						}
