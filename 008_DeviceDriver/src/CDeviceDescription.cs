@@ -67,9 +67,8 @@ namespace DeviceDriver
 			{
 				try
 				{
-					// The manufacturer id is parsed as hexadecimal here, so "1A" gives 26;
-					// AddToXmlDoc writes it back in decimal.
-					m_Manufacturer = Convert.ToUInt16(element.Attributes[_cstrATTR_MANUFACTURERID].Value, 16);
+					// The manufacturer id is parsed as decimal, as AddToXmlDoc writes it.
+					m_Manufacturer = Convert.ToUInt16(element.Attributes[_cstrATTR_MANUFACTURERID].Value, 10);
 				}
 				catch{}
 			}
@@ -78,7 +77,7 @@ namespace DeviceDriver
 			{
 				try
 				{
-					// Unlike manufacturer and device type, the device id is read as decimal.
+					// Like manufacturer and device type, the device id is read as decimal.
 					m_DeviceId = Convert.ToInt32(element.Attributes[_cstrATTR_DEVICEID].Value, 10);
 				}
 				catch{}
@@ -88,9 +87,9 @@ namespace DeviceDriver
 			{
 				try
 				{
-					// The device type is parsed as hexadecimal, so "FF" gives 255; values above
-					// FFFF overflow and leave it at 0.
-					m_DeviceType = Convert.ToUInt16(element.Attributes[_cstrATTR_DEVICETYPE].Value, 16);
+					// The device type is parsed as decimal, as AddToXmlDoc writes it; values above
+					// 65535 overflow and leave it at 0.
+					m_DeviceType = Convert.ToUInt16(element.Attributes[_cstrATTR_DEVICETYPE].Value, 10);
 				}
 				catch{}
 			}
@@ -207,8 +206,7 @@ namespace DeviceDriver
 		
 		/// <summary>
 		/// Appends a new "Device" element under pelement. Manufacturer and device type are written
-		/// in decimal while the constructor reads them as hex, so a written file read back gives
-		/// different numbers.
+		/// in decimal, as the constructor reads them.
 		/// </summary>
 		public void AddToXmlDoc(XmlDocument xmldoc, XmlElement pelement)
 		{
