@@ -606,13 +606,13 @@ namespace DeviceDriver
           Label.Add(enumTLO.en_unit_code_volume_percent,"volume percent|de|Volumenprozent|fr|pourcentage de volume|es|percentaje en volumen|it|% volume|jp|体積百分率",149 );
           Label.Add(enumTLO.en_unit_code_percent_Stm_Qual,"% Stm Qual|de|% Stm Qual|fr|% Stm Qual|es|% Stm Qual|it|% Stm Qual|jp|% Stm Qual",150 );
           Label.Add(enumTLO.en_unit_code_ft_in16,"ft.in16|de|ft.in16|fr|ft.in16|es|pies16 pulgadas|it|ft.in16|jp|ft.in16",151 );
-          // The Italian text lb/Cuft is the reverse of the English Cuft/lb.
-          Label.Add(enumTLO.en_unit_code_Cuft_lb,"Cuft/lb|de|Cuft/lb|fr|Cuft/lb|es|ft3/lb|it|lb/Cuft|jp|Cuft/lb",152 );
+          // The Italian text Cuft/lb is the same as the English Cuft/lb.
+          Label.Add(enumTLO.en_unit_code_Cuft_lb,"Cuft/lb|de|Cuft/lb|fr|Cuft/lb|es|ft3/lb|it|Cuft/lb|jp|Cuft/lb",152 );
           Label.Add(enumTLO.en_unit_code_pF,"pF|de|pF|fr|pF|es|pF|it|pF|jp|pF",153 );
           Label.Add(enumTLO.en_unit_code_mililiters_per_liter,"mililiters per liter|de|Milliliter/Liter|fr|mililitres par litre|es|mililitros por litro|it|millilitri/litro|jp|ミリリットル/1リットル",154 );
-          // The Italian text repeats millilitri/litro from the previous unit, although the key is
-          // for microliters.
-          Label.Add(enumTLO.en_unit_code_microliters_per_liter,"microliters per liter|de|Mikroliter/Liter|fr|microlitres par litre|es|microlitros por litro|it|millilitri/litro|jp|マイクロリットル/1リットル",155 );
+          // The Italian text microlitri/litro follows the pattern of the previous unit, and the key
+          // is for microliters.
+          Label.Add(enumTLO.en_unit_code_microliters_per_liter,"microliters per liter|de|Mikroliter/Liter|fr|microlitres par litre|es|microlitros por litro|it|microlitri/litro|jp|マイクロリットル/1リットル",155 );
           Label.Add(enumTLO.en_unit_code_dB,"dB|de|dB|fr|dB|es|dB|it|dB|jp|dB",156 );
           // now the limbo range
           Label.Add(enumTLO.en_unit_code_percent_plato,"% plato|de|% Plato|fr|% plato|es|% plato|it|% plato|jp|% plato",160 );
