@@ -149,8 +149,7 @@ namespace DeviceDriver
                             // Only parent devices have access to cached device specifics.
                             Device device = _deviceList.DeviceList.Device[_currentDeviceIndex];
                             // Only devices whose Channel has bit 0 clear are read here. For all
-                            // others the device's Item is replaced with an ErrorType, even when
-                            // the statistics read worked.
+                            // others the device's Item keeps the result of the statistics pass.
                             if (((device.Channel) & 0x01) == 0)
                             {
                                 int i = 28;
@@ -165,8 +164,8 @@ namespace DeviceDriver
                                 device.NeighboursNumSpecified = true;
                                 device.NeighboursNum =
                                     response[44];
-                                bCachedDeviceParametersSuccess = true;
                             }
+                            bCachedDeviceParametersSuccess = true;
                         }
                     }
 
@@ -253,10 +252,9 @@ namespace DeviceDriver
                     // The offset moves by the whole buffer length divided by the record size,
                     // header bytes included. Example: 11 + 4×22 = 99 bytes gives 99/22 = 4.
                     _pathIndex += (ushort)(pathList.Length/_ciPathListEntrySize);
-                    // This is a byte subtraction. If _pathIndex goes past the total, the value
-                    // wraps to a large number rather than going negative, so the check below does
-                    // not see it.
-                    byte numOfRecordsLeft = (byte)(_pathStatisticRecordsNumber - _pathIndex);
+                    // This is an int subtraction. If _pathIndex goes past the total, the value
+                    // goes negative and the check below ends the reading.
+                    int numOfRecordsLeft = _pathStatisticRecordsNumber - _pathIndex;
                     if( numOfRecordsLeft <= 0 )
                     {
                         Finished( false );
@@ -264,7 +262,7 @@ namespace DeviceDriver
                     }
 
                     ChangeState(MethodState.WaitingCachedPathStatistics);
-                    RequestGetCachedPathStatisticsUpdate((numOfRecordsLeft < _RecordsPerCommand174) ? numOfRecordsLeft : _RecordsPerCommand174);
+                    RequestGetCachedPathStatisticsUpdate((numOfRecordsLeft < _RecordsPerCommand174) ? (byte)numOfRecordsLeft : _RecordsPerCommand174);
                     break;
 
                 // Final is reached only through Finished. It writes the list, stops progress,
