@@ -47,6 +47,7 @@ namespace DeviceDriver
         };
 
         private DateTime _progressStartTimeout = DateTime.Now;
+        private DateTime _pollDeadline = DateTime.Now;
         private bool _writeJoinKey = false;
 
         public CMethodWriteJoinKey(int attrid, CDataBase db, CProgress progress, Types.tMethodExecCallBack callBack)
@@ -176,6 +177,7 @@ namespace DeviceDriver
                             // Sets the deadline after which a code 9 poll response is counted as
                             // done.
                             _progressStartTimeout = DateTime.Now.AddSeconds(_WriteJoinToStatusDelay);
+                            _pollDeadline = _progressStartTimeout;
                             AddMethodTransaction(enumTLO.var_key_change_progress_processed.GetEnumDescription(), null, false);
                         }
                         else
@@ -196,7 +198,7 @@ namespace DeviceDriver
                         if (ResponseCode == 8)
                         { // Something went wrong with the command
                             _progressStartTimeout = DateTime.MinValue;
-                            joinDone = false;
+                            joinDone = DateTime.Now.CompareTo(_pollDeadline) > 0;
                         }
 
                         if (ResponseCode == 9)
