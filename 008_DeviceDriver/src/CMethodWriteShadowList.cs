@@ -141,8 +141,14 @@ namespace DeviceDriver
             RunNewState(MethodState.Final);
             break;
           }
-          // If the stored XML string is empty, _InstrumentList is not assigned by this call.
+          // If the stored XML string is empty, _InstrumentList is null after this call.
           GetBackupList();
+          if (_InstrumentList == null)
+          { // no list stored: nothing to write, the method ends with status error
+            MethodExecStatus = Types.eMethodExecStatus.Error;
+            RunNewState(MethodState.Final);
+            break;
+          }
           if (!InstrumentListCheck(_InstrumentList))
           {
             UserMessage("Can't write Shadow List with errors into the device. The process will be aborted|de|Fehlerhafte Shadowlist kann nicht in das Gerät geschrieben werden. Der Vorgang wird abgebrochen|jp|エラーがあるシャドーリストを、デバイスへ書き込むことができません。プロセスは中断されるでしょう。");
@@ -629,6 +635,7 @@ namespace DeviceDriver
     private void GetBackupList()
     {
       _CurrentIndex = 0;
+      _InstrumentList = null;
 
       // get Online shadow list and read XML
       if (ThisMethodIs(enumTLO.method_write_shadow_list_download))
