@@ -373,9 +373,9 @@ namespace DeviceDriver
                 textReader.Close();
             }
 
-            // Returns true only if the list is not empty and has at least one item.
+            // Returns true only if the list is not empty and has at least one item from the start index up.
             return bRv && _InstrumentList != null && _InstrumentList.List != null &&
-                   _InstrumentList.List.InstrumentItems != null && _InstrumentList.List.InstrumentItems.Length > 0;
+                   _InstrumentList.List.InstrumentItems != null && _InstrumentList.List.InstrumentItems.Length > _ciDeviceIndexStart;
 		}
 
 
