@@ -93,7 +93,7 @@ namespace IniFile
 
                if (bFileOk)
                {
-                  string sFile = System.Text.Encoding.UTF8.GetString(byFile);
+                  string sFile = System.Text.Encoding.GetEncoding(28591).GetString(byFile);
                   
                   // If the section header is missing, IndexOf returns -1 and i starts at the
                   // header length minus one.
