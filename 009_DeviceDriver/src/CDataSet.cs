@@ -103,8 +103,8 @@ namespace DeviceDriver
         private readonly global::DeviceDriver.CResponseCode _crc2InvSel = new global::DeviceDriver.CResponseCode(2, global::DeviceDriver.CResponseCode.enResponseAction.Error, "Wrong index position / Invalid choice in index position|de|Falsche Indexposition / Ungültige Auswahl in der Indexposition|fr|Mauvaise position d\'index / Choix incorrect dans la position d\'index|es|Posición del índice incorrecta / Opción de la posición del índice no válida|it|Posizione dell\'indice errata / Selezione della posizione dell\'indice non valida|jp|誤インデックス ポジション / インデックス ポジションの無効な選択");
         /// <summary>
         /// Code 2 has two entries. This one marks the code as Success and reuses the no-error text,
-        /// so a read answered with code 2 is taken as accepted rather than failed. _crc2InvSel
-        /// keeps the Error meaning for the write command.
+        /// but no command list uses it. _crc2InvSel
+        /// keeps the Error meaning for the read and write commands.
         /// </summary>
         private readonly global::DeviceDriver.CResponseCode _crc2InvSelAccepted = new global::DeviceDriver.CResponseCode(2, global::DeviceDriver.CResponseCode.enResponseAction.Success, "No command-specific errors|de|Keine befehlsspezifischen Fehler|fr|Pas d\'erreurs spécifiques à la commande|es|No ha ocurrido ningún error específico de comando|it|Nessun errore specifico di comando|jp|コマンド固有のエラー　無し");
         private readonly global::DeviceDriver.CResponseCode _crc2InvalidSelection = new global::DeviceDriver.CResponseCode(2, global::DeviceDriver.CResponseCode.enResponseAction.Error, "Invalid selection|de|Ungültige Auswahl|fr|Sélection incorrecte|es|Selección no válida|it|Selezione non valida|jp|無効な選択");
@@ -164,7 +164,7 @@ namespace DeviceDriver
             // ascending code number and holds each code at most once.
             _cCmd172RspCodes = new global::DeviceDriver.CResponseCode[]{
                 _crc0Succ,
-                _crc2InvSelAccepted,
+                _crc2InvSel,
                 _crc5TooFewData
             };
 
