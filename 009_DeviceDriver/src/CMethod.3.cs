@@ -1506,7 +1506,7 @@ namespace DeviceDriver
                         _bAllDevicesKnown = true;
                         _Progress.RangeStart(0, 100, _iCounter);
 
-                        _iCounter = 1;
+                        _iCounter = (cAttrVarValueNS as CAttrVarValueUInt2).GetValue();
                         ChangeState(enumMethodState.enMsStartupVoltagePollDevices);
                         AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_short_tag, _iCounter),
                             null, false);
@@ -2456,7 +2456,7 @@ namespace DeviceDriver
                             _db.GetTLOId(enumTLO.var_firmware_update_ftp_pwd));
                         string szFtpPwd = (cAttrVarValueFA as CAttrVarValuePassword).GetValueString().Trim();
 
-                        System.Text.RegularExpressions.Match myMatch = System.Text.RegularExpressions.Regex.Match(szFileUrl, @"^ftp://(\w+?)(/.+)$");
+                        System.Text.RegularExpressions.Match myMatch = System.Text.RegularExpressions.Regex.Match(szFileUrl, @"^ftp://([^/]+)(/.+)$");
 
                         bool bRetVal = myMatch.Success
                                         && myMatch.Groups.Count == 3;
