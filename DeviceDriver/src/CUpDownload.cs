@@ -920,6 +920,10 @@ namespace DeviceDriver
 			#endregion
 
 			//
+			if (_ProgressTimer != null)
+			{
+				_ProgressTimer.Dispose();
+			}
 			_ProgressTimer = new Timer(new TimerCallback(this.ProgressTimerTick), null, _ciProgressRefreshTime, _ciProgressRefreshTime);
 
 			//
