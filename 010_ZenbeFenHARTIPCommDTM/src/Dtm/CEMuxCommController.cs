@@ -469,7 +469,9 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 						}
 						else
 						{
-							// nothing to do, wait for more time to receive something...
+							// an incomplete response counts as a failed attempt
+							HandleFailedTransactionJob(TransJob, (int)CStdDriverJob.enumErrorCodes.DRIVER_ERROR_RECEIVE_TIMEOUT);
+							return;
 						}
 						break;
 					}
