@@ -907,11 +907,16 @@ namespace VALVABEX
 						// Get the object information in the grid.
 						CCustomGrid.GridItem gridItem = (CCustomGrid.GridItem)cell.Tag;
 
+						object oNewValue = ConvertCellValue(cell, this._customGrid.Columns[gridItem.Column].Type);
+
 						// Disable the observer
-						this.EnableCellValueObserver(gridItem.Column, gridItem.Row, false);
+						if (oNewValue != null)
+						{
+							this.EnableCellValueObserver(gridItem.Column, gridItem.Row, false);
+						}
 
 						// It stores the change value.
-						this._aoChangedVariables[gridItem.Column, gridItem.Row] = ConvertCellValue(cell, this._customGrid.Columns[gridItem.Column].Type);
+						this._aoChangedVariables[gridItem.Column, gridItem.Row] = oNewValue;
 
 						// Raise the event "CellValueEntered"
 						this.CellValueEntered(cell);
@@ -922,6 +927,11 @@ namespace VALVABEX
 					catch (FormatException)
 					{
 						// Restore the value automatically if value from the user is incorredt.
+						cell.Text = _strValueBeforeEdit;
+					}
+					catch (OverflowException)
+					{
+						// Restore the value automatically if value from the user is out of range.
 						cell.Text = _strValueBeforeEdit;
 					}
 
@@ -1131,8 +1141,12 @@ namespace VALVABEX
 
 				case CCustomGrid.ColumnType.Enum:
 				case CCustomGrid.ColumnType.EnumTextBox:
-					// Enum keys are cast to byte, so a key of -1 (no selection) wraps around to
-					// 255.
+					// Enum keys are cast to byte. A key of -1 (no selection) is rejected as
+					// invalid input.
+					if (((IKeyValueBox)control).SelectedKey < 0)
+					{
+						throw new FormatException();
+					}
 					oValue = (byte)((IKeyValueBox)control).SelectedKey;
 					break;
 			}
