@@ -26,8 +26,8 @@ namespace VALVABEX
         public CKeyValueCheckedComboBox() : base()
         {
             this._alItems = new ArrayList();
-            // The list is bound once here. Items added to the ArrayList later are not announced to
-            // the binding.
+            // The list is bound here. Items added to the ArrayList later are not announced to
+            // the binding, so AddItem and ClearItems rebind it.
             this.DataSource = this._alItems;
             this.DisplayMember = "Value";
             this.ValueMember = "Key";
@@ -62,6 +62,18 @@ namespace VALVABEX
         {
             // Add an item to be registered to the list.
             this._alItems.Add(new DictionaryEntry(iKey, strValue));
+            this.RebindItems();
+        }
+
+        /// <summary>
+        /// Rebinds the items list so the control shows its current contents.
+        /// </summary>
+        private void RebindItems()
+        {
+            this.DataSource = null;
+            this.DataSource = this._alItems;
+            this.DisplayMember = "Value";
+            this.ValueMember = "Key";
         }
 
         /// <summary>
@@ -70,6 +82,7 @@ namespace VALVABEX
         public void ClearItems()
         {
             this._alItems.Clear();
+            this.RebindItems();
         }
 
         /// <summary>
