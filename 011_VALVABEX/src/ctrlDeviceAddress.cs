@@ -773,7 +773,8 @@ namespace VALVABEX
                     SetPollingAddressStatus(enumState.Idle);
 
                     // update the cached polling adddress value
-                    gridData[_lastSelectedColumn, CCOL_ADDRESS] = (string)_lastTextEditorValue;
+                    if (_lastTextEditorValue != null)
+                        gridData[_lastSelectedColumn, CCOL_ADDRESS] = (string)_lastTextEditorValue;
                     
                     // clear the change flag of the button
                     SetChanged(false);
