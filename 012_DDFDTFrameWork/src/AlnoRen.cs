@@ -649,8 +649,19 @@ namespace DDFDTFrameWork
 			// does nothing once disposed.
 			if (!IsDisposed)
 			{
-				NewState(enumState.SendRequest);
-				SendRequest(false);
+				try
+				{
+					NewState(enumState.SendRequest);
+					SendRequest(false);
+				}
+				catch (NullReferenceException)
+				{
+					// Dispose may have run after the check above and nulled the manager.
+					if (!IsDisposed)
+					{
+						throw;
+					}
+				}
 			}
 		}
 
