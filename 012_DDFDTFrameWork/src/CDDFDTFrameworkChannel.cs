@@ -867,9 +867,9 @@ namespace DDFDTFrameWork
                 {
                     byte[] newCmdData = null;
                     rval = ((DDFDTFrameWorkComm)CommModule).HARTAddTransaction((long)COMMAND_CODE.HART_SCAN_CMD, newCmdData, this);
-                    // The pending flag is set even when adding the transaction failed, so a failed
-                    // start blocks later scans until a scan response clears the flag.
-                    _isScanpending = true;
+                    // The pending flag is set only when the transaction was added, so a failed
+                    // start does not block later scans.
+                    _isScanpending = rval;
                 }
                 Tracer.TraceOut();
             }
