@@ -65,10 +65,13 @@ namespace DDFDTFrameWork
 			try
 			{
 				Tracer.TraceIn();
-				CWHARTDRDeviceHandler dh = GetHandler(TInfo);
-				if (dh != null)
+				lock (m_SubDeviceList.SyncRoot)
 				{
-					bRet = dh.AddTransaction(TInfo);
+					CWHARTDRDeviceHandler dh = GetHandler(TInfo);
+					if (dh != null)
+					{
+						bRet = dh.AddTransaction(TInfo);
+					}
 				}
 				Tracer.TraceOut();
 			}
@@ -284,6 +287,10 @@ namespace DDFDTFrameWork
 				enumFrmRetryCommand cmd;
 				lock(m_FrmRetryCommands.SyncRoot)
 				{
+					if (m_FrmRetryCommands.Count == 0)
+					{
+						continue;
+					}
 					cmd = (enumFrmRetryCommand)m_FrmRetryCommands.Dequeue();
 				}
 				switch (cmd)
@@ -315,10 +322,13 @@ namespace DDFDTFrameWork
 						}
 						goto case enumFrmRetryCommand.Dispose;
 					case enumFrmRetryCommand.Dispose:
-						if (m_FrmRetry != null)
+						lock (m_FrmRetryThreadTrigger)
 						{
-							m_FrmRetry.Dispose();
-							m_FrmRetry = null;
+							if (m_FrmRetry != null)
+							{
+								m_FrmRetry.Dispose();
+								m_FrmRetry = null;
+							}
 						}
 						break;
 				}
