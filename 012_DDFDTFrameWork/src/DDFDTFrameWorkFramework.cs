@@ -573,7 +573,7 @@ namespace DDFDTFrameWork
 					#endregion
 
 					#region length of embedded request data OK ?
-					if (hinfo.DataRequest.Length < 10 + hinfo.DataRequest[10])
+					if (hinfo.DataRequest.Length < 11 + hinfo.DataRequest[10])
 					{
 						SetErrorMsg(labelPool.Text(enumTLO.label_fw_invalid_request_length));
 						return;
@@ -588,6 +588,11 @@ namespace DDFDTFrameWork
 					m_EmbeddedAddress[3] = hinfo.DataRequest[7];
 					m_EmbeddedAddress[4] = hinfo.DataRequest[8];
 				}
+				else
+				{
+					m_EmbeddedAddress = new byte[1];
+					m_EmbeddedAddress[0] = hinfo.DataRequest[4];
+				}
 
 				m_IOCard = hinfo.DataRequest[0];
 				m_Channel = hinfo.DataRequest[1];
@@ -597,7 +602,7 @@ namespace DDFDTFrameWork
 				m_EmbeddedRequestData = new byte[hinfo.DataRequest[5 + m_EmbeddedAddress.Length]];
 				for (int i = 0; i < m_EmbeddedRequestData.Length; i++)
 				{
-					m_EmbeddedRequestData[i] = hinfo.DataRequest[5 + m_EmbeddedAddress.Length + i];
+					m_EmbeddedRequestData[i] = hinfo.DataRequest[6 + m_EmbeddedAddress.Length + i];
 				}
 			}
 		}
@@ -1091,7 +1096,7 @@ namespace DDFDTFrameWork
 									#endregion
 								}
 
-								if(gotoerror == false)
+								if(gotoerror == true)
 								{
 									this.ReadEntry();
 								}
@@ -1115,6 +1120,7 @@ namespace DDFDTFrameWork
                                             this.m_Channel.AcceptConnectRequest(item.ConnectInfo);
                                         }
 									}
+									this.SetState(enumConnectHelperState.Idle);
 								}
 							}
 							#endregion
