@@ -399,6 +399,8 @@ namespace DDFDTFrameWork
 				//yes we whant this dead, because it could be a respons 
 				//using the same invokeid than the original request, then
 				//both would be lost . . .
+				m_FlushDRCount = 0;
+				_iDRdeadCount = 0;
 				Remove(oRequest);
 			}
 
