@@ -628,13 +628,13 @@ namespace DDFDTFrameWork
                 sb.Append("\" deviceTypeId=\"");
                 sb.Append((cmd75.DeviceTypeId & 0xff).ToString());
                 sb.Append("\" address1=\"");
-                // The three long-address bytes are written low byte first from DeviceId. Example:
-                // 0x0A0B0C gives address1 12, address2 11, address3 10.
-                sb.Append((cmd75.DeviceId & 0xff).ToString());
+                // The three long-address bytes are written high byte first from DeviceId. Example:
+                // 0x0A0B0C gives address1 10, address2 11, address3 12.
+                sb.Append(((cmd75.DeviceId >> 16) & 0xff).ToString());
                 sb.Append("\" address2=\"");
                 sb.Append(((cmd75.DeviceId >> 8) & 0xff).ToString());
                 sb.Append("\" address3=\"");
-                sb.Append(((cmd75.DeviceId >> 16) & 0xff).ToString());
+                sb.Append((cmd75.DeviceId & 0xff).ToString());
                 sb.Append("\" />");
                 sb.Append("</fdthartdevice:HARTDevice>\n");
             }

@@ -90,11 +90,11 @@ namespace DDFDTFrameWork
                 // example, 0x4A >> 3 gives 9.
                 m_HardwareRevision = hinfo.DataResponse[7] >> 3;
                 m_Flags = hinfo.DataResponse[8];
-                // The three id bytes are padded with a zero high byte to form a four-byte integer.
-                // BitConverter follows machine byte order, so on little-endian systems byte 9 is
-                // the least significant; for example, bytes 01 02 03 give 0x030201.
-                byte[] letzte3 = { hinfo.DataResponse[9], hinfo.DataResponse[10], hinfo.DataResponse[11], 0 };
-                m_DeviceId = BitConverter.ToInt32(letzte3, 0);
+                // The three id bytes are combined into an integer with a zero high byte.
+                // Byte 9 is the most significant, whatever the machine byte order; for example,
+                // bytes 01 02 03 give 0x010203.
+                byte[] letzte3 = { hinfo.DataResponse[9], hinfo.DataResponse[10], hinfo.DataResponse[11] };
+                m_DeviceId = (letzte3[0] << 16) | (letzte3[1] << 8) | letzte3[2];
             }
         }
 
