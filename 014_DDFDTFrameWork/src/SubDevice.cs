@@ -27,10 +27,10 @@ namespace DDFDTFrameWork
             b1 |= 0x80;
             m_longAdress[0] = b1;
             m_longAdress[1] = (byte)(cmd75.DeviceTypeId & 0xff);
-            // Device id goes in least significant byte first: 0x123456 gives 56, 34, 12.
-            m_longAdress[2] = (byte)(cmd75.DeviceId & 0xff);
+            // Device id goes in most significant byte first: 0x123456 gives 12, 34, 56.
+            m_longAdress[2] = (byte)((cmd75.DeviceId >> 16) & 0xff);
             m_longAdress[3] = (byte)((cmd75.DeviceId >> 8) & 0xff);
-            m_longAdress[4] = (byte)((cmd75.DeviceId >> 16) & 0xff);
+            m_longAdress[4] = (byte)(cmd75.DeviceId & 0xff);
         }
 
         public HARTCmd75 InfoCmd
