@@ -50,7 +50,7 @@ namespace PrireLin.Tools.NetworkClasses {
 				this.maskBytes = EmptyIPv4Mask.maskBytes;
 				return;
 			}
-			byte[] maskBytes = IPAddress.Parse(subnetMaskString);
+			byte[] maskBytes = Parse(subnetMaskString);
 			if (maskBytes == null)
 				throw new ArgumentException("Parameter has an invalid format!", "subnetMaskString");
 			if (!Validate(maskBytes))
