@@ -132,7 +132,7 @@ namespace PfdcpTool
         string dhcpState  = null;
 
         // get all arguments
-        for (int opt = 1; opt < args.Length -1; opt += 2)
+        for (int opt = 1; opt < args.Length -1 || (opt == args.Length -1 && args[opt].ToLowerInvariant() == "-devsingle"); opt += 2)
         {
           switch (args[opt].ToLowerInvariant())
           {
@@ -240,10 +240,9 @@ namespace PfdcpTool
 
       pfdcpClient.Close();
 
-      // When scanResponse is null this test is false, so the table or detailed branch below runs
-      // and dereferences scanResponse.
-      if (scanResponse != null
-       && scanResponse.Responses.Count == 0)
+      // A missing response is treated the same as a scan that found no devices.
+      if (scanResponse == null
+       || scanResponse.Responses.Count == 0)
       {
         Console.WriteLine("No PFDCP devices found");
       }
@@ -747,16 +746,15 @@ namespace PfdcpTool
           // check mac or IP addresses
           foreach (PfdcpResponseFrame resp in scanResponse.Responses)
           {
-            // The loop stops at the first device that matches, so deviceResponses holds at most
-            // one entry and the "multiple devices" branch below can only be reached through the
-            // single-device case.
+            // Every device that matches is collected, so the "multiple devices" branch below
+            // reports a MAC or IP that is shared by more than one device.
             if (devMacAddress.HasValue)
             {
               PfdcpVarMacAddress pfdcpMacAddress = resp.PfdcpFrame.GetVariable<PfdcpVarMacAddress>(PfdcpKeys.Ethernet.MacAddress());
               if (pfdcpMacAddress != null && pfdcpMacAddress.Value == devMacAddress.Value)
               {
                 deviceResponses.Add(resp);
-                break;
+                continue;
               }
             }
             // A device matches by IP either through its reported configured address or through the
@@ -767,12 +765,12 @@ namespace PfdcpTool
               if (pfdcpipAddress != null && pfdcpipAddress.Value == devIpAddress.Value)
               {
                 deviceResponses.Add(resp);
-                break;
+                continue;
               }
               else if (new PrireLin.Tools.NetworkClasses.IPAddress(resp.RemoteEndPoint.Address) == devIpAddress.Value)
               {
                 deviceResponses.Add(resp);
-                break;
+                continue;
               }
             }
           }
