@@ -170,7 +170,7 @@ namespace DeviceDriver
 					bHandleSignal = false;
 
 					// last signal isnt idle, pause exeuction for saving timeing
-					if (State != enFsmState.idle)
+					if (State != enFsmState.idle && _bExecutionPaused==false)
 					{
 						_bExecutionPaused = true;
 						_LastSignal = enFsmSignal.stopObserve;

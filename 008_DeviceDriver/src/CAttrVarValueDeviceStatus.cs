@@ -233,7 +233,7 @@ namespace DeviceDriver
 					bAllow = false;
 
 					// Store as last state if not at idle state
-					if (State != enFsmState.idle)
+					if (State != enFsmState.idle && _bExecutionPaused==false)
 					{
 						_bExecutionPaused = true;
 						_LastSignal = enFsmSignal.stopObserve;

@@ -185,7 +185,7 @@ namespace DeviceDriver
 				{
 					bExecute = false;
 
-					if (State != enFsmState.idle)
+					if (State != enFsmState.idle && _bExecutionPaused==false)
 					{
 						_bExecutionPaused = true;
 

@@ -172,7 +172,7 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                 if (signal == enFsmSignal.stopObserve)
                 {
                     bDoIt = false;
-                    if (this.State != enFsmState.idle)
+                    if (this.State != enFsmState.idle && !this._bExecutionPaused)
                     {
                         this._bExecutionPaused = true;
                         this._LastSignal = enFsmSignal.stopObserve;
