@@ -467,11 +467,10 @@ namespace DeviceDriver    //<DevDriverNameSpace>
                                 //Some devices query response data  more than 45 bytes  also device may have  neighbors < 5
                                 CAttrVarValueOctetString cmdData = DataBase.GetAttrVarValue( eOnOfflineIdx.online, DataBase.GetTLOId(enumTLO.var_response175.ToString())) as CAttrVarValueOctetString;
                                 byte[] respData = cmdData.GetValueBytes();
-                                // A failed call still counts as a reply when at least 45 bytes
-                                // came back, because byte 44 (the neighbour count) is the highest
-                                // offset read below. For example, a 45-byte reply with an error
-                                // code is still parsed.
-                                if (!bResult && respData.Length < 45)
+                                // A failed call, or a reply shorter than 45 bytes (byte 44, the
+                                // neighbour count, is the highest offset read below), marks the
+                                // device as failed; only a successful, long enough reply is parsed.
+                                if (!bResult || respData.Length < 45)
                                 {
                                     // This device has failed, but we won't stop reading from the other devices. Mark it accordingly
                                     ErrorType device = new ErrorType();

@@ -143,8 +143,8 @@ namespace DeviceDriver
                     if (ComSuccess && ResponseCode == 0)
                     {
                         byte[] response = GetValueByteArray(Types.eOnOfflineIdx.online, enumTLO.var_response175);
-                        // The guard allows 44 bytes, yet response[44] below needs 45 bytes.
-                        if (response.Length >= 44)
+                        // response[44] below needs 45 bytes.
+                        if (response.Length >= 45)
                         {
                             // Only parent devices have access to cached device specifics.
                             Device device = _deviceList.DeviceList.Device[_currentDeviceIndex];
