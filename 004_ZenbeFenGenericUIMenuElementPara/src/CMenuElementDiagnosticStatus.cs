@@ -482,6 +482,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                     {
                         Log.Error(null, string.Format("Entering to object {0}.{1} is cancelled.", _strParentMenuName, _strParameterName));
 
+                        if((ViewContainer != null) && !BelongsToEditDisplay)
+                        {
+                            CSdkAsyncStatusHelper.ExitMenu(ViewContainer.SDKManager, SdkAccessType, _strParentMenuName, null, null, this);
+                        }
                         _bEditSequenceRunning = false;
 
                         break;
@@ -507,6 +511,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
                     {
                         Log.Error(null, string.Format("Failed to enter object {0}.{1}.", _strParentMenuName, _strParameterName), new Exception(pSdkAsyncStatus.ErrorInformation));
 
+                        if((ViewContainer != null) && !BelongsToEditDisplay)
+                        {
+                            CSdkAsyncStatusHelper.ExitMenu(ViewContainer.SDKManager, SdkAccessType, _strParentMenuName, null, null, this);
+                        }
                         _bEditSequenceRunning = false;
 
                         break;
