@@ -220,8 +220,7 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 			{
 				case Keys.Enter:
 					// Enter opens the edit display directly instead of going to default dialog
-					// handling; this works in every mode, because the handler does not check the
-					// mode.
+					// handling; the handler refuses it while the editor is read-only.
 					this.OnShowEditDisplay_ButtonClick(this.Editor, System.EventArgs.Empty);
 					return true;
 			}
@@ -429,8 +428,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter
 		private void OnShowEditDisplay_ButtonClick(object sender, System.EventArgs e)
 		{
 			// The opened flag is set only when the start succeeds, so a second press while the
-			// start is still pending is not blocked here.
-			if ((ViewContainer != null) && (!_bEditDisplayOpened))
+			// start is still pending is not blocked here. A read-only editor opens nothing, for a
+			// click as well as for Enter.
+			if ((ViewContainer != null) && (!_bEditDisplayOpened) && (null != this.Editor) && !this.Editor.ReadOnly)
 			{
 				this._bEditSequenceRunning = true;
 
