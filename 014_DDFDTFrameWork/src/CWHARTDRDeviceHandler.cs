@@ -503,12 +503,14 @@ namespace DDFDTFrameWork
 					}
 				}
 
-				if(null != hinfoFirst)
+				// Dispose may run after the check above and null the manager, so it is read once.
+				CWHARTTransactionManagerFDTDR transactionMgr = _TransactionMgr;
+				if((null != hinfoFirst) && (null != transactionMgr))
 				{
 					bool	bErrorInform	= true;
-					if(null != _TransactionMgr.FdtCommunication)
+					if(null != transactionMgr.FdtCommunication)
 					{
-						bErrorInform = !_TransactionMgr.FdtCommunication.TransactionRequest
+						bErrorInform = !transactionMgr.FdtCommunication.TransactionRequest
 							(hinfoFirst.InvokeID, hinfoFirst.FieldbusFrameRequest);
 					}
 
@@ -520,7 +522,7 @@ namespace DDFDTFrameWork
 						strResponse += "<fdt:CommunicationError communicationError=\"timeout\" tag=\"\" />";
 						strResponse += "</FDT>";
 
-						_TransactionMgr.OnTransactionResponse (hinfoFirst.InvokeID, strResponse);
+						transactionMgr.OnTransactionResponse (hinfoFirst.InvokeID, strResponse);
 					}
 				}
 			} //not disposing
