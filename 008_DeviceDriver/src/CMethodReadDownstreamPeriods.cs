@@ -231,6 +231,7 @@ namespace DeviceDriver
         private bool ReadInstrumentList()
         {
             bool retVal = true;
+            _InstrumentList = null;
             string listString = this.GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
             if (listString == null || listString == string.Empty)
             {

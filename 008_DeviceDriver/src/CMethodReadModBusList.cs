@@ -180,6 +180,7 @@ namespace DeviceDriver
         private bool ReadInstrumentList()
         {
             bool bRetVal = true;
+            _InstrumentList = null;
             string encodedXml = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
             if (encodedXml == null || encodedXml == String.Empty)
             {

@@ -248,6 +248,7 @@ namespace DeviceDriver
         private bool ReadInstrumentList()
         {
             bool Result = true;
+            _InstrumentList = null;
             string xmlString = GetValueString(Types.eOnOfflineIdx.online, enumTLO.var_instrument_item_list, null);
 
             if ((xmlString == null) || (xmlString == string.Empty))
