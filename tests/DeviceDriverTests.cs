@@ -241,6 +241,18 @@ namespace Tests
         }
 
         [Fact]
+        public void MacAddressShowsTheSixBytesAfterTheResponseCodeAndStatus()
+        {
+            _host.Responses[155] = new byte[] { 0, 0, 1, 2, 3, 4, 0xAB, 6 };
+            ManualResetEvent answered = new ManualResetEvent(false);
+
+            CAttrVarValue mac = ReadOnline("var_mac_address", answered);
+
+            Assert.True(answered.WaitOne(5000));
+            Assert.Equal("01:02:03:04:AB:06", mac.GetValueString());
+        }
+
+        [Fact]
         public void TriggeredObserverGetsTheReadValueOnce()
         {
             byte[] response = new byte[2 + 32];

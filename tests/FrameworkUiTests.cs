@@ -87,5 +87,16 @@ namespace Tests
 
             Assert.True(module.IsDisposed);
         }
+
+        [Fact]
+        public void ModuleHandsOutItsInterfaceAgainAfterTheHostDisconnects()
+        {
+            using (Module module = new Module())
+            {
+                Assert.NotNull(module.GetSDKModuleInterface());
+                module.QueryDisconnect();
+                Assert.NotNull(module.GetSDKModuleInterface());
+            }
+        }
     }
 }

@@ -181,6 +181,7 @@ namespace Tests
             Assert.Contains("LongTag=\"MOD-3\"", kpi);
             Assert.Contains("Xcoordinate=\"1\" Ycoordinate=\"2\" Zcoordinate=\"3\"", kpi);
             Assert.Contains("Reliability=\"100\"", kpi);
+            Assert.Matches("LongTag=\"MOD-4\"[^>]*><KPIList [^>]*Reliability=\"100\"", kpi);
             Assert.Equal(3, this.Commands().Count(c => c == 176));
         }
 
@@ -323,6 +324,9 @@ namespace Tests
             Assert.Contains("IOCard=\"3\" Channel=\"1\" CommunicationStatus=\"0\" ManufacturerId=\"0\"", list);
             Assert.Contains("LongTag=\"MOD-3B\"", list);
             Assert.DoesNotContain("MOD-4", list);
+
+            this.Step("set", "var_instrument_item_list", "", "online");
+            Assert.Equal("method method_write_shadow_list: Error", this.Step("method", "method_write_shadow_list"));
         }
 
         [Fact]

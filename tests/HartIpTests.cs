@@ -258,6 +258,36 @@ namespace Tests
         }
 
         [Fact]
+        public void TransactionWithATruncatedReplyIsAnsweredWithACommunicationError()
+        {
+            using (FakeHartIpDevice device = new FakeHartIpDevice(request =>
+            {
+                byte[] pdu = request.Skip(8).ToArray();
+                if (request[2] != 3)
+                {
+                    return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), 0) };
+                }
+                byte[] reply = pdu[0] == 0x02
+                    ? FakeHartIpDevice.HartFrame(new byte[] { 0x06, pdu[1], pdu[2], 14, 0, 0 }.Concat(Cmd0Data).ToArray())
+                    : pdu.Take(7).Concat(new byte[] { 4, 0, 0x10, 0x12 }).Select((b, i) => i == 0 ? (byte)0x86 : b).ToArray();
+                return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), reply) };
+            }))
+            {
+                CEMuxCommMain dtm = StartDtm();
+                IFdtCommunication channel = (IFdtCommunication)((IDtmChannel)dtm).GetChannels()[0];
+                ChildCallback child = new ChildCallback();
+                Assert.True(channel.ConnectRequest(child, "1", CEMuxCommMain._HartIpProtocolId,
+                    "<FDT " + HartCommNs + "><ConnectRequest ipAddress=\"127.0.0.1\" port=\"" + device.Port + "\" shortAddress=\"0\"/></FDT>"));
+                string commRef = child.Next("ConnectResponse").GetAttribute("communicationReference");
+
+                Assert.True(channel.TransactionRequest("2", "<FDT " + HartCommNs + "><DataExchangeRequest communicationReference=\"" + commRef
+                    + "\" commandNumber=\"1\"><fdt:CommunicationData byteArray=\"0A0B\"/></DataExchangeRequest></FDT>"));
+                child.Next("CommunicationError");
+                ((IDtm)dtm).ReleaseDtm();
+            }
+        }
+
+        [Fact]
         public void ConnectToASilentDeviceIsAnsweredWithACommunicationError()
         {
             using (FakeHartIpDevice device = new FakeHartIpDevice(request => new byte[0][]))

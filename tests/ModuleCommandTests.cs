@@ -230,7 +230,7 @@ namespace Tests
         }
 
         /// <summary>The update file from an FTP server (pyftpdlib, Debian's python3-pyftpdlib) on this machine's port 21
-        /// with a user of the test's own: a wrong password ends with the server's refusal, the right one updates.</summary>
+        /// with a user of the test's own: a wrong password ends with the server's refusal, the right one (host named by its IP) updates.</summary>
         [Fact]
         public void TheFirmwareUpdateFetchesTheFileFromAnFtpServer()
         {
@@ -253,6 +253,7 @@ namespace Tests
                     this.Step(this.module, "method", "method_update_firmware");
                     this.Seen("Failed to login to FTP server:530 ");
                     this.Step(this.module, "set", "var_firmware_update_ftp_pwd", "fw-secret", "online");
+                    this.Step(this.module, "set", "var_firmware_update_file_ftp_url", "ftp://127.0.0.1/fw/iomodule_010000-0100.hex", "online");
                     this.Step(this.module, "method", "method_update_firmware");
                     this.Seen("Software update succeeded.");
                     this.DeviceSaw("module MOD-3 command 112 [81-00-10-01-00-00-40-41-42-43-44-45-46-47-48-49-4A-4B-4C-4D-4E-4F]");

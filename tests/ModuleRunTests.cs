@@ -136,7 +136,9 @@ namespace Tests
         public void TheChannelScanFindsTheDeviceOnItsChannelAndNoneOnAnEmptyOne()
         {
             this.AddModuleOnline();
-            Assert.Contains("<ScanIdentification ", this.frame.Scan(this.frame.Channel(this.module, "Channel 1"), ChildDevice.HartProtocolId, 30000));
+            string scan = this.frame.Scan(this.frame.Channel(this.module, "Channel 1"), ChildDevice.HartProtocolId, 30000);
+            Assert.Contains("<ScanIdentification ", scan);
+            Assert.Contains("ident:deviceID=\"66\"", scan);
             Assert.DoesNotContain("<ScanIdentification ", this.frame.Scan(this.frame.Channel(this.module, "Channel 2"), ChildDevice.HartProtocolId, 30000));
         }
 

@@ -19,6 +19,7 @@ namespace Tests
         public void SubnetMaskParsesAndFormatsAndRejectsNonContiguousMask()
         {
             Assert.Equal("255.255.240.0", new SubnetMask("255.255.240.0").ToString());
+            Assert.Equal("FFFF:FF00:0000:0000:0000:0000:0000:0000", new SubnetMask("24").ToString());
             Assert.Throws<ArgumentException>(() => new SubnetMask("255.0.255.0"));
         }
 

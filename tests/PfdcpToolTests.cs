@@ -141,6 +141,19 @@ namespace Tests
             {
                 Assert.Equal(0, Run(out string output, "-cfgdev", "-devsingle", "-dhcp", "1"));
                 Assert.Contains("DHCP enabled:     True", output);
+                Assert.Equal(0, Run(out output, "-cfgdev", "-dhcp", "0", "-devsingle"));
+                Assert.Contains("DHCP enabled:     False", output);
+            }
+        }
+
+        [Fact]
+        public void ConfiguringAnIpThatTwoDevicesReportNamesBothAndChangesNone()
+        {
+            using (new Device("127.0.0.21", Mac1))
+            using (new Device("127.0.0.22", Mac2, "--addr 127.0.0.21"))
+            {
+                Assert.Equal(-2, Run(out string output, "-cfgdev", "-devip", "127.0.0.21", "-dhcp", "1"));
+                Assert.Contains("Found multiple devices which match the passed critera (MAC or IP):", output);
             }
         }
 

@@ -139,6 +139,15 @@ namespace Tests
                 method.PerformClick();
                 Application.DoEvents();
                 Assert.Contains("ExecuteMenuObject menu_settings.method_reset", host.Calls);
+                CMenuElementMethod methodRow = All(display).OfType<CMenuElementMethod>().Single();
+                methodRow.Mode = EnumDeviceParameterMode.Editable;
+                methodRow.Mode = EnumDeviceParameterMode.ReadOnly;
+                Assert.False(method.Enabled);
+                int executed = host.Calls.Count(c => c == "ExecuteMenuObject menu_settings.method_reset");
+                typeof(CMenuElementMethod).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(methodRow, new object[] { Keys.Enter });
+                Application.DoEvents();
+                Assert.Equal(executed, host.Calls.Count(c => c == "ExecuteMenuObject menu_settings.method_reset"));
 
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 Assert.Equal("menu_identification", view.SelectedMenuName);
