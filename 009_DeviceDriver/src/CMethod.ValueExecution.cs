@@ -8,7 +8,7 @@ namespace DeviceDriver
     /// </summary>
     public partial class CMethod : SDKTYPELIBLib.ISDKAsyncStatus
     {
-#if CMETHOD2_OLD_STATES // an older copy of CMethod.5.cs's enumMethodState, which is the one built
+#if OLD_METHOD_STATES // an older copy of CMethod.StatesAndHelpers.cs's enumMethodState, which is the one built
         private enum enumMethodState
         {
             enMsIdle,
