@@ -288,7 +288,7 @@ namespace Tests
         }
 
 
-        // 008's list methods (issue 24): the list as 012's screens set it, run, read back from the gateway.
+        // 008's list methods: the list as 012's screens set it, run, read back from the gateway.
         private const string ListHead = "<InstrumentItemList xmlns=\"http://tempuri.org/controllist.xsd\"><InstrumentItems IOCard=\"251\" Channel=\"0\" ExpandedDeviceTypeCode=\"24020\" DeviceId=\"55\" LongTag=\"GW-37\"/>";
 
         [Fact]

@@ -4378,8 +4378,8 @@ namespace DeviceDriver
 			       new CResponseCode []{
 				       _crc0Succ,
 				       _crc5TooFewData,
-				       _crc16AccRestr, // new addition to mantis issue 8135
-				       _crc65KeyChange, // new addition to mantis issue 8135
+				       _crc16AccRestr,
+				       _crc65KeyChange,
 			       });           
 
 			#region Command 773-776
