@@ -93,8 +93,7 @@ namespace DDFDTFrameWork
                 // The three id bytes are combined into an integer with a zero high byte.
                 // Byte 9 is the most significant, whatever the machine byte order; for example,
                 // bytes 01 02 03 give 0x010203.
-                byte[] letzte3 = { hinfo.DataResponse[9], hinfo.DataResponse[10], hinfo.DataResponse[11] };
-                m_DeviceId = (letzte3[0] << 16) | (letzte3[1] << 8) | letzte3[2];
+                m_DeviceId = (hinfo.DataResponse[9] << 16) | (hinfo.DataResponse[10] << 8) | hinfo.DataResponse[11];
             }
         }
 
