@@ -216,21 +216,29 @@ namespace Tests
             ((IDtm)dtm).ReleaseDtm();
         }
 
-        [Fact]
-        public void ChildConnectsTransactsAndDisconnectsThroughTheChannel()
+        /// <summary>A device that answers the session messages, command 0 (short frame) with Cmd0Data and any
+        /// other command (long frame, PDU without delimiter) with what <paramref name="reply"/> makes of its PDU.</summary>
+        private static FakeHartIpDevice DeviceAnswering(Func<byte[], byte[]> reply)
         {
-            using (FakeHartIpDevice device = new FakeHartIpDevice(request =>
+            return new FakeHartIpDevice(request =>
             {
                 byte[] pdu = request.Skip(8).ToArray();
                 if (request[2] != 3)
                 {
                     return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), 0) };
                 }
-                byte[] reply = pdu[0] == 0x02
+                byte[] frame = pdu[0] == 0x02
                     ? FakeHartIpDevice.HartFrame(new byte[] { 0x06, pdu[1], pdu[2], 14, 0, 0 }.Concat(Cmd0Data).ToArray())
-                    : FakeHartIpDevice.HartFrame(pdu.Take(7).Concat(new byte[] { 4, 0, 0x10, 0x12, 0x34 }).ToArray().Select((b, i) => i == 0 ? (byte)0x86 : b).ToArray());
-                return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), reply) };
-            }))
+                    : reply(pdu);
+                return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), frame) };
+            });
+        }
+
+        [Fact]
+        public void ChildConnectsTransactsAndDisconnectsThroughTheChannel()
+        {
+            using (FakeHartIpDevice device = DeviceAnswering(pdu =>
+                FakeHartIpDevice.HartFrame(pdu.Take(7).Concat(new byte[] { 4, 0, 0x10, 0x12, 0x34 }).ToArray().Select((b, i) => i == 0 ? (byte)0x86 : b).ToArray())))
             {
                 CEMuxCommMain dtm = StartDtm();
                 IFdtCommunication channel = (IFdtCommunication)((IDtmChannel)dtm).GetChannels()[0];
@@ -260,18 +268,8 @@ namespace Tests
         [Fact]
         public void TransactionWithATruncatedReplyIsAnsweredWithACommunicationError()
         {
-            using (FakeHartIpDevice device = new FakeHartIpDevice(request =>
-            {
-                byte[] pdu = request.Skip(8).ToArray();
-                if (request[2] != 3)
-                {
-                    return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), 0) };
-                }
-                byte[] reply = pdu[0] == 0x02
-                    ? FakeHartIpDevice.HartFrame(new byte[] { 0x06, pdu[1], pdu[2], 14, 0, 0 }.Concat(Cmd0Data).ToArray())
-                    : pdu.Take(7).Concat(new byte[] { 4, 0, 0x10, 0x12 }).Select((b, i) => i == 0 ? (byte)0x86 : b).ToArray();
-                return new[] { FakeHartIpDevice.Response(request, FakeHartIpDevice.Sequence(request), reply) };
-            }))
+            using (FakeHartIpDevice device = DeviceAnswering(pdu =>
+                pdu.Take(7).Concat(new byte[] { 4, 0, 0x10, 0x12 }).Select((b, i) => i == 0 ? (byte)0x86 : b).ToArray()))
             {
                 CEMuxCommMain dtm = StartDtm();
                 IFdtCommunication channel = (IFdtCommunication)((IDtmChannel)dtm).GetChannels()[0];
