@@ -1506,7 +1506,6 @@ namespace DeviceDriver
                         _bAllDevicesKnown = true;
                         _Progress.RangeStart(0, 100, _iCounter);
 
-                        _iCounter = (cAttrVarValueNS as CAttrVarValueUInt2).GetValue();
                         ChangeState(enumMethodState.enMsStartupVoltagePollDevices);
                         AddMethodTransaction(CConsts.GetEnumDescription(enumTLO.var_sub_device_short_tag, _iCounter),
                             null, false);
