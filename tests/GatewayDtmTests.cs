@@ -346,6 +346,7 @@ namespace Tests
             _frame.Dtms["Module-1"] = new SlotModule();
             _frame.Children["Gateway/Slot 3"] = new[] { "Module-1" };
             Assert.True(((IDtm)_dtm).Config(""));
+            Assert.True(((IDtm)_dtm).Config("")); // again, as the frame sends on a change of user
             Types.tAttributeFlags attrFlags;
             Types.tParamFlags paramFlags;
             DeviceDriverAccess.IDeviceDriver driver = _dtm.DeviceDriver;

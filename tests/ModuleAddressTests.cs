@@ -32,6 +32,7 @@ namespace Tests
         {
             var frame = new FdtFrame.Frame(new List<string>().Add);
             IDtm dtm = frame.Open(typeof(module::DDFDTFrameWork.DDFDTFrameWorkMain).Assembly.Location, "DDFDTFrameWork.DDFDTFrameWorkMain", "MOD-3", null);
+            Assert.True(dtm.Config("")); // a second Config, as the frame sends on a change of user
             string functions = dtm.GetFunctions("");
             Assert.Matches("functionId=\"34\" label=\"Set Device Addresses\"", functions);
             string progId = Regex.Match(functions, "functionId=\"4\"[^>]*progId=\"([^\"]+)\"").Groups[1].Value;

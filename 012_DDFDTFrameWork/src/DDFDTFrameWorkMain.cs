@@ -1015,9 +1015,9 @@ namespace DDFDTFrameWork
 
         private void StartFunctionIdObservingLabel(enumTLO en)
         {
-            // Hashtable.Add throws on a duplicate key. If two labels fail to resolve, both give
-            // attribute id 0, so the second call would throw.
-            _htFunctionIdLabelIds.Add(StartObservingLabel(en), null);
+            // Two labels that fail to resolve both give attribute id 0, and a second Config gives
+            // the same ids again: the key is set, not added.
+            _htFunctionIdLabelIds[StartObservingLabel(en)] = null;
         }
 
         private int StartObservingLabel(enumTLO en)
@@ -1028,8 +1028,8 @@ namespace DDFDTFrameWork
             // for the rest.
             if(value != null && value is IAttrValueStringId)
             {
-                _htLabels.Add(attrId, ((IAttrValueStringId)value).GetValueString());
-                _htAttrIds.Add(en, attrId);
+                _htLabels[attrId] = ((IAttrValueStringId)value).GetValueString();
+                _htAttrIds[en] = attrId;
             }
             return attrId;
         }

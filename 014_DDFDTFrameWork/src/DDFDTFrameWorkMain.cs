@@ -1389,10 +1389,9 @@ namespace DDFDTFrameWork
         /// </summary>
         private void StartFunctionIdObservingLabel(string labelId)
 		{
-			// The key is the attribute id returned by StartObservingLabel. If the label cannot be
-			// observed this id is 0, and a second failing label makes Add throw because of the
-			// duplicate key.
-			_htFunctionIdLabelIds.Add(StartObservingLabel(labelId), null);
+			// The key is the attribute id returned by StartObservingLabel; a label that cannot be
+			// observed gives 0, and a key that is there already (a second Config) stays.
+			_htFunctionIdLabelIds[StartObservingLabel(labelId)] = null;
 		}
 
 
@@ -1406,8 +1405,8 @@ namespace DDFDTFrameWork
 			{
 				// Label text is cached by attribute id, and the attribute id by label name, so
 				// GetLabel can resolve a label name with two lookups.
-				_htLabels.Add(retVal, ((Types.IAttrValueStringId)observedLabel).GetValueString());
-				_htAttrIds.Add(labelId, retVal);
+				_htLabels[retVal] = ((Types.IAttrValueStringId)observedLabel).GetValueString();
+				_htAttrIds[labelId] = retVal;
 			}
 
 			return retVal;
