@@ -173,6 +173,20 @@ namespace Tests
             }
         }
 
+        /// <summary>The grid's device selector: a detected device's long tag replaces the text of its item.</summary>
+        [Fact]
+        public void KeyValueComboBoxReplacesTheTextOfTheItemAtAnIndex()
+        {
+            using (CKeyValueComboBox box = new CKeyValueComboBox())
+            {
+                box.AddItem(0, string.Empty);
+                box.AddItem(1, string.Empty);
+                box.ReplaceItemValue(1, "PT-42");
+                Assert.Equal(new object[] { 1, "PT-42" }, new[] { ((System.Collections.DictionaryEntry)box.Items[1]).Key, ((System.Collections.DictionaryEntry)box.Items[1]).Value });
+                Assert.Equal(string.Empty, ((System.Collections.DictionaryEntry)box.Items[0]).Value);
+            }
+        }
+
         [Fact]
         public void CheckedComboBoxEditorSetsAndClearsTheBitsOfTheValue()
         {

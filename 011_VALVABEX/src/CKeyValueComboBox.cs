@@ -96,9 +96,8 @@ namespace VALVABEX
 		/// <param name="strNewValue"></param>
 		public void ReplaceItemValue(int iIndex, string strNewValue)
 		{
-			// Items holds DictionaryEntry objects, so Contains with an int index does not match
-			// any of them. This check passes only if Items contains an element equal to that int.
-			if (this.Items.Contains(iIndex))
+			// An index outside the list leaves the items as they are.
+			if (iIndex >= 0 && iIndex < this.Items.Count)
 			{
 				// The entry is rebuilt because DictionaryEntry is a value type. Assigning it back
 				// to the same index keeps the key and position and changes only the display text.
