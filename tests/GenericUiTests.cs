@@ -187,6 +187,21 @@ namespace Tests
             }
         }
 
+        /// <summary>An editor of the parameter on the form, made editable after it was built (as a row does), showing
+        /// the items and the value.</summary>
+        private static T Editor<T>(Form form, GenericUiHost host, CGenericUserControl page, string name, object[,] items, object value)
+            where T : Control, IDeviceParameterValueEditor, new()
+        {
+            T editor = new T();
+            editor.Editable = true;
+            form.Controls.Add(editor);
+            editor.Initialize(page, name);
+            editor.ReadOnly = false;
+            host.Set(name, enumSDKStdAttributeObserver.eSDK_ITEM_LIST, items);
+            host.Set(name, enumSDKStdAttributeObserver.eSDK_VALUE, value);
+            return editor;
+        }
+
         [Fact]
         public void CheckedComboBoxEditorSetsAndClearsTheBitsOfTheValue()
         {
@@ -208,6 +223,42 @@ namespace Tests
                 box.SetItemChecked(0, false);
                 Assert.Equal((byte)0x06, editor.Value);
                 Assert.True(editor.EditModeEnabled);
+
+                // built read-only and then made editable, as a row does: a tick runs once; a UInt16 value stays one
+                CParamCheckedComboBox row = Editor<CParamCheckedComboBox>(form, host, page, "flags",
+                    new object[,] { { (ushort)1, "A" }, { (ushort)2, "B" }, { (ushort)4, "C" } }, (ushort)0x05);
+                CheckedComboBox rowBox = (CheckedComboBox)row.Controls[0];
+                rowBox.SetItemChecked(0, false);
+                Assert.Equal((ushort)0x04, row.Value);
+                rowBox.SetItemChecked(1, true);
+                Assert.Equal((ushort)0x06, row.Value);
+            }
+        }
+
+        /// <summary>The flat bit editor keeps the value's type, and the editors take a tick or a key without a value
+        /// observer (no parameter name).</summary>
+        [Fact]
+        public void CheckListBoxKeepsTheValuesTypeAndEditorsWithoutAnObserverTakeInput()
+        {
+            using (Form form = new Form())
+            {
+                GenericUiHost host;
+                CGenericUserControl page = Page(form, null, out host);
+                CParamCheckListBox list = Editor<CParamCheckListBox>(form, host, page, "bits", new object[,] { { (byte)1, "A" }, { (byte)2, "B" } }, (byte)0x01);
+                ((CheckBox)list.Controls["chkBox1"]).Checked = true;
+                Assert.Equal((byte)0x03, list.Value);
+
+                CParamCheckListBox unnamedList = new CParamCheckListBox();
+                form.Controls.Add(unnamedList);
+                unnamedList.Initialize(page, string.Empty);
+                unnamedList.EditModeEnabled = true;
+                CParamTextBox unnamedText = new CParamTextBox();
+                unnamedText.Editable = true;
+                form.Controls.Add(unnamedText);
+                unnamedText.Initialize(page, string.Empty);
+                unnamedText.ReadOnly = false;
+                unnamedText.Controls.OfType<TextBox>().Single().Text = "7";
+                Assert.True(unnamedText.EditModeEnabled && unnamedList.EditModeEnabled);
             }
         }
     
@@ -234,6 +285,13 @@ namespace Tests
                 Assert.IsType<ZenbeFen.GenericUI.Areas.CMenu>(page.Menu);
                 Assert.IsType<ZenbeFen.GenericUI.Areas.CFooter>(page.Footer);
                 Assert.True(((CGenericUserControl)page).IsInitialized);
+
+                // an OnlineDataSet that is neither true nor false leaves the online access
+                CGenericUserControl other = new CGenericUserControl();
+                form.Controls.Add(other);
+                ((ISDKModule)other).Initialize("other", 0, "RootMenu=root|OnlineDataSet=yes", host);
+                Assert.True(other.IsInitialized);
+                Assert.Equal(enumSDKAccessType.enumSDKAccessRead, ((IViewContainer)other).SdkAccessType);
             }
         }
     

@@ -408,11 +408,11 @@ namespace ZenbeFen.GenericUI
 			String strStartupMenuPath = GetInitParameter("StartupMenuPath");
 
 			String strOnlineDataSet = GetInitParameter("OnlineDataSet");
-			// A value that is not "true" or "false" makes Convert.ToBoolean throw a
-			// FormatException, and nothing here catches it. An absent or empty value leaves the
-			// default online access.
-			if (strOnlineDataSet != null && strOnlineDataSet != String.Empty)
-				_enSdkAcessType = Convert.ToBoolean(strOnlineDataSet) ? enumSDKAccessType.enumSDKAccessRead : enumSDKAccessType.enumSdkAccessOffline;
+			// An absent or empty value, or one that is not "true" or "false", leaves the default
+			// online access.
+			bool bOnlineDataSet;
+			if (strOnlineDataSet != null && strOnlineDataSet != String.Empty && Boolean.TryParse(strOnlineDataSet, out bOnlineDataSet))
+				_enSdkAcessType = bOnlineDataSet ? enumSDKAccessType.enumSDKAccessRead : enumSDKAccessType.enumSdkAccessOffline;
 
 			#endregion
 

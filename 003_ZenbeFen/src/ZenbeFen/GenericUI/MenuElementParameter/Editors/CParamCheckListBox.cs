@@ -408,8 +408,10 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 			set
 			{
 				_bEditModeEnabled = value;
-				// The value observer is enabled only outside edit mode.
-				_pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE].Enabled = !_bEditModeEnabled;
+				// The value observer, where there is one, is enabled only outside edit mode.
+				IObserver pValueObserver = ( _pObserversCache != null ) ? _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE] : null;
+				if( pValueObserver != null )
+					pValueObserver.Enabled = !_bEditModeEnabled;
 				if( _bEditModeEnabled )
 				{
 					OnValueChanged();
@@ -418,9 +420,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 				{
 					// Leaving edit mode reloads the value from the observer, which drops any local
 					// ticks that were not applied.
-					if( _pObserversCache != null )
+					if( pValueObserver != null )
 					{
-						_oValue = _pObserversCache[_strParameterName, enumSDKStdAttributeObserver.eSDK_VALUE].Value;
+						_oValue = pValueObserver.Value;
 						RefreshDisplayValue();
 					}
 				}
@@ -519,12 +521,12 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 					switch( Type.GetTypeCode( this.Value.GetType() ) )
 					{
 						case TypeCode.Byte:
-							     this.Value = pChkBox.Checked ? ( (Byte)this.Value | (Byte)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Byte ) )
-																: ( (Byte)this.Value & ~(Byte)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Byte ) );
+							this.Value = pChkBox.Checked ? Convert.ChangeType( ( (Byte)this.Value | (Byte)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Byte ) ), TypeCode.Byte )
+														 : Convert.ChangeType( ( (Byte)this.Value & ~(Byte)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Byte ) ), TypeCode.Byte );
 							break;
 						case TypeCode.Int16:
-							// Int16 and SByte operators produce int, so the result is converted
-							// back to the value's own type.
+							// Byte, Int16, SByte and UInt16 operators produce int, so the result is
+							// converted back to the value's own type.
 							this.Value = pChkBox.Checked ? Convert.ChangeType( ( (Int16)this.Value | (Int16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Int16 ) ), TypeCode.Int16 )
 														 : Convert.ChangeType( ( (Int16)this.Value & ~(Int16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.Int16 ) ), TypeCode.Int16 );
 							break;
@@ -541,8 +543,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 														 : Convert.ChangeType( ( (SByte)this.Value & ~(SByte)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.SByte ) ), TypeCode.SByte );
 							break;
 						case TypeCode.UInt16:
-							     this.Value = pChkBox.Checked ? ( (UInt16)this.Value | (UInt16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.UInt16 ) )
-																: ( (UInt16)this.Value & ~(UInt16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.UInt16 ) );
+							this.Value = pChkBox.Checked ? Convert.ChangeType( ( (UInt16)this.Value | (UInt16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.UInt16 ) ), TypeCode.UInt16 )
+														 : Convert.ChangeType( ( (UInt16)this.Value & ~(UInt16)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.UInt16 ) ), TypeCode.UInt16 );
 							break;
 						case TypeCode.UInt32:
 							     this.Value = pChkBox.Checked ? ( (UInt32)this.Value | (UInt32)Convert.ChangeType( pCheckBoxItem.ID, TypeCode.UInt32 ) )

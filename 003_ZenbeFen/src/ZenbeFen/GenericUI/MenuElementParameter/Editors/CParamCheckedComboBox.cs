@@ -332,6 +332,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                             // opening the list.
                             if (!_bReadOnly)
                             {
+                                // InitInternalEditor attached them already; they are attached once.
+                                (_ctrlValue as CheckedComboBox).ItemCheck -= new ItemCheckEventHandler(OnInternalCheckedComboBox_ItemCheck);
+                                (_ctrlValue as CheckedComboBox).DropDown -= new EventHandler(CParamCheckedComboBox_DropDown);
                                 (_ctrlValue as CheckedComboBox).ItemCheck += new ItemCheckEventHandler(OnInternalCheckedComboBox_ItemCheck);
                                 (_ctrlValue as CheckedComboBox).DropDown +=new EventHandler(CParamCheckedComboBox_DropDown);
                             }
@@ -624,10 +627,11 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                         case TypeCode.SByte:
                             // Setting ORs the item's bits into the value, so other flags are kept.
                             // For example, 0x05 | 0x02 = 0x07. For an item that was checked, its
-                            // bits are present, so XOR removes them: 0x07 ^ 0x02 = 0x05.
+                            // bits are present, so XOR removes them: 0x07 ^ 0x02 = 0x05. The
+                            // operators yield Int32, so the result is converted back to SByte.
                             Value = bSetBit ?
-                                (SByte)Value | (SByte)Convert.ChangeType(cItem.ID, TypeCode.SByte) :
-                                (SByte)Value ^ (SByte)Convert.ChangeType(cItem.ID, TypeCode.SByte);
+                                Convert.ChangeType((SByte)Value | (SByte)Convert.ChangeType(cItem.ID, TypeCode.SByte), TypeCode.SByte) :
+                                Convert.ChangeType((SByte)Value ^ (SByte)Convert.ChangeType(cItem.ID, TypeCode.SByte), TypeCode.SByte);
                             break;
 
                         case TypeCode.Int16:
@@ -661,8 +665,8 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
 
                         case TypeCode.UInt16:
                             Value = bSetBit ?
-                                (UInt16)Value | (UInt16)Convert.ChangeType(cItem.ID, TypeCode.UInt16) :
-                                (UInt16)Value ^ (UInt16)Convert.ChangeType(cItem.ID, TypeCode.UInt16);
+                                Convert.ChangeType((UInt16)Value | (UInt16)Convert.ChangeType(cItem.ID, TypeCode.UInt16), TypeCode.UInt16) :
+                                Convert.ChangeType((UInt16)Value ^ (UInt16)Convert.ChangeType(cItem.ID, TypeCode.UInt16), TypeCode.UInt16);
                             break;
 
                         case TypeCode.UInt32:

@@ -490,12 +490,12 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
             {
                 _bEditModeEnabled = value;
 
-                if ( _pObserversCache != null )
+                // Without a parameter name, or when no observer was returned, there is no value
+                // observer to mute or to reload from.
+                IObserver pValueObserver = ( _pObserversCache != null ) ? _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE] : null;
+                if ( pValueObserver != null )
                 {
-                    // This assumes the value observer is in the cache. If the parameter name was
-                    // empty, or no observer was returned, the indexer result is dereferenced here
-                    // without a check.
-                    _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE].Enabled = !_bEditModeEnabled;
+                    pValueObserver.Enabled = !_bEditModeEnabled;
                 }
                 if ( _bEditModeEnabled )
                 {
@@ -503,9 +503,9 @@ namespace ZenbeFen.GenericUI.MenuElementParameter.Editors
                 }
                 else
                 {
-                    if ( _pObserversCache != null )
+                    if ( pValueObserver != null )
                     {
-                        _oValue = _pObserversCache[_strParameterName, SDKTYPELIBLib.enumSDKStdAttributeObserver.eSDK_VALUE].Value;
+                        _oValue = pValueObserver.Value;
 
                         RefreshDisplayValue();
                     }
