@@ -134,6 +134,16 @@ namespace Tests
 
             Assert.Contains("Invalid Manufacturer Id: DTM expects=93, read=17", this.steps.Wait("Invalid Manufacturer Id", 5000));
             Assert.DoesNotContain(106, this.Commands());
+
+            // the next read asks for the connection again
+            Func<int> sessions = () => this.DeviceOutput().Count(line => line.StartsWith("session initiate"));
+            int before = sessions();
+            Assert.EndsWith("(ComError)", this.Step("read", "var_message").TrimEnd());
+            for (int i = 0; i < 100 && sessions() == before; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(sessions() > before);
         }
 
         [Fact]

@@ -692,10 +692,10 @@ namespace DeviceDriver
 		//------------------------------------------------------------------------------
 		private void RequestOnlineConnection()
 		{
-			// A connection is requested in every state except enumSDKConnectionState_DISCONNECTED, including the
+			// A connection is requested in every state except enumSDKConnectionState_ONLINE, including the
 			// initial not-initialized state. The cast assumes the SDK manager also implements
 			// ISDKOnlineRequest; otherwise it throws InvalidCastException.
-			if (_enCurOnOffStatus != enumSDKConnectionState.enumSDKConnectionState_DISCONNECTED)
+			if (_enCurOnOffStatus != enumSDKConnectionState.enumSDKConnectionState_ONLINE)
 			{
 				((ISDKOnlineRequest)_pSDKManager).RequestOnlineConnection(_sModuleID, true, null);
 			}
