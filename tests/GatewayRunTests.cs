@@ -207,6 +207,13 @@ namespace Tests
 
             Assert.Contains("The new Join Key has been written successfully.", this.Log());
             Assert.Equal(new[] { 164, 135, 164, 192, 42 }, this.Commands().Skip(3));
+
+            // a key of zero is not written, and the user is told so
+            this.Step("set", "var_join_key_1", "0", "online");
+            int from = this.Log().Length;
+            Assert.Equal("method method_join_network: OK", this.Step("method", "method_join_network"));
+            Assert.Contains("The join key is zero. Nothing has been written.", this.Log().Substring(from));
+            Assert.Equal(new[] { 164, 135, 164, 192, 42, 164, 135 }, this.Commands().Skip(3));
         }
 
         [Fact]

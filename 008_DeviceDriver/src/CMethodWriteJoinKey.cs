@@ -249,20 +249,11 @@ namespace DeviceDriver
                     }
                     else
                     {
+                        // All four parts were zero, so no join key was sent.
                         Db.CurrentResponseCodeMessage = null;
-                        UserMessage("The new Join Key has been written successfully." +
-                            "\r\n\r\n" +
-                            "The new join key is now active. Devices which should (re)join the network " +
-                            "e.g. after Gateway or Device power loss, communication loss, or Network reform action " +
-                            "must carry the new Join Key from now on." +
-                            "|de|Das neue Netzwerkpasswort wurde erfolgreich geschrieben." +
-                            "\r\n\r\n" +
-                            "Das neue Netzwerkpasswort ist nun aktiv. Geräte welche dem Netzwerk (wieder) beitreten, " +
-                            "z.B. nach Gateway oder Gerätestromausfall, Kommunikationsverlust oder Netzwerkreformierung, " +
-                            "benötigen das neue Netzwerkpasswort ab sofort." +
-                            "|jp|新しい接続キーは成功裏に書き込まれました。" +
-                            "\r\n\r\n" +
-                            "新しい接続キーは現在アクティブです。下記の場合等では、デバイスがネットワークに(再)接続するときに、今後はその新しい接続キーが使われます。例：ゲートウェイもしくはデバイスの電気損失の後、また、通信損失の後、またネットワーク再構築動作をしなければならない場合");
+                        UserMessage("The join key is zero. Nothing has been written." +
+                            "|de|Das Netzwerkpasswort ist null. Es wurde nichts geschrieben." +
+                            "|jp|接続キーはゼロです。何も書き込まれていません。");
 
                         RunNewState(MethodState.Final);
                     }
