@@ -449,6 +449,8 @@ namespace DeviceDriver
 							// with an partially complete fast pipe is available.
 							if (_bInvalidated)
 							{
+								// The fast-pipe observer goes with the reset, as on a reply.
+								_fastPipeFlags.StopObserve(_fastPipeFlags.AttrId, OnFastPipeStatusUpdate);
 								ChangeState(enFsmState.idle);		// Reset state to idle
 								_sRefreshRequested = Guid.NewGuid().ToString();		// This will appear to be different from started and will loop back to start of selection
 								StartIfIdle();
@@ -472,8 +474,9 @@ namespace DeviceDriver
 									// later push does not start a second pass.
 									_fastPipeFlags.StopObserve(_fastPipeFlags.AttrId, OnFastPipeStatusUpdate);
 
-									// check command return status.
-									if ((iFastPipeSts == 0) && (bResponseData.Length > 1))
+									// check command return status; the data holds a 5-byte long address and the
+									// fast-pipe byte.
+									if ((iFastPipeSts == 0) && (bResponseData.Length > 5))
 									{
 										// Status is valid, check each device to see if its is in list
 										bool bIsMatch = false;
