@@ -75,9 +75,14 @@ namespace VALVABEX
 				}
 				if (enEA == CEditParameter.enumEditAction.enEditActionUpdateFlagReset)
 				{
-					// The countdown is armed with one slot per parameter. For example, with 3
-					// parameters the third OnSubParameterUpdated notifies the parent.
-					_iEditsToUpdate = _alParameters.Count;
+					// The countdown is armed with one slot per parameter that was initialized (the
+					// others never report). For example, with 3 such parameters the third
+					// OnSubParameterUpdated notifies the parent.
+					_iEditsToUpdate = 0;
+					foreach (CEditParameter pPara in _alParameters)
+					{
+						if (pPara.IsInitialized) _iEditsToUpdate++;
+					}
 				}
 
 			}

@@ -71,6 +71,12 @@ namespace VALVABEX
 			}
 		}
 
+		// false when Initialize failed: the parameter then has no observers and never reports an update
+		internal bool IsInitialized
+		{
+			get { return _ObserversCache != null; }
+		}
+
 		// edit parameter actions
 		public enum enumEditAction
 		{
