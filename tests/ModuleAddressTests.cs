@@ -45,7 +45,7 @@ namespace Tests
         private static void OnTheGateway(Action<FdtFrame.Frame, DtmSteps, IDtm> test)
         {
             using (Process device = Process.Start(new ProcessStartInfo(Binary("HartIpDevice.exe"),
-                "--ip 127.0.0.71 --manufacturer 93 --device-type 0x5DD4 --device-id 0x71 --tag GW-71 --sub-devices 3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42,4:1:93:0x1234:0x102:MOD-4")
+                "--ip 127.0.0.71 --manufacturer 93 --device-type 0x5DD4 --device-id 0x71 --tag GW-71 --sub-devices 3:0:93:0:0x333:MOD-3,3:1:38:0x1234:0x42:PT-42,3:2:38:0x1234:0x44:TT-44,4:1:93:0x1234:0x102:MOD-4")
                 { UseShellExecute = false, RedirectStandardOutput = true }))
             {
                 device.StandardOutput.ReadLine();
@@ -150,12 +150,18 @@ namespace Tests
                 // a write to the device first: it reports "configuration changed" (0x40) in its status
                 Assert.Contains("<ConnectResponse", child.ConnectHart("PT-42"));
                 Assert.Contains("deviceStatus=\"64\"", child.Transaction(6, "0001"));
+                // a second device on channel 2, its address changed in the same download
+                var other = new ChildDevice(File.ReadAllText(Binary("hart-device.xml")), steps.Log);
+                Assert.True(frame.AddChild(dtm, frame.Channel(dtm, "Channel 2"), "TT-44", other));
+                Assert.Contains("<ConnectResponse", other.ConnectHart("TT-44"));
                 List<string> texts = OnTheScreen(frame, dtm, 34, () =>
                 {
                     Assert.True(frame.EditCell(1, "ADDRESS", "7", 30000));
+                    Assert.True(frame.EditCell(2, "ADDRESS", "9", 30000));
                     Assert.True(frame.Click("menu_field_control_deviceaddress", 30000));
-                    Until(() => child.Transaction(7, "").Contains("byteArray=\"0701\""));
+                    Until(() => child.Transaction(7, "").Contains("byteArray=\"0701\"") && other.Transaction(7, "").Contains("byteArray=\"09"));
                 });
+                Assert.Contains("byteArray=\"09", other.Transaction(7, ""));
                 // the sub-devices of the module's cmd 84 on its card: PT-42, its new address shown
                 Assert.Contains("Grid gridData:  | 38 | PT-42 |  | 7", texts);
                 Assert.Contains("byteArray=\"0701\"", child.Transaction(7, ""));

@@ -171,7 +171,8 @@ namespace DDFDTFrameWork
         //TLO, Attribute and Command IDs for HART FDT extensions
 
         byte[] _abyCmdShortAddress = new byte[13];
-        private bool _bCommand7Response = false;
+        // Each queued command 7 request with the command 6 request that its reply sends.
+        private Hashtable _htCommand7Requests = Hashtable.Synchronized(new Hashtable());
 
         #endregion //communication update
 
@@ -1814,7 +1815,8 @@ namespace DDFDTFrameWork
                                     cmd77ReqData[9] = _ciCmdReadLoopConfiguration;
                                     cmd77ReqData[_ciCmd77ReqOffsLen] = 0;
 
-                                    // Build the command 6 in 77 request
+                                    // Build the command 6 in 77 request, one for each device
+                                    _abyCmdShortAddress = new byte[_ciSubDeviceCmd6ReqLenWithLCR];
                                     _abyCmdShortAddress[0] = I_O_Card;
                                     _abyCmdShortAddress[1] = Channel;
                                     _abyCmdShortAddress[2] = Preamble;
@@ -1830,14 +1832,10 @@ namespace DDFDTFrameWork
                                     _abyCmdShortAddress[12] = 0;
 
                                     // command 7 request
-                                    _bCommand7Response = true;
+                                    _htCommand7Requests[cmd77ReqData] = _abyCmdShortAddress;
                                     // Only the command 7 request is queued here; the command 6
-                                    // request stays in _abyCmdShortAddress and is sent from
-                                    // OnTransactionResponse once the command 7 reply arrives.
-                                    // Because that buffer and _bCommand7Response are shared
-                                    // fields, a second device in the same update overwrites the
-                                    // first one's command 6 request if its command 7 is queued
-                                    // before the first reply is handled.
+                                    // request is kept with it and sent from
+                                    // OnTransactionResponse once its command 7 reply arrives.
                                     if (!((DDFDTFrameWorkComm)this.CommModule).HARTAddTransaction(_ciSubDeviceCmd, cmd77ReqData, this))
                                     {
                                         // A failed queue stops the whole loop, so the devices
@@ -1891,17 +1889,18 @@ namespace DDFDTFrameWork
         {
             HARTTransactionInfo transaction = TInfo as HARTTransactionInfo;
             // All five conditions must hold. The reply must be HART, have no communication error,
-            // have command status 0 and be at least 12 bytes long, and a command 7 request must be
-            // pending. Replies to the command 6 request itself fail the last test and are ignored.
+            // have command status 0 and be at least 12 bytes long, and be the reply to a pending
+            // command 7 request. Replies to the command 6 request itself fail the last test and are ignored.
             if (
                (transaction != null) &&
                (TInfo.CommError == COMMUNICATION_ERROR.TRANSACTION_RESPONSE) &&
                (transaction.CommandResponse == 0) && 
                (transaction.DataResponse.Length >= _ciCmd77MinRspLen) &&
-               _bCommand7Response
+               _htCommand7Requests.ContainsKey(transaction.DataRequest)
                )
             {
-                _bCommand7Response = false;
+                byte[] abyCmdShortAddress = (byte[])_htCommand7Requests[transaction.DataRequest];
+                _htCommand7Requests.Remove(transaction.DataRequest);
                 // Offset 10 is the wrapped command's response code (11 its device status). Offset 13 is read only when
                 // the reply has at least 14 bytes, so the index can never run past the end.
                 if (
@@ -1912,8 +1911,8 @@ namespace DDFDTFrameWork
                     // The byte that command 7 returns at response offset 13 is copied into the
                     // last byte of the command 6 request. That request is 13 bytes long: header
                     // bytes 0..9, length byte 10 = 2, new address at 11, this byte at 12.
-                    _abyCmdShortAddress[_ciCmd6in77ReqOffsLCM] = transaction.DataResponse[_ciCmd7in77RspOffsLCM];
-                    ((DDFDTFrameWorkComm)this.CommModule).HARTAddTransaction(_ciSubDeviceCmd, _abyCmdShortAddress, this);
+                    abyCmdShortAddress[_ciCmd6in77ReqOffsLCM] = transaction.DataResponse[_ciCmd7in77RspOffsLCM];
+                    ((DDFDTFrameWorkComm)this.CommModule).HARTAddTransaction(_ciSubDeviceCmd, abyCmdShortAddress, this);
                 }
                 else
                 {
@@ -1925,7 +1924,7 @@ namespace DDFDTFrameWork
                     byte[] cmd6Data6DataWithoutLCR = new byte[_ciSubDeviceCmd6ReqLenWithoutLCR];
                     for (int i = 0; i < _ciSubDeviceCmd6ReqLenWithoutLCR; i++)
                     {
-                        cmd6Data6DataWithoutLCR[i] = _abyCmdShortAddress[i];
+                        cmd6Data6DataWithoutLCR[i] = abyCmdShortAddress[i];
                     }
                     cmd6Data6DataWithoutLCR[_ciCmd77ReqOffsLen] = 1; //neu Laenge = 1
                     ((DDFDTFrameWorkComm)this.CommModule).HARTAddTransaction(_ciSubDeviceCmd, cmd6Data6DataWithoutLCR, this);
