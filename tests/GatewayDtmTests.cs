@@ -25,6 +25,7 @@ namespace Tests
         public readonly List<KeyValuePair<int, long>> Sent = new List<KeyValuePair<int, long>>();
         public readonly Stopwatch Clock = Stopwatch.StartNew();
         public byte Manufacturer = 93;
+        public readonly List<int> Unanswered = new List<int>();
 
         public GatewayParent(params string[] protocols)
         {
@@ -66,6 +67,10 @@ namespace Tests
                 {
                     data = Data[command].Dequeue();
                 }
+                if (Unanswered.Contains(command))
+                {
+                    return true;
+                }
             }
             Later(() => _dtm.OnTransactionResponse(invokeId, Hart + "<DataExchangeResponse commandNumber=\"" + command
                 + "\" communicationReference=\"ref-1\"><fdt:CommunicationData byteArray=\"" + data + "\"/><Status deviceStatus=\"0\"><CommandResponse value=\""
@@ -82,6 +87,12 @@ namespace Tests
         public void AbortRequest(string fieldbusFrame)
         {
             _dtm = null;
+        }
+
+        /// <summary>The connection is lost: the parent tells the DTM so.</summary>
+        public void Abort()
+        {
+            _dtm.OnAbort("ref-1");
         }
 
         public int[] Commands()
@@ -425,6 +436,26 @@ namespace Tests
 
             Assert.Single(parent.Sent.FindAll(s => s.Key == 48));
             Assert.Equal(COMMUNICATION_ERROR.TIMEOUT, answers.Answers[0].CommError);
+        }
+
+        [Fact]
+        public void RequestInFlightWhenTheConnectionIsLostIsAnsweredNotConnected()
+        {
+            GatewayParent parent = new GatewayParent(HartUdp);
+            DDFDTFrameWorkComm comm = Connect(parent);
+            parent.Unanswered.Add(48);
+            TransactionAnswers answers = new TransactionAnswers();
+
+            Assert.True(comm.HARTAddTransaction(48, new byte[0], answers));
+            for (int i = 0; i < 200 && Array.IndexOf(parent.Commands(), 48) < 0; i++)
+            {
+                Thread.Sleep(25);
+            }
+            parent.Abort();
+            Assert.True(answers.Answered.WaitOne(5000));
+
+            Assert.Single(answers.Answers);
+            Assert.Equal(COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED, answers.Answers[0].CommError);
         }
     }
 }

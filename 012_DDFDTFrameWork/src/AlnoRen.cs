@@ -206,8 +206,15 @@ namespace DDFDTFrameWork
 					BaseTransactionInfo bti = new BaseTransactionInfo();
 					bti.CommError = COMMUNICATION_ERROR.DEVICE_NOT_CONNECTED;
 					// Each pending transaction is answered with a noConnection CommunicationError
-					// built by a fresh converter.
-					OnTransactionResponse(iti.InvokeID, (new CWHARTGWChannelXmlConverter(Tracer, null)).ConvertTransactionResponse(bti));
+					// built by a fresh converter. The answer to the one at the head (the request in
+					// flight) goes to its client; the requests after it were failed to their clients
+					// when they could not be started.
+					bool fhead = (TransactionIndex(iti.InvokeID) == 0);
+					string sresponse = OnTransactionResponse(iti.InvokeID, (new CWHARTGWChannelXmlConverter(Tracer, null)).ConvertTransactionResponse(bti));
+					if (fhead && (sresponse != ""))
+					{
+						_TransactionMgr.AnswerClient(iti.InvokeID, sresponse);
+					}
 				}
 			}
 		}

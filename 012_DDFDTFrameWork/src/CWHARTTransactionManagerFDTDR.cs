@@ -171,6 +171,14 @@ namespace DDFDTFrameWork
 		}
 
 		/// <summary>
+		///   Passes a response that a device handler made itself (a cleared job's) to the transaction's client.
+		/// </summary>
+		internal void AnswerClient(string invokeId, string response)
+		{
+			base.OnTransactionResponse(invokeId, response);
+		}
+
+		/// <summary>
 		///   Release the resources used
 		/// </summary>
 		public void Release()
