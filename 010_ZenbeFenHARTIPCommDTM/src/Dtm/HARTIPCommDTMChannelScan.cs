@@ -424,9 +424,9 @@ namespace ZenbeFen.HARTIPCommDTM.Dtm
 
 		private string GetRequestBusCategory()
 		{
-			// This literal text is the fallback when the request is empty or has no busCategory on
+			// The HART protocol id is the fallback when the request is empty or has no busCategory on
 			// ScanMode.
-			string busCategory = "DDFDTFrameWorkMain._HartBasicProtocolId";
+			string busCategory = CEMuxCommMain._HartBasicProtocolId;
 
 			if((_request != null) && (_request != ""))
 			{
